@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Points at the infinite dungeon entry for the INFINITE_TO_MENU step.
+/// </summary>
+public class TutorialMainMenuDungeonUI : TutorialBase 
+{
+    public GameObject ObjInfinite;
+
+    public override void OnProcess()
+    {
+        int kind = _Tutorial.GetKind();
+        int step = _Tutorial.GetStep();
+
+        switch (kind)
+        {
+            case TutorialConst.INFINITE_DUNGEON:
+                if (step == TutorialStep.INFINITE_TO_MENU)
+                {
+                    // 던전입장
+                    _Tutorial.SetTargetObject(ObjInfinite);
+                }
+                break;
+        }
+    }
+}
