@@ -64,7 +64,7 @@ public class AdvanceItemProtocol : GameProtocol
         }
 
         // The upgraded item is checked for a broadcast under the advance type.
-        BroadObtainManager.Check((int)ItemType.ADVANCE, pItem);
+        BroadObtainManager.Check(BroadObtainManager.TYPE_ADVANCE, pItem);
     }
 
     #endregion

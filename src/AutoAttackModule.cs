@@ -55,7 +55,7 @@ public class AutoAttackModule : MonoBehaviour
         if (mapType == eMAP.TYPE_TOWN
             || mapType == eMAP.TYPE_TUTORIAL
             || mapType == eMAP.TYPE_HIDDEN
-            || (mapType == eMAP.TYPE_PVP && PvpState.Type == ePVPType.EVENT))
+            || (mapType == eMAP.TYPE_PVP && PvpState.Type == PvpState.TYPE_GUILDBATTLE))
         {
             if (ObjNormal != null)
                 ObjNormal.SetActive(false);

@@ -6,6 +6,8 @@ using server;
 public class BattleChar
 {
 	public const int MAX_BATTLECHAR_COUNT = 3;
+	public const int BATTLE_CHAR = Define.TARGET_BATTLECHAR;
+	public const int SKILLNO_NONE = -1;
 
 	private static BattleChar _instance = null;
 

@@ -36,7 +36,7 @@ public class BossDungeonWaitMenu : BaseListMenu
 	
 	protected override void Start()
 	{
-		RealTimeNetwork.Instance.SendProtocol( ProtocolFactory.Create(MessageProtocol.RequestListAll) );
+		RealTimeNetwork.Instance.SendProtocol( ProtocolFactory.Create(server.ProtocolRaidServer.WAIT_INFO) );
 		
 		_TxtButton = BtnEnter.GetComponentInChildren<Text>();
 		BtnEnter.onClick.AddListener( _OnClickAction );
@@ -140,7 +140,7 @@ public class BossDungeonWaitMenu : BaseListMenu
 	
 	private void _OnClickAction()
 	{
-		RoomStatusProtocol protocol = (RoomStatusProtocol)ProtocolFactory.Create(MessageProtocol.RoomStatus);
+		RoomStatusProtocol protocol = (RoomStatusProtocol)ProtocolFactory.Create(server.ProtocolRaidServer.ROOM_STATUS);
 		if (bIsOwener) {
 			protocol.Type = 1;
 		} else {
@@ -157,7 +157,7 @@ public class BossDungeonWaitMenu : BaseListMenu
 	{
 		// Type 0 is sent on every back press, before the base class closes the menu, so the server
 		// sees the player leave the room.
-		RoomStatusProtocol protocol = (RoomStatusProtocol)ProtocolFactory.Create(MessageProtocol.RoomStatus);
+		RoomStatusProtocol protocol = (RoomStatusProtocol)ProtocolFactory.Create(server.ProtocolRaidServer.ROOM_STATUS);
 		protocol.Type = 0;
 		
 		RealTimeNetwork.Instance.SendProtocol( protocol );

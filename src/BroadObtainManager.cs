@@ -85,7 +85,7 @@ public class BroadObtainManager
     {
         string getName = string.Empty;
 
-        if (info.Type == (int)EMsgType.Pet)
+        if (info.Type == ToastObtainInfo.TYPE_PET)
             getName = DataUtil.GetText(info.Code, 0, true);
         else
             getName = DataUtil.GetText(info.Code, 0, true);

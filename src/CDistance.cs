@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// A moving projectile. nTarget and nTargetIndex both hold TARGET_INTERVAL.MAX_TARGET entries, and
+/// A moving projectile. nTarget and nTargetIndex both hold DefineCount.MAX_SKILLTARGET_COUNT entries, and
 /// all nested objects are created with the instance.
 /// </summary>
 public class CDistance
@@ -27,8 +27,8 @@ public class CDistance
 	public CFrameInfo		pFrameInfo			= new CFrameInfo();
 	public CPoint			ptPos				= new CPoint();
 	public CPoint			ptMove				= new CPoint();
-	public Int32[]			nTarget				= new Int32[(Int32)TARGET_INTERVAL.MAX_TARGET];
-	public Int32[]			nTargetIndex		= new Int32[(Int32)TARGET_INTERVAL.MAX_TARGET];
+	public Int32[]			nTarget				= new Int32[DefineCount.MAX_SKILLTARGET_COUNT];
+	public Int32[]			nTargetIndex		= new Int32[DefineCount.MAX_SKILLTARGET_COUNT];
 	public CAttackInfo		pAttackInfo			= new CAttackInfo();
 	public CActionValue		pActionValue		= new CActionValue();
 	public CGuideInfo		pGuideInfo			= new CGuideInfo();

@@ -28,8 +28,10 @@ public class CGuildBattleInfo
 
 public class CGuildFurniture
 {
+    public long         nFurnitureDBID;
     public int          nFurniture;
     public int          nState;
+    public int[]        nDonate = new int[FurnitureManager.MAX_FURNITURE_RESOURCES_COUNT];
 }
 
 public class CGuildInfo

@@ -20,10 +20,10 @@ public partial class CSprAni
 	public CInfoMode			[]pInfoMode;
 	public CRect				[]pRect;
 	/// <summary>
-	/// There is one frame group per state up to ATTACK2, and all of them are created in the
+	/// There are MAX_GROUPFRAME_COUNT frame groups, and all of them are created in the
 	/// constructor.
 	/// </summary>
-	public CGroupFrame			[]pGroupFrame = new CGroupFrame[(int)CSprAni.State.ATTACK2+1];
+	public CGroupFrame			[]pGroupFrame = new CGroupFrame[Define.MAX_GROUPFRAME_COUNT];
 	public CStateInfo			[]pStateInfo;
 	public CActionValue			[]pActionValue;
 	public CEffectGroup			[]pEffectGroup;
@@ -32,7 +32,7 @@ public partial class CSprAni
 
 	public CSprAni()
 	{
-		for (int i=0; i<(int)CSprAni.State.ATTACK2+1; i++)
+		for (int i=0; i<Define.MAX_GROUPFRAME_COUNT; i++)
 			pGroupFrame[i] = new CGroupFrame();
 	}
 }
@@ -44,10 +44,10 @@ public class CSprite
 	public CMultiSpr[]			pMSpr;
 	public CSprAni[]			pSprAni;
 	/// <summary>
-	/// There is one image slot per stage up to EFFECT, and all of them are created in the
+	/// There are MAX_SPRITE_IMAGESET image slots, and all of them are created in the
 	/// constructor.
 	/// </summary>
-	public	CImage				[]pImg	=new CImage[(int)CProject.Stage.EFFECT+1];
+	public	CImage				[]pImg	=new CImage[Define.MAX_SPRITE_IMAGESET];
 	public	CCostumeEffect		pCostumeEffect	= new CCostumeEffect();
 
 	public	int					nSprSetCnt;
@@ -57,7 +57,7 @@ public class CSprite
 	
 	public CSprite()
 	{
-		for(int i=0; i<(int)CProject.Stage.EFFECT+1; i++)
+		for(int i=0; i<Define.MAX_SPRITE_IMAGESET; i++)
 		{
 			pImg[i]	= new CImage();
 		}

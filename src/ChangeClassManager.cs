@@ -54,11 +54,11 @@ public class ChangeClassManager
         pSlotInfo.prStatPoint.SetValue((pSlotInfo.prLevel.GetValue() - 1) * 3);
 
         // 투자한 스탯포인트 모두 초기화 시키기
-        for (int i = 0; i < (int)EHeroStat.Count; ++i)
+        for (int i = 0; i < (int)eINVEST_STAT_TYPE.EInvest_Max; ++i)
         {
             pSlotInfo.prInvestStat[i].SetValue(0);
         }
 
-        NotificationManager.ChangeStatus(EPlayerStat.Stat, true);
+        NotificationManager.ChangeStatus(NotificationManager.TYPE_INFO_STAT, true);
     }	
 }

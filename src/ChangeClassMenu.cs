@@ -127,7 +127,7 @@ public class ChangeClassMenu : BaseMenu
 			{
 				SceneController.Instance.CloseView();
 				
-				ChangeClassProtocol protocol = (ChangeClassProtocol)ProtocolFactory.Create(MessageProtocol.ChangeClass);
+				ChangeClassProtocol protocol = (ChangeClassProtocol)ProtocolFactory.Create(server.ProtocolGameServer.CLASS_CHANGE);
 				protocol.ChangeClass = changeClass;
 				GameNetwork.Instance.SendProtocol(protocol);
 			}
@@ -137,7 +137,7 @@ public class ChangeClassMenu : BaseMenu
 	private void _OnClickExperience()
 	{
 		ChangeClassManager.Instance.m_nExperienceIndex = nSelectIndex;
-		MapMoveManager.Instance.SetMapMove(MAP_MOVE_SERIAL.CHANGECLASS);
+		MapMoveManager.Instance.SetMapMove(Define.MAPNO_CLASSCHANGE_START);
 		
 		SceneController.Instance.CloseView();
 	}

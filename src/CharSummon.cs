@@ -1910,7 +1910,7 @@ public class CharSummon
         SetRaidSummonInfo(pSummon);
         RaidInfoProtocol netPacket;
         
-        netPacket = (RaidInfoProtocol) ProtocolFactory.Create((int)protocol.MSG_RAID_USERINFO);
+        netPacket = (RaidInfoProtocol) ProtocolFactory.Create(server.ProtocolRaidServer.USER_INFO);
 
         netPacket.pSendUserInfo = pSummon.pRaidInfo;
         Singleton<RealTimeNetwork>.Instance.SendProtocol( netPacket );

@@ -11,14 +11,14 @@ public class ChatListItem : MonoBehaviour
         // Channels not listed keep whatever colour the reused text had before.
         switch (message.Type)
         {
-            case CChatMessage.eTYPE_WORLD:
+            case CChatMessage.TYPE_PUBLIC:
                 TxtChat.color = DefineColor.GREEN;
                 break;
-            case CChatMessage.eTYPE_SYSTEM:
+            case CChatMessage.TYPE_NOTICE:
                 TxtChat.color = DefineColor.NOTICE;
                 break;
-            case CChatMessage.eTYPE_NORMAL:
-            case CChatMessage.eTYPE_TRADE:
+            case CChatMessage.TYPE_GUILD:
+            case CChatMessage.TYPE_ITEM:
                 TxtChat.color = DefineColor.WHITE;
                 break;
         }

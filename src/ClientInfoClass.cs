@@ -4,6 +4,12 @@ public class CItem
 {
 	public const int MAX_MAGIC_COUNT = 4;
 
+	// 아이템 카테고리 (DataCate)
+	public enum ITEM_TYPE { ITEM = DataCate.EQUIP, PIECE = DataCate.WING, COSTUME = DataCate.AVATAR, ETC = DataCate.FUNC }
+	// 장비 타입 (DataType.EQUIP_*)
+	public enum EQUIP_TYPE { WEAPON = DataType.EQUIP_WEAPON, HELMET = DataType.EQUIP_HELMET, ARMOUR = DataType.EQUIP_ARMOR, GLOVE = DataType.EQUIP_GLOVES, BOOTS = DataType.EQUIP_BOOTS }
+	public enum SPECIAL_TYPE { CIRCLET = DataType.EQUIP_RING, MIRROR = DataType.EQUIP_ARMLET }
+
 	public long nDBID;
 	public int nGiveMsg;
 	public int nGiveCode;

@@ -47,6 +47,7 @@ public class CGuildSkill
 
 public class CGuildTheme
 {
+    public long nThemeDBID;
     public int nTheme;      // 테마 코드
 	public int nState;      // 테마 상태 ( 사용 가능 중, 사용 중 )
 }

@@ -52,7 +52,7 @@ public class CombatGameUI : BaseCombatUI
             {
                 MapMoveManager _instance = MapMoveManager.Instance;
                 CQuestInfo curQuest = QuestManager.Instance.m_pCurMainQuest;
-                int npc = DataUtil.GetInfo(curQuest.nCode, eQCOL.TOWN_MOVE_NPC);
+                int npc = DataUtil.GetInfo(curQuest.nCode, DataOffset.QUEST_RESULTNPC);
 
                 _instance.SetTownNpcInfo(0);
                 _instance.MoveNpcDirect(_instance.GetTownNpcIndex(npc));
@@ -122,10 +122,10 @@ public class CombatGameUI : BaseCombatUI
             case EVENT_PET:
                 // A closed pet system shows the closed-system popup and returns without opening
                 // the pet menu.
-                if (!SystemManager.Instance.CheckSystemOpen(eSystem.DEV_PET))
+                if (!SystemManager.Instance.CheckSystemOpen(TutorialController.KIND_LOTTERY_PET))
                 {
                     var popup = (SystemClosedPopup)PopupController.Instance.AppendPopup("prefabs/popup/etc/systemclosed_popup");
-                    popup.InitializeDescription(eSystem.DEV_PET);
+                    popup.InitializeDescription(TutorialController.KIND_LOTTERY_PET);
                     return;
                 }
                 SceneController.Instance.AppendMenu(new ChangeMenuInfo(1, "prefabs/menu/pet/pet_menu"));

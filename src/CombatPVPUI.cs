@@ -15,7 +15,7 @@ public class CombatPvpUI : BaseCombatUI
         });
 
         // Event PvP hides the virtual pad and field objects.
-        if (PvpState.Type == ePVPType.EVENT)
+        if (PvpState.Type == PvpState.TYPE_GUILDBATTLE)
         {
             ObjVirtualPad.SetActive(false);
             ObjField.SetActive(false);

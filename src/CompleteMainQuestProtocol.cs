@@ -90,6 +90,6 @@ public class CompleteMainQuestProtocol : GameProtocol
         QuestManager.Instance.QuestComplete();
         HeroAbilityManager.Instance.SetupExp(_CurrentLevel, _CurrentExp);
 
-        Singleton<MissionManager>.Instance.AddMission((int)eMissionType.Quest, 1, true);
+        Singleton<MissionManager>.Instance.AddMission(MissionManager.TYPE_QUEST_COMPLETE, 1, true);
 	}
 }

@@ -57,9 +57,9 @@ public class ComposeItemProtocol : GameProtocol
 
         pIven.RemoveItem(MaterialID);
 
-        BroadObtainManager.Check((int)ItemType.COMPOSE, pItem);
+        BroadObtainManager.Check(BroadObtainManager.TYPE_COMPOSE, pItem);
 
-        Singleton<MissionManager>.Instance.AddMission((int)MissionType.Compound);
+        Singleton<MissionManager>.Instance.AddMission(MissionManager.TYPE_COMPOSE_EQUIP);
     }
 
     #endregion

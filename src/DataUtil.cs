@@ -18,6 +18,52 @@ public class DataUtil
     public static int DATA_HEROSUMMON_KIND_COUNT;
     public static int DATA_MAINQUEST_KIND_COUNT;
 
+    // 테이블 카테고리 (DataCate 와 같은 값)
+    public const int DATA_MAPTABLE = DataCate.MAP;
+    public const int DATA_SKILLBUFFTABLE = DataCate.BUFF;
+    public const int PET = DataCate.UNIT;
+    public const int PET_GROW = DataCate.GROW;
+    public const int PET_LEVEL = DataCate.EXP;
+    public enum DataKind { DATA_MAP = DataCate.MAP }
+
+    // 펫 테이블 종류: 잡을 수 있는 펫, 진화 재료 펫 (UNIT_NPC 다음 칸)
+    public const int PET_KIND_CATCH = DataType.UNIT_PET;
+    public const int PET_KIND_CHANGE = DataType.UNIT_NPC + 1;
+
+    // 컬럼
+    public const int INFO_PET_TYPE = DataOffset.MONSTER_TYPE;
+    public const int INFO_PET_SKILL_1 = DataOffset.PET_SKILL + 1;
+    public enum INFO_TYPE {
+        QUEST_TYPE = DataOffset.QUEST_KIND,
+        QUEST_GOAL_MAP = DataOffset.QUEST_MAP,
+        QUEST_GOAL_GATE = DataOffset.QUEST_RESULTMAP,
+        MAP_TOWN = DataOffset.MAP_CATE,
+        SKILL_USE_COST_TYPE = DataOffset.FUNC_USE,
+    }
+
+    // 공격 주체 (Define.ATTACKER_* 와 같은 값)
+    public enum ATTACK_KIND {
+        ATTACK_KIND_HERO = Define.ATTACKER_HERO,
+        ATTACK_KIND_PET = Define.ATTACKER_PET,
+        ATTACK_KIND_SKILL = Define.ATTACKER_SUMMON,
+        ATTACK_KIND_MONSTER = Define.ATTACKER_MONSTER,
+        ATTACK_KIND_CHAR = Define.ATTACKER_BATTLECHAR,
+    }
+
+    // 몬스터 모양 (몬스터 컬럼 3)
+    public const int BOSS = 3;
+    public const int GUARDIAN = 5;
+    public const int INFINITE_BOSS = 6;
+    // 몬스터 nMotion: 마족
+    public const int HELLMON = 2;
+    // 2번 보스스킬 (일반 스킬 번호 0 ~ 2 다음)
+    public const int BOSS_SKILL = 3;
+    // 직업 속성 수 (직업은 3개씩 묶임)
+    public const int ATTRIBUTE_COUNT = 3;
+    public const int ATTACKSPEED_RAND = 10;
+    public const int DEFAULT_STOP = 90;
+    public const int MON_BLOW_WAIT_FRAME = 10;
+
     #region Instance
 
     private static DataUtil _instance = null;
@@ -191,7 +237,7 @@ public class DataUtil
     public static string GetText(int category, int type, int no, int nOff) {
         return GetText(Util.GetCode(category, type, no), nOff, true);
     }
-    public static string GetText(int nCode, int nOff, bool load = true) {
+    public static string GetText(int nCode, int nOff = 0, bool load = true) {
 
         // A zero code means no entry and has no text.
         if (nCode == 0) return string.Empty;
@@ -218,7 +264,7 @@ public class DataUtil
         return string.Empty;
     }
 
-    public static int GetInfo(int cate, int type, int no, int offset)
+    public static int GetInfo(int cate, int type, int no, int offset = 0)
     {
         if (_pData == null) return 0;
         if (!_pFormats.ContainsKey(cate) || !_pFormats[cate].ContainsKey(type)) return 0;
@@ -263,7 +309,7 @@ public class DataUtil
     /// <summary>
     /// Returns 0 before loading or for an unknown table, so loops over the count run zero times.
     /// </summary>
-    public static int GetCount(int nCate, int nType) {
+    public static int GetCount(int nCate, int nType = 0) {
         if (_pFormats == null || !_pFormats.ContainsKey(nCate)) return 0;
         if (!_pFormats[nCate].ContainsKey(nType)) return 0;
         return _pFormats[nCate][nType].Count;

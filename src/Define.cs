@@ -437,6 +437,12 @@ public class Define
     /// One full turn. The ANGLE_VALUE_* constants stay below this.
     /// </summary>
     public const int                    MAX_ANGLE_VALUE                     = 360;
+    public const int                    ANGLE90                             = ANGLE_VALUE_RIGHT;
+    public const int                    ANGLE180                            = ANGLE_VALUE_DOWN;
+    public const int                    ANGLE360                            = MAX_ANGLE_VALUE;
+    public const int                    HALF_ANGLE360                       = MAX_ANGLE_VALUE / 2;
+    public const int                    ZERO                                = 0;
+    public const int                    HUNDRED                             = 100;
     public const int                    MAX_DESTROY_ENERGY                  = 10;
     public const int                    MAX_MAGICSTONE_COUNT                = 3;
     public const int                    MAX_MONSTER_SKILL                   = 3;

@@ -166,7 +166,7 @@ public class DungeonBossManager
 
 			pBossGate.nMap = cMap.m_nCurMap;
             pPortal.nState = 2;
-			Singleton<SoundManager>.Instance.Sound_Play((int)SoundManager.SOUND_EFFECT.INFO_ALARM, true);
+			Singleton<SoundManager>.Instance.Sound_Play(SoundManager.SOUND_BOSSGATE_OPEN, true);
 
 			break;
 		}

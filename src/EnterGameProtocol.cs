@@ -89,11 +89,11 @@ public class EnterGameProtocol : GameProtocol
 		GameEventManager.Instance.SetEventNoti();
 		if (_GameChar.Info.Post == 1)
 		{
-			NotificationManager.ChangeStatus(NotiType.NT_POST, true);
+			NotificationManager.ChangeStatus(NotificationManager.TYPE_NEW_POST, true);
 		}
 		if (PaymentManager.m_pVipInfo.bDailyReward)
 		{
-			NotificationManager.ChangeStatus(NotiType.NT_DAILYREWARD, true);
+			NotificationManager.ChangeStatus(NotificationManager.TYPE_VIP_MENU, true);
 		}
 	}
 }

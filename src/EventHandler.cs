@@ -87,6 +87,11 @@ public struct ChangeMenuInfo
         else    return defaultValue;
     }
 
+    public int GetData(int key)
+    {
+        return GetData(key, 0);
+    }
+
     public int GetData(int key, int defaultValue)
     {
         if (Data == null)   return defaultValue;

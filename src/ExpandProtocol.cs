@@ -45,14 +45,14 @@ public class ExpandProtocol : GameProtocol
 		{
 			// Blessing and expand items share the ETC category but use different types;
 			// ExpandIndex picks the entry in either table.
-			itemCode = Util.GetCode((int)eHANDLE_CATEGORY.ETC, (int)eETC_TYPE.Blessing_Etc , ExpandIndex);
+			itemCode = Util.GetCode((int)eHANDLE_CATEGORY.ETC, DataType.EXPAND_BLESSING , ExpandIndex);
 		}
 		else
 		{
-			itemCode = Util.GetCode((int)eHANDLE_CATEGORY.ETC, (int)eETC_TYPE.Expand, ExpandIndex);
+			itemCode = Util.GetCode((int)eHANDLE_CATEGORY.ETC, DataType.EXPAND_INVEN, ExpandIndex);
 		}
 		// The Use_AllClass info field holds how much to add, or the blessing amount.
-		int expandVal = DataUtil.GetInfo(itemCode, (int)eITEM_INFO.Use_AllClass);
+		int expandVal = DataUtil.GetInfo(itemCode, DataOffset.EXPAND_INVEN_COUNT);
 		if (ExpandType == (int)eEXPAND_TYPE.EXPAND_ITEM)
 		{
 			//인벤토리 아이템 용량 확장

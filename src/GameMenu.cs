@@ -40,7 +40,7 @@ public class GameMenu : BaseMenu
 		if (NotificationManager.GetStatus(4)
 			&& !Singleton<TutorialController>.Instance.IsTutorial())
 		{
-			for (int i = 0; i < (int)Const.EQUIPITEM.MAX; ++i)
+			for (int i = 0; i < Inventory.MAX_EQUIP_ITEM_SLOT; ++i)
 			{
 				var equipItem = Inventory.Instance.GetEquipItem(i);
 				if (equipItem == null || equipItem.nDBID == 0)

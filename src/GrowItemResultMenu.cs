@@ -155,7 +155,7 @@ public class GrowItemResultMenu : BaseMenu
     {
         // State changes go through the scene controller, which calls SetChangeInfo with the new
         // state.
-        ChangeMenuInfo info= new ChangeMenuInfo( ChangeMenuInfo.OPEN, PATH);
+        ChangeMenuInfo info= new ChangeMenuInfo( ChangeMenuInfo.TYPE_APPEND, PATH);
         info.State= state;
         SceneController.Instance.AppendMenu( info);
 

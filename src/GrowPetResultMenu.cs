@@ -28,7 +28,7 @@ public class GrowPet
         nAlpha= 100;
 
         Util.SetPoint(ptPos, 10, 430 );
-        nPetZoom= DataUtil.GetInfo(nCode, PET_TABLE.ZOOM);
+        nPetZoom= DataUtil.GetInfo(nCode, DataOffset.PET_ZOOM);
         // Zoom 0 in the table means 100.
         nPetZoom= nPetZoom == 0 ? 100 : nPetZoom;
 
@@ -45,7 +45,7 @@ public class GrowPet
             nAniNo= pSprite.nAct[(int)PetManager.PetInfoType.idle] + 3;
         }
 
-        ForceSprite.Instance.Sprite_draw( GameGlobal.m_pCommonSpr, null, UIAni.PLAYER_SHADOW, 0, nPosX + ptPos.x, nPosY + ptPos.y);
+        ForceSprite.Instance.Sprite_draw( GameGlobal.m_pCommonSpr, null, Define.EFFECT_ANINO_SHADOW, 0, nPosX + ptPos.x, nPosY + ptPos.y);
 
         Graphics.Instance.Set_ZoomEffect(200, nPosX + ptPos.x, nPosY + ptPos.y, 0, nPetZoom, nPetZoom, nAlpha);
         ForceSprite.Instance.Sprite_drawAni( pSprite, null, nAniNo, pFrameInfo, nPosX + ptPos.x, nPosY + ptPos.y);
@@ -328,7 +328,7 @@ public class GrowPetResultMenu : BaseMenu
 
     void _SetState(int state)
     {
-        ChangeMenuInfo info= new ChangeMenuInfo( ChangeMenuInfo.OPEN, PATH);
+        ChangeMenuInfo info= new ChangeMenuInfo( ChangeMenuInfo.TYPE_APPEND, PATH);
         info.State= state;
         SceneController.Instance.AppendMenu( info);
 

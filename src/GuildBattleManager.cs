@@ -73,7 +73,7 @@ public class GuildBattleManager
         // Set before sending, so callers that check LoadedInfo do not send a second request while
         // one is in flight.
         _LoadedInfo = 1;
-        GuildBattleInfoProtocol protocol = (GuildBattleInfoProtocol)ProtocolFactory.Create((int)ProtocolID.GUILD_BATTLE_INFO_REQ);
+        GuildBattleInfoProtocol protocol = (GuildBattleInfoProtocol)ProtocolFactory.Create(server.ProtocolGameServer.GUILD_BATTLE_INFO);
         protocol.SetListener(() =>
         {
             _LoadedInfo = 2;
@@ -136,7 +136,7 @@ public class GuildBattleManager
 
     void _EnterGuildBattle(long EnemyIdx)
     {
-        GuildBattleEnterProtocol protocol = (GuildBattleEnterProtocol)ProtocolFactory.Create((int)ProtocolID.GUILD_BATTLE_ENTER_REQ);
+        GuildBattleEnterProtocol protocol = (GuildBattleEnterProtocol)ProtocolFactory.Create(server.ProtocolGameServer.GUILD_BATTLE_ENTER);
         protocol.EnemyCharIdx = EnemyIdx;
         protocol.SetListener(() =>
         {
@@ -158,7 +158,7 @@ public class GuildBattleManager
         // added.
         PvpState.State = 2;
 
-        GuildBattleEndProtocol protocol = (GuildBattleEndProtocol)ProtocolFactory.Create((int)ProtocolID.GUILD_BATTLE_END_REQ);
+        GuildBattleEndProtocol protocol = (GuildBattleEndProtocol)ProtocolFactory.Create(server.ProtocolGameServer.GUILD_BATTLE_END);
         protocol.GuildBattleWin = nWin;
         protocol.SetListener(() =>
         {

@@ -113,7 +113,7 @@ public class GuildInfoMenu : BaseListMenu
         // Current and max are both nExp, so the gauge always shows full.
         ObjLevelGauge.SetValue(_GuildInfo.nExp, _GuildInfo.nExp, false);
         TxtRanking.text = string.Format(Lean.LeanLocalization.GetText("FM_RANKING"), _GuildInfo.nRanking);
-        TxtScore.text = _GuildInfo.nAttack.ToString();
+        TxtScore.text = _GuildInfo.nPower.ToString();
 
         // A battle ranking of zero or below means unranked and shows as "--".
         if (_GuildInfo.nBattleRanking <= 0)
@@ -134,7 +134,7 @@ public class GuildInfoMenu : BaseListMenu
     {
         // State 0 means the member list has not been requested yet; state 2 means it is loaded.
         // Any other state does nothing and waits for a later refresh.
-        int nState = cGuildManager.LoadState((int)E_GUILD_LIST.MEMBER);
+        int nState = cGuildManager.LoadedList((int)E_GUILD_LIST.MEMBER);
 
         // 길드원 목록 없으면 요청
         if (nState == 0)

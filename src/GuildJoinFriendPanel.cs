@@ -47,7 +47,7 @@ public class GuildJoinFriendPanel : BaseListPanel
         switch (et)
         {
             case GuildJoinListItem.EVENT_REQUEST:    // 가입
-                var request = (JoinGuildProtocol)ProtocolFactory.Create(Protocol.CM_JOIN_GUILD);
+                var request = (JoinGuildProtocol)ProtocolFactory.Create(server.ProtocolGameServer.GUILD_JOIN);
                 request.GuildID = _Items[index].nGuildDBID;
                 // When the server answers, the joined guild is removed and the list rebuilt, which
                 // also renumbers the row indexes.

@@ -96,7 +96,7 @@ public class GuildJoinManager
         // Set before sending. The listener captures state, so the matching tab is marked 2 when
         // the reply arrives.
         _Loaded[state] = 1;
-        GuildJoinListProtocol protocol = (GuildJoinListProtocol)ProtocolFactory.Create((int)ProtocolID.GUILDJOIN_LIST_REQ);
+        GuildJoinListProtocol protocol = (GuildJoinListProtocol)ProtocolFactory.Create(server.ProtocolGameServer.GUILD_RECOMMEND_LIST);
         protocol.State = state;
         protocol.SetListener(() =>
         {

@@ -27,7 +27,7 @@ public class GuildJoinRequestPanel : BaseListPanel
                 return;
             }
 
-            SearchGuildProtocol protocol = (SearchGuildProtocol)ProtocolFactory.Create(Protocol.Guild_Search);
+            SearchGuildProtocol protocol = (SearchGuildProtocol)ProtocolFactory.Create(server.ProtocolGameServer.GUILD_SEARCH);
             protocol.Name = text;
             protocol.SetListener(() =>
             {
@@ -109,7 +109,7 @@ public class GuildJoinRequestPanel : BaseListPanel
         {
             case 0:
             {
-                JoinGuildProtocol protocol = (JoinGuildProtocol)ProtocolFactory.Create(Protocol.Guild_Join); 
+                JoinGuildProtocol protocol = (JoinGuildProtocol)ProtocolFactory.Create(server.ProtocolGameServer.GUILD_JOIN); 
                 protocol.GuildID = _Items[index].nGuildDBID;
                 protocol.SetListener(() =>
                 {

@@ -77,7 +77,7 @@ public class InfiniteManager
 		LoadedRank = 1;
 		m_pRanks.Clear();
 
-		InfiniteRankListProtocol protocol = (InfiniteRankListProtocol)ProtocolFactory.Create(PROTOCOL.INFINITE_RANK_LIST);
+		InfiniteRankListProtocol protocol = (InfiniteRankListProtocol)ProtocolFactory.Create(server.ProtocolGameServer.TOWER_RANK);
 		protocol.SetListener(() => {
 			LoadedRank = 2;
 			Singleton<SceneController>.Instance.RefreshView();
@@ -124,7 +124,7 @@ public class InfiniteManager
 	{	
 		Loaded = 1;
 		
-		InfiniteInfoProtocol protocol = (InfiniteInfoProtocol)ProtocolFactory.Create(PROTOCOL.INFINITE_INFO);
+		InfiniteInfoProtocol protocol = (InfiniteInfoProtocol)ProtocolFactory.Create(server.ProtocolGameServer.TOWER_INFO);
 		protocol.SetListener(() => {
 			Loaded = 2;
 			Singleton<SceneController>.Instance.RefreshView();
@@ -140,7 +140,7 @@ public class InfiniteManager
 		m_pRewardItem = null;
 		m_pRewardPet = null;
 		
-		InfiniteEntranceProtocol protocol = (InfiniteEntranceProtocol)ProtocolFactory.Create(PROTOCOL.INFINITE_ENTER);
+		InfiniteEntranceProtocol protocol = (InfiniteEntranceProtocol)ProtocolFactory.Create(server.ProtocolGameServer.TOWER_ENTER);
 		// The request uses a 1-based floor number, while floor and prCurrentFloor stay 0-based.
 		protocol.EnterFloor = floor + 1;
 		protocol.SetListener(() => {
@@ -151,7 +151,7 @@ public class InfiniteManager
 				prCurrentClearTime.SetValue(0);
 				m_pClears.Clear();
 
-				Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(1, "prefabs/menu/loading/loading_menu", (int)LOADING.INFINITE));					
+				Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(1, "prefabs/menu/loading/loading_menu", LoadingManager.STATE_LOADING_INFINITE));					
 
 				_InitTime();
 				
@@ -167,7 +167,7 @@ public class InfiniteManager
 		// the previous value.
 		_EndTime();
 
-		InfiniteResultProtocol protocol = (InfiniteResultProtocol)ProtocolFactory.Create(PROTOCOL.INFINITE_RESULT);
+		InfiniteResultProtocol protocol = (InfiniteResultProtocol)ProtocolFactory.Create(server.ProtocolGameServer.TOWER_END);
 
 		// Floor captured before the request so the listener branches on the floor just cleared.
 		int curFloor = prCurrentFloor.GetValue ();
@@ -195,7 +195,7 @@ public class InfiniteManager
 	{
 		_EndTime();
 
-		InfiniteResultProtocol protocol = (InfiniteResultProtocol)ProtocolFactory.Create(PROTOCOL.INFINITE_RESULT);
+		InfiniteResultProtocol protocol = (InfiniteResultProtocol)ProtocolFactory.Create(server.ProtocolGameServer.TOWER_END);
 
 		int curFloor = prCurrentFloor.GetValue();
 		// A failed run reports score 0 and no monster.
@@ -228,7 +228,7 @@ public class InfiniteManager
 		Singleton<SceneController>.Instance.AppendMenu(info);
 
 		// m_pClears is emptied on each StartGame, so this count covers only the current run.
-		ChattingManager.Instance.SendGuildHistory(SChatMessageType.InfiniteClearHistory, m_pClears.Count);
+		ChattingManager.Instance.SendGuildHistory(DataOffset.GUILD_REWARD_INFINITE, m_pClears.Count);
 	}
 	#endregion
 	

@@ -91,7 +91,7 @@ public class InfiniteResultProtocol : GameProtocol
         // RewardGold keeps whatever SetApplyGold returns for the new balance.
         RewardGold              = Inventory.Instance.SetApplyGold(_CurrentGold);
 
-        Singleton<MissionManager>.Instance.AddMission((int)MissionType.InfiniteMode);
+        Singleton<MissionManager>.Instance.AddMission(MissionManager.TYPE_COMPLETE_INFINITE);
         InfiniteManager.Instance.m_pClears.Add(_pClearInfo);
 	}
 

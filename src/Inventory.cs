@@ -284,7 +284,7 @@ public class Inventory
 
             if( null != hotkeyBar )
             {
-                hotkeyBar.RefreshBundle();
+                hotkeyBar.RefreshBundle(0);
             }
         }
 	}
@@ -648,7 +648,7 @@ public class Inventory
 		// toward the seed use mission. Gains are not counted.
 		int nResult = CAccountInfo.Seed - nSeed;
 
-		if (nResult > 0) Singleton<MissionManager>.Instance.AddMission((int)EMissionType.USE_SEED, nResult);
+		if (nResult > 0) Singleton<MissionManager>.Instance.AddMission(MissionManager.TYPE_USE_SEED, nResult);
 		CAccountInfo.Seed = nSeed;
 		if (nResult != 0) SystemManager.Instance.RefreshMoney();
 
@@ -705,7 +705,7 @@ public class Inventory
 		// counts toward the mission.
 		int nResult = pSlotInfo.nGold - nGold;
 
-		if (nResult > 0) Singleton<MissionManager>.Instance.AddMission((int)EMissionType.USE_GOLD, nResult);
+		if (nResult > 0) Singleton<MissionManager>.Instance.AddMission(MissionManager.TYPE_USE_GOLD, nResult);
 		pSlotInfo.nGold = nGold;
 		if (nResult != 0) SystemManager.Instance.RefreshMoney();
 
@@ -790,7 +790,7 @@ public class Inventory
 			{   // 확인
 				if (result == 0)
 				{   // 인벤 확장 프로토콜
-					ExpandProtocol pProtocol = (ExpandProtocol)ProtocolFactory.Create(ePROTOCOL.EXPAND_INVEN);
+					ExpandProtocol pProtocol = (ExpandProtocol)ProtocolFactory.Create(server.ProtocolGameServer.EXPAND_INVEN);
 					// ExpandType 1 expands items and 2 expands pets.
 					pProtocol.ExpandType	= 1;
 					pProtocol.ExpandIndex	= info.nIndex;
@@ -829,7 +829,7 @@ public class Inventory
 			{   // 확인
 				if (result == 0)
 				{   // 펫 인벤 확장 프로토콜
-					ExpandProtocol pProtocol = (ExpandProtocol)ProtocolFactory.Create(ePROTOCOL.EXPAND_INVEN);
+					ExpandProtocol pProtocol = (ExpandProtocol)ProtocolFactory.Create(server.ProtocolGameServer.EXPAND_INVEN);
 					pProtocol.ExpandType	= 2;
 					pProtocol.ExpandIndex	= info.nIndex;
 					pProtocol.SetListener(delegate()

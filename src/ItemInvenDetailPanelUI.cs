@@ -91,7 +91,7 @@ public class ItemInvenDetailPanelUI : MonoBehaviour
 		{
 			return;
 		}
-		var subProtocol = (ChangeOptionProtocol)ProtocolFactory.Create(ProtocolType.CHANGE_ITEM_OPTION);
+		var subProtocol = (ChangeOptionProtocol)ProtocolFactory.Create(server.ProtocolGameServer.ITEMOPTION_CHANGE);
 		subProtocol.ItemID = _pTargetItem.nDBID;
 		subProtocol.Index = index;
 		// The scroll is subtracted locally only after the server responds, then the same item is

@@ -210,7 +210,7 @@ public class LoadingManager {
 			cBattleChar.BattleChar_Load(1);
 			Singleton<SceneController>.Instance.ChangeScene("raid_scene");
 			
-			RoomStatusProtocol pProtocol = (RoomStatusProtocol)ProtocolFactory.Create (PROTOCOL.ROOM_STATUS);
+			RoomStatusProtocol pProtocol = (RoomStatusProtocol)ProtocolFactory.Create (server.ProtocolRaidServer.ROOM_STATUS);
 			pProtocol.Type = 5; //맵에 진입하였음
 			Singleton<RealTimeNetwork>.Instance.SendProtocol (pProtocol);
 			break;

@@ -72,7 +72,7 @@ public class LoginManager : Singleton<LoginManager>
         Application.Quit();
         // Analytics is sent after Quit is requested. Application.Quit does not end the frame
         // immediately, so the call still runs.
-        Singleton<AndroidHelper>.Instance.SendAnalytics((int)ANALYTICS_INDEX.QUIT, 0, string.Empty);
+        Singleton<AndroidHelper>.Instance.SendAnalytics(Define.ANALYTICS_EVNET_LOGOUT, 0, string.Empty);
     }
 
     /// <summary>
@@ -313,7 +313,7 @@ public class LoginManager : Singleton<LoginManager>
             if (protocol.Result == 0)
             {
                 Singleton<AndroidHelper>.Instance.CheckMemoryHack();
-                Singleton<AndroidHelper>.Instance.SendAnalytics((int)ANALYTICS_INDEX.LOGIN, protocol.LoginType, string.Empty);
+                Singleton<AndroidHelper>.Instance.SendAnalytics(Define.ANALYTICS_EVNET_LOGIN, protocol.LoginType, string.Empty);
 
                 // With no characters the player goes to character creation; otherwise the player
                 // goes to slot selection.
@@ -596,7 +596,7 @@ public class LoginManager : Singleton<LoginManager>
 
         // GameMode 초기화
         GameInfoManager pGame = GameInfoManager.Instance;
-        pGame.m_nGameMode = (int)GAME_MODE.DEFAULT;
+        pGame.m_nGameMode = GameInfoManager.GAMEMODE_NORMAL;
 
         pHero.Hero_Buff_Init();
         SkillManager.Instance.SetSkill_Init();

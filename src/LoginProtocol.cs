@@ -96,9 +96,9 @@ public class ChangeClassProtocol : GameProtocol
                 int category = Util.GetCategory(item.nCode);
                 int type = Util.GetType(item.nCode);
                 if (category != (int)eHANDLE_CATEGORY.WEAPON ||
-                    type != (int)eWEAPON_TYPE.MAIN) { continue; }
+                    type != DataType.EQUIP_WEAPON) { continue; }
 
-                int itemClass = DataUtil.GetInfo(item.nCode, (int)eITEM_INFO.Use_Hero);
+                int itemClass = DataUtil.GetInfo(item.nCode, DataOffset.EQUIP_CHAR);
                 if (prev != itemClass) { continue; }
 
                 // The item is changed in place while the inventory dictionary is enumerated; the
@@ -113,7 +113,7 @@ public class ChangeClassProtocol : GameProtocol
             QuestManager.Instance.System_QuestCheck();
 
             //send updatecharinfo
-            UpdateCharInfoProtocol updateProt = (UpdateCharInfoProtocol)ProtocolFactory.Create((int)eNetworkProtocol.EProt_UpdateCharInfo);
+            UpdateCharInfoProtocol updateProt = (UpdateCharInfoProtocol)ProtocolFactory.Create(server.ProtocolGameServer.UPDATE_CHARACTER);
             updateProt.Type = (int)eSTATUS_PROT_TYPE.EStatus_Prot_SaveTypes_Combat;
             GameNetwork.Instance.SendProtocol(updateProt);
         }

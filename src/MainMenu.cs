@@ -180,10 +180,10 @@ public class MainMenu : BaseMenu
             {
                 // When the pet system is closed, a popup explains why and the pet menu is not
                 // opened.
-                if( SystemManager.Instance.CheckSystemOpen( PVELocked.SYSTEM_PET ) == false )
+                if( SystemManager.Instance.CheckSystemOpen( TutorialController.KIND_LOTTERY_PET ) == false )
                 {
                     SystemClosedPopup popup = PopupController.Instance.AppendPopup( SystemClosedPopup.PATH ) as SystemClosedPopup;
-                    popup.InitializeDescription( PVELocked.SYSTEM_PET );
+                    popup.InitializeDescription( TutorialController.KIND_LOTTERY_PET );
                     return;
                 }
 

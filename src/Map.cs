@@ -1844,11 +1844,11 @@ public class Map
 				int subgubun = Util.GetType(nTypeCategory);
 				if (subgubun == ObjectCategory.MONSTER)
 				{
-					cMonster.Monster_Load(SceneChangeDatas.GAMEMODE_INVALID, nTypeCategory, nMonIndex, pData, nSkip);	
+					cMonster.Monster_Load(Define.LOAD_TYPE_ALL, nTypeCategory, nMonIndex, pData, nSkip);	
 				}
 				else if (subgubun == ObjectCategory.NPC)
 				{
-					cNpc.Npc_Load(SceneChangeDatas.GAMEMODE_INVALID, nTypeCategory, nNpcIndex, pData, nSkip);
+					cNpc.Npc_Load(Define.LOAD_TYPE_ALL, nTypeCategory, nNpcIndex, pData, nSkip);
 				}
 			}
 			else if (category == ObjectCategory.OBJECT)
@@ -2709,7 +2709,7 @@ public class Map
 					int nAngle = Util.Get_CalcuAngle(pMon.ptMon, pHero.ptHero, pMon.nAngle);
 					Set_TargetList(nAttacker, nAttackerIndex, pSkillTarget.pAttackInfo, pDamage, SkillTargetType.HERO, 0, nAngle);
 				}
-				for (int j = 0; j < GameConstants.MAX_BATTLE_COUNT; ++j)
+				for (int j = 0; j < BattleChar.MAX_BATTLECHAR_COUNT; ++j)
 				{
 					CBattleObj pChar = cBattleChar.m_pBattle[j];
 					if (MonSkillTarget_Check(pSkillTarget, pDamage, pChar.ptBattle))
@@ -2765,7 +2765,7 @@ public class Map
 				}
 				if (type == 7)
 				{
-					for (int j = 0; j < GameConstants.MAX_BATTLE_COUNT; ++j)
+					for (int j = 0; j < BattleChar.MAX_BATTLECHAR_COUNT; ++j)
 					{
 						CBattleObj pChar = cBattleChar.m_pBattle[j];
 						if (!pChar.bLive || pChar.nAction == LifeMotionType.DIE)

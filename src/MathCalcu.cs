@@ -561,8 +561,8 @@ public class MathCalcu {
 
 		int nSkillNo = pAttacker.pAttackInfo.nSkillNo;
 		
-		int nTypeNo = DataUtil.GetInfo(pAttacker.nCode, (int)EPetInfo.EPI_CODE);
-		int nType = DataUtil.GetInfo(nTypeNo, (int)EPetType.EPT_DATA4);
+		int nTypeNo = DataUtil.GetInfo(pAttacker.nCode, DataOffset.PET_MON_CODE);
+		int nType = DataUtil.GetInfo(nTypeNo, DataOffset.MONSTER_ATTACK_TYPE);
 		if(nType == 0) {
 			nBuffAdd = cPetSkillManager.Get_BuffTotalValue(pTargetPet, 0, 7);
 		}
@@ -615,7 +615,7 @@ public class MathCalcu {
 		
 		if(pTargetPet.nCurHP <= 0) {
 			pTargetPet.nCurHP = 0;
-			cPetBattle.SetActionList(pTargetPet, (int)EPetAction.EPA_DIE,  0, nTargetAngle);
+			cPetBattle.SetActionList(pTargetPet, Define.ACTIONLIST_KIND_DIE,  0, nTargetAngle);
 		}
 		else if(pTarget.nDamage > 0) {
 			// Only a landed plain attack raises the target's defensive rage. Skill hits apply only
@@ -624,7 +624,7 @@ public class MathCalcu {
 			if(nSkillNo == -1) {
 				cPetBattleManager.SetPetDefAngry(pTargetPet, pTarget);
 			}
-			cPetBattle.SetActionList(pTargetPet, (int)EPetAction.EPA_HIT,  0, nTargetAngle);
+			cPetBattle.SetActionList(pTargetPet, Define.ACTIONLIST_KIND_SHOT,  0, nTargetAngle);
 		}
 		else if(pTarget.nKind != 3){
 			// A zero-damage hit that was not a dodge, such as one scaled by zero rage, still
@@ -907,7 +907,7 @@ public class MathCalcu {
 		
 		int nExp = Monster.Instance.GetMonExp(pMon.nCode);
 		if(nMapType == 18 || nMapType == 14 || nMapType == 15 
-			|| nMapType == (int)EMapType.EDT_BATTLE ||nMapType == 16 || pMon.nAtt == (int)EMonAtt.EMA_NEUTRAL)
+			|| nMapType == Define.MAP_TYPE_PVP ||nMapType == 16 || pMon.nAtt == Monster.MONSTER_ATT_TRAP)
 		{
 			return false;
 		}
@@ -922,7 +922,7 @@ public class MathCalcu {
 	/// </summary>
 	public void Monster_Die_Setting(CTargetInfo pTarget, int nIndex, int nActionAngle, int nDamageAngle) {
 		CMonObj pMon = cMonster.m_pMon[nIndex];
-		int nType = DataUtil.GetInfo(pMon.nCode, (int)EMonsterType.EMCD_TYPE);
+		int nType = DataUtil.GetInfo(pMon.nCode, DataOffset.MONSTER_CLASS);
 
 		cAutoAttack.AutoAttackTarget_Init(pTarget);
 		
@@ -1313,7 +1313,7 @@ public class MathCalcu {
 			pTarget.nKind = (int)EBattleResult.EBR_MANA;
 			pTarget.nDamage = DamageValue_Calcu(nBuffType , nHeroTotalDamage, (int)nSkillNo, nSkillLevel);
 			cHeroAbilityManager.HeroMPChange(pTarget.nDamage);
-			cHero.Set_HeroEffect((int)EHeroEffect.EHE_GET_MANA);
+			cHero.Set_HeroEffect(Define.HEROEFFECT_KIND_MP);
 		}
 		else {
 			// Buff types that do not heal give kind 0 and 0 damage, and only apply the buff.
@@ -1909,7 +1909,7 @@ public class MathCalcu {
 	/// </summary>
 	public void Set_AttackEffect(int nAniNo, CPoint pt, int nHeight) {
 		int i=0;
-		for(;i<(int)EMapData.EMD_EFFECT;i++){
+		for(;i<Define.MAX_EFFECT_COUNT;i++){
 			CEffect pEffect = cMap.m_pEffect[i];
 			if(pEffect.bEffect) {
 				continue;
@@ -1918,7 +1918,7 @@ public class MathCalcu {
 			pEffect.pSpr 		= GameGlobal.m_pCommonSpr;
 			pEffect.nCode 		= 0;
 			pEffect.nIndex 		= -1;
-			pEffect.nLayer 		= (int)EDrawLayer.EDL_BATTLE_ASCPRITE;
+			pEffect.nLayer 		= Define.EFFECT_LAYER_OBJECT_FRONT;
 
 			Util.SetPoint(pEffect.ptPos, pt.x, pt.y - ((int)nHeight >> 1));
 			Util.SetPoint(pEffect.ptMove, 0, 0);
@@ -1935,17 +1935,17 @@ public class MathCalcu {
        cMap.SetMapShake(6, 0);
 
 		if(nKind == (int)EBattleResult.EBR_HIT || nKind == (int)EBattleResult.EBR_CRITICAL) {
-			cParticle.SetParticle((int)EParticleType.EPT_NORMAL
+			cParticle.SetParticle(Particle.PARTICLE_KIND_ATTACK
 					, 4
 					, (int)EParticleCode.EPC_EFFECT
-					, GameGlobal.m_pCommonSpr, (int)EParticleBitmapNo.EPBN_COUNT
+					, GameGlobal.m_pCommonSpr, Define.EFFECT_ANINO_ATTACK_PARTICLE
 					, pt, nHeight);
 		}
 
 		if(nKind == (int)EBattleResult.EBR_CRITICAL) {
 			// Criticals add effect 21 or 22 and reset the map zoom.
 			Set_AttackEffect(21 + Util.Rand(0, 1), pt, nHeight);
-			cMap.Set_MapZoomState((int)EMapZoom.EMZ_NORMAL);
+			cMap.Set_MapZoomState(Define.MAPZOOM_STATE_NORMAL);
 		}
 		Set_AttackEffect((int)ECommonSprIndex.ECSI_FACTORY1 + Util.Get_AngleToDir(nAngle), pt, nHeight);
 	}
@@ -1981,7 +1981,7 @@ public class MathCalcu {
 	}
 	
 	public void Set_MissEffect(CPoint pt, int nHeight) {
-		for(int i=0;i<(int)EMapData.EMD_EFFECT;i++){
+		for(int i=0;i<Define.MAX_EFFECT_COUNT;i++){
 			CEffect pEffect = cMap.m_pEffect[i];
 			if(pEffect.bEffect) {
 				continue;
@@ -1990,11 +1990,11 @@ public class MathCalcu {
 			pEffect.pSpr 		= GameGlobal.m_pWarSpr;
 			pEffect.nCode 		= 0;
 			pEffect.nIndex 		= -1;
-			pEffect.nLayer 		= (int)EDrawLayer.EDL_BATTLE_ASCPRITE;
+			pEffect.nLayer 		= Define.EFFECT_LAYER_OBJECT_FRONT;
 			
 			Util.SetPoint(pEffect.ptPos, pt.x, pt.y - ((int)nHeight >> 1));
 			Util.SetPoint(pEffect.ptMove, 0, 0);
-			pEffect.nAniNo 		= (int)EWarSprIndex.EWSI_MISS;
+			pEffect.nAniNo 		= Damage.WAR_ANINO_MISS;
 			pEffect.nAniCnt 	= pEffect.pSpr.pSprAni[pEffect.nAniNo].nCnt;
 			Util.FrameInfo_Init(pEffect.pFrameInfo);
 			pEffect.bEffect		= true;

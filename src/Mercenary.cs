@@ -215,7 +215,7 @@ public class Mercenary
         int sortIndex = 177;
         for (int i1 = 0; i1 < MAX_MERCE_COUNT; i1++)
 		{			
-			cMap.Set_ObjectSort_Info(cMap.m_pSort[sortIndex+i1], (int)OBJECT_TYPE.OBJECT_MERCE, 0, i1);
+			cMap.Set_ObjectSort_Info(cMap.m_pSort[sortIndex+i1], Define.OBJECT_TYPE_MERCE, 0, i1);
 			m_pMerce[i1].bLive = false;
 		}
 	}
@@ -246,7 +246,7 @@ public class Mercenary
 
 		int angle;
 		CPoint ptChar;
-		if (nOwnerType == (int)PKTGROUP.GNET_MYINFO_TYPE)
+		if (nOwnerType == Define.OWNER_TYPE_HERO)
 		{
 			CHeroObj pHero = cHero.m_pHero;
 			ptChar = pHero.ptHero;
@@ -270,7 +270,7 @@ public class Mercenary
 		// The index is reset so the first non-empty skill slot starts the sequence.
 		m_pMerce[nIndex].nCurSkillIndex = 0;
 		MerceSkill_Check(nIndex, angle);
-		cMap.Set_ObjectSort_Info((int)OBJECT_TYPE.OBJECT_MERCE, 0, nIndex, m_pMerce[nIndex].ptMerce);
+		cMap.Set_ObjectSort_Info(Define.OBJECT_TYPE_MERCE, 0, nIndex, m_pMerce[nIndex].ptMerce);
 		
 		m_pMerce[nIndex].nWidth  = 64;
 		m_pMerce[nIndex].nHeight = 90;
@@ -280,7 +280,7 @@ public class Mercenary
 		Set_MerceEffect(m_pMerce[nIndex].ptMerce, 103, (int)LAYER.LAYER_CLIENTUI);
 	
 		// 내 용병이면 
-		if (nOwnerType == (int)PKTGROUP.GNET_MYINFO_TYPE)
+		if (nOwnerType == Define.OWNER_TYPE_HERO)
 		{
 			nMerceState = 1;
 			nMerceFrame = 0;
@@ -373,7 +373,7 @@ public class Mercenary
 	//----------------------------------------------------------------------------
 	public int Merce_SkillAttack(int nIndex,  int nOwnerType, int nOwnerIndex)
 	{
-		int nMapCode = DataUtil.GetInfo(GameCommon.REF_MAP_INFO, 0, cMap.m_nCurMap, (int)MAP_INFO.MAP_CODE);
+		int nMapCode = DataUtil.GetInfo(DataCate.MAP, 0, cMap.m_nCurMap, DataOffset.MAP_TYPE);
 		CMerceAbility pMerceAbility = m_pMerceAbility[nIndex];
 		CMerceInfo pMerceInfo = pMerceAbility.pMerceInfo;
 
@@ -451,7 +451,7 @@ public class Mercenary
 		{
 			pAttackInfo.nSkillNo = -1;
 			pAttackInfo.nSkillLevel = 0;
-			pMerce.nAniNo = nAct[(int)MONS_ACT.MON_WALK] + nState;
+			pMerce.nAniNo = nAct[Define.ACTION_MOVE] + nState;
 			pMerce.pDashInfo.nDashDelay = 2;
 			// The dash marker is placed from the opposite angle, behind the helper. The delay of 2
 			// holds the first dash step for two DashDelay_Proc calls.
@@ -566,7 +566,7 @@ public class Mercenary
 	//----------------------------------------------------------------------------
 	public bool Merce_Moveable_Check(CMerceObj pMerce, CPoint pt, int nMoveType)
 	{
-		// A result of -1 means the tile is free. TILE_NOTMOVE always blocks. Any other attribute
+		// A result of -1 means the tile is free. TILE_ATT_NOTMOVEABLE always blocks. Any other attribute
 		// lets the helper pass during a pass-through attack frame, a dash or a dummy move, or when
 		// no monster stands on the point. The position changes only when true is returned.
 		int nAtt = cMap.GetTileAtt(pt, pMerce.ptMerce, -1);
@@ -578,7 +578,7 @@ public class Mercenary
 			return true;
 		}
 		
-		if (nAtt != Define.TILE_NOTMOVE)
+		if (nAtt != Define.TILE_ATT_NOTMOVEABLE)
 		{
             int pass = pMerce.pSpr.pSprAni[pMerce.nAniNo].pStateInfo[pMerce.pFrameInfo.nAniFrame].nPass;
             if (nMoveType == (int)MONSTER_MOVE.MONSTER_MOVE_ATTACK && pass == (int)FRAME_PASS.FRAME_PASS_ON ||
@@ -730,7 +730,7 @@ public class Mercenary
         CAttackInfo pAttackInfo = pMerce.pAttackInfo;
         CTargetRange pTargetRange = Util.SetTargetRange(pMerce.pSpr, pMerce.nAniNo, (int)pAttackInfo.nCurAttack);
 
-		for (int i1 = 0; i1 < (int)MAX_BATTLE.MAX_BATTLECHAR; i1++)
+		for (int i1 = 0; i1 < BattleChar.MAX_BATTLECHAR_COUNT; i1++)
 			Range_Battle_Check(nMerceIndex, pTargetRange, i1, pActionValue);
 	}
 
@@ -764,7 +764,7 @@ public class Mercenary
         CAttackInfo pAttackInfo = pMerce.pAttackInfo;
         CTargetRange pTargetRange = Util.SetTargetRange(pMerce.pSpr, pMerce.nAniNo, (int)pAttackInfo.nCurAttack);
 
-		for (int i1 = 0; i1 < (int)MAX_SUMMON_CHAR.MAX_SUMMON_COUNT; i1++)
+		for (int i1 = 0; i1 < CharSummon.MAX_CHARSUMMON_COUNT; i1++)
 			Range_Summon_Check(nMerceIndex, pTargetRange, i1, pActionValue);
 	}
 
@@ -1022,7 +1022,7 @@ public class Mercenary
 
 		// Afterimages are drawn from the last to the first. The final argument falls by 10 per
 		// frame, from 40 down to 0 at frame 4.
-		for (int i = (int)GameCommon.MAX_DASHEFFECT - 1; i >= 0; i--)
+		for (int i = Define.MAX_DASHEFFECT_COUNT - 1; i >= 0; i--)
 		{
 			CDashEffect pDashEffect = pMerce.pDashInfo.pDashEffect[i];
 			if (!pDashEffect.bEffect)
@@ -1069,7 +1069,7 @@ public class Mercenary
         int	clientPosX = pMerce.ptMerce.x - cMap.ptScreenStart.x;
         int clientPosY = pMerce.ptMerce.y - cMap.ptScreenStart.y;
 
-		cGraphics.Set_ZoomEffect((int)IMAGINGEFFECT.IMAGEFFECT_DIMED, clientPosX, clientPosY, 0, nZoomSize, nZoomSize, 100);
+		cGraphics.Set_ZoomEffect(Graphics.EFFECT_ZOOM_ALPHA, clientPosX, clientPosY, 0, nZoomSize, nZoomSize, 100);
 		cSprite.Sprite_draw(GameGlobal.m_pCommonSpr, null, 7, 0, clientPosX, clientPosY);
 		// The zoom setting is cleared right after the shadow so it does not affect later draws.
 		cGraphics.ZoomEffect_Init();

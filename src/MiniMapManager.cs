@@ -155,7 +155,7 @@ public class MiniMapManager
 		{
 			CPortal pPortal = cMap.m_pMapInfo.pPortal[i];
 			if (pPortal.nLinkMap < 0 || pPortal.pSpr == null) { continue; }
-			if (pPortal.nState == eMapMove.CLOSE) { continue; }
+			if (pPortal.nState == Define.PORTAL_STATE_CLOSE) { continue; }
 
 			int nX = nPosX + _RealZoomValue(pPortal.ptPortal.x, nZoom);
 			int nY = nPosY + _RealZoomValue(pPortal.ptPortal.y, nZoom);
@@ -193,7 +193,7 @@ public class MiniMapManager
 
 			// QuestAniFrame advances once per completed-quest NPC per draw, so the bob runs faster
 			// with more such NPCs. The offset cycles from -8 to -3, changing every 4 ticks.
-			if (pQuestState.nMainState == eQuestState.COMPLETE)	{ cSprite.Sprite_draw(pWarSpr, null, 13, 6 + nNo, nX, nY + ((QuestAniFrame++ / 4) % 6) - 8); }
+			if (pQuestState.nMainState == Npc.NPC_QUESTSTATE_COMPLETE)	{ cSprite.Sprite_draw(pWarSpr, null, 13, 6 + nNo, nX, nY + ((QuestAniFrame++ / 4) % 6) - 8); }
 			cGraphics.ZoomEffect_Init();
 		}
 	}
@@ -234,12 +234,12 @@ public class MiniMapManager
 			if (!pMon.bLive) { continue; }
             
 			CQuestState pQuestState = pMon.pQuestState;
-            int nBoss = DataUtil.GetInfo(pMon.nCode, eMonParam.IGNORE_WALL);
+            int nBoss = DataUtil.GetInfo(pMon.nCode, DataOffset.MONSTER_CLASS);
 			int nX = nPosX + _RealZoomValue(pMon.ptMon.x, nZoom);
 			int nY = nPosY + _RealZoomValue(pMon.ptMon.y, nZoom);
             
 			// Monster icons get no zoom effect. The quest icon takes precedence over frame 7.
-			if (pQuestState.nMainState == eQuestState.MISSIONING) { cSprite.Sprite_draw(pWarSpr, null, 13, 5 + nNo, nX, nY); } 
+			if (pQuestState.nMainState == Npc.NPC_QUESTSTATE_OPEN) { cSprite.Sprite_draw(pWarSpr, null, 13, 5 + nNo, nX, nY); } 
 			else if (nBoss == 3) { cSprite.Sprite_draw(pWarSpr, null, 13, 7 + nNo, nX, nY); }
 		}
 	}
@@ -252,7 +252,7 @@ public class MiniMapManager
 
 		if (nZoom == 100) 
 		{ 
-			cSprite.Sprite_draw(GameGlobal.m_pCommonSpr, null, eCommonSpr.MINI_MAP, 2, nX, nY);
+			cSprite.Sprite_draw(GameGlobal.m_pCommonSpr, null, Define.EFFECT_ANINO_HERODIR, 2, nX, nY);
 		} 
 		else 
 		{

@@ -77,7 +77,7 @@ public class ModFurnitureProtocol : GameProtocol
         // destroy instead resets the current map to -1.
         if (Type == 0)
         {
-            int nTheme = DataUtil.GetInfo(Furniture, (int)InfoDraft.TYPE);
+            int nTheme = DataUtil.GetInfo(Furniture, DataOffset.HOUSE_FURNITURE_TYPE);
             ChattingManager.Instance.SendGuildHistory((byte)GUILD_HISTORY_TYPE.FIN_BUILD, nTheme); //길드 히스토리
         }
         else

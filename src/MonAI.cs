@@ -26,6 +26,14 @@ public class MonAI
 	public const int MONAI_STATE_SUMMON			= 5;
 	public const int MONAI_STATE_ANGRY			= 6;
 	public const int MONAI_STATE_HELP			= 7;
+
+	public const int AI_STATE_IDLE				= MONAI_STATE_NORMAL;
+	public const int AI_STATE_SKILL_01			= MONAI_STATE_SKILL_FIRST;
+	public const int AI_STATE_SKILL_03			= MONAI_STATE_SKILL_THIRD;
+	public const int AI_STATE_SUMMON			= MONAI_STATE_SUMMON;
+	public const int AI_STATE_ANGRY				= MONAI_STATE_ANGRY;
+	public const int AI_STATE_ALLFOLLOW			= MONAI_STATE_HELP;
+	public const int AI_STATE_STONE				= 8;
 	//발동조건 %
 	public const int MONAI_PAGE_TYPE_HP			= 0;
 	public const int MONAI_PAGE_TYPE_TIME		= 1;
@@ -137,7 +145,7 @@ public class MonAI
 			{
 				// Returning here skips the cooldown reset, so a summon entry retries on the next
 				// tick.
-				if( pMon.nState != (int) MAP_OBJECT.MAP_MAN)
+				if( pMon.nState != Monster.MONSTER_STATE_FOLLOW)
 					return;
 
 				pMon.nSummonMon		= DataUtil.GetInfo( pMonAI.nCode, 7);

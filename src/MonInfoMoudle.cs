@@ -105,7 +105,7 @@ public class MonInfoMoudle : MonoBehaviour // FieldLayer 하위 UI 정리 {MonIn
     //--------------------------------------------------------------------------------------------------
     void _OnRefreshGauge(CMonObj pMon)
     {
-        int maxHp = cMonster.GetAbilityValue(pMon, ABILITY.TOTAL_MAXHP);
+        int maxHp = cMonster.GetAbilityValue(pMon, (int)EMonsterBasicValue.EMBV_HP);
         ObjHpGauge.SetValue(pMon.nCurHP, maxHp);
     }
 }

@@ -1248,7 +1248,7 @@ public class Monster
 					break;
 				}
 			}
-			cMap.Set_Effect( GameGlobal.m_pCommonSpr , BackEffect.EFFECT_SUMMON_READY_MOTION , 430 , ptSummon[i] );
+			cMap.Set_Effect( GameGlobal.m_pCommonSpr , Define.EFFECT_LAYER_OBJECT_BACK , 430 , ptSummon[i] );
 		}
 	}
 	

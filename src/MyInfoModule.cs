@@ -224,7 +224,7 @@ public class MyInfoModule : MonoBehaviour
         }
 
         // 스킬버프 쿨타임
-        for (int i = 0; i < (int)FUNCTION_BUFF.D_MAXNUM; ++i)
+        for (int i = 0; i < Define.MAX_FUNCBUFF_COUNT; ++i)
         {
             if (index >= ImgBuff.Length)
                 return;
@@ -322,7 +322,7 @@ public class MyInfoModule : MonoBehaviour
         if (this.TxtHellMode == null)
             return;
 
-        if (GameGlobal.m_pSlotInfo.prDifficulty.GetValue() == (int)HELLMODE_STATE.BASIC)
+        if (GameGlobal.m_pSlotInfo.prDifficulty.GetValue() == (int)eDIFFICULTY.EDifficulty_Easy)
             this.TxtHellMode.gameObject.SetActive(false);
         else this.TxtHellMode.gameObject.SetActive(true);
     }

@@ -530,9 +530,9 @@ public class Particle
             if (!pParticle.bEffect)
                 continue;
 
-            // Layers at or above DRAW_LAYER_OBJECT hold positions that are drawn as-is. Lower
+            // Layers at or above EFFECT_LAYER_MOST_FRONT hold positions that are drawn as-is. Lower
             // layers hold world positions and are shifted by the screen start.
-            if (pParticle.nLayer >= (int)CGameClient.LayerType.DRAW_LAYER_OBJECT)
+            if (pParticle.nLayer >= Define.EFFECT_LAYER_MOST_FRONT)
             {
                 nPosX = pParticle.ptPos.x;
                 nPosY = pParticle.ptPos.y;

@@ -123,7 +123,7 @@ public class PetBattleInfoPanel : BaseListPanel
             {
                 pPvpInfo.nRewardCount = 0;
                 pPvpInfo.nRewardGrade++;
-                if (pPvpInfo.nRewardGrade >= DataUtil.GetCount(30, (int)DATA_REWARD_PVP.LIST_NUM))
+                if (pPvpInfo.nRewardGrade >= DataUtil.GetCount(30, DataType.PLAY_REWARD_PETBATTLE))
                 {
                     pPvpInfo.nRewardGrade = 0;
                 }

@@ -134,7 +134,7 @@ public class PetCollectionHelper
 		{
 			_CollectList.Add(code);
 
-			MissionManager.Instance.AddMission((int)MissionData.MISSION_TYPE.COLLECT_PET_INFO, 1, true);
+			MissionManager.Instance.AddMission(MissionManager.TYPE_PET_COLLECT, 1, true);
 		}
 	}
 

@@ -85,15 +85,15 @@ public class PetDungeonListMenu : BaseMenu
 				}
 				
 				pop.AddListener((result) => {
-					if (result == BasePopup.RESULT_YES) {
-						EnterDungeonProtocol protocol = (EnterDungeonProtocol)ProtocolFactory.Create(MessageProtocol.EnterDungeon);
+					if (result == ConfirmPopup.RESULT_YES) {
+						EnterDungeonProtocol protocol = (EnterDungeonProtocol)ProtocolFactory.Create(server.ProtocolGameServer.DUNGEON_ENTER);
 						protocol.DungeonCode = dungeonCode;
 						// The dungeon is entered and the mission counted only after the server
 						// reports success; any other result is ignored silently.
 						protocol.SetListener( () => {
 							if (protocol.Result == (int)MessageResult.Success) {
 								DungeonManager.Instance.DoEntrance(dungeonCode);
-								MissionManager.Instance.AddMission((int)MISSION_TYPE.COUNT_PETDUNGEON, 1);
+								MissionManager.Instance.AddMission(MissionManager.TYPE_ENTER_PETISLAND, 1);
 							}
 						} );
 						GameNetwork.Instance.SendProtocol( protocol );

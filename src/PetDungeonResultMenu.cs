@@ -190,8 +190,8 @@ public class PetDungeonResultMenu : BaseMenu
 			pop.SetTitle( Lean.LeanLocalization.GetText("DT_POPUP_BUY_TITLE") );
 			pop.SetDescription( string.Format(Lean.LeanLocalization.GetText("FM_BUY_USE_SEED"), ADD_REWARD_SEED) );
 			pop.AddListener((result) => {
-				if (result == BasePopup.RESULT_YES) {
-					OneMorePetProtocol protocol = (OneMorePetProtocol)ProtocolFactory.Create(MessageProtocol.OneMorePet);
+				if (result == ConfirmPopup.RESULT_YES) {
+					OneMorePetProtocol protocol = (OneMorePetProtocol)ProtocolFactory.Create(server.ProtocolGameServer.DUNGEON_ADD_PET_LOTTERY);
 					protocol.DungeonCode = _DungeonCode;
 					protocol.SetListener(()=>{
 						if (protocol.Result == (int)MessageResult.Success) {

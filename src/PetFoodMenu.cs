@@ -226,7 +226,7 @@ public class PetFoodMenu : BaseListMenu
             return;
         }
 
-        RaisePetProtocol protocol = (RaisePetProtocol)ProtocolFactory.Create(Protocol.CMD_PET_STRENGTHEN);
+        RaisePetProtocol protocol = (RaisePetProtocol)ProtocolFactory.Create(server.ProtocolGameServer.PET_FOOD);
         protocol.DBID = _TargetID;
         protocol.Code = _FoodCode;
         protocol.Count = _FoodCount;

@@ -97,7 +97,7 @@ public class PetGrowManager
 		m_bSuccess = false;
 
 		// 서버 응답을 대기하는 팝업을 생성.
-		ChangeMenuInfo info = new ChangeMenuInfo(ChangeMenuInfo.CHANGE_APPEND, PathInfo.RESULT_PETGROW);
+		ChangeMenuInfo info = new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, PathInfo.RESULT_PETGROW);
 		info.Data = new Dictionary<int, string>();
 		info.Data.Add((int)GrowPetResultMenu.DataType.GROW_PET_MODE, ((int)GrowPetResultMenu.GrowType.ENCHANT_PET).ToString());
 		info.Data.Add((int)GrowPetResultMenu.DataType.ENCHANT_BEFORE, targetPet.nDBID.ToString());
@@ -110,13 +110,13 @@ public class PetGrowManager
 		SceneController.Instance.AppendMenu(info);
 
 		// 서버에 강화 요청.
-		EnchantPetProtocol cNetSend = (EnchantPetProtocol)ProtocolFactory.Create((int)PROTOCOLS.EnchantPet);
+		EnchantPetProtocol cNetSend = (EnchantPetProtocol)ProtocolFactory.Create(server.ProtocolGameServer.PET_ENCHANT);
 		cNetSend.TargetID = targetPet.nDBID;
 		cNetSend.MaterialIDS.AddRange(materials);
 		cNetSend.SetListener(() =>
 		{
 			// Only a Success result sets the flags and refreshes. Nothing else is done on failure.
-			if (cNetSend.Result == (int)PROTOCOLS.OperationResultCode.Success)
+			if (cNetSend.Result == 0)
 			{
 				m_bComplete = true;
 				m_bSuccess = true;
@@ -166,7 +166,7 @@ public class PetGrowManager
 		m_bSuccess = false;
 
 		// 서버 응답을 대기하는 팝업을 생성.
-		ChangeMenuInfo info = new ChangeMenuInfo(ChangeMenuInfo.CHANGE_APPEND, PathInfo.RESULT_PETGROW);
+		ChangeMenuInfo info = new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, PathInfo.RESULT_PETGROW);
 		info.Data = new Dictionary<int, string>();
 		info.Data.Add((int)GrowPetResultMenu.DataType.GROW_PET_MODE, ((int)GrowPetResultMenu.GrowType.COMPOSE_PET).ToString());
 		info.Data.Add((int)GrowPetResultMenu.DataType.BEFORE_PET, targetPet.nDBID.ToString());
@@ -174,12 +174,12 @@ public class PetGrowManager
 		SceneController.Instance.AppendMenu(info);
 
 		// 서버에 합성 요청.
-		ComposePetProtocol cNetSend = (ComposePetProtocol)ProtocolFactory.Create((int)PROTOCOLS.ComposePet);
+		ComposePetProtocol cNetSend = (ComposePetProtocol)ProtocolFactory.Create(server.ProtocolGameServer.PET_COMPOSE);
 		cNetSend.TargetID = targetPet.nDBID;
 		cNetSend.MaterialID = materialPet.nDBID;
 		cNetSend.SetListener(() =>
 		{
-			if (cNetSend.Result == (int)PROTOCOLS.OperationResultCode.Success)
+			if (cNetSend.Result == 0)
 			{
 				m_bComplete = true;
 				m_bSuccess = true;
@@ -253,7 +253,7 @@ public class PetGrowManager
 		m_bSuccess = false;
 
 		// 서버 응답을 대기하는 팝업을 생성.
-		ChangeMenuInfo info = new ChangeMenuInfo(ChangeMenuInfo.CHANGE_APPEND, PathInfo.RESULT_PETGROW);
+		ChangeMenuInfo info = new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, PathInfo.RESULT_PETGROW);
 		info.Data = new Dictionary<int, string>();
 		info.Data.Add((int)GrowPetResultMenu.DataType.GROW_PET_MODE, ((int)GrowPetResultMenu.GrowType.EVOLUTION_PET).ToString());
 		info.Data.Add((int)GrowPetResultMenu.DataType.BEFORE_PET, targetPet.nDBID.ToString());
@@ -261,12 +261,12 @@ public class PetGrowManager
 		SceneController.Instance.AppendMenu(info);
 
 		// 서버에 상승 요청.
-		EvolutionPetProtocol cNetSend = (EvolutionPetProtocol)ProtocolFactory.Create((int)PROTOCOLS.EvolutionPet);
+		EvolutionPetProtocol cNetSend = (EvolutionPetProtocol)ProtocolFactory.Create(server.ProtocolGameServer.PET_EVOLUTION);
 		cNetSend.TargetID = targetPet.nDBID;
 		cNetSend.MaterialID = materialPet.nDBID;
 		cNetSend.SetListener(() =>
 		{
-			if (cNetSend.Result == (int)PROTOCOLS.OperationResultCode.Success)
+			if (cNetSend.Result == 0)
 			{
 				m_bComplete = true;
 				m_bSuccess = true;
@@ -312,7 +312,7 @@ public class PetGrowManager
 		m_bSuccess = false;
 
 		// 서버 응답을 대기하는 팝업을 생성.
-		ChangeMenuInfo info = new ChangeMenuInfo(ChangeMenuInfo.CHANGE_APPEND, PathInfo.RESULT_PETGROW);
+		ChangeMenuInfo info = new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, PathInfo.RESULT_PETGROW);
 		info.Data = new Dictionary<int, string>();
 		info.Data.Add((int)GrowPetResultMenu.DataType.GROW_PET_MODE, ((int)GrowPetResultMenu.GrowType.TRANSCEND_PET).ToString());
 		info.Data.Add((int)GrowPetResultMenu.DataType.BEFORE_PET, targetPet.nDBID.ToString());
@@ -320,12 +320,12 @@ public class PetGrowManager
 		SceneController.Instance.AppendMenu(info);
 
 		// 서버에 초월 요청.
-		TranscendPetProtocol cNetSend = (TranscendPetProtocol)ProtocolFactory.Create((int)PROTOCOLS.TranscendPet);
+		TranscendPetProtocol cNetSend = (TranscendPetProtocol)ProtocolFactory.Create(server.ProtocolGameServer.PET_TRANSCENDENCE);
 		cNetSend.TargetID = targetPet.nDBID;
 		cNetSend.MaterialID = materialPet.nDBID;
 		cNetSend.SetListener(() =>
 		{
-			if (cNetSend.Result == (int)PROTOCOLS.OperationResultCode.Success)
+			if (cNetSend.Result == 0)
 			{
 				m_bComplete = true;
 				m_bSuccess = true;

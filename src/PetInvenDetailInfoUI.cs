@@ -46,7 +46,7 @@ public class PetInvenDetailInfoUI : MonoBehaviour
         for (int i = 0; i < ObjsAbilityInfoUI.Length; ++i)
         {
             int                nValue = PetManager.Instance.Get_PetInfo_Total(pet, PetManager.AbilityOffset[i]);
-            int nElementCode   = DataUtil.GetInfo(pet.nMonsterCode, (int)MONSTER_ATTRIBUTE.ELEMENT);
+            int nElementCode   = DataUtil.GetInfo(pet.nMonsterCode, DataOffset.MONSTER_ELEMENTS);
             if (i == 0)
             {
                 ObjsAbilityInfoUI[i].RefreshInfo(nElementCode, nValue);

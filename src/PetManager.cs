@@ -179,8 +179,8 @@ public class PetManager
 		// If the pet is already in this slot, no request is sent.
 		if (pPetInfo.nEquipCombat == equipIndex) return;
 
-		EquipPetProtocol cNetSend = (EquipPetProtocol)ProtocolFactory.Create((int)PROTOCOLS.EquipPetProtocol);
-		cNetSend.Type = (int)PROTOCOLS.PetEventType.Combat;
+		EquipPetProtocol cNetSend = (EquipPetProtocol)ProtocolFactory.Create(server.ProtocolGameServer.PET_EQUIP);
+		cNetSend.Type = EquipPetProtocol.TYPE_COMBAT;
 		cNetSend.DBID = pPetInfo.nDBID;
 		cNetSend.Slot = equipIndex;
 		cNetSend.SetListener(() =>
@@ -196,8 +196,8 @@ public class PetManager
 		// A pet that is not equipped sends nothing. Slot -1 is the release request.
 		if (pPetInfo.nEquipCombat < 0) return;
 
-		EquipPetProtocol cNetSend = (EquipPetProtocol)ProtocolFactory.Create((int)PROTOCOLS.EquipPetProtocol);
-		cNetSend.Type = (int)PROTOCOLS.PetEventType.Combat;
+		EquipPetProtocol cNetSend = (EquipPetProtocol)ProtocolFactory.Create(server.ProtocolGameServer.PET_EQUIP);
+		cNetSend.Type = EquipPetProtocol.TYPE_COMBAT;
 		cNetSend.DBID = pPetInfo.nDBID;
 		cNetSend.Slot = -1;
 		cNetSend.SetListener(() =>
@@ -216,7 +216,7 @@ public class PetManager
 	public void SellPet(CPetInfo pet)
 	{
 		if (pet == null) return;
-		SellProtocol cNetSend = (SellProtocol)ProtocolFactory.Create((int)PROTOCOLS.SellProtocol);
+		SellProtocol cNetSend = (SellProtocol)ProtocolFactory.Create(server.ProtocolGameServer.SELL_ITEM);
 		cNetSend.Code = pet.Code;
 		cNetSend.Count = 1;
 		cNetSend.DBID = pet.nDBID;
@@ -232,7 +232,7 @@ public class PetManager
 		// A null or empty list sends no request.
 		if (pets == null || pets.Count == 0) return;
 
-		MultiSellProtocol cNetSend = (MultiSellProtocol)ProtocolFactory.Create((int)PROTOCOLS.MultiSellProtocol);
+		MultiSellProtocol cNetSend = (MultiSellProtocol)ProtocolFactory.Create(server.ProtocolGameServer.MULTI_SELL);
 		cNetSend.Type = (int)MultiSellProtocol.SendType.Pet;
 		cNetSend.DBIDs = pets;
 		cNetSend.SetListener(() =>
@@ -279,7 +279,7 @@ public class PetManager
 
 	public static int LevelUpExp(int level)
 	{
-		return DataUtil.GetInfo(DataUtil.PET_LEVEL, 1, level, PetLevel.EXP);
+		return DataUtil.GetInfo(DataUtil.PET_LEVEL, 1, level, DataOffset.EXP_VALUE);
 	}
 
 	// 펫에 경험치 부여 - 업데이트도 해줌...
@@ -339,7 +339,7 @@ public class PetManager
 	{
 		// The bonus is rebuilt from scratch over every equip slot on each call.
 		m_pPetBonus.Initialize();
-		for (int i = 0; i < PetSettings.LIMIT_PET_SLOT_COUNT; ++i)
+		for (int i = 0; i < Inventory.MAX_EQUIP_PET_SLOT; ++i)
 		{
 			CPetInfo petInfo = cInventory.GetNormalEquipPet(i);
 			if (petInfo == null)
@@ -349,7 +349,7 @@ public class PetManager
 
 		// 이전 스코어보다 높으면 알림으로 보낸다.
 		if (!bFirst && GetPetScore() > GetPetOldScore())
-			NotificationManager.ChangeStatus(NotificationType.PetUpgrade, true);
+			NotificationManager.ChangeStatus(NotificationManager.TYPE_PET_BONUS, true);
 	}
 
 	public int GetPetBonus() { return m_pPetBonus.GetBonusValue(); }				// 펫 옵션

@@ -467,7 +467,7 @@ public class PetNormalPanel : BaseInvenPanel
                 confirmPopup.AddListener(new BasePopup.OnResultPopup((int result) =>
                 {
                     // Only a confirmed choice sells; the pet is read when the popup closes.
-                    if (result == ConfirmPopup.CONF_YES)
+                    if (result == ConfirmPopup.RESULT_YES)
                     {
                         cPetManager.SellPet(pSelectPet);
                     }

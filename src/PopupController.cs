@@ -61,6 +61,11 @@ public class PopupController : MonoBehaviour
 		return popup;
 	}
 
+	public T AppendPopup<T>(string path) where T : BasePopup
+	{
+		return (T)AppendPopup(path);
+	}
+
 	/// <summary>
 	/// 팝업 prefab을 로드하고 Instantiate하여 화면에 띄우고.
 	/// </summary>

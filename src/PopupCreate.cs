@@ -58,11 +58,11 @@ public class PopupCreate
 		}
 
         //! 마을로 이동이 가능한 시스템 오픈 조건 체크(Town)
-        if (!SystemManager.Instance.CheckSystemOpen(EClosedTypeValue.CONTENT_TOWN))
+        if (!SystemManager.Instance.CheckSystemOpen(TutorialController.KIND_WAYPOINT))
         {
             // While town content is locked, the system-closed notice replaces the warp popup.
             SystemClosedPopup popup = (SystemClosedPopup)PopupController.Instance.AppendPopup("prefabs/popup/etc/systemclosed_popup");
-            popup.InitializeDescription(EClosedTypeValue.CONTENT_TOWN);
+            popup.InitializeDescription(TutorialController.KIND_WAYPOINT);
             return;
         }
 
@@ -85,7 +85,7 @@ public class PopupCreate
 	/// </summary>
 	/// <param name="nType">골드 : 0, 기운 : 1, 금지 : 2, 메달 : 3, 아이템 : 4</param>
 	/// <param name="nCode">itemcode (실버, 기운, 금지, 메달 제외)</param>
-	public void CreateNotEnoughPopup(int nType, int nCode, string desc = null)
+	public void CreateNotEnoughPopup(int nType, int nCode = 0, string desc = null)
 	{
 		// The alert is opened before nType is checked. A type outside 0–4 still shows it, with an
 		// untouched title and an empty description.

@@ -208,6 +208,6 @@ public class PotionShopMenu : BaseListMenu {
         // 12 = 600 gold.
         int nItemCode = DataUtil.GetInfo(11, 2, _SelectIndex, 2);
 
-        BtnBuy.Refresh((int)CurrencyType.Gold, nItemCode * _CurrentCount);
+        BtnBuy.Refresh(BuyButtonUI.TYPE_GOLD, nItemCode * _CurrentCount);
     }
 }

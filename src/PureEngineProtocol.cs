@@ -94,6 +94,6 @@ public class PureEngineProtocol : GameProtocol
         }
 
         // The refine mission counts every use, whichever type was sent.
-        Singleton<MissionManager>.Instance.AddMission((int)eMissionType.Pure, 1, true);
+        Singleton<MissionManager>.Instance.AddMission(MissionManager.TYPE_USE_PURE_ENGINE, 1, true);
 	}
 }

@@ -100,6 +100,6 @@ public class PvpEntranceProtocol : GameProtocol
         charInfo.ConvertFromServer(_Equips);
         charInfo.ConvertFromServer(_SkillInfo);
 
-        Singleton<MissionManager>.Instance.AddMission((int)eMissionType.Pvp, 1, true);
+        Singleton<MissionManager>.Instance.AddMission(MissionManager.TYPE_ENTER_PVP, 1, true);
 	}
 }

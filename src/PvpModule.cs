@@ -39,7 +39,7 @@ public class PvpModule : MonoBehaviour
         HeroAbilityManager.Instance.SetAbility();
         BattleManager.Instance.SetAbility(pBattle);
         // Grade icons are shown only in arena mode; other PVP types hide both.
-        if (PvpState.Type == (int)PVPMODE.PVP_PVP)// 아레나
+        if (PvpState.Type == PvpState.TYPE_INDIVIDUAL)// 아레나
         {
             ImgHeroGrade.sprite = pIcon.GetPvpGradeIcon(PvpManager.Instance.m_pMyPvpInfo.nGrade);
             ImgBattleGrade.sprite = pIcon.GetPvpGradeIcon(pBattle.pCharInfo.nGrade);

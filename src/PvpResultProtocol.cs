@@ -83,6 +83,6 @@ public class PvpResultProtocol : GameProtocol
 
         // Only wins advance the PvP win mission; every result changes the score.
         if(PvpWin == WIN)
-            Singleton<MissionManager>.Instance.AddMission((int)eMissionType.PvpWin, 1, true);
+            Singleton<MissionManager>.Instance.AddMission(MissionManager.TYPE_WIN_PVP, 1, true);
     }
 }

@@ -56,7 +56,7 @@ public class PvpResultsListItem : MonoBehaviour
 
         // Grade icon and tier appear only in BATTLE mode; in other modes both are hidden and never
         // re-shown by this method.
-        if (PvpState.Type == (int)PvpClient.TYPE.BATTLE)
+        if (PvpState.Type == PvpState.TYPE_INDIVIDUAL)
         {
             ImgGrade.sprite = iconPool.GetPvpGradeIcon(item.nRankGrade);
             TxtGrade.text = Util.ChangeGradeToTier(item.nRankGrade);

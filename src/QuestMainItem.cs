@@ -91,7 +91,7 @@ public class QuestMainItem : MonoBehaviour
         _CurrentIndex = nIndex;
 
         // The face comes from the quest's NPC entry, read before the other fields.
-        _SetFace(DataUtil.GetInfo(info.nCode, ACTION_TABLE.QUEST_NPC_NO));
+        _SetFace(DataUtil.GetInfo(info.nCode, DataOffset.QUEST_STARTNPC));
 
         int nCode= info.nCode;
 
@@ -158,17 +158,17 @@ public class QuestMainItem : MonoBehaviour
         int nFaceNo = -1;
         if (nType == ACTION_NPC)
         {
-            nFaceNo = DataUtil.GetInfo(nCode, NPC_TABLE.FACE_ID);
+            nFaceNo = DataUtil.GetInfo(nCode, DataOffset.NPC_FACE);
         }
         else if (nType == ACTION_MONSTER)
         {            
-            nFaceNo = DataUtil.GetInfo(nCode, MONSTER_TABLE.FACE);
+            nFaceNo = DataUtil.GetInfo(nCode, DataOffset.MONSTER_FACE);
         }
         else // ACTION_PC
         {
             // Anything not an NPC or a monster uses the player class portrait; the class is
             // 1-based, hence the minus one.
-            nFaceNo = DataUtil.GetInfo(CHARACTERINFO_TABLE.CHARACTERINFO, 0, GameGlobal.m_pSlotInfo.nClass - 1, CHARINFO_TABLE.SMALLIMG);
+            nFaceNo = DataUtil.GetInfo(DataCate.UNIT, 0, GameGlobal.m_pSlotInfo.nClass - 1, DataOffset.CHARACTER_FACE);
         }
 
         _CurrentFaceNo = Util.GetNo(nFaceNo);

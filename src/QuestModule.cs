@@ -139,14 +139,14 @@ public class QuestModule : MonoBehaviour
 
         // The quest's required level; if it is above the player's level, the first description
         // line turns red.
-        int nLevel = DataUtil.GetInfo(pQuest.nCode, (int)REWARD_OPTION.QUEST_LEVEL);
+        int nLevel = DataUtil.GetInfo(pQuest.nCode, DataOffset.QUEST_LEVEL);
         int nUserLevel = GameGlobal.m_pSlotInfo.prLevel.GetValue();
 
         // Fills name and desc before they are read; desc is expected to hold at least two lines.
         cQuestManager.SetQuestTextInfo(pQuest);
         this.TxtMainQuestName.text = pQuest.name;
 
-        if (pQuest.nState == (int)STATUS_STATE.ACTIVE)
+        if (pQuest.nState == QuestManager.QUESTSTATE_ACTION)
         {
             TxtMainQuestDesc.text = string.Format("{0}({1})\n<color={2}>{3}</color>", pQuest.desc[0], LeanLocalization.GetText("UI_TEXT_992"), COLOR_PALYING, pQuest.desc[1]);
         }
@@ -175,7 +175,7 @@ public class QuestModule : MonoBehaviour
         cQuestManager.SetQuestTextInfo(pQuest);
         this.TxtSubQuestName.text = pQuest.name;
 
-        if (pQuest.nState == (int)STATUS_STATE.ACTIVE)
+        if (pQuest.nState == QuestManager.QUESTSTATE_ACTION)
         {
             TxtSubQuestDesc.text = string.Format("{0}({1})\n<color={2}>{3}</color>", pQuest.desc[0], LeanLocalization.GetText("UI_TEXT_992"), COLOR_PALYING, pQuest.desc[1]);
         }

@@ -31,9 +31,9 @@ public class ReceivePlayRewardProtocol : GameProtocol
     {
         // Any type other than TYPE_PVP is logged as a pet battle reward.
         if (Type == TYPE_PVP)
-            ChattingManager.Instance.SendGuildHistory(GuildHistory.Type.PVP_REWARD_MEDAL, 1);
+            ChattingManager.Instance.SendGuildHistory(DataOffset.GUILD_REWARD_PVP, 1);
         else
-            ChattingManager.Instance.SendGuildHistory(GuildHistory.Type.PETBATTLE_REWARD_MEDAL, 1);
+            ChattingManager.Instance.SendGuildHistory(DataOffset.GUILD_REWARD_PETBATTLE, 1);
 
         GuildManager.Instance.SetApplyGuildMedal(_CurrentMedal);
     }

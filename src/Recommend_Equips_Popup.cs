@@ -186,11 +186,11 @@ public class RecommendEquipsPopup : BaseListPopup
     private void _SendProtocol(CItem item)
     {
         // 착용
-        EquipItemProtocol equipItemProtocol = ProtocolFactory.Create(Protocol.CSEquipItem) as EquipItemProtocol;
+        EquipItemProtocol equipItemProtocol = ProtocolFactory.Create(server.ProtocolGameServer.ITEM_EQUIP) as EquipItemProtocol;
         equipItemProtocol.ItemID = item.nDBID;
         equipItemProtocol.SetListener(() =>
         {
-            if (equipItemProtocol.Result == ErrorCode.None)
+            if (equipItemProtocol.Result == GameProtocol.RESULT_SUCCESS)
             {
                 // The head of the list is removed only after a success, then the next item is
                 // sent, so requests run one after another. On a failure the chain stops and

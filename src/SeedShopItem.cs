@@ -278,7 +278,7 @@ public class SeedShopItem : MonoBehaviour
     }
     void _RefreshCostume(CSeedShopItemInfo info)
     {
-        int _enhance = DataUtil.GetInfo(info.nCode, (int)Constant_DB_Mystery.ENHANCE);
+        int _enhance = DataUtil.GetInfo(info.nCode, DataOffset.SEEDSHOP_ITEM_GRADE);
 
         // 이름 표시
         TxtTitle.text = DataUtil.GetText(info.nItemCode, 0);

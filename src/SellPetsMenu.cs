@@ -191,7 +191,7 @@ public class SellPetsMenu : BaseInvenMenu {
         // ~ 샤샤샥 골드를 드립니다~
         popup.AddListener(new BasePopup.OnResultPopup((int result) =>
         {
-            if (result == ConfirmPopup.CONF_YES)
+            if (result == ConfirmPopup.RESULT_YES)
             {
                 // The total is cleared on confirm; a refresh clears the selection list.
                 nCurrentTotalCost = 0;

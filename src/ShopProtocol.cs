@@ -436,7 +436,7 @@ public class SpecialStoreBuyProtocol : GameProtocol
 		{
 			case 1:
                 {
-                    CItemList item = Inventory.Instance;
+                    Inventory item = Inventory.Instance;
 
                     CItem itemData = item.GetNewItem();
                     itemData.ConvertFromServer(_EquipItem);
@@ -459,7 +459,7 @@ public class SpecialStoreBuyProtocol : GameProtocol
 
 			case 2 :
                 {
-                    CItemList item = Inventory.Instance;
+                    Inventory item = Inventory.Instance;
 
                     item.AddFuncItem(_FuncItem.Code, _FuncItem.cnt);
 
@@ -471,7 +471,7 @@ public class SpecialStoreBuyProtocol : GameProtocol
 
 			case 3 :
                 {
-                    CItemList item = Inventory.Instance;
+                    Inventory item = Inventory.Instance;
 
                     CPetInfo petInfo = item.GetNewPet();
                     petInfo.ConvertFromServer(_PetItem);

@@ -131,10 +131,10 @@ public class SlotScene : MonoBehaviour
 	{
 		switch(et)
 		{
-		case SlotItem.EVT_SELECT:
+		case SlotItem.EVENT_ACTIVE:
 			_ChangeSelect(index);
 			break;
-		case SlotItem.EVT_DELETE:
+		case SlotItem.EVENT_DELETE:
 			ConfirmPopup popup = (ConfirmPopup)PopupController.Instance.AppendPopup("prefabs/popup/common/confirm_popup");
 			popup.SetTitle(Lean.LeanLocalization.GetText("DT_POPUP_27_TITLE"));
 			// With one character left, deleting it empties the list, so a different warning text
@@ -145,9 +145,9 @@ public class SlotScene : MonoBehaviour
 				popup.SetDescription(Lean.LeanLocalization.GetText("DT_POPUP_27_DESC"));
 			popup.SetWarning(_Items[index].pName);
 			popup.AddListener((int result) => {
-				if(result == BasePopup.RESULT_YES)
+				if(result == ConfirmPopup.RESULT_YES)
 				{
-					DeleteCharProtocol protocol = (DeleteCharProtocol)ProtocolFactory.Create(Protocol.DELETE_CHAR);
+					DeleteCharProtocol protocol = (DeleteCharProtocol)ProtocolFactory.Create(server.ProtocolGameServer.DELETE_CHARACTER);
 					protocol.CharID = _Items[index].ID;
 					protocol.SetListener(() => {
 						if(protocol.Result == 0)
@@ -170,7 +170,7 @@ public class SlotScene : MonoBehaviour
 								_ChangeSelect(0);
 								_RefreshInfo();
 							}
-							AndroidHelper.Instance.SendAnalytics(Analytics.TYPE_LOG_EVENT_DELETE, nLevel);
+							AndroidHelper.Instance.SendAnalytics(Define.ANALYTICS_EVNET_DELETE, nLevel);
 						}
 					});
 					GameNetwork.Instance.SendProtocol(protocol);

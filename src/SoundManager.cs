@@ -139,7 +139,7 @@ public class SoundManager : Singleton<SoundManager> {
 
         // An option value of 1 means music is off. A track that is already current is not
         // restarted.
-        if (OptionManager.GetOption( (int)OptionManager.OPTION.OPTION_BGM ) == 1 || nBgm == nCurBgmSnd )
+        if (OptionManager.GetOption( OptionManager.OPTION_BGM_SOUND ) == 1 || nBgm == nCurBgmSnd )
 			return;
 
 		Sound_Stop();
@@ -171,7 +171,7 @@ public class SoundManager : Singleton<SoundManager> {
 	{
 		// Only delayed calls are throttled. After a delayed sound, further delayed sounds are
 		// blocked for three ticks. After a normal sound they are blocked until the next tick.
-		if( OptionManager.GetOption( (int)OptionManager.OPTION.OPTION_EFFECTSOUND ) == 1 || (bDelay == true && nSound > 0) )
+		if( OptionManager.GetOption( OptionManager.OPTION_EFFECT_SOUND ) == 1 || (bDelay == true && nSound > 0) )
 			return;
 		
         AudioClip sound = null;
@@ -209,7 +209,7 @@ public class SoundManager : Singleton<SoundManager> {
 	{
 		// Vibration is suppressed while the option is 1 and for 30 ticks after the previous
 		// vibration.
-		if( OptionManager.GetOption( (int)OptionManager.OPTION.OPTION_VIBRATION ) == 1 || nCurVibTime > 0 )
+		if( OptionManager.GetOption( OptionManager.OPTION_VIBRATION ) == 1 || nCurVibTime > 0 )
 			return;
 		
 		nCurVibTime	= 30;

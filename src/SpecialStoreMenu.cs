@@ -165,7 +165,7 @@ public class SpecialStoreMenu : BaseListMenu
         else
         {
             // Class values start at 1, so one is subtracted to get a zero-based row.
-            _code = DataUtil.GetInfo(6, 0, GameGlobal.m_pSlotInfo.nClass - 1, (int)Constant_DB_Monster.FACE);
+            _code = DataUtil.GetInfo(6, 0, GameGlobal.m_pSlotInfo.nClass - 1, DataOffset.CHARACTER_FACE);
         }
         _CurrentFaceNo = Util.GetNo(_code);
     }

@@ -75,7 +75,7 @@ public class SubQuestModProtocol : GameProtocol
                     Inventory inventory = Inventory.Instance;
                     inventory.SetApplyGold(_CurrentGold);
                     HeroAbilityManager.Instance.SetupExp(_CurrentLevel, _CurrentExp);
-                    Singleton<MissionManager>.Instance.AddMission((int)eMissionType.Quest, 1, true);
+                    Singleton<MissionManager>.Instance.AddMission(MissionManager.TYPE_QUEST_COMPLETE, 1, true);
                 }
                 break;
         }

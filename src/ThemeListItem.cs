@@ -79,7 +79,7 @@ public class ThemeListItem : MonoBehaviour
         ImgIcon.sprite = IconPool.Instance.GetHouseImage(info.nCode);
         ImgIcon.gameObject.SetActive(ImgIcon.sprite != null);
 
-        if (info.nState == (int)THEME_TYPE.TT_BUY)
+        if (info.nState == HouseManager.HOUSE_STATE_NONE)
         {
             // Table value 1 is shown as a level label only when it is positive.
             int sprNum = DataUtil.GetInfo(info.nCode, 1);
@@ -91,7 +91,7 @@ public class ThemeListItem : MonoBehaviour
             BtnTheme.gameObject.SetActive(true);
             BtnTheme.Refresh(11, info.nCost);
         }
-        else if(info.nState == (int)THEME_TYPE.TT_LEARN)
+        else if(info.nState == HouseManager.HOUSE_STATE_BUY)
         {
             BtnChange.gameObject.SetActive(true);
         }

@@ -49,7 +49,7 @@ public class TitleScene : MonoBehaviour
 		Lean.LeanLocalization.Instance.LoadLanguage();
 		cLoginManager.Initialize();
 
-		SoundManager.Instance.Bgm_Play(SoundManager.BGM_COMMON);
+		SoundManager.Instance.Bgm_Play(SoundManager.BGM_SOUND_TITLE);
 		_RefreshView();
 		
 		AndroidHelper.Instance.SetListener(_OnAndroidEvent);
@@ -70,7 +70,7 @@ public class TitleScene : MonoBehaviour
 		popup.CurrentServer = _CurrentServer;
 		popup.AddListener((int result) => {
 
-			if(result == BasePopup.RESULT_YES)
+			if(result == BasePopup.RESULT_OK)
 			{
 				if(popup.CurrentServer != _CurrentServer)
 				{
@@ -88,11 +88,11 @@ public class TitleScene : MonoBehaviour
 	{
 		switch(evt)
 		{
-		case AndroidHelper.EVT_LOGIN_SUCCESS:
+		case AndroidHelper.EVENT_LOGIN_SUCCESS:
 			_CurrentState = STATE_LOGINED;
 			_ReceiveServerList();
 			break;
-		case AndroidHelper.EVT_LOGIN_FAIL:
+		case AndroidHelper.EVENT_LOGIN_FAIL:
 			_CurrentState = STATE_IDLE;
 			AndroidHelper.Instance.SilentLogin();
 			break;

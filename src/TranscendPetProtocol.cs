@@ -50,7 +50,7 @@ public class TranscendPetProtocol : GameProtocol
         BroadObtainManager.Check((int)eBroadObtainType.Transcend, target);
 
         // Only Seed-class pets count towards the transcend mission.
-        if(target.prClass.GetValue() == (int)eElementType.Seed)
-            Singleton<MissionManager>.Instance.AddMission((int)eMissionType.PetTranscend, 1, false);
+        if(target.prClass.GetValue() == Define.MONSTER_ELEMENTS_PLANTS)
+            Singleton<MissionManager>.Instance.AddMission(MissionManager.TYPE_TRANSCEND_PET, 1, false);
     }
 }

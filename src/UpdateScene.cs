@@ -217,7 +217,7 @@ public class UpdateScene : MonoBehaviour
         yield return StartCoroutine(cSound.LoadSound());
 
 		// 사운드가 다 로딩 된 후에(bgm을 잡아둬야 하므로)
-		if(cSound.GetSoundLoad () >= SoundManager.SOUND_MAX)
+		if(cSound.GetSoundLoad () >= SoundManager.MAX_SOUND_COUNT)
 			yield return StartCoroutine(GameGlobal.Instance.GlobalLoad());
         
 		_StartGame();
@@ -237,17 +237,17 @@ public class UpdateScene : MonoBehaviour
 		// cSound is set in Start, so this skips any frame before it.
 		if(cSound == null) return;
 
-        cSound.Bgm_Play(SoundManager.BGM_COMMON);
+        cSound.Bgm_Play(SoundManager.BGM_SOUND_TITLE);
 
         if (_CurrentState == STATE_DOWNLOADING)
         {
 			// Download progress is shown as 0-100; after that the gauge shows sounds loaded out of
-			// SOUND_MAX.
+			// MAX_SOUND_COUNT.
 			ObjLoadingGauge.SetValue((int)(AssetBundles.AssetBundleManager.CurrentProgress * 100f), 100, false);
         }
         else
         {
-            ObjLoadingGauge.SetValue(cSound.GetSoundLoad(), SoundManager.SOUND_MAX, false);
+            ObjLoadingGauge.SetValue(cSound.GetSoundLoad(), SoundManager.MAX_SOUND_COUNT, false);
         }
     }
 

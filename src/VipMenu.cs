@@ -228,7 +228,7 @@ public class VipMenu : BaseMenu
         {
             _TextItems[k].gameObject.SetActive(true);
             string _texts = DataUtil.GetText(_BenefitCodes[i], 0);
-            int _value = DataUtil.GetInfo(_BenefitCodes[i], (int)Constant_DB_Vip_Benefit.VALUE);
+            int _value = DataUtil.GetInfo(_BenefitCodes[i], DataOffset.VIP_BENEFIT_VALUE);
             _TextItems[k++].RefreshInfo(string.Format(_texts, _value));
         }
 

@@ -137,7 +137,7 @@ public class WayPointPopup : BasePopup
 
         Singleton<ProgressController>.Instance.Show();
 
-        UpdateCharInfoProtocol protocol = ProtocolFactory.Create(Protocol.CSUpdateCharInfo) as UpdateCharInfoProtocol;
+        UpdateCharInfoProtocol protocol = ProtocolFactory.Create(server.ProtocolGameServer.UPDATE_CHARACTER) as UpdateCharInfoProtocol;
 
         protocol.Type = 1;
         protocol.SetListener(() =>

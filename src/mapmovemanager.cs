@@ -218,7 +218,7 @@ public class MapMoveManager
 		if(nNextMap == cMap.m_nCurMap) 
 		{
 			cHero.Hero_SetPos(ptCurPos.x, ptCurPos.y);
-			cHero.Hero_SetState(eAni.STOP_L, eDir.LEFT);
+			cHero.Hero_SetState(Define.ACTION_STAND, Define.ANGLE_VALUE_LEFT);
 		}
 		else
 		{
@@ -263,7 +263,7 @@ public class MapMoveManager
 		if(nNextMap == cMap.m_nCurMap) 
 		{
 			cHero.Hero_SetPos(ptCurPos.x, ptCurPos.y);
-			cHero.Hero_SetState(eAni.STOP_L, eDir.LEFT);
+			cHero.Hero_SetState(Define.ACTION_STAND, Define.ANGLE_VALUE_LEFT);
 		}
 		else
 		{
@@ -344,19 +344,19 @@ public class MapMoveManager
 		int nMapCode = Util.GetCode(eListFile.MAP, eParameter.CODE, nMap);
 		CQuestInfo pMainQuest = cQuestManager.m_pCurMainQuest;
 
-		int nQuestKind = DataUtil.GetInfo(pMainQuest.nCode, eQuestParam.KIND);
-		int nPrizeCode = DataUtil.GetInfo(pMainQuest.nCode, eQuestParam.T_PRIZE);
+		int nQuestKind = DataUtil.GetInfo(pMainQuest.nCode, DataOffset.QUEST_KIND);
+		int nPrizeCode = DataUtil.GetInfo(pMainQuest.nCode, DataOffset.QUEST_REWARDITEM);
 		int nPrizeCategory = Util.GetCategory(nPrizeCode);
 
 		bool bCheck = true;
 
-		if (nPrizeCategory == eRewardType.PET) 
+		if (nPrizeCategory == DataCate.UNIT) 
 		{ 
 			bCheck = cInventory.CheckEmptyPet(1); 
 		} 
 		else 
 		{
-			if (nQuestKind != eQuestKind.SCRIPT || ForceScript.Instance.m_nScriptState[Util.GetNo(pMainQuest.nCode)] != eQuestChoice.COMPLETE) {
+			if (nQuestKind != eQuestKind.SCRIPT || ForceScript.Instance.m_nScriptState[Util.GetNo(pMainQuest.nCode)] != ForceScript.SCRIPT_STATE_END) {
 				if (nPrizeCategory != 0) 
 					bCheck = cInventory.CheckEmptyInven(1);
 			}
@@ -378,8 +378,8 @@ public class MapMoveManager
 		int[] markOpen = cSystemManager.GetMapOpen();
 		nMap = Util.GetNo(nMap);
 
-		if (cMap.m_nCurMap == nMap) 		{ nResult = eMovingResult.CANNOT_ACROSS; } 
-		else if (markOpen[nMap] == 0) 		{ nResult = eMovingResult.NOT_OPENED; }
+		if (cMap.m_nCurMap == nMap) 		{ nResult = Define.MAPMOVE_IMPOSSIBLE_CURMAP; } 
+		else if (markOpen[nMap] == 0) 		{ nResult = Define.MAPMOVE_IMPOSSIBLE_CLOSE; }
 
 		return nResult;
 	}
@@ -439,7 +439,7 @@ public class MapMoveManager
 		if (nMoveKind == eMoveKind.DISCONNECT_GAME) 
 		{	// 게임접속 끊어줘 (접속끊김이면 앵글값 아래로)
 			Util.SetPoint(pSlotInfo.ptOutPos, 0, 0);
-			pSlotInfo.nOutAngle = eSide.RIGHT;
+			pSlotInfo.nOutAngle = Define.ANGLE_VALUE_RIGHT;
 			cMap.m_nOutPortal = eMap.PORTAL_INIT;
 		}
 		else if (nMoveKind == eMoveKind.GM_MOVE) 
@@ -509,7 +509,7 @@ public class MapMoveManager
 	public void SetInfiniteMapMove() 
 	{	// 무한의 탑 이동
 		Util.SetPoint(pSlotInfo.ptOutPos, 0, 0);
-		pSlotInfo.nOutAngle = eSide.RIGHT;
+		pSlotInfo.nOutAngle = Define.ANGLE_VALUE_RIGHT;
 		cMap.m_nOutPortal = eMap.PORTAL_INIT;
 	}
 
@@ -549,16 +549,16 @@ public class MapMoveManager
 			return;
 		}
 
-		GuildInfoProtocol protocol = (GuildInfoProtocol)ProtocolFactory.Create(eProtocol.GUILD_INFO);
+		GuildInfoProtocol protocol = (GuildInfoProtocol)ProtocolFactory.Create(server.ProtocolGameServer.GUILD_INFO);
 		protocol.Type = 1;
 		// Runs when the response arrives. state reaches the loading menu only when Result is 0;
 		// any other result opens the guild join menu.
 		protocol.SetListener(() =>
 		{
 			if (protocol.Result == 0) {
-				Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(eMenu.MOVE_MAP, "prefabs/menu/loading/loading_menu", state));
+				Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(ChangeMenuInfo.TYPE_CHANGE, "prefabs/menu/loading/loading_menu", state));
 			} else {
-				Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(eMenu.MOVE_MAP, "prefabs/menu/guild/guild_join_menu"));
+				Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(ChangeMenuInfo.TYPE_CHANGE, "prefabs/menu/guild/guild_join_menu"));
 			}
 		});
 		Singleton<GameNetwork>.Instance.SendProtocol(protocol);

@@ -8,16 +8,3 @@ namespace IgaworksUnityAOS
         void onCancelPopupBtnClick();
     }
 }
-
-namespace IgaworksUnityAOS.IgaworksUnityAOS.IgawLiveOpsPopupEventManager
-{
-    /// <summary>
-    /// This is a separate type from the listener above, so implementing one does not satisfy the
-    /// other.
-    /// </summary>
-    internal interface IgawLiveOpsPopupUnityEventListener
-    {
-        void onPopupClick();
-        void onCancelPopupBtnClick();
-    }
-}

@@ -1,0 +1,407 @@
+// Stand-in for the Unity engine: what scene and prefab files would hold, and Instantiate.
+// - TypeIndex finds the game's MonoBehaviours by their NAME (scenes) and PATH (prefabs) constants.
+// - Wiring fills inspector fields: each null public or [SerializeField] field of a Component or GameObject
+//   type gets a new child object named after the field, carrying that component (arrays and lists stay empty).
+// - Cloner is Instantiate: a copy of the object, its children and its components' serialized fields, with
+//   references to objects inside the copied hierarchy pointed at the copies.
+#pragma warning disable SYSLIB0050 // the NotSerialized and Serializable flags are what the inspector copy reads
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+	internal static class TypeIndex
+	{
+		static int s_nAssemblies = -1;
+		static Dictionary<string, Type> s_ByName, s_ByScene, s_ByPath, s_BySnake;
+		static bool s_bLoadedReferences;
+
+		static void _Build()
+		{
+			Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
+			if (assemblies.Length == s_nAssemblies)
+				return;
+			s_nAssemblies = assemblies.Length;
+			s_ByName = new Dictionary<string, Type>();
+			s_ByScene = new Dictionary<string, Type>();
+			s_ByPath = new Dictionary<string, Type>();
+			s_BySnake = new Dictionary<string, Type>();
+			foreach (Assembly a in assemblies)
+			{
+				if (a.IsDynamic || a == typeof(object).Assembly)
+					continue;
+				Type[] types;
+				try { types = a.GetTypes(); }
+				catch (ReflectionTypeLoadException e) { types = e.Types; }
+				foreach (Type t in types)
+				{
+					if (t == null || !typeof(Component).IsAssignableFrom(t))
+						continue;
+					if (!s_ByName.ContainsKey(t.FullName))
+						s_ByName[t.FullName] = t;
+					if (!s_ByName.ContainsKey(t.Name))
+						s_ByName[t.Name] = t;
+					if (t.IsAbstract || t.IsGenericTypeDefinition)
+						continue;
+					string snake = t.Name.ToLowerInvariant();
+					if (!s_BySnake.ContainsKey(snake))
+						s_BySnake[snake] = t;
+					_AddConst(t, "NAME", s_ByScene);
+					_AddConst(t, "PATH", s_ByPath);
+				}
+			}
+		}
+
+		static void _AddConst(Type t, string name, Dictionary<string, Type> map)
+		{
+			FieldInfo f = t.GetField(name, BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly);
+			if (f != null && f.IsLiteral && f.FieldType == typeof(string))
+			{
+				string value = (string)f.GetRawConstantValue();
+				if (!map.ContainsKey(value))
+					map[value] = t;
+			}
+		}
+
+		// Loads the assemblies the program references (the game's may not be loaded yet), once.
+		static void _LoadReferences()
+		{
+			if (s_bLoadedReferences)
+				return;
+			s_bLoadedReferences = true;
+			Assembly entry = Assembly.GetEntryAssembly();
+			if (entry == null)
+				return;
+			foreach (AssemblyName n in entry.GetReferencedAssemblies())
+			{
+				try { Assembly.Load(n); }
+				catch (Exception) { }
+			}
+		}
+
+		// which: 0 class name, 1 scene NAME, 2 prefab PATH, 3 class name lower-cased
+		static Type _Lookup(int which, string key)
+		{
+			for (int pass = 0; pass < 2; pass++)
+			{
+				_Build();
+				Dictionary<string, Type> map = which == 0 ? s_ByName : which == 1 ? s_ByScene : which == 2 ? s_ByPath : s_BySnake;
+				Type t;
+				if (map.TryGetValue(key, out t))
+					return t;
+				_LoadReferences();
+			}
+			return null;
+		}
+
+		internal static Type Find(string typeName)
+		{
+			return _Lookup(0, typeName);
+		}
+
+		internal static Type SceneType(string sceneName)
+		{
+			return _Lookup(1, sceneName);
+		}
+
+		// The class whose PATH equals the prefab path; else the class named like the prefab's file
+		// (base_text -> BaseText).
+		internal static Type PrefabType(string path)
+		{
+			Type t = _Lookup(2, path);
+			if (t != null)
+				return t;
+			string file = path.Substring(path.LastIndexOf('/') + 1).Replace("_", "").ToLowerInvariant();
+			return _Lookup(3, file);
+		}
+	}
+
+	internal static class Wiring
+	{
+		const int MAX_DEPTH = 4;
+
+		// Types being filled further up: a field of one of them is left null, which stops cycles.
+		static readonly HashSet<Type> s_Chain = new HashSet<Type>();
+
+		// Engine components that a game class expects beside itself on its object (it calls
+		// GetComponent<X>() on itself), as its prefab would carry them.
+		static readonly Dictionary<string, Type[]> s_Companions = new Dictionary<string, Type[]>
+		{
+			{ "BaseCamera", new[] { typeof(Camera) } },
+			{ "BaseCheckToggleUI", new[] { typeof(UI.Toggle) } },
+			{ "BaseGroupToggleUI", new[] { typeof(UI.Toggle) } },
+			{ "BaseRawImage", new[] { typeof(UI.RawImage) } },
+			{ "BaseSprite", new[] { typeof(MeshFilter), typeof(MeshRenderer) } },
+			{ "BaseTabContainerUI", new[] { typeof(UI.ToggleGroup) } },
+			{ "BaseText", new[] { typeof(TextMesh), typeof(MeshRenderer) } },
+			{ "TextMeshOutline", new[] { typeof(TextMesh), typeof(MeshRenderer) } },
+			{ "CommonList", new[] { typeof(UI.Image) } },
+			{ "CreateUIMesh", new[] { typeof(MeshFilter) } },
+			{ "LimitByteInputField", new[] { typeof(UI.InputField) } },
+			{ "LoginListItem", new[] { typeof(UI.Button) } },
+			{ "PetDungeonListItem", new[] { typeof(UI.Button) } },
+			{ "ServerListItem", new[] { typeof(UI.Button) } },
+			{ "WorldMapGateItem", new[] { typeof(UI.Button) } },
+			{ "Button", new[] { typeof(UI.Image) } },
+			{ "Toggle", new[] { typeof(UI.Image) } },
+			{ "InputField", new[] { typeof(UI.Image) } },
+		};
+
+		// Adds type to go with its companions, then fills its inspector fields.
+		internal static Component AddBuilt(GameObject go, Type type, int depth)
+		{
+			EngineLoop.s_nBuildingUI++;
+			try
+			{
+				go.EnsureRectTransform();
+				for (Type t = type; t != null && t != typeof(Component); t = t.BaseType)
+				{
+					Type[] extra;
+					if (s_Companions.TryGetValue(t.Name, out extra))
+						foreach (Type e in extra)
+							if (go.GetComponent(e) == null)
+								go.AddComponent(e);
+				}
+				Component comp = go.GetComponent(type) ?? go.AddComponent(type);
+				if (depth < MAX_DEPTH && !s_Chain.Contains(type))
+				{
+					s_Chain.Add(type);
+					try
+					{
+						_Fill(comp, depth);
+					}
+					finally
+					{
+						s_Chain.Remove(type);
+					}
+				}
+				return comp;
+			}
+			finally
+			{
+				EngineLoop.s_nBuildingUI--;
+			}
+		}
+
+		static void _Fill(Component comp, int depth)
+		{
+			if (comp.GetType().Assembly == typeof(Object).Assembly)
+				return;
+			for (Type t = comp.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!Cloner.IsSerialized(f, false))
+						continue;
+					Type ft = f.FieldType;
+					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))
+						continue;
+					if (ft.IsAbstract || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour) || _IsSingleton(ft) || s_Chain.Contains(ft))
+						continue;
+					if (!ReferenceEquals(f.GetValue(comp), null))
+						continue;
+					GameObject child = new GameObject(f.Name);
+					child.transform.SetParent(comp.transform, false);
+					object value;
+					if (ft == typeof(GameObject))
+						value = child;
+					else if (typeof(Transform).IsAssignableFrom(ft))
+						value = child.transform;
+					else
+						value = AddBuilt(child, ft, depth + 1);
+					f.SetValue(comp, value);
+				}
+			}
+		}
+
+		// Managers made on demand (Singleton<T>.Instance) are not part of a prefab.
+		static bool _IsSingleton(Type t)
+		{
+			for (; t != null; t = t.BaseType)
+				if (t.IsGenericType && t.Name == "Singleton`1")
+					return true;
+			return false;
+		}
+	}
+
+	internal static class Cloner
+	{
+		const int MAX_DEPTH = 8;
+
+		internal static Object Instantiate(Object original, Transform parent)
+		{
+			if (!Object.IsAlive(original))
+				throw new ArgumentException("The Object you want to instantiate is null.");
+			GameObject go = original as GameObject;
+			Component comp = original as Component;
+			if (go == null && comp == null)
+				return original.CloneAsset();
+			GameObject src = go ?? comp.m_GameObject;
+
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+			GameObject copy;
+			EngineLoop.s_nSuspend++;
+			try
+			{
+				copy = _CopyObjects(src, map);
+				foreach (KeyValuePair<Object, Object> pair in map)
+					if (pair.Key is Component)
+						_CopyFields(pair.Key, pair.Value, map, 0);
+				foreach (KeyValuePair<Object, Object> pair in map)
+					if (pair.Value is Component)
+						((Component)pair.Value).AfterClone();
+				copy.name = src.name + "(Clone)";
+				if (parent != null)
+				{
+					copy.m_Transform.m_Parent = parent;
+					parent.m_Children.Add(copy.m_Transform);
+				}
+				else
+					EngineLoop.AddRoot(copy, null);
+			}
+			finally
+			{
+				EngineLoop.s_nSuspend--;
+			}
+			EngineLoop.Sync(copy, true);
+			return go != null ? (Object)copy : map[comp];
+		}
+
+		static GameObject _CopyObjects(GameObject src, Dictionary<Object, Object> map)
+		{
+			GameObject copy = new GameObject(src.name, false);
+			if (src.m_Transform is RectTransform)
+				copy.EnsureRectTransform();
+			copy.m_bActive = src.m_bActive;
+			copy.tag = src.tag;
+			copy.layer = src.layer;
+			map[src] = copy;
+			map[src.m_Transform] = copy.m_Transform;
+			foreach (Component c in src.m_Components)
+			{
+				if (c is Transform || c.m_bDestroyed)
+					continue;
+				Component n = (Component)Activator.CreateInstance(c.GetType(), true);
+				n.m_GameObject = copy;
+				copy.m_Components.Add(n);
+				map[c] = n;
+			}
+			foreach (Transform child in src.m_Transform.m_Children)
+			{
+				GameObject childCopy = _CopyObjects(child.m_GameObject, map);
+				childCopy.m_Transform.m_Parent = copy.m_Transform;
+				copy.m_Transform.m_Children.Add(childCopy.m_Transform);
+			}
+			return copy;
+		}
+
+		// Serialized as the inspector would: the game's public and [SerializeField] fields, and all fields
+		// of engine classes not marked [NonSerialized].
+		internal static bool IsSerialized(FieldInfo f, bool engine)
+		{
+			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || (f.Attributes & FieldAttributes.NotSerialized) != 0)
+				return false;
+			if (typeof(Delegate).IsAssignableFrom(f.FieldType))
+				return false;
+			if (f.IsDefined(typeof(CompilerGeneratedAttribute), false) && !engine)
+				return false;
+			return engine || f.IsPublic || f.IsDefined(typeof(SerializeField), false);
+		}
+
+		static void _CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth)
+		{
+			for (Type t = src.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+			{
+				bool engine = t.Assembly == typeof(Object).Assembly;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!IsSerialized(f, engine))
+						continue;
+					object value;
+					if (_CopyValue(f.FieldType, f.GetValue(src), map, depth, out value))
+						f.SetValue(dst, value);
+				}
+			}
+		}
+
+		static bool _CopyValue(Type type, object v, Dictionary<Object, Object> map, int depth, out object result)
+		{
+			result = v;
+			if (v == null)
+				return typeof(Object).IsAssignableFrom(type);
+			if (type.IsValueType || v is string)
+				return true;
+			if (v is Object)
+			{
+				Object n;
+				if (map.TryGetValue((Object)v, out n))
+					result = n;
+				return true;
+			}
+			if (v is Events.UnityEventBase)
+			{
+				result = Activator.CreateInstance(v.GetType(), true);
+				return true;
+			}
+			if (depth >= MAX_DEPTH)
+				return false;
+			if (type.IsArray)
+			{
+				Type elem = type.GetElementType();
+				Array a = (Array)v;
+				Array copy = Array.CreateInstance(elem, a.Length);
+				for (int i = 0; i < a.Length; i++)
+				{
+					object e;
+					if (!_CopyValue(elem, a.GetValue(i), map, depth + 1, out e))
+						return false;
+					copy.SetValue(e, i);
+				}
+				result = copy;
+				return true;
+			}
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				Type elem = type.GetGenericArguments()[0];
+				IList list = (IList)Activator.CreateInstance(type);
+				foreach (object item in (IList)v)
+				{
+					object e;
+					if (!_CopyValue(elem, item, map, depth + 1, out e))
+						return false;
+					list.Add(e);
+				}
+				result = list;
+				return true;
+			}
+			Type vt = v.GetType();
+			if (vt.IsClass && (vt.Attributes & TypeAttributes.Serializable) != 0 && vt.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(vt))
+			{
+				object copy = RuntimeHelpers.GetUninitializedObject(vt);
+				_CopyAllFields(v, copy, map, depth + 1);
+				result = copy;
+				return true;
+			}
+			return false;
+		}
+
+		// A plain [Serializable] class: its public and [SerializeField] fields are copied, the rest kept.
+		static void _CopyAllFields(object src, object dst, Dictionary<Object, Object> map, int depth)
+		{
+			for (Type t = src.GetType(); t != null && t != typeof(object); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					object value;
+					if (IsSerialized(f, false) && _CopyValue(f.FieldType, f.GetValue(src), map, depth, out value))
+						f.SetValue(dst, value);
+					else if (!f.IsStatic && !f.IsLiteral)
+						f.SetValue(dst, f.GetValue(src));
+				}
+			}
+		}
+	}
+}
