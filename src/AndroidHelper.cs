@@ -299,7 +299,7 @@ public class AndroidHelper : Singleton<AndroidHelper>
 					{
 						ProgressController.Instance.Hide();
 
-						ToastManager.Instance.ShowMessage((int)ToastManager.TOAST_TYPE.BUY_ITEM);
+						ToastManager.Instance.ShowMessage(ToastManager.KIND_BUY_COMPLETE);
 						NotificationManager.ChangeStatus(3, true);
 					}
 					else
@@ -337,7 +337,7 @@ public class AndroidHelper : Singleton<AndroidHelper>
 					}
 
 					SceneController.Instance.RefreshView();
-					ToastManager.Instance.ShowMessage((int)ToastManager.TOAST_TYPE.BUY_SEED);
+					ToastManager.Instance.ShowMessage(ToastManager.KIND_BUY_COMPLETE);
 				}
 			}
 			else

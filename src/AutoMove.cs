@@ -97,7 +97,7 @@ public class AutoMove
 	}
 	
 	//return : -1(not move), 0<(mapcode)
-	public int SetAutoMove_MoveMap(bool bQuickMove, bool bMoveCheck)
+	public int SetAutoMove_MoveMap(bool bQuickMove, bool bMoveCheck = false)
 	{
 		if (this.pAutoMove.nState == AUTOMOVE_STATE_NONE)
 		{

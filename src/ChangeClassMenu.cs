@@ -110,7 +110,7 @@ public class ChangeClassMenu : BaseMenu
 	
 	private void _OnClickChange()
 	{
-		BasePopup pop = PopupController.Instance.AppendPopup(PopupPath.CONFIRM);
+		BasePopup pop = PopupController.Instance.AppendPopup(ConfirmPopup.PATH);
 		
 		// The target class is the current class plus the tab offset plus one, and the name lookup
 		// uses the zero-based value.

@@ -32,7 +32,7 @@ public class ChatChangeProtocol : GameProtocol
     public override void OnComplete()
     {
         ChattingManager chatting = ChattingManager.Instance;
-        chatting.SetChatMessage((int)eCHAT_TYPE.EChat_Public, 0, string.Empty, string.Format( Lean.LeanLocalization.GetText("FM_CHENNEL_ENTRANCE"), Channel ));
+        chatting.SetChatMessage(ChattingManager.STATE_PUBLIC, 0, string.Empty, string.Format( Lean.LeanLocalization.GetText("FM_CHENNEL_ENTRANCE"), Channel ));
 
         chatting.CurrentChannel = Channel;
         chatting.RefreshChat();
@@ -122,7 +122,7 @@ public class ChatLoginProtocol : GameProtocol
             chatting.MinChannel = _MinChannel;
             chatting.CurrentChannel = _CurrentChannel;
 
-            chatting.SetChatMessage((int)eCHAT_TYPE.EChat_Public, 0, string.Empty, string.Format(Lean.LeanLocalization.GetText("FM_CHENNEL_ENTRANCE"), _CurrentChannel));
+            chatting.SetChatMessage(ChattingManager.STATE_PUBLIC, 0, string.Empty, string.Format(Lean.LeanLocalization.GetText("FM_CHENNEL_ENTRANCE"), _CurrentChannel));
         }
 
         chatting.RefreshChat();
@@ -238,15 +238,15 @@ public class ChatMessageProtocol : GameProtocol
         switch (Type)
         {
             case TYPE_PUBLIC:
-                chatting.SetChatMessage((int)eCHAT_TYPE.EChat_Public, CharID, Name, Message);
+                chatting.SetChatMessage(ChattingManager.STATE_PUBLIC, CharID, Name, Message);
                 break;
 
             case TYPE_GUILD:
-                chatting.SetChatMessage((int)eCHAT_TYPE.EChat_Guild, CharID, Name, Message);
+                chatting.SetChatMessage(ChattingManager.STATE_GUILD, CharID, Name, Message);
                 break;
 
             case TYPE_OBTAIN:
-                chatting.SetObtainMessage((int)eCHAT_TYPE.EChat_ObtainItem, CharID, Name, ObtainInfo);
+                chatting.SetObtainMessage(ChattingManager.STATE_ITEM, CharID, Name, ObtainInfo);
                 break;
 
             case TYPE_NOTICE:

@@ -9,7 +9,7 @@ using server;
 public class CreateGuildProtocol : GameProtocol
 {
 	public const int PROTOCOL	= 151;
-	private Guild _GuildInfo;
+	private server.Guild _GuildInfo;
 	private int _CurrentGold;
 	
 	public CreateGuildProtocol() : base(PROTOCOL, true)
@@ -26,7 +26,7 @@ public class CreateGuildProtocol : GameProtocol
 	
 	public override void Parse(NetIncomingMessage msg)
 	{
-		_GuildInfo = new Guild();
+		_GuildInfo = new server.Guild();
 		msg.ReadAllProperties(_GuildInfo);
 		// Gold comes after the guild properties; reading them in another order would misparse
 		// both.

@@ -50,6 +50,6 @@ public class EvolutionPetProtocol : GameProtocol
         target.ConvertFromServer(_ReceivedPet);
         inventory.RemovePet(MaterialID);
 
-        BroadObtainManager.Check((int)eBroadObtainType.Evolution, target);
+        BroadObtainManager.Check(BroadObtainManager.TYPE_EVOLUTION, target);
     }
 }

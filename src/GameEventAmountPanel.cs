@@ -177,17 +177,17 @@ public class GameEventAmountPanel : BasePanel
     {
         // Each red dot lights its matching tab marker, so ObjNoti needs at least three entries in
         // tab order.
-        if (NotificationManager.GetStatus(NotificationManager.eNotification.RED_DOT_09))
+        if (NotificationManager.GetStatus(NotificationManager.TYPE_EVENT_AMOUNT_10))
         {
             ObjNoti[0].SetActive(true);
         }
 
-        if (NotificationManager.GetStatus(NotificationManager.eNotification.RED_DOT_15))
+        if (NotificationManager.GetStatus(NotificationManager.TYPE_EVENT_AMOUNT_30))
         {
             ObjNoti[1].SetActive(true);
         }
 
-        if (NotificationManager.GetStatus(NotificationManager.eNotification.RED_DOT_16))
+        if (NotificationManager.GetStatus(NotificationManager.TYPE_EVENT_AMOUNT_50))
         {
             ObjNoti[2].SetActive(true);
         }

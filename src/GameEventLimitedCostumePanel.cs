@@ -77,17 +77,17 @@ public class GameEventLimitedCostumePanel : BaseListPanel
     private void _RefreshNoti()
     {
         // ObjNoti needs at least three entries, one per tab in order.
-        if (NotificationManager.GetStatus(NotificationManager.eNotification.RED_DOT_23))
+        if (NotificationManager.GetStatus(NotificationManager.TYPE_EVENT_LIMITED_COSTUME_NORMAL))
         {
             ObjNoti[0].SetActive(true);
         }
 
-        if (NotificationManager.GetStatus(NotificationManager.eNotification.RED_DOT_24))
+        if (NotificationManager.GetStatus(NotificationManager.TYPE_EVENT_LIMITED_COSTUME_SPECIAL))
         {
             ObjNoti[1].SetActive(true);
         }
 
-        if (NotificationManager.GetStatus(NotificationManager.eNotification.RED_DOT_25))
+        if (NotificationManager.GetStatus(NotificationManager.TYPE_EVENT_LIMITED_COSTUME_LUXURY))
         {
             ObjNoti[2].SetActive(true);
         }

@@ -77,17 +77,17 @@ public class GameEventSecretShopPanel : BaseListPanel
     private void _RefreshNoti()
     {
         // ObjNoti needs at least three entries, one per tab in order.
-        if (NotificationManager.GetStatus(NotificationManager.eNotification.RED_DOT_20))
+        if (NotificationManager.GetStatus(NotificationManager.TYPE_EVENT_SECRET_NORMAL))
         {
             ObjNoti[0].SetActive(true);
         }
 
-        if (NotificationManager.GetStatus(NotificationManager.eNotification.RED_DOT_21))
+        if (NotificationManager.GetStatus(NotificationManager.TYPE_EVENT_SECRET_SPECIAL))
         {
             ObjNoti[1].SetActive(true);
         }
 
-        if (NotificationManager.GetStatus(NotificationManager.eNotification.RED_DOT_22))
+        if (NotificationManager.GetStatus(NotificationManager.TYPE_EVENT_SECRET_LUXURY))
         {
             ObjNoti[2].SetActive(true);
         }

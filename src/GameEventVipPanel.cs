@@ -12,7 +12,7 @@ public class GameEventVipPanel : BasePanel
     protected override void Awake()
     {
         BtnMove.onClick.AddListener(() => {
-            SceneController.Instance.AppendMenu(new ChangeMenuInfo(SceneController.eMenu.MENU_TAMER, "prefabs/menu/shop/seed_shop_menu"));
+            SceneController.Instance.AppendMenu(new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, "prefabs/menu/shop/seed_shop_menu"));
         });
 
         base.Awake();

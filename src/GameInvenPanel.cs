@@ -70,7 +70,7 @@ public class GameInvenPanel : BaseInvenPanel
       });
 
       var _InvenItem = InvenPool.GetItem();
-      _InvenItem.SetType((int)InvenListItem.TYPE.EQUIP_ITEM, 0);
+      _InvenItem.SetType(InvenListItem.TYPE_NORMAL, 0);
       Transform _transform = _InvenItem.gameObject.transform;
       _transform.SetParent(EquipItems[_i].transform);
       _transform.localScale = Vector3.one;
@@ -208,7 +208,7 @@ public class GameInvenPanel : BaseInvenPanel
 		for (int i = 0; i < pInvenItems.Count; i++)
 		{
 			var _listItem = _InsertListItem();
-			_listItem.SetType((int)InvenListItem.TYPE.INVEN_ITEM, 0);
+			_listItem.SetType(InvenListItem.TYPE_NORMAL, 0);
 			_listItem.SetInfo(pInvenItems[i]);
 			_listItem.SetListener(i, _OnClickInvenItem);
 			_listItem.SetToggleGroup(pListToggleGroup);
@@ -225,7 +225,7 @@ public class GameInvenPanel : BaseInvenPanel
 		// An empty slot opens the change-equip menu for that slot instead of the detail panel.
 		if (pSelectItem == null)
 		{
-			ChangeMenuInfo _info = new ChangeMenuInfo((int)SceneController.TYPE.MENU, "prefabs/menu/game/change_equip_menu");
+			ChangeMenuInfo _info = new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, "prefabs/menu/game/change_equip_menu");
 			_info.PutData(0, index);
 			SceneController.Instance.AppendMenu(_info);
 			return;
@@ -259,7 +259,7 @@ public class GameInvenPanel : BaseInvenPanel
 
 	private void _OnClickExpandInven()
 	{
-		ChangeMenuInfo _info = new ChangeMenuInfo((int)SceneController.TYPE.MENU, "prefabs/menu/expand/expand_list_menu");
+		ChangeMenuInfo _info = new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, "prefabs/menu/expand/expand_list_menu");
 		_info.PutData(0, 0);
 		SceneController.Instance.AppendMenu(_info);
 	}
@@ -267,12 +267,12 @@ public class GameInvenPanel : BaseInvenPanel
 	private void _OnClickSelectSell()
 	{
 		_CloseDetailInfo();
-		SceneController.Instance.AppendMenu(new ChangeMenuInfo((int)SceneController.TYPE.MENU, "prefabs/menu/game/sell_items_menu"));
+		SceneController.Instance.AppendMenu(new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, "prefabs/menu/game/sell_items_menu"));
 	}
 
 	private void _OnClickDisassemble()
 	{
-		SceneController.Instance.AppendMenu(new ChangeMenuInfo((int)SceneController.TYPE.MENU, "prefabs/menu/game/disassemble_items_menu"));
+		SceneController.Instance.AppendMenu(new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, "prefabs/menu/game/disassemble_items_menu"));
 	}
 
 	private void _OnClickRecommendEquip()
@@ -357,8 +357,8 @@ public class GameInvenPanel : BaseInvenPanel
 				break;
 			case 1:
 				_CloseDetailInfo();
-				ChangeMenuInfo _desolveMenuInfo = new ChangeMenuInfo((int)SceneController.TYPE.MENU, "prefabs/menu/growitem/grow_item_menu");
-				_desolveMenuInfo.State = GrowItemMenu.TAB.DESOLVE;
+				ChangeMenuInfo _desolveMenuInfo = new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, "prefabs/menu/growitem/grow_item_menu");
+				_desolveMenuInfo.State = GrowItemMenu.STATE_SMELT;
 				_desolveMenuInfo.Data = new Dictionary<int, string>();
 				_desolveMenuInfo.Data.Add(0, pSelectItem.nDBID.ToString());
 				SceneController.Instance.AppendMenu(_desolveMenuInfo);
@@ -372,7 +372,7 @@ public class GameInvenPanel : BaseInvenPanel
 					OnRefresh();
 					return;
 				}
-				ChangeHotkeyProtocol protocol = (ChangeHotkeyProtocol)ProtocolFactory.Create(ProtocolFactory.ID.C2S_CHANGE_HOTKEY);
+				ChangeHotkeyProtocol protocol = (ChangeHotkeyProtocol)ProtocolFactory.Create(ChangeHotkeyProtocol.PROTOCOL);
 				protocol.Code = pSelectItem.nCode;
 				protocol.SetListener(() =>
 				{
@@ -386,7 +386,7 @@ public class GameInvenPanel : BaseInvenPanel
 				break;
 			case 0:
 				_CloseDetailInfo();
-				ChangeMenuInfo _equipItemMenuInfo = new ChangeMenuInfo((int)SceneController.TYPE.MENU, "prefabs/menu/game/change_equip_menu");
+				ChangeMenuInfo _equipItemMenuInfo = new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, "prefabs/menu/game/change_equip_menu");
 				_equipItemMenuInfo.PutData(0, Inventory.GetItemSlot(pSelectItem.nCode));
 				SceneController.Instance.AppendMenu(_equipItemMenuInfo);
 				break;

@@ -77,7 +77,7 @@ public class GameMyInfoPanel : BasePanel
 		{
 			if (result == 0)
 			{
-				InvestStatProtocol protocol = (InvestStatProtocol)ProtocolFactory.Create(ProtocolFactory.ID.C2S_INVEST_STAT_REQ);
+				InvestStatProtocol protocol = (InvestStatProtocol)ProtocolFactory.Create(InvestStatProtocol.PROTOCOL);
 				GameNetwork.Instance.SendProtocol(protocol);
 			}
 			else
@@ -103,7 +103,7 @@ public class GameMyInfoPanel : BasePanel
 		{
 			if (result == 0)
 			{
-				InvestStatProtocol protocol = (InvestStatProtocol)ProtocolFactory.Create(ProtocolFactory.ID.C2S_INVEST_STAT_REQ);
+				InvestStatProtocol protocol = (InvestStatProtocol)ProtocolFactory.Create(InvestStatProtocol.PROTOCOL);
 				protocol.SetListener(() =>
 				{
 					if (protocol.Result == 0)
@@ -152,7 +152,7 @@ public class GameMyInfoPanel : BasePanel
 		{
 			if (result == 0)
 			{
-				StatInitProtocol protocol = (StatInitProtocol)ProtocolFactory.Create(ProtocolFactory.ID.C2S_STAT_INIT_REQ);
+				StatInitProtocol protocol = (StatInitProtocol)ProtocolFactory.Create(StatInitProtocol.PROTOCOL);
 				protocol.SetListener(() =>
 				{
 					if (protocol.Result == 0)

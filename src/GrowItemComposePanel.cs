@@ -230,12 +230,12 @@ public class GrowItemComposePanel : BaseGridPanel
         // runs only on OK.
         if (cItemGrowManager.CheckCompose(pTargetItem, pMaterialItem))
         {
-            var popup = PopupController.Instance.AppendPopup(DefineUI.ConfirmPopup);
+            var popup = PopupController.Instance.AppendPopup(ConfirmPopup.PATH);
             popup.SetTitle(Lean.LeanLocalization.GetText("DT_POPUP_26_TITLE"));
             popup.SetDescription(Lean.LeanLocalization.GetText("DT_POPUP_26_DESC"));
             popup.AddListener((result) =>
             {
-                if (result == DefineUI.POPUP_RESULT_OK)
+                if (result == ConfirmPopup.RESULT_YES)
                 {
                     cItemGrowManager.DoCompose(pTargetItem, pMaterialItem);
                 }

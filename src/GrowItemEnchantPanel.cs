@@ -243,7 +243,7 @@ public class GrowItemEnchantPanel : BaseGridPanel
             if (pAfterItem.prUpGrade.GetValue() >= DefineItem.ITEM_UPGRADE_MAX)
             {
                 pInvenToggles[index].isOn = false;
-                var popup = (AlertPopup)PopupController.Instance.AppendPopup(DefineUI.AlertPopup);
+                var popup = (AlertPopup)PopupController.Instance.AppendPopup(AlertPopup.PATH);
                 popup.SetTitle(Lean.LeanLocalization.GetText("DT_POPUP_82_TITLE"));
                 popup.SetDescription(Lean.LeanLocalization.GetText("DT_POPUP_82_DESC"));
                 return;
@@ -355,12 +355,12 @@ public class GrowItemEnchantPanel : BaseGridPanel
         // The tutorial skips the manager's check because its material is not a real item.
         if (_IsTutorial == true || cItemGrowManager.CheckEnchant(pTargetItem, pSelectItems))
         {
-            var popup = PopupController.Instance.AppendPopup(DefineUI.ConfirmPopup);
+            var popup = PopupController.Instance.AppendPopup(ConfirmPopup.PATH);
             popup.SetTitle(Lean.LeanLocalization.GetText("DT_POPUP_41_TITLE"));
             popup.SetDescription(Lean.LeanLocalization.GetText("DT_POPUP_41_DESC"));
             popup.AddListener((result) =>
             {
-                if (result == DefineUI.POPUP_RESULT_OK)
+                if (result == ConfirmPopup.RESULT_YES)
                 {
                     cItemGrowManager.DoEnchant(pTargetItem, pSelectItems);
                     if (_IsTutorial == true)

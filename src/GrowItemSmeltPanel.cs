@@ -214,12 +214,12 @@ public class GrowItemSmeltPanel : BaseGridPanel
         // only on OK.
         if (cItemGrowManager.CheckSmelt(pTargetItem, pMaterialItem))
         {
-            var popup = PopupController.Instance.AppendPopup(DefineUI.ConfirmPopup);
+            var popup = PopupController.Instance.AppendPopup(ConfirmPopup.PATH);
             popup.SetTitle(Lean.LeanLocalization.GetText("DT_POPUP_149_TITLE"));
             popup.SetDescription(Lean.LeanLocalization.GetText("DT_POPUP_149_DESC"));
             popup.AddListener((result) =>
             {
-                if (result == DefineUI.POPUP_RESULT_OK)
+                if (result == ConfirmPopup.RESULT_YES)
                 {
                     cItemGrowManager.DoSmelt(pTargetItem, pMaterialItem);
                 }

@@ -42,7 +42,7 @@ public class GrowPet
             pSprite= new CSprite();
             PetManager.Instance.PetSpriteLoad(pSprite, nCode);
             // The idle action offset by 3 gives the animation used for the walk.
-            nAniNo= pSprite.nAct[(int)PetManager.PetInfoType.idle] + 3;
+            nAniNo= pSprite.nAct[0] + 3;
         }
 
         ForceSprite.Instance.Sprite_draw( GameGlobal.m_pCommonSpr, null, Define.EFFECT_ANINO_SHADOW, 0, nPosX + ptPos.x, nPosY + ptPos.y);

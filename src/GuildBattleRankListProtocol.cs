@@ -10,7 +10,7 @@ public class GuildBattleRankListProtocol : GameProtocol
 {
 	public const int PROTOCOL	= 188;
 
-	List<Guild> _Guilds;	
+	List<server.Guild> _Guilds;	
 	List<int> _Scores;
 	
 	public GuildBattleRankListProtocol() : base(PROTOCOL, true)
@@ -24,11 +24,11 @@ public class GuildBattleRankListProtocol : GameProtocol
 	public override void Parse(NetIncomingMessage msg)
 	{
 		int count = msg.ReadInt32();
-		_Guilds = new List<Guild>(count);
+		_Guilds = new List<server.Guild>(count);
 		_Scores = new List<int>(count);
 		for (int i = 0; i < count; i++)
 		{
-			Guild g = new Guild();
+			server.Guild g = new server.Guild();
 			msg.ReadAllProperties(g);
 			_Guilds.Add(g);
 			// The score is read after the guild's properties, and both lists share an index.

@@ -51,7 +51,7 @@ public class GuildFlgModProtocol : GameProtocol
         gManager.m_pMyGuild.ConvertFromServer(_CurrentFlag);
 
         // A flag-change history entry is always sent once the reply is applied.
-        ChattingManager.Instance.SendGuildHistory((byte)GUILD_HISTORY_TYPE.CHANGE_FLAG, 1);
+        ChattingManager.Instance.SendGuildHistory(DataOffset.GUILD_REWARD_FLAG, 1);
     }
 
     #endregion

@@ -66,12 +66,12 @@ public class GuildInfoPanel : BaseListPanel
 
         BtnRanking.onClick.AddListener(() =>
         {
-            Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(AreaTabType.PUBLIC_AREA, "prefabs/menu/guild/guild_rank_menu", 0));
+            Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, "prefabs/menu/guild/guild_rank_menu", 0));
         });
 
         BtnBattleRanking.onClick.AddListener(() =>
         {
-            Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(AreaTabType.PUBLIC_AREA, "prefabs/menu/guild/guild_rank_menu", 1));
+            Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, "prefabs/menu/guild/guild_rank_menu", 1));
         });
 
         // The notice is sent whenever editing ends; nothing here checks for the master role, and
@@ -235,7 +235,7 @@ public class GuildInfoPanel : BaseListPanel
                 }
                 break;
             case 0x01:  // 관리
-                Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(AreaTabType.PUBLIC_AREA, "prefabs/menu/guild/guild_manage_menu"));
+                Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, "prefabs/menu/guild/guild_manage_menu"));
                 break;
         }
     }

@@ -21,7 +21,7 @@ public class GuildInfoProtocol : GameProtocol
 
     public int Type;
 
-    Guild                               _GuildInfo;
+    server.Guild                        _GuildInfo;
     int                                 _Score;
     int                                 _Rank;
 
@@ -145,7 +145,7 @@ public class GuildInfoProtocol : GameProtocol
         // Attendance also sends a join-member history entry.
         if (_Attend == 1)
         {
-            ChattingManager.Instance.SendGuildHistory((byte)GUILD_HISTORY_TYPE.JOIN_MEMBER, 1); //길드 히스토리
+            ChattingManager.Instance.SendGuildHistory(DataOffset.GUILD_REWARD_ATTEND, 1); //길드 히스토리
         }
     }
     #endregion

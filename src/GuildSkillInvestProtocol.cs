@@ -59,7 +59,7 @@ public class GuildSkillInvestProtocol : GameProtocol
         GuildManager.Instance.m_pMyGuild.ConvertFromServer(_Skills);
 
         // A skill-change history entry is always sent after the skills are applied.
-        ChattingManager.Instance.SendGuildHistory((byte)GUILD_HISTORY_TYPE.CHANGE_SKILL, 1);
+        ChattingManager.Instance.SendGuildHistory(DataOffset.GUILD_REWARD_SKILL, 1);
     }
 
     #endregion

@@ -169,9 +169,9 @@ public class GuildStoreHelper
 		protocol.SetListener(() => {
 			if (protocol.Result == 0)
 			{
-				ToastManager.Instance.ShowMessage((int)ToastManager.TOAST_TYPE.BUY_ITEM);
+				ToastManager.Instance.ShowMessage(ToastManager.KIND_BUY_COMPLETE);
 				NotificationManager.ChangeStatus(3, true);
-				ChattingManager.Instance.SendGuildHistory((int)ChattingManager.History_Type.GUILD_CHANGE_COIN, item.Cost);
+				ChattingManager.Instance.SendGuildHistory(GuildManager.HISTORY_MEDAL_STORE, item.Cost);
 			}
 		});
 

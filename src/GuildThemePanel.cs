@@ -62,6 +62,6 @@ public class GuildThemePanel : BaseListPanel
         // The theme code is set before the furniture menu opens so that menu lists furniture for
         // this theme.
         HouseManager.Instance.SetFurniture(1, pItems[message.value].nCode);
-        Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(AreaTabType.PUBLIC_AREA, "prefabs/menu/guild/furniture_list_menu"));
+        Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, "prefabs/menu/guild/furniture_list_menu"));
     }
 }

@@ -103,9 +103,9 @@ public class InfiniteManager
 	//---------------------------------------------------------------------------------
 	public void EnterTower()
 	{
-		if (!SystemManager.Instance.CheckSystemOpen(SEnum.GuildSystemKind.TOWER)) {
+		if (!SystemManager.Instance.CheckSystemOpen(TutorialController.KIND_INFINITE)) {
 			SystemClosedPopup popup = (SystemClosedPopup)PopupController.Instance.AppendPopup("prefabs/popup/etc/systemclosed_popup");
-			popup.InitializeDescription(SEnum.GuildSystemKind.TOWER);
+			popup.InitializeDescription(TutorialController.KIND_INFINITE);
 			return;
 		}
 

@@ -260,13 +260,13 @@ public class Map
 		// Clears per-map state before any load. Map_Release comes first so the previous map's
 		// textures and objects are freed before the pools are reset. Pet battle maps use the pet
 		// battle sort setup.
-		int type = DataUtil.GetInfo(8, 0, nMap, MapData.MAP_TYPE);
+		int type = DataUtil.GetInfo(8, 0, nMap, DataOffset.MAP_TYPE);
 
 		Map_Release();
 
 		for (int i = 0; i < 50; ++i)
 		{
-			CSkillDamage pDamage = cDamage.m_pDamage[i];
+			CDamage pDamage = cDamage.m_pDamage[i];
 			cDamage.Set_DamageInit(pDamage);
 		}
 		Set_Target_Reset(m_pTargetInfo);
@@ -296,7 +296,7 @@ public class Map
 		}
 		Util.SetPoint(ptTownResponse, 0, 0);
 
-		if (type == MapData.MAP_TYPE_BATTLE_PET)
+		if (type == Define.MAP_TYPE_PETBATTLE)
 		{
 			PetBattleMapInfo_Init();
 		}
@@ -352,7 +352,7 @@ public class Map
 		int nMap = pSlotInfo.nCurMap;
 		CPoint ptOutPos = pSlotInfo.ptOutPos;
 		byte[] pData = GetMapData(nMap);
-		int type = DataUtil.GetInfo(8, 0, nMap, MapData.MAP_TYPE);
+		int type = DataUtil.GetInfo(8, 0, nMap, DataOffset.MAP_TYPE);
 
 		if (pData == null)
 		{
@@ -422,7 +422,7 @@ public class Map
 	public void LoadMap_Setting(int nCurMap)
 	{
 		int nMapCode = Util.GetCode(8, 0, nCurMap);
-		int nMapType = DataUtil.GetInfo(nMapCode, MapData.MAP_TYPE);
+		int nMapType = DataUtil.GetInfo(nMapCode, DataOffset.MAP_TYPE);
 
 		cPet.Pet_Setting(true);
 		for (int i = 1; i <= 4; ++i)
@@ -436,13 +436,13 @@ public class Map
 		switch (nMapType)
 		{
 		case 7:
-		case MapData.MAP_TYPE_BATTLE_PET:
+		case Define.MAP_TYPE_PETBATTLE:
 		case 6:
 		case 8:
 		case 14:
 		case 15:
-		case MapData.MAP_TYPE_TOWN_GUILD:
-		case MapData.MAP_TYPE_TOWN_PETISLAND:
+		case Define.MAP_TYPE_GUILD:
+		case Define.MAP_TYPE_PET_ISLAND:
 			break;
 		default:
 			DungeonManager.Instance.DungeonInfo_Init();
@@ -577,7 +577,7 @@ public class Map
 
 	public void DayDungeonPos_Setting(CBattleObj pBattle, CPoint ptPos)
 	{
-		int type = DataUtil.GetInfo(8, 0, pSlotInfo.nCurMap, MapData.MAP_TYPE);
+		int type = DataUtil.GetInfo(8, 0, pSlotInfo.nCurMap, DataOffset.MAP_TYPE);
 
 		if (type != 16)
 		{
@@ -657,7 +657,7 @@ public class Map
 	{
 		pPortal.pSpr = null;
 		pPortal.nKind = 0;
-		pPortal.nState = MapPortal.CLOSE;
+		pPortal.nState = Define.PORTAL_STATE_CLOSE;
 		pPortal.nLinkMap = -1;
 		pPortal.nLinkPortal = 0;
 		Util.SetPoint(pPortal.ptPortal, 0, 0);
@@ -676,7 +676,7 @@ public class Map
 			for (int j = 0; j < 30; ++j)
 			{
 				CSkillEffect pEffect = pSkillTarget.pEffect[j];
-				Set_ObjectSort_Info(m_pSort[nStart + nCount++], SORTTYPE.SKILL_EFFECT, i, j, pEffect.ptPos);
+				Set_ObjectSort_Info(m_pSort[nStart + nCount++], Define.OBJECT_TYPE_SKILLEFFECT, i, j, pEffect.ptPos);
 			}
 		}
 	}
@@ -685,7 +685,7 @@ public class Map
 	{
 		// Called every frame by the Proc methods. It loads only when pSlotInfo.nCurMap differs
 		// from the loaded map; otherwise it counts frames on this map in m_nMapCurTime.
-		int type = DataUtil.GetInfo(8, 0, pSlotInfo.nCurMap, MapData.MAP_TYPE);
+		int type = DataUtil.GetInfo(8, 0, pSlotInfo.nCurMap, DataOffset.MAP_TYPE);
 
 		if (m_nCurMap == pSlotInfo.nCurMap)
 		{
@@ -696,7 +696,7 @@ public class Map
 			CAccountInfo.CurrentMap = pSlotInfo.nCurMap;
 			// Ready before the load and Play after it wrap the load inside the fade.
 			Singleton<FadeOutController>.Instance.Ready();
-			if (type == MapData.MAP_TYPE_BATTLE_PET)
+			if (type == Define.MAP_TYPE_PETBATTLE)
 			{
 				if (PetBattleMap_Load())
 				{
@@ -710,7 +710,7 @@ public class Map
 					pSlotInfo.nCurMap = m_nCurMap;
 				}
 			}
-			else if (type == MapData.MAP_TYPE_TOWN_GUILD)
+			else if (type == Define.MAP_TYPE_GUILD)
 			{
 				if (GuildMap_Load())
 				{
@@ -787,7 +787,7 @@ public class Map
 		// Town sync runs only on big-town maps in game_scene. Otherwise the town is left, unless
 		// this is a reconnect.
 		int nMapCode = Util.GetCode(8, 0, m_nCurMap);
-		int town = DataUtil.GetInfo(nMapCode, MapData.BIG_TOWN);
+		int town = DataUtil.GetInfo(nMapCode, DataOffset.MAP_NETTOWN);
 
 		if (town != 0 && "game_scene".Equals(SceneController.CurrentScene))
 		{
@@ -904,7 +904,7 @@ public class Map
 		}
 		// A closed portal or active auto attack blocks the move. Any running auto move has already
 		// been stopped either way.
-		if (nState == MapPortal.CLOSE || nAutoAttack != 0)
+		if (nState == Define.PORTAL_STATE_CLOSE || nAutoAttack != 0)
 		{
 			return;
 		}
@@ -981,7 +981,7 @@ public class Map
 
 	public void TileAttChange()
 	{
-		int type = DataUtil.GetInfo(8, 0, m_nCurMap, MapData.MAP_TYPE);
+		int type = DataUtil.GetInfo(8, 0, m_nCurMap, DataOffset.MAP_TYPE);
 		int width = m_pMapInfo.nWidth / 32;
 		int height = m_pMapInfo.nHeight / 32;
 
@@ -1082,8 +1082,8 @@ public class Map
 		// the target map number otherwise. Those constants must therefore not equal any map
 		// number.
 		int nTargetMap = nLinkMap < 0 ? m_nCurMap : nLinkMap;
-		int nMapType = DataUtil.GetInfo(8, 0, m_nCurMap, MapData.MAP_TYPE);
-		int nNextMapType = DataUtil.GetInfo(8, 0, nTargetMap, MapData.MAP_TYPE);
+		int nMapType = DataUtil.GetInfo(8, 0, m_nCurMap, DataOffset.MAP_TYPE);
+		int nNextMapType = DataUtil.GetInfo(8, 0, nTargetMap, DataOffset.MAP_TYPE);
 		if (nMapType == 9)
 		{
 			if (nNextMapType == 10)
@@ -1141,7 +1141,7 @@ public class Map
 
 		// A target on a blocking tile fails at once. Border tiles and tiles beyond the map report
 		// 1 from GetTileAtt.
-		if (nTargetAtt == MapTileAttribute.BLOCK)
+		if (nTargetAtt == Define.TILE_ATT_NOTMOVEABLE)
 		{
 			pPath.nIndex = 0;
 			return false;
@@ -1309,7 +1309,7 @@ public class Map
 
 		int nTargetAtt = GetTileAtt(ptDir.x, ptDir.y);
 
-		if (nTargetAtt != MapTileAttribute.BLOCK && nStatus[ptDir.y][ptDir.x] == 0)
+		if (nTargetAtt != Define.TILE_ATT_NOTMOVEABLE && nStatus[ptDir.y][ptDir.x] == 0)
 		{
 			Util.SetPoint(queue[rear[0]], ptDir);
 			Util.SetPoint(origin[rear[0]], ptCurrent);
@@ -1322,7 +1322,7 @@ public class Map
 
 	public int GetAverageLevel(int mapNo)
 	{
-		int level = DataUtil.GetInfo(8, 0, mapNo, MapData.LEVEL);
+		int level = DataUtil.GetInfo(8, 0, mapNo, DataOffset.MAP_LEVEL);
 
 		if (level == 0)
 		{
@@ -1359,9 +1359,9 @@ public class Map
 			for (int i = 0; i < count; ++i)
 			{
 				int nCode = Util.GetCode(8, 0, i);
-				int type = DataUtil.GetInfo(nCode, MapData.MAP_TYPE); 
+				int type = DataUtil.GetInfo(nCode, DataOffset.MAP_TYPE); 
 				int quest = DataUtil.GetInfo(nCode, 15);
-				int level = DataUtil.GetInfo(nCode, MapData.LEVEL);
+				int level = DataUtil.GetInfo(nCode, DataOffset.MAP_LEVEL);
 
 				if (nOpen[i] == 0 || quest == 0 || (type != 3 && type != 4))
 				{
@@ -1400,7 +1400,7 @@ public class Map
 		int nmon0 = 0;
 		int nmon2 = 0;
 		int nmon4 = 0;
-		int type = DataUtil.GetInfo(8, 0, nMap, MapData.MAP_TYPE);
+		int type = DataUtil.GetInfo(8, 0, nMap, DataOffset.MAP_TYPE);
 		int lv = pSlotInfo.prLevel.GetValue();
 		int nCount = 0;
 
@@ -1520,7 +1520,7 @@ public class Map
 
 					// Portal tile coordinates are summed per side and counted in nPortalAtt.
 					// Map_SetPortalTile later divides the sum by the count to get the middle tile.
-					int nPortalIndex = att - MapTileAttribute.PORTAL_LEFT;
+					int nPortalIndex = att - Define.TILE_ATT_PORTAL_START;
 					if (nPortalAtt[nPortalIndex]++ == 0)
 					{
 						Util.SetPoint(ptPortalAtt[nPortalIndex], j, i);
@@ -1557,7 +1557,7 @@ public class Map
 							Util.SetPointTile(ptInfinite[4 + nmon4++], j, i);
 						}
 					}
-					else if (type == MapData.MAP_TYPE_TOWN_PETISLAND)
+					else if (type == Define.MAP_TYPE_PET_ISLAND)
 					{
 						// Pet island values 20-23 map to points 0-3.
 						int idx = att - 20;
@@ -1617,7 +1617,7 @@ public class Map
 
 	public void Map_SetPortalTile()
 	{
-		for (int i = 0; i < MapTileAttribute.PORTAL_NUM; ++i)
+		for (int i = 0; i < Define.MAX_PORTAL_COUNT; ++i)
 		{
 			// empty
 			if (nPortalAtt[i] == 0)
@@ -1633,11 +1633,11 @@ public class Map
 	public void SetPortalInfo(int nMap, int nLoadType, int nAtt)
 	{
 		// Fills a portal from the map table on the first tile of its side.
-		int nPortalIndex = nAtt - MapTileAttribute.PORTAL_LEFT;
+		int nPortalIndex = nAtt - Define.TILE_ATT_PORTAL_START;
 		CPortal pPortal = m_pMapInfo.pPortal[nPortalIndex];
 		int nMapCode = Util.GetCode(8, 0, nMap);
-		int[] nLinkMap = DataUtil.GetInfoArray(nMapCode, MapData.PORTAL_LINK0, MapData.PORTAL_NUM);
-		int type = DataUtil.GetInfo(nMapCode, MapData.MAP_TYPE);
+		int[] nLinkMap = DataUtil.GetInfoArray(nMapCode, DataOffset.MAP_PORTAL, Define.MAX_PORTAL_COUNT);
+		int type = DataUtil.GetInfo(nMapCode, DataOffset.MAP_TYPE);
 
 		// Later tiles of the same side return here, because nLinkMap is then 0 or more. A data
 		// value of 0 leaves the portal unlinked.
@@ -1650,7 +1650,7 @@ public class Map
 		// A link value packs a map and a portal: 2015 gives map 15 and portal 2.
 		pPortal.nLinkMap = nLinkMap[nPortalIndex] % 1000;
 		pPortal.nLinkPortal = nLinkMap[nPortalIndex] / 1000;
-		int linkType = DataUtil.GetInfo(8, 0, pPortal.nLinkMap, MapData.MAP_TYPE);
+		int linkType = DataUtil.GetInfo(8, 0, pPortal.nLinkMap, DataOffset.MAP_TYPE);
 
 		if (linkType == 9)
 		{
@@ -1661,12 +1661,12 @@ public class Map
 			}
 			else 
 			{
-				pPortal.nState = MapPortal.CLOSE;
+				pPortal.nState = Define.PORTAL_STATE_CLOSE;
 			}
 		}
 		else if (linkType == 10 && type == 9)
 		{
-			pPortal.nKind = MapPortal.NORMAL;
+			pPortal.nKind = Define.PORTAL_KIND_NORMAL;
 			if (nLoadType == 4)
 			{
 				pPortal.nState = 3;
@@ -1674,16 +1674,16 @@ public class Map
 		}
 		else if (linkType == 8 && type == 8)
 		{
-			pPortal.nKind = MapPortal.NORMAL;
+			pPortal.nKind = Define.PORTAL_KIND_NORMAL;
 			bool cleared = false;
 			if (pPortal.nLinkMap == nMap || cleared)
 			{
-				pPortal.nState = MapPortal.CLOSE;
+				pPortal.nState = Define.PORTAL_STATE_CLOSE;
 			}
 		}
 		else 
 		{
-			pPortal.nKind = MapPortal.NORMAL;
+			pPortal.nKind = Define.PORTAL_KIND_NORMAL;
 			pPortal.nState = 3;
 		}
 	}
@@ -1710,11 +1710,11 @@ public class Map
 
 	public void SetBeforePos_Check(int nCurMap, CPoint ptOutPos, int nOutAngle)
 	{
-		int type = DataUtil.GetInfo(8, 0, nCurMap, MapData.MAP_TYPE);
+		int type = DataUtil.GetInfo(8, 0, nCurMap, DataOffset.MAP_TYPE);
 
 		// No previous position is recorded when reloading the same map, or when entering guild,
 		// type 8 or type 6 maps.
-		if (m_nCurMap == nCurMap || type == MapData.MAP_TYPE_TOWN_GUILD || type == 8 || 
+		if (m_nCurMap == nCurMap || type == Define.MAP_TYPE_GUILD || type == 8 || 
 			type == 6)
 		{
 			return;
@@ -1743,7 +1743,7 @@ public class Map
 		}
 
 		CPoint pOut = pSlotInfo.ptOutPos;
-		CPoint pPortal = m_pMapInfo.pPortal[m_nOutPortal - MapTileAttribute.PORTAL_LEFT].ptTile;
+		CPoint pPortal = m_pMapInfo.pPortal[m_nOutPortal - Define.TILE_ATT_PORTAL_START].ptTile;
 		// The out position is 64 pixels beyond the portal tile on its own side, and the hero faces
 		// index * 90. Index 0 gives (0,-64) and 0 degrees, 1 gives (64,0) and 90, 2 gives (0,64)
 		// and 180, and 3 gives (-64,0) and 270.
@@ -1751,18 +1751,18 @@ public class Map
 		int[] n64y = new int[]{-64, 0, 64, 0};
 
 		Util.SetPointTile(pOut, pPortal.x, pPortal.y);
-		Util.SetMovePoint(pOut, n64x[m_nOutPortal - MapTileAttribute.PORTAL_LEFT], n64y[m_nOutPortal - MapTileAttribute.PORTAL_LEFT]);
+		Util.SetMovePoint(pOut, n64x[m_nOutPortal - Define.TILE_ATT_PORTAL_START], n64y[m_nOutPortal - Define.TILE_ATT_PORTAL_START]);
 
-		pSlotInfo.nOutAngle = (m_nOutPortal - MapTileAttribute.PORTAL_LEFT) * 90;
+		pSlotInfo.nOutAngle = (m_nOutPortal - Define.TILE_ATT_PORTAL_START) * 90;
 		SetBeforePos_Check(pSlotInfo.nCurMap, pOut, pSlotInfo.nOutAngle);
 	}
 
 	public void BossMapPortal_Open()
 	{
-		int[] nLinkMap = DataUtil.GetInfoArray(8, 0, m_nCurMap, MapData.PORTAL_LINK0,  MapData.PORTAL_NUM);
+		int[] nLinkMap = DataUtil.GetInfoArray(8, 0, m_nCurMap, DataOffset.MAP_PORTAL,  Define.MAX_PORTAL_COUNT);
 
 		// Opens every side that has a link in the data, whatever its state.
-		for (int i = 0; i < MapTileAttribute.PORTAL_NUM; ++i)
+		for (int i = 0; i < Define.MAX_PORTAL_COUNT; ++i)
 		{
 			CPortal pPortal = m_pMapInfo.pPortal[i];
 
@@ -1821,7 +1821,7 @@ public class Map
 	public void Map_LoadObject(byte[] pData, int[] nSkip)
 	{
 		int nCurMap = pSlotInfo.nCurMap;
-		int type = DataUtil.GetInfo(8, 0, nCurMap, MapData.MAP_TYPE);
+		int type = DataUtil.GetInfo(8, 0, nCurMap, DataOffset.MAP_TYPE);
 
 		Util.Memset(nObjIndex, 0);
 		Util.Memset(nMonIndex, 0);
@@ -2311,7 +2311,7 @@ public class Map
 	{
 		int nTeamKind = 0;
 
-		if (nAttacker == SkillTargetType.HERO || nAttacker == 3)
+		if (nAttacker == Define.ATTACKER_HERO || nAttacker == 3)
 		{
 			nTeamKind = pHero.nTeamKind;
 		}
@@ -2319,7 +2319,7 @@ public class Map
 		{
 			// A summon takes its owner's team. Unknown attacker kinds get team 0.
 			CSummonObj pSummon = cCharSummon.m_pSummon[nAttackerIndex];
-			if (pSummon.nOwnerType == SkillTargetType.HERO)
+			if (pSummon.nOwnerType == Define.ATTACKER_HERO)
 			{
 				nTeamKind = pHero.nTeamKind;
 			}
@@ -2328,12 +2328,12 @@ public class Map
 				nTeamKind = cBattleChar.m_pBattle[pSummon.nOwnerIndex].pCharInfo.nTeamKind;
 			}
 		}
-		else if (nAttacker == SkillTargetType.MONSTER)
+		else if (nAttacker == Define.ATTACKER_MONSTER)
 		{
 			CMonObj pMon = cMonster.m_pMon[nAttackerIndex];
 			nTeamKind = pMon.nTeamKind;
 		}
-		else if (nAttacker == SkillTargetType.CHAOS_CHAR)
+		else if (nAttacker == Define.ATTACKER_BATTLECHAR)
 		{
 			CBattleObj pChar = cBattleChar.m_pBattle[nAttackerIndex];
 			nTeamKind = pChar.pCharInfo.nTeamKind;
@@ -2620,11 +2620,11 @@ public class Map
 			pSkillTarget.nCurFrame = -1;
 			Util.SetAttackInfo(pSkillTarget.pAttackInfo, pAttackInfo);
 
-			if (nAttacker == SkillTargetType.HERO)
+			if (nAttacker == Define.ATTACKER_HERO)
 			{
 				cHero.Hero_SetSkillAttack(pSkillTarget);
 			}
-			else if (nAttacker == SkillTargetType.CHAOS_CHAR)
+			else if (nAttacker == Define.ATTACKER_BATTLECHAR)
 			{
 				cBattleChar.Battle_SetSkillAttack(nAttackerIndex, pSkillTarget);
 			}
@@ -2661,7 +2661,7 @@ public class Map
 	public void SkillTarget_Proc()
 	{
 		int nMonCount = cMonster.m_nMonCount;
-		int type = DataUtil.GetInfo(8, 0, m_nCurMap, MapData.MAP_TYPE);
+		int type = DataUtil.GetInfo(8, 0, m_nCurMap, DataOffset.MAP_TYPE);
 
 		for (int i = 0; i < 5; ++i)
 		{
@@ -2696,10 +2696,10 @@ public class Map
 			CSkillDamage pDamage = pSkillTarget.pDamage[nDamageSector];
 			// Monster attacks hit the hero and battle characters. The hero and battle characters
 			// hit each other on type 7 maps and hit monsters elsewhere.
-			if (nAttacker == SkillTargetType.MONSTER)
+			if (nAttacker == Define.ATTACKER_MONSTER)
 			{
 				CMonObj pMon = cMonster.m_pMon[nAttackerIndex];
-				if (!pHero.bLive || pHero.nAction == LifeMotionType.DIE)
+				if (!pHero.bLive || pHero.nAction == Define.ACTION_DIE)
 				{
 					continue;
 				}
@@ -2707,7 +2707,7 @@ public class Map
 				if (MonSkillTarget_Check(pSkillTarget, pDamage, pHero.ptHero))
 				{
 					int nAngle = Util.Get_CalcuAngle(pMon.ptMon, pHero.ptHero, pMon.nAngle);
-					Set_TargetList(nAttacker, nAttackerIndex, pSkillTarget.pAttackInfo, pDamage, SkillTargetType.HERO, 0, nAngle);
+					Set_TargetList(nAttacker, nAttackerIndex, pSkillTarget.pAttackInfo, pDamage, Define.ATTACKER_HERO, 0, nAngle);
 				}
 				for (int j = 0; j < BattleChar.MAX_BATTLECHAR_COUNT; ++j)
 				{
@@ -2715,18 +2715,18 @@ public class Map
 					if (MonSkillTarget_Check(pSkillTarget, pDamage, pChar.ptBattle))
 					{
 						int nAngle = Util.Get_CalcuAngle(pMon.ptMon, pChar.ptBattle, pMon.nAngle);
-						Set_TargetList(nAttacker, nAttackerIndex, pSkillTarget.pAttackInfo, pDamage, SkillTargetType.CHAOS_CHAR, j, nAngle);
+						Set_TargetList(nAttacker, nAttackerIndex, pSkillTarget.pAttackInfo, pDamage, Define.ATTACKER_BATTLECHAR, j, nAngle);
 					}
 				}
 			}
-			else if (nAttacker == SkillTargetType.CHAOS_CHAR)
+			else if (nAttacker == Define.ATTACKER_BATTLECHAR)
 			{
 				if (skill == CDefinePack.animDefine.RALPHAANI_0)
 				{
 					CBattleObj pAttknew = cBattleChar.m_pBattle[nAttackerIndex];
 					if (type == 7)
 					{
-						if (!pHero.bLive || pHero.nAction == LifeMotionType.DIE)
+						if (!pHero.bLive || pHero.nAction == Define.ACTION_DIE)
 						{
 							continue;
 						}
@@ -2734,7 +2734,7 @@ public class Map
 						if (SkillTarget_Check(pSkillTarget, pDamage, pHero.ptHero))
 						{
 							int nAngle = Util.Get_CalcuAngle(pAttknew.ptBattle, pHero.ptHero, pAttknew.nAngle);
-							Set_TargetList(nAttacker, nAttackerIndex, pSkillTarget.pAttackInfo, pDamage, SkillTargetType.HERO, 0, nAngle);
+							Set_TargetList(nAttacker, nAttackerIndex, pSkillTarget.pAttackInfo, pDamage, Define.ATTACKER_HERO, 0, nAngle);
 						}
 					}
 					else 
@@ -2742,7 +2742,7 @@ public class Map
 						for (int j = 0; j < nMonCount; ++j)
 						{
 							CMonObj pMon = cMonster.m_pMon[j];
-							if (!pMon.bLive || pMon.nAction == LifeMotionType.DIE)
+							if (!pMon.bLive || pMon.nAction == Define.ACTION_DIE)
 							{
 								continue;
 							}
@@ -2750,13 +2750,13 @@ public class Map
 							if (SkillTarget_Check(pSkillTarget, pDamage, pMon.ptMon))
 							{
 								int nAngle = Util.Get_CalcuAngle(pAttknew.ptBattle, pMon.ptMon, pAttknew.nAngle);
-								Set_TargetList(nAttacker, nAttackerIndex, pSkillTarget.pAttackInfo, pDamage, SkillTargetType.MONSTER, j, nAngle);
+								Set_TargetList(nAttacker, nAttackerIndex, pSkillTarget.pAttackInfo, pDamage, Define.ATTACKER_MONSTER, j, nAngle);
 							}
 						}
 					}
 				}
 			}
-			else if (nAttacker == SkillTargetType.HERO && skill == CDefinePack.animDefine.RALPHAANI_0)
+			else if (nAttacker == Define.ATTACKER_HERO && skill == CDefinePack.animDefine.RALPHAANI_0)
 			{
 				if (pDamage.nDmgShake == 1)
 				{
@@ -2768,7 +2768,7 @@ public class Map
 					for (int j = 0; j < BattleChar.MAX_BATTLECHAR_COUNT; ++j)
 					{
 						CBattleObj pChar = cBattleChar.m_pBattle[j];
-						if (!pChar.bLive || pChar.nAction == LifeMotionType.DIE)
+						if (!pChar.bLive || pChar.nAction == Define.ACTION_DIE)
 						{
 							continue;
 						}
@@ -2776,7 +2776,7 @@ public class Map
 						if (SkillTarget_Check(pSkillTarget, pDamage, pChar.ptBattle))
 						{
 							int nAngle = Util.Get_CalcuAngle(pHero.ptHero, pChar.ptBattle, pHero.nAngle);
-							Set_TargetList(nAttacker, nAttackerIndex, pSkillTarget.pAttackInfo, pDamage, SkillTargetType.CHAOS_CHAR, j, nAngle);
+							Set_TargetList(nAttacker, nAttackerIndex, pSkillTarget.pAttackInfo, pDamage, Define.ATTACKER_BATTLECHAR, j, nAngle);
 						}
 					}
 				}
@@ -2785,7 +2785,7 @@ public class Map
 					for (int j = 0; j < nMonCount; ++j)
 					{
 						CMonObj pMon = cMonster.m_pMon[j];
-						if (!pMon.bLive || pMon.nAction == LifeMotionType.DIE)
+						if (!pMon.bLive || pMon.nAction == Define.ACTION_DIE)
 						{
 							continue;
 						}
@@ -2793,7 +2793,7 @@ public class Map
 						if (SkillTarget_Check(pSkillTarget, pDamage, pMon.ptMon))
 						{
 							int nAngle = Util.Get_CalcuAngle(pHero.ptHero, pMon.ptMon, pHero.nAngle);
-							Set_TargetList(nAttacker, nAttackerIndex, pSkillTarget.pAttackInfo, pDamage, SkillTargetType.MONSTER, j, nAngle);
+							Set_TargetList(nAttacker, nAttackerIndex, pSkillTarget.pAttackInfo, pDamage, Define.ATTACKER_MONSTER, j, nAngle);
 						}
 					}
 				}
@@ -2883,7 +2883,7 @@ public class Map
 			return;
 		}
 
-		int nTown = DataUtil.GetInfo(8, 0, m_nCurMap, MapData.BIG_TOWN);
+		int nTown = DataUtil.GetInfo(8, 0, m_nCurMap, DataOffset.MAP_NETTOWN);
 		CoolTime_Proc();
 
 		cMerce.Merce_CoolTime_Proc();
@@ -2933,9 +2933,9 @@ public class Map
 	{
 		int nCurMap = pSlotInfo.nCurMap;
 		int nMapCode = Util.GetCode(8, 0, nCurMap);
-		int type = DataUtil.GetInfo(nMapCode, MapData.MAP_TYPE);
+		int type = DataUtil.GetInfo(nMapCode, DataOffset.MAP_TYPE);
 		
-		if (type != MapData.MAP_TYPE_TOWN_PETISLAND)
+		if (type != Define.MAP_TYPE_PET_ISLAND)
 		{
 			return;
 		}
@@ -3296,7 +3296,7 @@ public class Map
 
 	public void Shadow_Draw()
 	{
-		int type = DataUtil.GetInfo(8, 0, m_nCurMap, MapData.MAP_TYPE);
+		int type = DataUtil.GetInfo(8, 0, m_nCurMap, DataOffset.MAP_TYPE);
 
 		// Darkness level 1 is drawn here, under the characters. Level 0 is drawn after the front
 		// objects. A level of -1 draws neither.
@@ -3309,29 +3309,29 @@ public class Map
 			int nType = m_pSort[i].nType;
 			int nIndex = m_pSort[i].nIndex;
 
-			if (nType == SORTTYPE.HERO)
+			if (nType == Define.OBJECT_TYPE_HERO)
 			{
 				cHero.Shadow_Draw();
 			}
-			else if (nType == SORTTYPE.CHAOS_CHAR)
+			else if (nType == Define.OBJECT_TYPE_BATTLE)
 			{
 				cBattleChar.Shadow_Draw(nIndex);
 			}
-			else if (nType == SORTTYPE.TOWNUSER)
+			else if (nType == Define.OBJECT_TYPE_TOWNUSER)
 			{
 				cTownUser.Shadow_Draw(nIndex);
 			}
-			else if (nType == SORTTYPE.TOWNPET)
+			else if (nType == Define.OBJECT_TYPE_TOWNPET)
 			{
 				cTownPet.Shadow_Draw(nIndex);
 			}
-			else if (nType == SORTTYPE.MERCE)
+			else if (nType == Define.OBJECT_TYPE_MERCE)
 			{
 				cMerce.Shadow_Draw(nIndex);
 			}
-			else if (nType == SORTTYPE.PET)
+			else if (nType == Define.OBJECT_TYPE_PET)
 			{
-				if (type == MapData.MAP_TYPE_BATTLE_PET)
+				if (type == Define.MAP_TYPE_PETBATTLE)
 				{
 					cPetBattle.Shadow_Draw(nIndex);
 				}
@@ -3340,15 +3340,15 @@ public class Map
 					cPet.Shadow_Draw(nIndex);
 				}
 			}
-			else if (nType == SORTTYPE.MON)
+			else if (nType == Define.OBJECT_TYPE_MONSTER)
 			{
 				cMonster.Shadow_Draw(nIndex);
 			}
-			else if (nType == SORTTYPE.NPC)
+			else if (nType == Define.OBJECT_TYPE_NPC)
 			{
 				cNpc.Shadow_Draw(nIndex);
 			}
-			else if (nType == SORTTYPE.SUMMON)
+			else if (nType == Define.OBJECT_TYPE_SUMMON)
 			{
 				cCharSummon.Shadow_Draw(nIndex);
 			}
@@ -3359,7 +3359,7 @@ public class Map
 
 	public void SortObj_Draw()
 	{
-		int type = DataUtil.GetInfo(8, 0, m_nCurMap, MapData.MAP_TYPE);
+		int type = DataUtil.GetInfo(8, 0, m_nCurMap, DataOffset.MAP_TYPE);
 
 		cDropItem.DropItem_Draw();
 
@@ -3369,29 +3369,29 @@ public class Map
 			int nTarget = m_pSort[i].nTarget;
 			int nIndex = m_pSort[i].nIndex;
 
-			if (nType == SORTTYPE.HERO)
+			if (nType == Define.OBJECT_TYPE_HERO)
 			{
 				cHero.Object_Draw();
 			}
-			else if (nType == SORTTYPE.CHAOS_CHAR)
+			else if (nType == Define.OBJECT_TYPE_BATTLE)
 			{
 				cBattleChar.Object_Draw(nIndex);
 			}
-			else if (nType == SORTTYPE.TOWNUSER)
+			else if (nType == Define.OBJECT_TYPE_TOWNUSER)
 			{
 				cTownUser.Object_Draw(nIndex);
 			}
-			else if (nType == SORTTYPE.TOWNPET)
+			else if (nType == Define.OBJECT_TYPE_TOWNPET)
 			{
 				cTownPet.Object_Draw(nIndex);
 			}
-			else if (nType == SORTTYPE.MERCE)
+			else if (nType == Define.OBJECT_TYPE_MERCE)
 			{
 				cMerce.Object_Draw(nIndex);
 			}
-			else if (nType == SORTTYPE.PET)
+			else if (nType == Define.OBJECT_TYPE_PET)
 			{
-				if (type == MapData.MAP_TYPE_BATTLE_PET)
+				if (type == Define.MAP_TYPE_PETBATTLE)
 				{
 					cPetBattle.Object_Draw(nIndex);
 				}
@@ -3400,27 +3400,27 @@ public class Map
 					cPet.Object_Draw(nIndex);
 				}
 			}
-			else if (nType == SORTTYPE.MON)
+			else if (nType == Define.OBJECT_TYPE_MONSTER)
 			{
 				cMonster.Object_Draw(nIndex);
 			}
-			else if (nType == SORTTYPE.NPC)
+			else if (nType == Define.OBJECT_TYPE_NPC)
 			{
 				cNpc.Object_Draw(nIndex);
 			}
-			else if (nType == SORTTYPE.OBJ)
+			else if (nType == Define.OBJECT_TYPE_NORMAL)
 			{
 				cMapObject.Object_Draw(nIndex);
 			}
-			else if (nType == SORTTYPE.SUMMON)
+			else if (nType == Define.OBJECT_TYPE_SUMMON)
 			{
 				cCharSummon.Object_Draw(nIndex);
 			}
-			else if (nType == SORTTYPE.SKILL_EFFECT)
+			else if (nType == Define.OBJECT_TYPE_SKILLEFFECT)
 			{
 				SortSkillEffect_Draw(nTarget, nIndex);
 			}
-			else if (nType == SORTTYPE.APPOINT)
+			else if (nType == Define.OBJECT_TYPE_APPOINT)
 			{
 				cAppoint.Appoint_Draw(nIndex);
 			}

@@ -677,8 +677,8 @@ public class MathCalcu {
 		if(pTarget.nAttacker == 1) {
 			pTarget.nDmgType = cAbilityManager.GetClassAbilityType(nHeroClass);
 			int nHeroAttack = cHeroAbilityManager.GetHeroAbilityValue(pTarget.nDmgType);
-			int nHeroCri = cHeroAbilityManager.GetHeroAbilityValue((int)EHeroAbilityValue.EHDV_CRI);
-			int nHeroHit = cHeroAbilityManager.GetHeroAbilityValue((int)EHeroAbilityValue.EHDV_HIT);
+			int nHeroCri = cHeroAbilityManager.GetHeroAbilityValue(AbilityManager.ABILITY_VALUE_KIND_CRI);
+			int nHeroHit = cHeroAbilityManager.GetHeroAbilityValue(AbilityManager.ABILITY_VALUE_KIND_HIT);
 			
 			int nHeroAtkTotalClass = cHeroAbilityManager.GetAtkClassValue();
 
@@ -695,7 +695,7 @@ public class MathCalcu {
 
 			cMonster.Monster_SetTarget(pTarget.nTargetIndex);
 			
-			cMonster.SetTotalDamage(pMon, (int)ETargetType.ETT_CHAR, 0, pTarget.nDamage);
+			cMonster.SetTotalDamage(pMon, Define.TARGET_HERO, 0, pTarget.nDamage);
 			/* 레이드 타입 */
 			if(Singleton<RealTimeNetwork>.Instance.MapEntrance == 1){
 				cHero.SetRaidMyDamage(pMon.nMonID, pTarget.nKind, pTarget.nDamage);
@@ -705,7 +705,7 @@ public class MathCalcu {
 
 			int nAtk = cPetManager.Get_PetInfo_Total(pPet.pPetInfo, 4);
 
-			pTarget.nKind = (int)EBattleResult.EBR_HIT;
+			pTarget.nKind = Define.TARGET_DAMAGE_NORMAL;
 			// Pet hits bypass Damage_Calcu. There is no dodge, critical or level term; the hit is
 			// a fixed share of pet attack by monster type plus Util.Rand(0, 5). Towers take 1/3,
 			// gates 1/4, guardians 1/6, others 1/2, and EMT_MOINT a flat 10.
@@ -743,8 +743,8 @@ public class MathCalcu {
 			COwnerInfo pOwner = cCharSummon.GetOwnerInfo(pTarget.nAttackerIndex);
 			// Summons owned by the hero count toward the hero's total. Summons owned by type 2 are
 			// credited to that rival player's index.
-			if(pOwner.nOwnerType == (int)ETargetType.ETT_CHAR) {
-				cMonster.SetTotalDamage(pMon, (int)ETargetType.ETT_CHAR, 0, pTarget.nDamage);
+			if(pOwner.nOwnerType == Define.TARGET_HERO) {
+				cMonster.SetTotalDamage(pMon, Define.TARGET_HERO, 0, pTarget.nDamage);
 				
 				/* 레이드 타입 */
 				if(Singleton<RealTimeNetwork>.Instance.MapEntrance == 1){
@@ -752,7 +752,7 @@ public class MathCalcu {
 				}
 			}
 			else if(pOwner.nOwnerType == 2) {
-				cMonster.SetTotalDamage(pMon, (int)ETargetType.ETT_BATTLE, pOwner.nOwnerIndex, pTarget.nDamage);
+				cMonster.SetTotalDamage(pMon, Define.TARGET_BATTLECHAR, pOwner.nOwnerIndex, pTarget.nDamage);
 			}
 		}
 		else if(pTarget.nAttacker == 5) {			// 몬스터가 공격시
@@ -783,7 +783,7 @@ public class MathCalcu {
 			}
 		} else if(nType2 == 100) {
 			// Monsters with column 28 at 100 take no damage. The result is shown as a miss.
-			pTarget.nKind = (int)EBattleResult.EBR_MISS;
+			pTarget.nKind = Define.TARGET_DAMAGE_DOD;
 			pTarget.nDamage = 0;
 		}else {
 			// When MapEntrance is 1, local HP is left unchanged.
@@ -929,7 +929,7 @@ public class MathCalcu {
 		pMon.nCurHP = 0;
 		pMon.bDieMotion = true;
 
-		cMonster.SetActionList(pMon, (int)EMonAction.EMA_DIE, 0, nActionAngle, nDamageAngle, -1, 0);
+		cMonster.SetActionList(pMon, Define.ACTION_DIE, 0, nActionAngle, nDamageAngle, -1, 0);
 
 		if(nType == 2 || nType == 3 ) {
 			cMonster.All_SummonMon_Kill();
@@ -973,8 +973,8 @@ public class MathCalcu {
 		if(pTarget.nAttacker == 1) {
 			pTarget.nDmgType = cAbilityManager.GetClassAbilityType(nHeroClass);
 			int nAttack = cHeroAbilityManager.GetHeroAbilityValue(pTarget.nDmgType);
-			int nCri = cHeroAbilityManager.GetHeroAbilityValue((int)EHeroAbilityValue.EHDV_CRI);
-			int nHit = cHeroAbilityManager.GetHeroAbilityValue((int)EHeroAbilityValue.EHDV_HIT);
+			int nCri = cHeroAbilityManager.GetHeroAbilityValue(AbilityManager.ABILITY_VALUE_KIND_CRI);
+			int nHit = cHeroAbilityManager.GetHeroAbilityValue(AbilityManager.ABILITY_VALUE_KIND_HIT);
 			
 			int nHeroAtkTotalClass = cHeroAbilityManager.GetAtkClassValue();
 			
@@ -1021,7 +1021,7 @@ public class MathCalcu {
 		// An immunity frame turns any result into a miss after the calculation. In a raid the HP
 		// loss is not applied locally.
 		if(pBattle.nAllImmuneFrame > 0) {
-			pTarget.nKind = (int)EBattleResult.EBR_MISS;
+			pTarget.nKind = Define.TARGET_DAMAGE_DOD;
 			pTarget.nDamage = 0;
 		}
 		else {
@@ -1036,7 +1036,7 @@ public class MathCalcu {
 			cAutoAttack.AutoAttackTarget_Init(pTarget);
 			
 			pCharInfo.nCurHP = 0;
-			cBattleChar.SetActionList(pBattle, (int)EMonAction.EMA_DIE, 0, nAngle, pTarget.nAngle);
+			cBattleChar.SetActionList(pBattle, Define.ACTION_DIE, 0, nAngle, pTarget.nAngle);
 			
 			pBattle.nTotalDamage = 0;
 			cCharSummon.Summon_Die(pBattle.pCharInfo.nCharDBID);
@@ -1131,8 +1131,8 @@ public class MathCalcu {
 		if(pTarget.nAttacker == 1) {
 			pTarget.nDmgType = cAbilityManager.GetClassAbilityType(nHeroClass);
 			int nAttack = cHeroAbilityManager.GetHeroAbilityValue(pTarget.nDmgType);
-			int nCri = cHeroAbilityManager.GetHeroAbilityValue((int)EHeroAbilityValue.EHDV_CRI);
-			int nHit = cHeroAbilityManager.GetHeroAbilityValue((int)EHeroAbilityValue.EHDV_HIT);
+			int nCri = cHeroAbilityManager.GetHeroAbilityValue(AbilityManager.ABILITY_VALUE_KIND_CRI);
+			int nHit = cHeroAbilityManager.GetHeroAbilityValue(AbilityManager.ABILITY_VALUE_KIND_HIT);
 			
 			int nHeroAtkTotalClass = cHeroAbilityManager.GetAtkClassValue();
 			
@@ -1294,12 +1294,12 @@ public class MathCalcu {
 		int nHeroTotalDamage = cHeroAbilityManager.GetHeroAbilityValue(pTarget.nDmgType);
 		
 		if(nBuffType == (int)EBuffFunctionType.EBST_INC_HP_POTION || nBuffType == (int)EBuffFunctionType.EBST_NPC_INC_HP) {
-			pTarget.nKind = (int)EBattleResult.EBR_HEAL;
+			pTarget.nKind = Define.TARGET_DAMAGE_HEAL;
 			pTarget.nDamage = DamageValue_Calcu(nBuffType , nHeroTotalDamage, (int)nSkillNo, nSkillLevel);
 			cHeroAbilityManager.HeroHPChange(pTarget.nDamage);
 		}
 		else if(nBuffType == (int)EBuffFunctionType.EBST_PERCENT_INC_HP) {	// prchp 맥스%힐
-			pTarget.nKind = (int)EBattleResult.EBR_HEAL;
+			pTarget.nKind = Define.TARGET_DAMAGE_HEAL;
 			int nMaxHP = pHero.pAbility.TotalHP;
 			pTarget.nDamage = DamageValue_Calcu(nBuffType , nMaxHP, (int)nSkillNo, nSkillLevel);
 			cHeroAbilityManager.HeroHPChange(pTarget.nDamage);
@@ -1310,7 +1310,7 @@ public class MathCalcu {
 			}
 		}
 		else if(nBuffType == (int)EBuffFunctionType.EBST_INC_MP) {
-			pTarget.nKind = (int)EBattleResult.EBR_MANA;
+			pTarget.nKind = Define.TARGET_DAMAGE_MP;
 			pTarget.nDamage = DamageValue_Calcu(nBuffType , nHeroTotalDamage, (int)nSkillNo, nSkillLevel);
 			cHeroAbilityManager.HeroMPChange(pTarget.nDamage);
 			cHero.Set_HeroEffect(Define.HEROEFFECT_KIND_MP);
@@ -1342,7 +1342,7 @@ public class MathCalcu {
 		int nHeroTotalDamage = cBattleManager.GetBattleAbilityValue(pBattle, pTarget.nDmgType);
 		
 		if(nBuffType == (int)EBuffFunctionType.EBST_INC_HP_POTION || nBuffType == (int)EBuffFunctionType.EBST_NPC_INC_HP) {
-			pTarget.nKind = (int)EBattleResult.EBR_HEAL;
+			pTarget.nKind = Define.TARGET_DAMAGE_HEAL;
 			pTarget.nDamage = DamageValue_Calcu(nBuffType , nHeroTotalDamage, (int)nSkillNo, nSkillLevel);
 			int nMaxHP = pBattle.pAbility.TotalHP;
 			pBattle.pCharInfo.nCurHP += pTarget.nDamage;
@@ -1351,7 +1351,7 @@ public class MathCalcu {
 			}
 		}
 		else if(nBuffType == (int)EBuffFunctionType.EBST_PERCENT_INC_HP) {	// prchp 맥스%힐
-			pTarget.nKind = (int)EBattleResult.EBR_HEAL;
+			pTarget.nKind = Define.TARGET_DAMAGE_HEAL;
 			int nMaxHP = pBattle.pAbility.TotalHP;
 			pTarget.nDamage = DamageValue_Calcu(nBuffType , nMaxHP, (int)nSkillNo, nSkillLevel);
 			pBattle.pCharInfo.nCurHP += pTarget.nDamage;
@@ -1363,7 +1363,7 @@ public class MathCalcu {
 			}
 		}
 		else if(nBuffType == (int)EBuffFunctionType.EBST_INC_MP) {
-			pTarget.nKind = (int)EBattleResult.EBR_MANA;
+			pTarget.nKind = Define.TARGET_DAMAGE_MP;
 			pTarget.nDamage = DamageValue_Calcu(nBuffType , nHeroTotalDamage, (int)nSkillNo, nSkillLevel);
 			int nMaxMP = pBattle.pAbility.TotalMP;
 			pBattle.pCharInfo.nCurMP += pTarget.nDamage;
@@ -1415,7 +1415,7 @@ public class MathCalcu {
 						nHeroLevel, nDef, nDod, 0, nHeroDefTotalClass);
 
 			if(pHero.nAllImmuneFrame > 0) {
-				pTarget.nKind = (int)EBattleResult.EBR_MISS;
+				pTarget.nKind = Define.TARGET_DAMAGE_DOD;
 				pTarget.nDamage = 0;
 			}
 			else {
@@ -1429,7 +1429,7 @@ public class MathCalcu {
 			Protect pCurHP = pHero.prCurHP;
 			if(pCurHP.GetValue() <= 0) {
 				pCurHP.SetValue(0);
-				cHero.SetActionList((int)EMonAction.EMA_DIE, 0, nAngle, pTarget.nAngle);
+				cHero.SetActionList(Define.ACTION_DIE, 0, nAngle, pTarget.nAngle);
 				cAutoAttack.AutoAttack_Reset();
 			}
 			else if(pTarget.nDamage > 0) {
@@ -1513,7 +1513,7 @@ public class MathCalcu {
 						nHeroLevel, nDef, nDod, 0, nHeroDefTotalClass);
 
 			if(pHero.nAllImmuneFrame > 0) {
-				pTarget.nKind = (int)EBattleResult.EBR_MISS;
+				pTarget.nKind = Define.TARGET_DAMAGE_DOD;
 				pTarget.nDamage = 0;
 			}
 			else {
@@ -1533,7 +1533,7 @@ public class MathCalcu {
 					cPet.Pet_SetState(0, pPet.nAngle);
 				}
 				pCurHP.SetValue(0);
-				cHero.SetActionList((int)EMonAction.EMA_DIE, 0, nAngle, pTarget.nAngle);
+				cHero.SetActionList(Define.ACTION_DIE, 0, nAngle, pTarget.nAngle);
 				cAutoAttack.AutoAttack_Reset();
 			}
 			else if(pTarget.nDamage > 0) {
@@ -1646,7 +1646,7 @@ public class MathCalcu {
 						nHeroLevel, nDef, nDod, nBattleAtkTotalClass, nHeroDefTotalClass);
 			
 			if(pHero.nAllImmuneFrame > 0) {
-				pTarget.nKind = (int)EBattleResult.EBR_MISS;
+				pTarget.nKind = Define.TARGET_DAMAGE_DOD;
 				pTarget.nDamage = 0;
 			}
 			else {
@@ -1659,7 +1659,7 @@ public class MathCalcu {
 			Protect pCurHP = pHero.prCurHP;
 			if(pCurHP.GetValue() <= 0) {
 				pCurHP.SetValue(0);
-				cHero.SetActionList((int)EMonAction.EMA_DIE, 0, nAngle, pTarget.nAngle);
+				cHero.SetActionList(Define.ACTION_DIE, 0, nAngle, pTarget.nAngle);
 				cAutoAttack.AutoAttack_Reset();
 			}
 			else if(pTarget.nDamage > 0) {
@@ -1760,7 +1760,7 @@ public class MathCalcu {
 			
 			// Damage is credited to the attacker even when MapEntrance is 1 and HP is left
 			// unchanged.
-			cMonster.SetTotalDamage(pTargetMon, (int)ETargetType.ETT_BATTLE, pTarget.nAttackerIndex, pTarget.nDamage);
+			cMonster.SetTotalDamage(pTargetMon, Define.TARGET_BATTLECHAR, pTarget.nAttackerIndex, pTarget.nDamage);
 			if(Singleton<RealTimeNetwork>.Instance.MapEntrance != 1){
 				pTargetMon.nCurHP -= pTarget.nDamage;
 			}
@@ -1788,7 +1788,7 @@ public class MathCalcu {
 	public void Setting_Damage(CTargetInfo pTarget) {
 		if(pTarget.nAttacker == 1 || pTarget.nAttacker == 3) {	// 히어로나 펫이 공격시
 			/* 펫 타입 대상 */
-			if(pTarget.nTarget == (int)ETargetType.ETT_PET) {		// 펫이 대상인 경우
+			if(pTarget.nTarget == Define.TARGET_PET) {		// 펫이 대상인 경우
 				// Pets on the same side heal each other. Indices 3 and 5 are the same side; 3 and
 				// 9 are not.
 				int nAtt = pTarget.nAttackerIndex / 8;
@@ -1801,15 +1801,15 @@ public class MathCalcu {
 					HeroAttackSound(pTarget, (int)ESoundCode.ESC_PET_ATTACK1);
 				}
 			}
-			else if(pTarget.nTarget == (int)ETargetType.ETT_MONSTER) {		// 몬스터가 대상인 경우
+			else if(pTarget.nTarget == Define.TARGET_MONSTER) {		// 몬스터가 대상인 경우
 				MonsterTarget_Damage(pTarget);
 				HeroAttackSound(pTarget, (int)ESoundCode.ESC_PET_ATTACK1);
 			}
-			else if(pTarget.nTarget == (int)ETargetType.ETT_BATTLE) {	// 배틀캐릭터가 대상인 경우
+			else if(pTarget.nTarget == Define.TARGET_BATTLECHAR) {	// 배틀캐릭터가 대상인 경우
 				BattleTarget_Damage(pTarget);
 				HeroAttackSound(pTarget, -1);
 			}
-			else if(pTarget.nTarget == (int)ETargetType.ETT_SUMMON) {
+			else if(pTarget.nTarget == Define.TARGET_SUMMON) {
 				SummonTarget_Damage(pTarget);
 				HeroAttackSound(pTarget, (int)ESoundCode.ESC_PET_ATTACK1);
 			}
@@ -1820,8 +1820,8 @@ public class MathCalcu {
 		else if(pTarget.nAttacker == 2) {	// 용병이 공격시
 			// Mercenary hits count only when the owner type is ETT_CHAR.
 			int nType = cMerce.m_pMerce[pTarget.nAttackerIndex].nOwnerType;
-			if(nType == (int)ETargetType.ETT_CHAR) {
-				if(pTarget.nTarget == (int)ETargetType.ETT_MONSTER) {		// 몬스터가 대상인 경우
+			if(nType == Define.TARGET_HERO) {
+				if(pTarget.nTarget == Define.TARGET_MONSTER) {		// 몬스터가 대상인 경우
 					MonsterTarget_Damage(pTarget);
 				}
 				else {
@@ -1833,14 +1833,14 @@ public class MathCalcu {
 			COwnerInfo pInfo = cCharSummon.GetOwnerInfo(pTarget.nAttackerIndex);
 			// Summons owned by the hero use the hero-side target routines. All other summons go to
 			// SummonAttack_Damage.
-			if(pInfo.nOwnerType == (int)ETargetType.ETT_CHAR) {
-				if(pTarget.nTarget == (int)ETargetType.ETT_MONSTER) {		// 몬스터가 대상인 경우
+			if(pInfo.nOwnerType == Define.TARGET_HERO) {
+				if(pTarget.nTarget == Define.TARGET_MONSTER) {		// 몬스터가 대상인 경우
 					MonsterTarget_Damage(pTarget);
 				}
-				else if(pTarget.nTarget == (int)ETargetType.ETT_BATTLE) {		// 배틀캐릭터가 대상인 경우
+				else if(pTarget.nTarget == Define.TARGET_BATTLECHAR) {		// 배틀캐릭터가 대상인 경우
 					BattleTarget_Damage(pTarget);
 				}
-				else if(pTarget.nTarget == (int)ETargetType.ETT_SUMMON) {
+				else if(pTarget.nTarget == Define.TARGET_SUMMON) {
 					SummonTarget_Damage(pTarget);
 				}
 				else {
@@ -1859,7 +1859,7 @@ public class MathCalcu {
 			// Team 1 only damages monsters; any other target makes AllyTarget_Buff act on the
 			// hero. Team 2 buffs itself when aimed at a rival player, and otherwise attacks.
 			if(pInfo.nTeamKind == 1) {
-				if(pTarget.nTarget == (int)ETargetType.ETT_MONSTER) {		// 몬스터가 대상인 경우
+				if(pTarget.nTarget == Define.TARGET_MONSTER) {		// 몬스터가 대상인 경우
 					BattleAttack_Damage(pTarget);
 				}
 				else {
@@ -1867,7 +1867,7 @@ public class MathCalcu {
 				}
 			}
 			else if(pInfo.nTeamKind == 2) {
-				if(pTarget.nTarget == (int)ETargetType.ETT_BATTLE) {		// 배틀캐릭터가 대상인 경우
+				if(pTarget.nTarget == Define.TARGET_BATTLECHAR) {		// 배틀캐릭터가 대상인 경우
 					EnemyTarget_Buff(pTarget);
 				}
 				else {
@@ -1880,17 +1880,17 @@ public class MathCalcu {
 	/// Only hits and criticals play a sound. Criticals also vibrate.
 	/// </summary>
 	private void HeroAttackSound(CTargetInfo pTarget, int nSound) {
-		if(pTarget.nKind == (int)EBattleResult.EBR_CRITICAL) {
+		if(pTarget.nKind == Define.TARGET_DAMAGE_CRI) {
 			cSound.SetVibrate();
 		}
 		
-		if(pTarget.nKind == (int)EBattleResult.EBR_HIT || pTarget.nKind == (int)EBattleResult.EBR_CRITICAL) {
+		if(pTarget.nKind == Define.TARGET_DAMAGE_NORMAL || pTarget.nKind == Define.TARGET_DAMAGE_CRI) {
 			cSound.Sound_Play(nSound, true);
 		}
 	}
 	
 	private void HeroDamageSound(CTargetInfo pTarget) {
-		if(pTarget.nKind == (int)EBattleResult.EBR_HIT || pTarget.nKind == (int)EBattleResult.EBR_CRITICAL) {
+		if(pTarget.nKind == Define.TARGET_DAMAGE_NORMAL || pTarget.nKind == Define.TARGET_DAMAGE_CRI) {
 			// 듀얼모드 또는 PK모드이면 0,1번 출력한다
 			if(cGameInfoManager.m_nGameMode == (int)EGameMode.EGM_DUELMODE || cGameInfoManager.m_nGameMode == (int)EGameMode.EGM_PKMODE) {
 				cSound.Sound_Play((int)ESoundCode.ESC_DAMAGE1 + Util.Rand(0,1), true);
@@ -1934,7 +1934,7 @@ public class MathCalcu {
        // Shakes the map on every call, including for a kind that is neither a hit nor a critical.
        cMap.SetMapShake(6, 0);
 
-		if(nKind == (int)EBattleResult.EBR_HIT || nKind == (int)EBattleResult.EBR_CRITICAL) {
+		if(nKind == Define.TARGET_DAMAGE_NORMAL || nKind == Define.TARGET_DAMAGE_CRI) {
 			cParticle.SetParticle(Particle.PARTICLE_KIND_ATTACK
 					, 4
 					, (int)EParticleCode.EPC_EFFECT
@@ -1942,7 +1942,7 @@ public class MathCalcu {
 					, pt, nHeight);
 		}
 
-		if(nKind == (int)EBattleResult.EBR_CRITICAL) {
+		if(nKind == Define.TARGET_DAMAGE_CRI) {
 			// Criticals add effect 21 or 22 and reset the map zoom.
 			Set_AttackEffect(21 + Util.Rand(0, 1), pt, nHeight);
 			cMap.Set_MapZoomState(Define.MAPZOOM_STATE_NORMAL);
@@ -1954,23 +1954,23 @@ public class MathCalcu {
 	/// above 0 shows a number, heals included.
 	/// </summary>
 	public void Set_DamageEffect(CTargetInfo pTarget, CPoint pt, int nHeight) {
-		if(pTarget.nKind == (int)EBattleResult.EBR_MISS) {
+		if(pTarget.nKind == Define.TARGET_DAMAGE_DOD) {
 			Set_MissEffect(pt, nHeight);
 			return;
 		}
 
 		int nAniNo;
-		if(pTarget.nKind == (int)EBattleResult.EBR_CRITICAL) {
+		if(pTarget.nKind == Define.TARGET_DAMAGE_CRI) {
 			nAniNo = Util.Rand((int)ECommonSprIndex.ECSI_EFFECT3, (int)ECommonSprIndex.ECSI_EFFECT4);
 			Set_AttackEffect(nAniNo, pt, nHeight);
-			if((pTarget.nAttacker == 1 && pTarget.nTarget == (int)ETargetType.ETT_MONSTER) || pTarget.nTarget == (int)ETargetType.ETT_PET) {
+			if((pTarget.nAttacker == 1 && pTarget.nTarget == Define.TARGET_MONSTER) || pTarget.nTarget == Define.TARGET_PET) {
 				Set_HeroAttackEffect(pTarget.nKind, pt, nHeight, pTarget.nAngle);
 			}
 		}
-		else if(pTarget.nKind == (int)EBattleResult.EBR_HIT) {
+		else if(pTarget.nKind == Define.TARGET_DAMAGE_NORMAL) {
 			nAniNo = Util.Rand(0, 5);
 			Set_AttackEffect(nAniNo, pt, nHeight);
-			if((pTarget.nAttacker == 1 && pTarget.nTarget == (int)ETargetType.ETT_MONSTER) || pTarget.nTarget == (int)ETargetType.ETT_PET) {
+			if((pTarget.nAttacker == 1 && pTarget.nTarget == Define.TARGET_MONSTER) || pTarget.nTarget == Define.TARGET_PET) {
 				Set_HeroAttackEffect(pTarget.nKind, pt, nHeight, pTarget.nAngle);
 			}
 		}

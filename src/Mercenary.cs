@@ -445,9 +445,9 @@ public class Mercenary
 
 		pAttackInfo.nCurAttack = 0;
 		pMerce.nMaxAttack = 0;
-		if (nAction == (int)MONSTER_ACTION.MONSTER_ACTION_SKILL)
+		if (nAction == Define.ACTION_SKILL)
 			Merce_SetAniNo(pMerce);
-		else if (nAction == (int)MONSTER_ACTION.MONSTER_ACTION_DASH)
+		else if (nAction == Define.ACTION_DASH)
 		{
 			pAttackInfo.nSkillNo = -1;
 			pAttackInfo.nSkillLevel = 0;
@@ -616,12 +616,12 @@ public class Mercenary
 		// SKILL_TYPE_FIELD.
 		if (pAttackInfo.nSkillNo == 16)//SKILL_EARTHQUAKE
 		{
-			cMap.Set_SkillTarget((int)TARGET_ACTION.TARGET_ACTION_MERCE, nMerceIndex, pAttackInfo, pMerce.pEffectSpr, pMerce.ptMerce);	// 현재의 공격 정보를 넘겨 준다.
+			cMap.Set_SkillTarget(Define.ATTACKER_MERCE, nMerceIndex, pAttackInfo, pMerce.pEffectSpr, pMerce.ptMerce);	// 현재의 공격 정보를 넘겨 준다.
 		}
 		else if (pAttackInfo.nSkillNo == 23 || pAttackInfo.nSkillNo == 26 || pAttackInfo.nSkillNo == 27)//SKILL_RAINFIRE, //SKILL_THUNDERSTORM, //SKILL_GLACIERORB
 		{
 			nSkillType = (int)SKILL_TYPE.SKILL_TYPE_FIELD;
-			cMap.Set_SkillTarget((int)TARGET_ACTION.TARGET_ACTION_MERCE, nMerceIndex, pAttackInfo, pMerce.pEffectSpr, pMerce.ptMerce);	// 현재의 공격 정보를 넘겨 준다.
+			cMap.Set_SkillTarget(Define.ATTACKER_MERCE, nMerceIndex, pAttackInfo, pMerce.pEffectSpr, pMerce.ptMerce);	// 현재의 공격 정보를 넘겨 준다.
 		}
 		else if (pAttackInfo.nSkillNo == 11)//SKILL_WINDGALE)
 		{
@@ -642,19 +642,19 @@ public class Mercenary
 		else if (pAttackInfo.nSkillNo == 32)//SKILL_HOLYBOLT)
 		{
 			nSkillType = (int)SKILL_TYPE.SKILL_TYPE_FIELD;
-			cSkill.SetSkill_HolyBolt((int)TARGET_ACTION.TARGET_ACTION_MERCE, nMerceIndex, pAttackInfo, pMerce.nAngle, pMerce.ptMerce);	// 현재의 공격 정보를 넘겨 준다.
+			cSkill.SetSkill_HolyBolt(Define.ATTACKER_MERCE, nMerceIndex, pAttackInfo, pMerce.nAngle, pMerce.ptMerce);	// 현재의 공격 정보를 넘겨 준다.
 		}
 		else if (pAttackInfo.nSkillNo == 38)//SKILL_HETVENSRAIN)
 		{
 			nSkillType = (int)SKILL_TYPE.SKILL_TYPE_FIELD;
-			cSkill.SetSkill_Heavens((int)TARGET_ACTION.TARGET_ACTION_MERCE, nMerceIndex, pAttackInfo, pMerce.nAngle, pMerce.ptMerce);	// 현재의 공격 정보를 넘겨 준다.
+			cSkill.SetSkill_Heavens(Define.ATTACKER_MERCE, nMerceIndex, pAttackInfo, pMerce.nAngle, pMerce.ptMerce);	// 현재의 공격 정보를 넘겨 준다.
 		}
 		else if (pAttackInfo.nSkillNo == 20)//SKILL_MAGICKICK)
-			cSkill.SetSkill_MagicKick((int)TARGET_ACTION.TARGET_ACTION_MERCE, nMerceIndex, pAttackInfo, pMerce.nAngle, pMerce.ptMerce);	// 현재의 공격 정보를 넘겨 준다.
+			cSkill.SetSkill_MagicKick(Define.ATTACKER_MERCE, nMerceIndex, pAttackInfo, pMerce.nAngle, pMerce.ptMerce);	// 현재의 공격 정보를 넘겨 준다.
 		else if (pAttackInfo.nSkillNo == 25)//SKILL_GRAVITY)
 			 {
 			nSkillType = (int)SKILL_TYPE.SKILL_TYPE_FIELD;
-			cSkill.SetSkill_Gravity((int)TARGET_ACTION.TARGET_ACTION_MERCE, nMerceIndex, pAttackInfo, pMerce.nAngle, pMerce.ptMerce);	// 현재의 공격 정보를 넘겨 준다.
+			cSkill.SetSkill_Gravity(Define.ATTACKER_MERCE, nMerceIndex, pAttackInfo, pMerce.nAngle, pMerce.ptMerce);	// 현재의 공격 정보를 넘겨 준다.
 		}
 		return nSkillType;
 	}
@@ -678,7 +678,7 @@ public class Mercenary
 		CMonObj pMon = cMonster.m_pMon[nMonIndex];
 		CAttackInfo pAttackInfo = pMerce.pAttackInfo;
 
-		if (!cMonster.MonTargetCheck(pMon, (int)TARGET_ACTION.TARGET_ACTION_MERCE, nMerceIndex))
+		if (!cMonster.MonTargetCheck(pMon, Define.ATTACKER_MERCE, nMerceIndex))
 			return;
 
 		// Tile-kind ranges use the side and angle test. Every other kind uses the front and side
@@ -686,12 +686,12 @@ public class Mercenary
 		if (pTargetRange.nKind == (int)RANGE_KIND.RANGE_KIND_TILE)
 		{
 			if (Util.Check_AttackRange(pTargetRange.nSide, pTargetRange.nAngle, pMerce.nAngle, pMerce.ptMerce, pMon.ptMon))
-				cMap.Set_TargetList((int)TARGET_ACTION.TARGET_ACTION_MERCE, nMerceIndex, pAttackInfo, (int)TARGET_ACTOR.TARGET_ACTOR_MON, nMonIndex, pMerce.nAngle, pActionValue);
+				cMap.Set_TargetList(Define.ATTACKER_MERCE, nMerceIndex, pAttackInfo, Define.TARGET_MONSTER, nMonIndex, pMerce.nAngle, pActionValue);
 		}
 		else
 		{
 			if (Util.Get_CalcuCollision(pMerce.ptMerce, pTargetRange.nAngle, pTargetRange.nFront, pTargetRange.nSide, pMerce.nAngle, pMon.ptMon))
-				cMap.Set_TargetList((int)TARGET_ACTION.TARGET_ACTION_MERCE, nMerceIndex, pAttackInfo, (int)TARGET_ACTOR.TARGET_ACTOR_MON, nMonIndex, pMerce.nAngle, pActionValue);
+				cMap.Set_TargetList(Define.ATTACKER_MERCE, nMerceIndex, pAttackInfo, Define.TARGET_MONSTER, nMonIndex, pMerce.nAngle, pActionValue);
 		}
 	}
 
@@ -712,12 +712,12 @@ public class Mercenary
 		if (pTargetRange.nKind == (int)RANGE_KIND.RANGE_KIND_TILE)
 		{
 			if (Util.Check_AttackRange(pTargetRange.nSide, pTargetRange.nAngle, pMerce.nAngle, pMerce.ptMerce, pHero.ptHero))
-				cMap.Set_TargetList((int)TARGET_ACTION.TARGET_ACTION_MERCE, nMerceIndex, pAttackInfo, (int)TARGET_ACTOR.TARGET_ACTOR_HERO, 0, pMerce.nAngle, pActionValue);
+				cMap.Set_TargetList(Define.ATTACKER_MERCE, nMerceIndex, pAttackInfo, Define.TARGET_HERO, 0, pMerce.nAngle, pActionValue);
 		}
 		else
 		{
 			if (Util.Get_CalcuCollision(pMerce.ptMerce, pTargetRange.nAngle, pTargetRange.nFront, pTargetRange.nSide, pMerce.nAngle, pHero.ptHero))
-				cMap.Set_TargetList((int)TARGET_ACTION.TARGET_ACTION_MERCE, nMerceIndex, pAttackInfo,  (int)TARGET_ACTOR.TARGET_ACTOR_HERO, 0, pMerce.nAngle, pActionValue);
+				cMap.Set_TargetList(Define.ATTACKER_MERCE, nMerceIndex, pAttackInfo,  Define.TARGET_HERO, 0, pMerce.nAngle, pActionValue);
 		}
 	}
 
@@ -746,12 +746,12 @@ public class Mercenary
 		if (pTargetRange.nKind == (int)RANGE_KIND.RANGE_KIND_TILE)
 		{
 			if (Util.Check_AttackRange(pTargetRange.nSide, pTargetRange.nAngle, pMerce.nAngle, pMerce.ptMerce, pBattle.ptBattle))
-				cMap.Set_TargetList((int)TARGET_ACTION.TARGET_ACTION_MERCE, nMerceIndex, pAttackInfo, (int)TARGET_ACTOR.TARGET_ACTOR_BATTLE, (int)battleIndex, pMerce.nAngle, pActionValue);
+				cMap.Set_TargetList(Define.ATTACKER_MERCE, nMerceIndex, pAttackInfo, Define.TARGET_BATTLECHAR, (int)battleIndex, pMerce.nAngle, pActionValue);
 		}
 		else
 		{
 			if (Util.Get_CalcuCollision(pMerce.ptMerce, pTargetRange.nAngle, pTargetRange.nFront, pTargetRange.nSide, pMerce.nAngle, pBattle.ptBattle))
-				cMap.Set_TargetList((int)TARGET_ACTION.TARGET_ACTION_MERCE, nMerceIndex, pAttackInfo,  (int)TARGET_ACTOR.TARGET_ACTOR_BATTLE, (int)battleIndex, pMerce.nAngle, pActionValue);
+				cMap.Set_TargetList(Define.ATTACKER_MERCE, nMerceIndex, pAttackInfo,  Define.TARGET_BATTLECHAR, (int)battleIndex, pMerce.nAngle, pActionValue);
 		}
 	}
 
@@ -779,18 +779,18 @@ public class Mercenary
 
 		// Summons of the helper's own owner are never targeted, nor are dead or dying summons.
 		if ((nOwnerType == pOwnerInfo.nOwnerType && nOwnerIndex == pOwnerInfo.nOwnerIndex) ||
-			!pSummon.bLive || pSummon.nAction == (int)MONSTER_ACTION.MONSTER_ACTION_DEAD)
+			!pSummon.bLive || pSummon.nAction == Define.ACTION_DIE)
 			return;
 
 		if (pTargetRange.nKind == (int)RANGE_KIND.RANGE_KIND_TILE)
 		{
 			if (Util.Check_AttackRange(pTargetRange.nSide, pTargetRange.nAngle, pMerce.nAngle, pMerce.ptMerce, pSummon.ptSummon))
-				cMap.Set_TargetList((int)TARGET_ACTION.TARGET_ACTION_MERCE, nMerceIndex, pAttackInfo, (int)TARGET_ACTOR.TARGET_ACTOR_SUMMON, nSummonIndex, pMerce.nAngle, pActionValue);
+				cMap.Set_TargetList(Define.ATTACKER_MERCE, nMerceIndex, pAttackInfo, Define.TARGET_SUMMON, nSummonIndex, pMerce.nAngle, pActionValue);
 		}
 		else
 		{
 			if (Util.Get_CalcuCollision(pMerce.ptMerce, pTargetRange.nAngle, pTargetRange.nFront, pTargetRange.nSide, pMerce.nAngle, pSummon.ptSummon))
-				cMap.Set_TargetList((int)TARGET_ACTION.TARGET_ACTION_MERCE, nMerceIndex, pAttackInfo, (int)TARGET_ACTOR.TARGET_ACTOR_SUMMON, nSummonIndex, pMerce.nAngle, pActionValue);
+				cMap.Set_TargetList(Define.ATTACKER_MERCE, nMerceIndex, pAttackInfo, Define.TARGET_SUMMON, nSummonIndex, pMerce.nAngle, pActionValue);
 		}
 	}
 
@@ -813,15 +813,15 @@ public class Mercenary
 			}
 			else
 			{
-				if (pMerce.nAction == (int)MONSTER_ACTION.MONSTER_ACTION_SKILL)
+				if (pMerce.nAction == Define.ACTION_SKILL)
 					Merce_SkillTarget_Proc(i1);
 
-                else if (pMerce.nAction == (int)MONSTER_ACTION.MONSTER_ACTION_DASH)
+                else if (pMerce.nAction == Define.ACTION_DASH)
 					DashDelay_Proc(i1);
 				
 				// Dash movement comes only from DashDelay_Proc, so frame-driven movement is
 				// skipped during a dash.
-				if (pMerce.nAction != (int)MONSTER_ACTION.MONSTER_ACTION_DASH)
+				if (pMerce.nAction != Define.ACTION_DASH)
 					Merce_SpriteMove(pMerce);
 			}
 		}
@@ -846,7 +846,7 @@ public class Mercenary
 			if (pDashInfo.nDashCount < 7 && Merce_MoveValue(pMerce, pMerce.nAngle, nDashSpeed, (int)MONSTER_MOVE.MONSTER_MOVE_DASH))
 				Set_DashEffect(pMerce, nDashSpeed);
 			else if (pDashInfo.nDashCount >= 7)
-				Merce_SetState(pMerce, (int)MONSTER_ACTION.MONSTER_ACTION_STAND, pMerce.nAngle);
+				Merce_SetState(pMerce, Define.ACTION_STAND, pMerce.nAngle);
 			pDashInfo.nDashCount++;
 		}
 	}
@@ -1002,7 +1002,7 @@ public class Mercenary
 		int clientPosX = pMerce.ptMerce.x - cMap.ptScreenStart.x;
 		int clientPosY = pMerce.ptMerce.y - cMap.ptScreenStart.y;
 		
-		if (pMerce.nAction == (int)MONSTER_ACTION.MONSTER_ACTION_DASH)
+		if (pMerce.nAction == Define.ACTION_DASH)
 		{
 			DashEffect_Draw(pMerce);
 			Dash_Draw(pMerce, clientPosX, clientPosY);

@@ -35,10 +35,10 @@ public class MiniMapModule : MonoBehaviour
             return;
 
         // System close
-        if (SystemManager.Instance.CheckSystemOpen((int)SYSTEM_SYSTEM.WORLDMAP) == false)
+        if (SystemManager.Instance.CheckSystemOpen(TutorialController.KIND_MOVE_MAP) == false)
         {
             SystemClosedPopup popup = PopupController.Instance.AppendPopup("prefabs/popup/etc/systemclosed_popup") as SystemClosedPopup;
-            popup.InitializeDescription((int)SYSTEM_SYSTEM.WORLDMAP);
+            popup.InitializeDescription(TutorialController.KIND_MOVE_MAP);
             return;
         }
 

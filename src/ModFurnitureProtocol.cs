@@ -78,7 +78,7 @@ public class ModFurnitureProtocol : GameProtocol
         if (Type == 0)
         {
             int nTheme = DataUtil.GetInfo(Furniture, DataOffset.HOUSE_FURNITURE_TYPE);
-            ChattingManager.Instance.SendGuildHistory((byte)GUILD_HISTORY_TYPE.FIN_BUILD, nTheme); //길드 히스토리
+            ChattingManager.Instance.SendGuildHistory(DataOffset.GUILD_REWARD_FURNITURE, nTheme); //길드 히스토리
         }
         else
             Map.Instance.m_nCurMap = -1;

@@ -67,7 +67,7 @@ public class ModThemeProtocol : GameProtocol
 
         // An install logs a theme-change history entry; a destroy resets the current map to -1.
         if (Type == 0)
-            ChattingManager.Instance.SendGuildHistory((byte)GUILD_HISTORY_TYPE.CHANGE_THEME, 1); //길드 히스토리
+            ChattingManager.Instance.SendGuildHistory(DataOffset.GUILD_REWARD_THEME, 1); //길드 히스토리
         else
             Map.Instance.m_nCurMap = -1;
     }

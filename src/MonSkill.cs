@@ -189,11 +189,11 @@ public class MonSkill
 	{
 		CHeroObj pHero = cHero.m_pHero;
 		// Nothing is queued unless the hero is alive and not in the Dead action.
-		if(pHero.bLive && pHero.nAction != eHero.Dead)
+		if(pHero.bLive && pHero.nAction != Define.ACTION_DIE)
 		{
 			if(Util.Check_AttackRange(nRange, nRangeAngle, pMon.nAngle, pMon.ptMon, pHero.ptHero))
 			{
-				cMap.Set_TargetList(eAttacker.Monster, pMon.nMonIndex,
+				cMap.Set_TargetList(Define.ATTACKER_MONSTER, pMon.nMonIndex,
 										pAttackInfo, 1, 0, (int)pMon.nAngle, pActionValue);
 			}
 		}
@@ -211,7 +211,7 @@ public class MonSkill
 
 		if(pAttackInfo.nSkillNo == 0)
 		{
-			cMonSkillEffect.Set_Poison_SkillEffect(eAttacker.Monster, pMon.nMonIndex);
+			cMonSkillEffect.Set_Poison_SkillEffect(Define.ATTACKER_MONSTER, pMon.nMonIndex);
 			Set_SkillTarget_Check(pMon, pAttackInfo, 300, 180);
 		}
 		else if(pAttackInfo.nSkillNo == 1)
@@ -238,7 +238,7 @@ public class MonSkill
 			// attack do not spawn more traps. Target checking still runs on every hit.
 			if(pAttackInfo.nCurAttack == 1)
 			{
-				cMonSkillEffect.Set_AITrap_SkillEffect(eAttacker.Monster, pMon.nMonIndex, 1, 40, 100, 200);
+				cMonSkillEffect.Set_AITrap_SkillEffect(Define.ATTACKER_MONSTER, pMon.nMonIndex, 1, 40, 100, 200);
 			}
 			Set_SkillTarget_Check(pMon, pAttackInfo, 400, 180);
 		}
@@ -257,12 +257,12 @@ public class MonSkill
 	{
 		if(pAttackInfo.nSkillNo == 0)
 		{
-			cMonSkillEffect.Set_Frozen_SkillEffect(eAttacker.Monster, pMon.nMonIndex);
+			cMonSkillEffect.Set_Frozen_SkillEffect(Define.ATTACKER_MONSTER, pMon.nMonIndex);
 			Set_SkillTarget_Check(pMon, pAttackInfo, 400, 90);
 		}
 		else if(pAttackInfo.nSkillNo == 1)
 		{
-			cMonSkillEffect.Set_GlacierOrb_SkillEffect(eAttacker.Monster, pMon.nMonIndex, pAttackInfo, pMon.ptMon, 400);
+			cMonSkillEffect.Set_GlacierOrb_SkillEffect(Define.ATTACKER_MONSTER, pMon.nMonIndex, pAttackInfo, pMon.ptMon, 400);
 		}
 	}
 	public void FourthBossSkill(CMonObj pMon, CAttackInfo pAttackInfo)
@@ -281,18 +281,18 @@ public class MonSkill
 			for(i = 0 ; i < 5 ; i++)
 			{
 				pSkillTarget = cMap.m_pSkillTarget[i];
-				if(pSkillTarget.nAttacker != eAttacker.Init)
+				if(pSkillTarget.nAttacker != Define.ATTACKER_NONE)
 					continue;
 
 				pSkillTarget.pSpr				= pMon.pEffectSpr;
-				pSkillTarget.nAttacker			= eAttacker.Monster;
+				pSkillTarget.nAttacker			= Define.ATTACKER_MONSTER;
 				pSkillTarget.nAttackerIndex		= pMon.nMonIndex;
 				Util.SetPoint(pSkillTarget.ptPos, pMon.ptMon);
 				pSkillTarget.nCurFrame			= -1;
 				// The attack info is copied into the slot before SetSkill_Earthquake fills its
 				// damage entries.
 				Util.SetAttackInfo(pSkillTarget.pAttackInfo, pAttackInfo);
-				SetSkill_Earthquake(eAttacker.Monster, pMon.nMonIndex, pSkillTarget);
+				SetSkill_Earthquake(Define.ATTACKER_MONSTER, pMon.nMonIndex, pSkillTarget);
 				break;
 			}
 		}
@@ -300,7 +300,7 @@ public class MonSkill
 		{
 			if(pAttackInfo.nCurAttack == 1)
 			{
-				cMonSkillEffect.Set_AITrap_SkillEffect(eAttacker.Monster, pMon.nMonIndex, 2, 70, 100, 100);
+				cMonSkillEffect.Set_AITrap_SkillEffect(Define.ATTACKER_MONSTER, pMon.nMonIndex, 2, 70, 100, 100);
 			}
 			cMonster.Set_Appoint(pMon, pMon.pEffectSpr, 9, ptTargetPos, 0, 150, 100, 0);
 
@@ -334,7 +334,7 @@ public class MonSkill
 		ptTargetPos = cMonster.GetTargetPos(pMon);
 		if(pAttackInfo.nSkillNo == 0)
 		{
-			cMonSkillEffect.Set_SkillEffect(eAttacker.Monster, pMon.nMonIndex, ptTargetPos, 2);
+			cMonSkillEffect.Set_SkillEffect(Define.ATTACKER_MONSTER, pMon.nMonIndex, ptTargetPos, 2);
 			cMonster.Set_Appoint(pMon, pMon.pEffectSpr, 7, ptTargetPos, -40, 100, 100, 1);
 		}
 		else if(pAttackInfo.nSkillNo == 1)
@@ -350,24 +350,24 @@ public class MonSkill
 
 		if(pAttackInfo.nSkillNo == 0)
 		{
-			cMonSkillEffect.Set_GlacierOrb_SkillEffect(eAttacker.Monster, pMon.nMonIndex, pAttackInfo, pMon.ptMon, 400);
+			cMonSkillEffect.Set_GlacierOrb_SkillEffect(Define.ATTACKER_MONSTER, pMon.nMonIndex, pAttackInfo, pMon.ptMon, 400);
 		}
 		else if(pAttackInfo.nSkillNo == 1)
 		{
 			for(i = 0 ; i < 5 ; i++)
 			{
 				pSkillTarget = cMap.m_pSkillTarget[i];
-				if(pSkillTarget.nAttacker != eAttacker.Init)
+				if(pSkillTarget.nAttacker != Define.ATTACKER_NONE)
 					continue;
 
 				pSkillTarget.pSpr				= pMon.pEffectSpr;
-				pSkillTarget.nAttacker			= eAttacker.Monster;
+				pSkillTarget.nAttacker			= Define.ATTACKER_MONSTER;
 				pSkillTarget.nAttackerIndex		= pMon.nMonIndex;
 				Util.SetPoint(pSkillTarget.ptPos, pMon.ptMon);
 				pSkillTarget.nCurFrame			= -1;
 
 				Util.SetAttackInfo(pSkillTarget.pAttackInfo, pAttackInfo);
-				SetSkill_Meteo(eAttacker.Monster, pMon.nMonIndex, pSkillTarget);
+				SetSkill_Meteo(Define.ATTACKER_MONSTER, pMon.nMonIndex, pSkillTarget);
 				break;
 			}
 		}
@@ -381,7 +381,7 @@ public class MonSkill
 		if(pAttackInfo.nSkillNo == 1)
 		{
 			//Hero가 죽었는지를 판단해서 넘겨준다.
-			if(!pHero.bLive || pHero.nAction == eHero.Dead)
+			if(!pHero.bLive || pHero.nAction == Define.ACTION_DIE)
 			return;
 
 			// The caller's nRange and nRangeAngle are ignored here. The skill always tests 300
@@ -390,7 +390,7 @@ public class MonSkill
 			nRangeAngle	= 180;
 			if(Util.Check_AttackRange(nRange, nRangeAngle, pMon.nAngle, pMon.ptMon, pHero.ptHero))
 			{
-				cMap.Set_TargetList(	eAttacker.Monster, pMon.nMonIndex,
+				cMap.Set_TargetList(	Define.ATTACKER_MONSTER, pMon.nMonIndex,
 										pAttackInfo, 1, 0, (int)pMon.nAngle, pActionValue);
 			}
 		}		
@@ -407,7 +407,7 @@ public class MonSkill
 		if(pAttackInfo.nSkillNo == 0)
 		{
 			//Hero가 죽었는지를 판단해서 넘겨준다.
-			if(!pHero.bLive || pHero.nAction == eHero.Dead)
+			if(!pHero.bLive || pHero.nAction == Define.ACTION_DIE)
 				return;
 
 			int halfBoxW = 300;
@@ -419,7 +419,7 @@ public class MonSkill
 			// used by other bosses.
 			if(Util.Get_CalcuCollision(pMon.ptMon, 180, halfBoxW, nBoxH, (int)pMon.nAngle, pHero.ptHero) == true)
 			{
-				cMap.Set_TargetList(	eAttacker.Monster, pMon.nMonIndex,
+				cMap.Set_TargetList(	Define.ATTACKER_MONSTER, pMon.nMonIndex,
 										pAttackInfo, 1, 0, (int)pMon.nAngle, pActionValue);
 			}
 		}
@@ -428,17 +428,17 @@ public class MonSkill
 			for(i = 0 ; i < 5 ; i++)
 			{
 				pSkillTarget = cMap.m_pSkillTarget[i];
-				if(pSkillTarget.nAttacker != eAttacker.Init)
+				if(pSkillTarget.nAttacker != Define.ATTACKER_NONE)
 					continue;
 
 				pSkillTarget.pSpr				= pMon.pEffectSpr;
-				pSkillTarget.nAttacker			= eAttacker.Monster;
+				pSkillTarget.nAttacker			= Define.ATTACKER_MONSTER;
 				pSkillTarget.nAttackerIndex		= pMon.nMonIndex;
 				Util.SetPoint(pSkillTarget.ptPos, pMon.ptMon);
 				pSkillTarget.nCurFrame			= -1;
 
 				Util.SetAttackInfo(pSkillTarget.pAttackInfo, pAttackInfo);
-				SetSkill_Earthquake(eAttacker.Monster, pMon.nMonIndex, pSkillTarget);
+				SetSkill_Earthquake(Define.ATTACKER_MONSTER, pMon.nMonIndex, pSkillTarget);
 
 				break;
 			}
@@ -453,7 +453,7 @@ public class MonSkill
 		{
 			// Both the effect and the appointed hit are placed on the hero's position at cast
 			// time.
-			cMonSkillEffect.Set_SkillEffect(eAttacker.Monster, pMon.nMonIndex, pHero.ptHero, 2);
+			cMonSkillEffect.Set_SkillEffect(Define.ATTACKER_MONSTER, pMon.nMonIndex, pHero.ptHero, 2);
 			cMonster.Set_Appoint(pMon, pMon.pEffectSpr, 4, pHero.ptHero, -40, 130, 100, 0);
 		}		
 	}
@@ -469,24 +469,24 @@ public class MonSkill
 			for(i = 0 ; i < 5 ; i++)
 			{
 				pSkillTarget = cMap.m_pSkillTarget[i];
-				if(pSkillTarget.nAttacker != eAttacker.Init)
+				if(pSkillTarget.nAttacker != Define.ATTACKER_NONE)
 					continue;
 
 				pSkillTarget.pSpr				= pMon.pEffectSpr;
-				pSkillTarget.nAttacker			= eAttacker.Monster;
+				pSkillTarget.nAttacker			= Define.ATTACKER_MONSTER;
 				pSkillTarget.nAttackerIndex		= pMon.nMonIndex;
 				Util.SetPoint(pSkillTarget.ptPos, pMon.ptMon);
 				pSkillTarget.nCurFrame			= -1;
 
 				Util.SetAttackInfo(pSkillTarget.pAttackInfo, pAttackInfo);
-				SetSkill_Blizzard(eAttacker.Monster, pMon.nMonIndex, pSkillTarget);
+				SetSkill_Blizzard(Define.ATTACKER_MONSTER, pMon.nMonIndex, pSkillTarget);
 				break;
 			}
 		}
 		else if(pAttackInfo.nSkillNo == 1)
 		{
 			//Hero가 죽었는지를 판단해서 넘겨준다.
-			if(!pHero.bLive || pHero.nAction == eHero.Dead)
+			if(!pHero.bLive || pHero.nAction == Define.ACTION_DIE)
 				return;
 
 			int halfBoxW = 300;
@@ -494,7 +494,7 @@ public class MonSkill
 
 			if(Util.Get_CalcuCollision(pMon.ptMon, 180, halfBoxW, nBoxH, (int)pMon.nAngle, pHero.ptHero) == true)
 			{
-				cMap.Set_TargetList(	eAttacker.Monster, pMon.nMonIndex,
+				cMap.Set_TargetList(	Define.ATTACKER_MONSTER, pMon.nMonIndex,
 										pAttackInfo, 1, 0, (int)pMon.nAngle, pActionValue);
 			}
 			
@@ -525,16 +525,16 @@ public class MonSkill
 			for(i = 0 ; i < 5 ; i++)
 			{
 				pSkillTarget = cMap.m_pSkillTarget[i];
-				if(pSkillTarget.nAttacker != eAttacker.Init)
+				if(pSkillTarget.nAttacker != Define.ATTACKER_NONE)
 					continue;
 				pSkillTarget.pSpr				= pMon.pEffectSpr;
-				pSkillTarget.nAttacker			= eAttacker.Monster;
+				pSkillTarget.nAttacker			= Define.ATTACKER_MONSTER;
 				pSkillTarget.nAttackerIndex		= pMon.nMonIndex;
 				Util.SetPoint(pSkillTarget.ptPos, pMon.ptMon);
 				pSkillTarget.nCurFrame			= -1;
 
 				Util.SetAttackInfo(pSkillTarget.pAttackInfo, pAttackInfo);
-				SetSkill_ThunderStorm(eAttacker.Monster, pMon.nMonIndex, pSkillTarget);
+				SetSkill_ThunderStorm(Define.ATTACKER_MONSTER, pMon.nMonIndex, pSkillTarget);
 				break;
 			}
 		}
@@ -548,7 +548,7 @@ public class MonSkill
 		if(pAttackInfo.nSkillNo == 0)
 		{
 			//Hero가 죽었는지를 판단해서 넘겨준다.
-			if(!pHero.bLive || pHero.nAction == eHero.Dead)
+			if(!pHero.bLive || pHero.nAction == Define.ACTION_DIE)
 				return;
 
 			// Fixed 400 range and 180 angle, whatever the caller passed.
@@ -556,7 +556,7 @@ public class MonSkill
 			nRangeAngle	= 180;
 			if(Util.Check_AttackRange(nRange, nRangeAngle, pMon.nAngle, pMon.ptMon, pHero.ptHero))
 			{
-				cMap.Set_TargetList(	eAttacker.Monster, pMon.nMonIndex,
+				cMap.Set_TargetList(	Define.ATTACKER_MONSTER, pMon.nMonIndex,
 										pAttackInfo, 1, 0, (int)pMon.nAngle, pActionValue);
 			}
 		}
@@ -564,7 +564,7 @@ public class MonSkill
 		{
 			// The feather effect gets a fixed range of 1000.
 			nRange = 1000;
-			cMonSkillEffect.Set_Feather_SkillEffect(	eAttacker.Monster, pMon.nMonIndex,
+			cMonSkillEffect.Set_Feather_SkillEffect(	Define.ATTACKER_MONSTER, pMon.nMonIndex,
 														pAttackInfo,
 														pMon.ptMon, nRange);
 		}
@@ -580,7 +580,7 @@ public class MonSkill
 
 		pHero		= cHero.m_pHero;
 		//Hero가 죽었는지를 판단해서 넘겨준다.
-		if(!pHero.bLive || pHero.nAction == eHero.Dead)
+		if(!pHero.bLive || pHero.nAction == Define.ACTION_DIE)
 			return;
 		
 		// Default angle is 90. A monster number with no case below keeps the nRange the caller
@@ -635,7 +635,7 @@ public class MonSkill
 		}
 		if(Util.Check_AttackRange(nRange, nRangeAngle, pMon.nAngle, pMon.ptMon, pHero.ptHero))
 		{
-			cMap.Set_TargetList(	eAttacker.Monster, pMon.nMonIndex,
+			cMap.Set_TargetList(	Define.ATTACKER_MONSTER, pMon.nMonIndex,
 									pAttackInfo, 1, 0, (int)pMon.nAngle, pActionValue);
 		}		
 	}
@@ -652,11 +652,11 @@ public class MonSkill
 		for(i = 0 ; i < 5 ; i++)
 		{
 			pSkillTarget = cMap.m_pSkillTarget[i];
-			if(pSkillTarget.nAttacker != eAttacker.Init)
+			if(pSkillTarget.nAttacker != Define.ATTACKER_NONE)
 				continue;
 
 			pSkillTarget.pSpr				= pMon.pEffectSpr;
-			pSkillTarget.nAttacker			= eAttacker.Monster;
+			pSkillTarget.nAttacker			= Define.ATTACKER_MONSTER;
 			pSkillTarget.nAttackerIndex		= pMon.nMonIndex;
 			// Unlike the other zone skills, this one is centred on the hero's position at cast
 			// time, not on the boss.
@@ -664,7 +664,7 @@ public class MonSkill
 			pSkillTarget.nCurFrame			= -1;
 
 			Util.SetAttackInfo(pSkillTarget.pAttackInfo, pAttackInfo);
-			SetSkill_KnifeRain(eAttacker.Monster, pMon.nMonIndex, pSkillTarget);
+			SetSkill_KnifeRain(Define.ATTACKER_MONSTER, pMon.nMonIndex, pSkillTarget);
 			break;
 		}		
 	}
@@ -699,7 +699,7 @@ public class MonSkill
 		// Same box test as Matina, but with a shorter height of 400.
 		if(Util.Get_CalcuCollision(pMon.ptMon, 180, halfBoxW, nBoxH, (int)pMon.nAngle, pHero.ptHero) == true)
 		{
-			cMap.Set_TargetList(	eAttacker.Monster, pMon.nMonIndex,
+			cMap.Set_TargetList(	Define.ATTACKER_MONSTER, pMon.nMonIndex,
 									pAttackInfo, 1, 0, (int)pMon.nAngle, pActionValue);
 		}
 	}
@@ -712,7 +712,7 @@ public class MonSkill
 
 		pHero	= cHero.m_pHero;
 
-		cMonSkillEffect.Set_SkillEffect(eAttacker.Monster, pMon.nMonIndex, pHero.ptHero, 2);
+		cMonSkillEffect.Set_SkillEffect(Define.ATTACKER_MONSTER, pMon.nMonIndex, pHero.ptHero, 2);
 		cMonster.Set_Appoint(pMon, pMon.pEffectSpr, 5, pHero.ptHero, -40, 150, 100, 0);
 	}
 	public void Infinite_12BossSkill(CMonObj pMon, CAttackInfo pAttackInfo, int nRange, int nRangeAngle)
@@ -738,7 +738,7 @@ public class MonSkill
 			return;
 
 		nRange = 400;
-		cMonSkillEffect.Set_GlacierOrb_SkillEffect(eAttacker.Monster, pMon.nMonIndex, pAttackInfo, pMon.ptMon, nRange);
+		cMonSkillEffect.Set_GlacierOrb_SkillEffect(Define.ATTACKER_MONSTER, pMon.nMonIndex, pAttackInfo, pMon.ptMon, nRange);
 	}
 	public void Infinite_BossSkill_AnimalMove(CMonObj pMon, CAttackInfo pAttackInfo, int nRange, int nRangeAngle)
 	{
@@ -750,7 +750,7 @@ public class MonSkill
 
 		pHero		= cHero.m_pHero;
 		nCalcAngle	= Util.Get_CalcuAngle(pMon.ptMon, pHero.ptHero, pMon.nAngle);
-		SetSkill_AnimalMove(eAttacker.Monster, pMon.nMonIndex, pAttackInfo, pMon.ptMon, nCalcAngle);
+		SetSkill_AnimalMove(Define.ATTACKER_MONSTER, pMon.nMonIndex, pAttackInfo, pMon.ptMon, nCalcAngle);
 	}
 
 	public void Infinite_22BossSkill(CMonObj pMon, CAttackInfo pAttackInfo, int nRange, int nRangeAngle)

@@ -1290,13 +1290,13 @@ public class Monster
 	{
 		int nAngle = (nRange << 3) / 10;
 		int nTargetAngle = 0;
-		if (pMon.nTargetKind == HeroActor.HERO) { //유저몬스터
+		if (pMon.nTargetKind == Define.TARGET_HERO) { //유저몬스터
 			nTargetAngle = Range_Hero_Check(pMon, nAngle );
 		}
 		else if (pMon.nTargetKind == BattleChar.BATTLE_CHAR) { //전투캐릭터
 			nTargetAngle = Range_Battle_Check(pMon, nAngle);
 		}
-		else if (pMon.nTargetKind == MonAttackControl.ATTACKER_MON) { //펫던전
+		else if (pMon.nTargetKind == Define.ATTACKER_MONSTER) { //펫던전
 			nTargetAngle = Range_Mon_Check(pMon, nAngle);
 		}
 
@@ -1317,7 +1317,7 @@ public class Monster
 
 		int nTargetAngle = -1;
 
-		if (!pHero.bLive || pHero.nAction == HeroActor.HERO_ACTION_DIE)
+		if (!pHero.bLive || pHero.nAction == Define.ACTION_DIE)
 			return nTargetAngle;
 
         if (pMon.nTeamKind == pHero.nTeamKind)
@@ -1335,13 +1335,13 @@ public class Monster
         CAttackInfo pAttackInfo = pMon.pAttackInfo;
         Util.ActionValue_Init(pActionValue);
 
-		if (!pHero.bLive || pHero.nAction == HeroActor.HERO_ACTION_DIE) return;
+		if (!pHero.bLive || pHero.nAction == Define.ACTION_DIE) return;
 
         if( pMon.nTeamKind == pHero.nTeamKind ) { return; }
         pAttackInfo.nCurAttack++;
         if( Util.Check_AttackRange( nRange , nRangeAngle , pMon.nAngle , pMon.ptMon , pHero.ptHero ) )
         {
-			cMap.Set_TargetList(MonAttackControl.ATTACKER_MON, pMon.nMonIndex, pAttackInfo, HeroActor.HERO, 0, pMon.nAngle, pActionValue);
+			cMap.Set_TargetList(Define.ATTACKER_MONSTER, pMon.nMonIndex, pAttackInfo, Define.TARGET_HERO, 0, pMon.nAngle, pActionValue);
         }
 	}
 
@@ -1351,7 +1351,7 @@ public class Monster
 
 		int nTargetAngle = -1;
 
-		if (!pBattle.bLive || pBattle.nAction == BattleHumanActor.BATTLE_ACTION_DIE)
+		if (!pBattle.bLive || pBattle.nAction == Define.ACTION_DIE)
 			return nTargetAngle;
 
         if (pMon.nTeamKind == pBattle.pCharInfo.nTeamKind )
@@ -1366,13 +1366,13 @@ public class Monster
         CAttackInfo pAttackInfo = pMon.pAttackInfo;
         Util.ActionValue_Init(pActionValue);
 
-        if ( !pBattle.bLive || pBattle.nAction == BattleHumanActor.BATTLE_ACTION_DIE ) return;
+        if ( !pBattle.bLive || pBattle.nAction == Define.ACTION_DIE ) return;
 
         if( pMon.nTeamKind == pBattle.pCharInfo.nTeamKind ) { return; }
         pAttackInfo.nCurAttack++;
         if( Util.Check_AttackRange( nRange , nRangeAngle , pMon.nAngle , pMon.ptMon , pBattle.ptBattle ) )
         {
-			cMap.Set_TargetList(MonAttackControl.ATTACKER_MON, pMon.nMonIndex, pAttackInfo, BattleChar.BATTLE_CHAR, pMon.nTargetIndex, pMon.nAngle, pActionValue);
+			cMap.Set_TargetList(Define.ATTACKER_MONSTER, pMon.nMonIndex, pAttackInfo, BattleChar.BATTLE_CHAR, pMon.nTargetIndex, pMon.nAngle, pActionValue);
         }
     }
 
@@ -1403,7 +1403,7 @@ public class Monster
         pAttackInfo.nCurAttack++;
         if (Util.Check_AttackRange(nRange, nRangeAngle, pMon.nAngle, pMon.ptMon, pTargetMon.ptMon))
         {
-			cMap.Set_TargetList(MonAttackControl.ATTACKER_MON, pMon.nMonIndex, pAttackInfo, MonAttackControl.ATTACKER_MON, pMon.nTargetIndex, pMon.nAngle, pActionValue);
+			cMap.Set_TargetList(Define.ATTACKER_MONSTER, pMon.nMonIndex, pAttackInfo, Define.ATTACKER_MONSTER, pMon.nTargetIndex, pMon.nAngle, pActionValue);
 		}
     }
 
@@ -1527,7 +1527,7 @@ public class Monster
 
             pDist.pSpr = pMon.pEffectSpr;
             pDist.nKind = 0;
-            pDist.nAttacker = MonAttackControl.ATTACKER_MON;
+            pDist.nAttacker = Define.ATTACKER_MONSTER;
             pDist.nAttackerIndex = pMon.nMonIndex;
             pDist.nAniNo = effect_ani;
             Util.FrameInfo_Init( pDist.pFrameInfo );
@@ -1602,7 +1602,7 @@ public class Monster
 			if( pApp.bShot ) { continue; }
 
 			pApp.pSpr = pMon.pEffectSpr;
-			pApp.nAttacker = MonAttackControl.ATTACKER_MON;
+			pApp.nAttacker = Define.ATTACKER_MONSTER;
 			pApp.nAttackerIndex = pMon.nMonIndex;
 			pApp.nAniNo = nAni;
 			pApp.nAniCnt = pApp.pSpr.pSprAni[nAni].nCnt;
@@ -1645,7 +1645,7 @@ public class Monster
 			if( pApp.bShot ) { continue; }
 
 			pApp.pSpr = pEffectSpr;
-			pApp.nAttacker = MonAttackControl.ATTACKER_MON;
+			pApp.nAttacker = Define.ATTACKER_MONSTER;
 			pApp.nAttackerIndex = pMon.nMonIndex;
 			pApp.nAniNo = nAniNo;
 			pApp.nAniCnt = pApp.pSpr.pSprAni[nAniNo].nCnt;
@@ -2387,12 +2387,12 @@ public class Monster
 	/// QUEST_CREATE.
 	/// </summary>
 	public bool GetRecognizeCheck( CMonObj pMon ) {
-		if( pMon.nTargetKind == HeroActor.HERO ) {
-			if( !cHero.m_pHero.bLive || cHero.m_pHero.nAction == HeroActor.HERO_ACTION_DIE ) { return false; }
+		if( pMon.nTargetKind == Define.TARGET_HERO ) {
+			if( !cHero.m_pHero.bLive || cHero.m_pHero.nAction == Define.ACTION_DIE ) { return false; }
 		} else if( pMon.nTargetKind == BattleChar.BATTLE_CHAR ) {
 			CBattleObj pBattle = cBattleChar.m_pBattle[pMon.nTargetIndex];
-			if( !pBattle.bLive || pBattle.nAction == BattleHumanActor.BATTLE_ACTION_DIE ) { return false; }
-		}  else if (pMon.nTargetKind == MonAttackControl.ATTACKER_MON) {
+			if( !pBattle.bLive || pBattle.nAction == Define.ACTION_DIE ) { return false; }
+		}  else if (pMon.nTargetKind == Define.ATTACKER_MONSTER) {
 			CMonObj pTargetMon = m_pMon[pMon.nTargetIndex];
 			if (!pTargetMon.bLive || pTargetMon.nAction == 3) { return false; }
 		} 
@@ -2919,11 +2919,11 @@ public class Monster
 		int nAtkFrame = pMon.pSpr.pSprAni[pMon.nAniNo].pActionValue[pMon.pFrameInfo.nAniFrame].nAtkFrame;
 		if( nAtkFrame <= 0 || pMon.pFrameInfo.nRepeatCount != 0 ) { return; }
 		
-		if( pMon.nTargetKind == HeroActor.HERO ) {
+		if( pMon.nTargetKind == Define.TARGET_HERO ) {
 			Range_Hero_Check( pMon , nRange , nAngle );
 		} else if( pMon.nTargetKind == BattleChar.BATTLE_CHAR ) {
 			Range_Battle_Check( pMon , nRange , nAngle );
-		} else if (pMon.nTargetKind == MonAttackControl.ATTACKER_MON) {
+		} else if (pMon.nTargetKind == Define.ATTACKER_MONSTER) {
 			Range_Mon_Check( pMon , nRange , nAngle );
 		}
         
@@ -3181,7 +3181,7 @@ public class Monster
 
 		if (nMap != 16 || nShape != 3) return;
 		
-        if (nAttacker == HeroActor.HERO)
+        if (nAttacker == Define.TARGET_HERO)
         {
 			cHero.m_pHero.nTotalDamage += nDamage;
 		}
@@ -3207,14 +3207,14 @@ public class Monster
         int nDamage = -1;
 
         //유저와 파티원들의 데미지를 체크한다. 현재타겟보다 높으면 변경
-        if (cHero.m_pHero.bLive && cHero.m_pHero.nAction != HeroActor.HERO_ACTION_DIE)
+        if (cHero.m_pHero.bLive && cHero.m_pHero.nAction != Define.ACTION_DIE)
         {
             int value = cHero.m_pHero.nTotalDamage;
 
             if (value > nDamage)
             {
                 nDamage = value;
-                pMon.nTargetKind = HeroActor.HERO;
+                pMon.nTargetKind = Define.TARGET_HERO;
                 pMon.nTargetIndex = 0;
             }
         }
@@ -3223,7 +3223,7 @@ public class Monster
         {
             CBattleObj pBattle = cBattleChar.m_pBattle[i];
 
-            if (!pBattle.bLive || pBattle.nAction == BattleHumanActor.BATTLE_ACTION_DIE) 
+            if (!pBattle.bLive || pBattle.nAction == Define.ACTION_DIE) 
                 continue;
 
             int value = pBattle.nTotalDamage;
@@ -3243,14 +3243,14 @@ public class Monster
     /// </summary>
     public CPoint GetTargetPos(CMonObj pMon)
     {
-        if (pMon.nTargetKind == HeroActor.HERO)
+        if (pMon.nTargetKind == Define.TARGET_HERO)
         {
             Util.SetPoint(ptMonTarget, cHero.m_pHero.ptHero);
         }
         else if (pMon.nTargetKind == BattleChar.BATTLE_CHAR)
         {
             Util.SetPoint(ptMonTarget, cBattleChar.m_pBattle[pMon.nTargetIndex].ptBattle);
-        } else if (pMon.nTargetKind == MonAttackControl.ATTACKER_MON)
+        } else if (pMon.nTargetKind == Define.ATTACKER_MONSTER)
         {
             Util.SetPoint(ptMonTarget, m_pMon[pMon.nTargetIndex].ptMon);
         }
@@ -3654,7 +3654,7 @@ public class Monster
 	/// attacks are always recorded.
 	/// </summary>
 	public void SetDamage( CMonObj pMon , CTargetInfo pTarget , int skill ) {
-		if( pTarget.nAttacker != MonAttackControl.ATTACKER_MON ) {
+		if( pTarget.nAttacker != Define.ATTACKER_MONSTER ) {
 			//죽은몹 보호
 			if( pMon.bDieMotion || pTarget.nDamage == 0 ) { return; }
 		}

@@ -113,10 +113,10 @@ public class MyInfoModule : MonoBehaviour
                 SceneController.Instance.AppendMenu(menuInfo);
                 break;
             case EVENT_PURE:
-                if (SystemManager.Instance.CheckSystemOpen((int)SYSTEM_SYSTEM.PUREENGINE) == false)
+                if (SystemManager.Instance.CheckSystemOpen(TutorialController.KIND_PUREENGINE_PURE) == false)
                 {
                     SystemClosedPopup popup = PopupController.Instance.AppendPopup("prefabs/popup/etc/systemclosed_popup") as SystemClosedPopup;
-                    popup.InitializeDescription((int)SYSTEM_SYSTEM.PUREENGINE);
+                    popup.InitializeDescription(TutorialController.KIND_PUREENGINE_PURE);
                     return;
                 }
 

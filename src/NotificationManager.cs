@@ -30,11 +30,36 @@ public class NotificationManager : Singleton<NotificationManager> {
 	public const int TYPE_EVENT_LIMITED_COSTUME_SPECIAL	= 24;
 	public const int TYPE_EVENT_LIMITED_COSTUME_LUXURY	= 25;
 	public const int TYPE_EVENT_GLOBAL_ATTEND = 26;
+	public const int TYPE_INVEN_FOODS = 27;
+	public const int TYPE_EVENT_RULLET = 28;
+	public const int TYPE_WEEKLY_BOSS_RANKING = 29;
+	public const int TYPE_FRIEND_RECOMMAND = 30;
+	public const int TYPE_SHORTCUT_BUTTON = 31;
 	/// <summary>
 	/// Must stay one past the highest TYPE_ value. Initialize creates keys 0 to MAX_TYPE_COUNT - 1,
 	/// and any type outside that range is ignored.
 	/// </summary>
-	public const int MAX_TYPE_COUNT = 27;
+	public const int MAX_TYPE_COUNT = 32;
+
+	// 메뉴에서 쓰는 이름 (같은 TYPE_ 값)
+	public const int ID_RECOMMENDEQUIPS = TYPE_RECOMMEND_EQUIP;
+	public const int NOTI_INVEN_PET = TYPE_FULL_PET_INVEN;
+	public const int NOTI_INVEN_FOODS = TYPE_INVEN_FOODS;
+	public const int NOTI_TYPE_POST = TYPE_NEW_POST;
+	public const int NOTI_TYPE_MISSION_DAY = TYPE_DAILY_ACHIEVE;
+	public const int NOTI_TYPE_MISSION_WEK = TYPE_WEEKLY_ACHIEVE;
+	public const int NOTI_TYPE_MISSION_MON = TYPE_MONTHLY_ACHIEVE;
+	public const int NOTI_TYPE_ACHIEVE = TYPE_HONOR_ACHIEVE;
+	public const int NOTI_TYPE_MISSION_EVE = TYPE_EVENT_MISSION;
+	public const int NOTI_TYPE_EVENT_REWARD = TYPE_EVENT_DAILY;
+	public const int NOTI_TYPE_LEVELUP_EVENT = TYPE_EVENT_LEVEL;
+	public const int NOTI_TYPE_LAUNCHING_EVENT1 = TYPE_EVENT_AMOUNT_10;
+	public const int NOTI_TYPE_LAUNCHING_EVENT2 = TYPE_EVENT_AMOUNT_30;
+	public const int NOTI_TYPE_LAUNCHING_EVENT3 = TYPE_EVENT_AMOUNT_50;
+	public const int NOTI_TYPE_LAUNCHING_EVENT4 = TYPE_EVENT_BOSS_PET;
+	public const int NOTI_TYPE_EVENT_RULLET = TYPE_EVENT_RULLET;
+	public const int NOTI_TYPE_WEEKLY_BOSS_RANKING = TYPE_WEEKLY_BOSS_RANKING;
+	public const int NOTI_TYPE_FRIEND_RECOMMAND = TYPE_FRIEND_RECOMMAND;
 	
 	private static System.Collections.Generic.Dictionary<int, bool> _StatusData = new System.Collections.Generic.Dictionary<int, bool>();
 	

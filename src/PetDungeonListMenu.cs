@@ -52,7 +52,7 @@ public class PetDungeonListMenu : BaseMenu
 		// passes, and the level alert does not return early because nothing follows it.
 		if (nRequired > nMyLevel) 
 		{
-			BasePopup pop = PopupController.Instance.AppendPopup( PopupPath.ALERT );
+			BasePopup pop = PopupController.Instance.AppendPopup( AlertPopup.PATH );
 			pop.SetTitle( Lean.LeanLocalization.GetText("DT_POPUP_NOT_ENTER") );
 			pop.SetDescription( Lean.LeanLocalization.GetText("DT_POPUP_FAIL_LEVEL") );
 		} 
@@ -61,7 +61,7 @@ public class PetDungeonListMenu : BaseMenu
 			// Entry needs room for three pets, one for each possible reward egg.
 			if (!Inventory.Instance.CheckEmptyPet(3))
 			{
-				BasePopup pop = PopupController.Instance.AppendPopup( PopupPath.ALERT );
+				BasePopup pop = PopupController.Instance.AppendPopup( AlertPopup.PATH );
 				pop.SetTitle( Lean.LeanLocalization.GetText("DT_POPUP_NOT_ENTER") );
 				pop.SetDescription( Lean.LeanLocalization.GetText("DT_POPUP_FAIL_PET_INVEN") );
 				return;
@@ -73,7 +73,7 @@ public class PetDungeonListMenu : BaseMenu
 				PopupCreate.Instance.CreateNotEnoughPopup(4, nItemKey);
 			}
 			else {
-				ConfirmPopup pop = (ConfirmPopup)PopupController.Instance.AppendPopup( PopupPath.CONFIRM );
+				ConfirmPopup pop = (ConfirmPopup)PopupController.Instance.AppendPopup( ConfirmPopup.PATH );
 				pop.SetTitle( string.Format(Lean.LeanLocalization.GetText("FM_ENTRANCE"), sMapName) );
 				
 				if (free > 0) {
@@ -91,7 +91,7 @@ public class PetDungeonListMenu : BaseMenu
 						// The dungeon is entered and the mission counted only after the server
 						// reports success; any other result is ignored silently.
 						protocol.SetListener( () => {
-							if (protocol.Result == (int)MessageResult.Success) {
+							if (protocol.Result == 0) {
 								DungeonManager.Instance.DoEntrance(dungeonCode);
 								MissionManager.Instance.AddMission(MissionManager.TYPE_ENTER_PETISLAND, 1);
 							}

@@ -182,11 +182,11 @@ public class PetDungeonResultMenu : BaseMenu
 				return;
 			if (!Inventory.Instance.CheckEmptyPet(1))
 			{
-				ToastManager.Instance.ShowMessage(MessageResult.NoSpaceInventoryPet);
+				ToastManager.Instance.ShowMessage(ToastManager.KIND_NOT_ENOUGH_PET_INVEN);
 				return;
 			}
 			
-			ConfirmPopup pop = (ConfirmPopup)PopupController.Instance.AppendPopup( PopupPath.CONFIRM );
+			ConfirmPopup pop = (ConfirmPopup)PopupController.Instance.AppendPopup( ConfirmPopup.PATH );
 			pop.SetTitle( Lean.LeanLocalization.GetText("DT_POPUP_BUY_TITLE") );
 			pop.SetDescription( string.Format(Lean.LeanLocalization.GetText("FM_BUY_USE_SEED"), ADD_REWARD_SEED) );
 			pop.AddListener((result) => {
@@ -194,7 +194,7 @@ public class PetDungeonResultMenu : BaseMenu
 					OneMorePetProtocol protocol = (OneMorePetProtocol)ProtocolFactory.Create(server.ProtocolGameServer.DUNGEON_ADD_PET_LOTTERY);
 					protocol.DungeonCode = _DungeonCode;
 					protocol.SetListener(()=>{
-						if (protocol.Result == (int)MessageResult.Success) {
+						if (protocol.Result == 0) {
 							CPetInfo pet = Inventory.Instance.GetPet(protocol.ResultID);
 							ObjRewards[index].RefreshInfo(pet);
 							_IsAddition = false;
@@ -231,7 +231,7 @@ public class PetDungeonResultMenu : BaseMenu
 		if(_ExitState == 0)
 			_ExitState = 4;
 
-		SceneController.Instance.AppendMenu( new ChangeMenuInfo( (int)MENU.LOADING, "prefabs/menu/loading/loading_menu", _ExitState ) );
+		SceneController.Instance.AppendMenu( new ChangeMenuInfo( ChangeMenuInfo.TYPE_APPEND, "prefabs/menu/loading/loading_menu", _ExitState ) );
 		return false;
 	}
 

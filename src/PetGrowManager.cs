@@ -97,13 +97,13 @@ public class PetGrowManager
 		m_bSuccess = false;
 
 		// 서버 응답을 대기하는 팝업을 생성.
-		ChangeMenuInfo info = new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, PathInfo.RESULT_PETGROW);
+		ChangeMenuInfo info = new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, GrowPetResultMenu.PATH);
 		info.Data = new Dictionary<int, string>();
-		info.Data.Add((int)GrowPetResultMenu.DataType.GROW_PET_MODE, ((int)GrowPetResultMenu.GrowType.ENCHANT_PET).ToString());
-		info.Data.Add((int)GrowPetResultMenu.DataType.ENCHANT_BEFORE, targetPet.nDBID.ToString());
+		info.Data.Add(GrowPetResultMenu.KEY_ENTER_TYPE, GrowPetResultMenu.TYPE_ENCHANT.ToString());
+		info.Data.Add(GrowPetResultMenu.KEY_RESULT_ID, targetPet.nDBID.ToString());
 		// Materials take consecutive keys starting at MATERIALS, in list order.
 		for (int i = 0, num = materials.Count; i < num; ++i)
-			info.Data.Add((int)GrowPetResultMenu.DataType.MATERIALS + i, materials[i].ToString());
+			info.Data.Add(GrowPetResultMenu.KEY_MATERIAL_ID + i, materials[i].ToString());
 
 		// The menu is appended before the request is sent, so it exists when the listener
 		// refreshes the view.
@@ -166,11 +166,11 @@ public class PetGrowManager
 		m_bSuccess = false;
 
 		// 서버 응답을 대기하는 팝업을 생성.
-		ChangeMenuInfo info = new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, PathInfo.RESULT_PETGROW);
+		ChangeMenuInfo info = new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, GrowPetResultMenu.PATH);
 		info.Data = new Dictionary<int, string>();
-		info.Data.Add((int)GrowPetResultMenu.DataType.GROW_PET_MODE, ((int)GrowPetResultMenu.GrowType.COMPOSE_PET).ToString());
-		info.Data.Add((int)GrowPetResultMenu.DataType.BEFORE_PET, targetPet.nDBID.ToString());
-		info.Data.Add((int)GrowPetResultMenu.DataType.MATERIALS, materialPet.nDBID.ToString());
+		info.Data.Add(GrowPetResultMenu.KEY_ENTER_TYPE, GrowPetResultMenu.TYPE_COMPOSE.ToString());
+		info.Data.Add(GrowPetResultMenu.KEY_RESULT_ID, targetPet.nDBID.ToString());
+		info.Data.Add(GrowPetResultMenu.KEY_MATERIAL_ID, materialPet.nDBID.ToString());
 		SceneController.Instance.AppendMenu(info);
 
 		// 서버에 합성 요청.
@@ -253,11 +253,11 @@ public class PetGrowManager
 		m_bSuccess = false;
 
 		// 서버 응답을 대기하는 팝업을 생성.
-		ChangeMenuInfo info = new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, PathInfo.RESULT_PETGROW);
+		ChangeMenuInfo info = new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, GrowPetResultMenu.PATH);
 		info.Data = new Dictionary<int, string>();
-		info.Data.Add((int)GrowPetResultMenu.DataType.GROW_PET_MODE, ((int)GrowPetResultMenu.GrowType.EVOLUTION_PET).ToString());
-		info.Data.Add((int)GrowPetResultMenu.DataType.BEFORE_PET, targetPet.nDBID.ToString());
-		info.Data.Add((int)GrowPetResultMenu.DataType.MATERIALS, materialPet.nDBID.ToString());
+		info.Data.Add(GrowPetResultMenu.KEY_ENTER_TYPE, GrowPetResultMenu.TYPE_ADVANCE.ToString());
+		info.Data.Add(GrowPetResultMenu.KEY_RESULT_ID, targetPet.nDBID.ToString());
+		info.Data.Add(GrowPetResultMenu.KEY_MATERIAL_ID, materialPet.nDBID.ToString());
 		SceneController.Instance.AppendMenu(info);
 
 		// 서버에 상승 요청.
@@ -312,11 +312,11 @@ public class PetGrowManager
 		m_bSuccess = false;
 
 		// 서버 응답을 대기하는 팝업을 생성.
-		ChangeMenuInfo info = new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, PathInfo.RESULT_PETGROW);
+		ChangeMenuInfo info = new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, GrowPetResultMenu.PATH);
 		info.Data = new Dictionary<int, string>();
-		info.Data.Add((int)GrowPetResultMenu.DataType.GROW_PET_MODE, ((int)GrowPetResultMenu.GrowType.TRANSCEND_PET).ToString());
-		info.Data.Add((int)GrowPetResultMenu.DataType.BEFORE_PET, targetPet.nDBID.ToString());
-		info.Data.Add((int)GrowPetResultMenu.DataType.MATERIALS, materialPet.nDBID.ToString());
+		info.Data.Add(GrowPetResultMenu.KEY_ENTER_TYPE, GrowPetResultMenu.TYPE_TRANSCEND.ToString());
+		info.Data.Add(GrowPetResultMenu.KEY_RESULT_ID, targetPet.nDBID.ToString());
+		info.Data.Add(GrowPetResultMenu.KEY_MATERIAL_ID, materialPet.nDBID.ToString());
 		SceneController.Instance.AppendMenu(info);
 
 		// 서버에 초월 요청.

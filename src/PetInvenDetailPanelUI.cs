@@ -16,6 +16,10 @@ public class PetInvenDetailPanelUI : MonoBehaviour
     public const int EVENT_SELL     = 5;
     public const int EVENT_CLOSE    = 1000;
 
+    // 상세창을 연 곳 (SetListener type: 0 = 전투 라인업)
+    public const int INFO_PET_INVEN = 0;
+    public const int INFO_PET_EQUIP = 1;
+
     public GameObject           ObjElement;
     public PetInvenDetailInfoUI ObjPetDetailInfo;
     public EtcItemDetailInfoUI  ObjFoodDetailInfo;

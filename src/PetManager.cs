@@ -233,7 +233,7 @@ public class PetManager
 		if (pets == null || pets.Count == 0) return;
 
 		MultiSellProtocol cNetSend = (MultiSellProtocol)ProtocolFactory.Create(server.ProtocolGameServer.MULTI_SELL);
-		cNetSend.Type = (int)MultiSellProtocol.SendType.Pet;
+		cNetSend.Type = MultiSellProtocol.TYPE_PET;
 		cNetSend.DBIDs = pets;
 		cNetSend.SetListener(() =>
 		{

@@ -129,7 +129,7 @@ public class PetNormalPanel : BaseInvenPanel
     private void _RefreshHeroSprite()
     {
         ObjHero.SetSprite(Hero.Instance.m_pHero.pSpr, GameGlobal.m_pSlotInfo.nWing);
-        ObjHero.AniNo = HeroRawImage.AniType.IDLE;
+        ObjHero.AniNo = HeroRawImage.ANINO_WAIT;
     }
 
     private IEnumerator _InitializeDetailInfoView()
@@ -186,7 +186,7 @@ public class PetNormalPanel : BaseInvenPanel
         for (int i = 0; i < GameDefine.INVEN_PET_MAX; ++i)
         {
             InvenListItem invenPetItem = InvenPool.GetItem();
-            invenPetItem.SetType(InvenListItem.Type.Equip, InvenListItem.State.Normal);
+            invenPetItem.SetType(InvenListItem.TYPE_NORMAL);
             invenPetItem.SetParent(EquipItems[i].transform);
             _EquipPets.Add(invenPetItem);
 
@@ -267,7 +267,7 @@ public class PetNormalPanel : BaseInvenPanel
             for (int i = 0; i < pInvenPets.Count; ++i)
             {
                 InvenListItem item = _InsertListItem();
-                item.SetType(InvenListItem.Type.Normal, InvenListItem.State.Normal);
+                item.SetType(InvenListItem.TYPE_NORMAL);
 
                 // 장착중인 펫
                 if (pInvenPets[i].nEquipCombat >= 0)
@@ -295,7 +295,7 @@ public class PetNormalPanel : BaseInvenPanel
             for (int i = 0; i < pInvenFoods.Count; ++i)
             {
                 InvenListItem item = _InsertListItem();
-                item.SetType(InvenListItem.Type.Normal, InvenListItem.State.Normal);
+                item.SetType(InvenListItem.TYPE_NORMAL);
 
                 item.SetInfo(pInvenFoods[i]);
 
@@ -391,15 +391,15 @@ public class PetNormalPanel : BaseInvenPanel
 
     private void _OnClickExpandInven()
     {
-        ChangeMenuInfo info = new ChangeMenuInfo(SceneController.ADD_MENU, ExpandListMenu.PATH);
-        info.PutData(ExpandListMenu.KEY_INDEX, ExpandListMenu.INFO_PET);
+        ChangeMenuInfo info = new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, ExpandListMenu.PATH);
+        info.PutData(ExpandListMenu.KEY_EXPAND_TYPE, ExpandListMenu.TYPE_PET);
         Singleton<SceneController>.Instance.AppendMenu(info);
     }
 
     private void _OnClickSelectSell()
     {
         Singleton<SceneController>.Instance.AppendMenu(
-            new ChangeMenuInfo(SceneController.ADD_MENU, SellPetsMenu.PATH)
+            new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, SellPetsMenu.PATH)
         );
     }
 
@@ -479,8 +479,8 @@ public class PetNormalPanel : BaseInvenPanel
             case 1:
             {
                 _CloseDetailInfo();
-                ChangeMenuInfo menuInfo = new ChangeMenuInfo(SceneController.ADD_MENU, GrowPetMenu.PATH);
-                menuInfo.State = GrowPetMenu.TAB_INDEX_UPGRADE;
+                ChangeMenuInfo menuInfo = new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, GrowPetMenu.PATH);
+                menuInfo.State = GrowPetMenu.STATE_ENCHANT;
                 menuInfo.PutData(GrowPetMenu.KEY_TARGET, pSelectPet.nDBID);
 
                 Singleton<SceneController>.Instance.AppendMenu(menuInfo);
@@ -490,7 +490,7 @@ public class PetNormalPanel : BaseInvenPanel
             case 2:
             {
                 _CloseDetailInfo();
-                ChangeMenuInfo menuInfo = new ChangeMenuInfo(SceneController.ADD_MENU, PetFoodMenu.PATH);
+                ChangeMenuInfo menuInfo = new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, PetFoodMenu.PATH);
                 menuInfo.PutData(PetFoodMenu.KEY_TARGET, pSelectPet.nDBID);
 
                 Singleton<SceneController>.Instance.AppendMenu(menuInfo);

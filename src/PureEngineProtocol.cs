@@ -36,16 +36,16 @@ public class PureEngineProtocol : GameProtocol
         _RewardType = msg.ReadInt32();
         switch(_RewardType)
         {
-            case (int)eGoods.Gold:
-            case (int)eGoods.Seed:
-            case (int)eGoods.Emerald:
+            case server.DefineServer.REWARD_TYPE_GOLD:
+            case server.DefineServer.REWARD_TYPE_SEED:
+            case server.DefineServer.REWARD_TYPE_EMERALD:
                 _CurrentValue = msg.ReadInt32();
                 break;
-            case (int)eGoods.Func:
+            case server.DefineServer.REWARD_TYPE_FUNC:
                 _FuncItem = new FuncItem();
                 msg.ReadAllProperties(_FuncItem);
                 break;
-            case (int)eGoods.Equip:
+            case server.DefineServer.REWARD_TYPE_EQUIP:
                 _EquipItem = new EquipItem();
                 msg.ReadAllProperties(_EquipItem);
                 break;
@@ -58,22 +58,22 @@ public class PureEngineProtocol : GameProtocol
         switch(_RewardType)
         {
             // The popup shows the value returned from applying the gold.
-            case (int)eGoods.Gold:
+            case server.DefineServer.REWARD_TYPE_GOLD:
                 {
                     ((ObtainPopup)PopupController.Instance.AppendPopup("prefabs/popup/info/obtain_popup")).PutItem(Util.GetCode((int)eROW_TYPE_TABLE.ROW_GOODS, (int)eROW_CATEGORY.GOLD, 0), inventory.SetApplyGold(_CurrentValue));
                 }
                 break;
-            case (int)eGoods.Seed:
+            case server.DefineServer.REWARD_TYPE_SEED:
                 ((ObtainPopup)PopupController.Instance.AppendPopup("prefabs/popup/info/obtain_popup")).PutItem(Util.GetCode((int)eROW_TYPE_TABLE.ROW_GOODS, (int)eROW_CATEGORY.ITEM, 0), inventory.SetApplySeed(_CurrentValue));
                 break;
-            case (int)eGoods.Func:
+            case server.DefineServer.REWARD_TYPE_FUNC:
                 {
                     inventory.AddFuncItem(_FuncItem.Code, _FuncItem.cnt);
                     ((ObtainPopup)PopupController.Instance.AppendPopup("prefabs/popup/info/obtain_popup")).PutItem(_FuncItem.Code, _FuncItem.cnt);
                 }
                 break;
             // The popup shows the code and bundle count of the new equipment.
-            case (int)eGoods.Equip:
+            case server.DefineServer.REWARD_TYPE_EQUIP:
                 {
                     CItem item = inventory.GetNewItem();
                     item.ConvertFromServer(_EquipItem);

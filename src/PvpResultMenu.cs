@@ -44,7 +44,7 @@ public class PvpResultMenu : BaseMenu
         BtnMenu.onClick.AddListener(() =>
         {
             // Menu goes to 13 for PvP and 19 for guild battle; exit goes to 8 or 1.
-            if (PvpState.Type == PvpState.PvpType.Pvp)
+            if (PvpState.Type == PvpState.TYPE_INDIVIDUAL)
                 _ExitState = 13;
             else
                 _ExitState = 19;
@@ -54,7 +54,7 @@ public class PvpResultMenu : BaseMenu
 
         BtnExit.onClick.AddListener(() =>
         {
-            if (PvpState.Type == PvpState.PvpType.Pvp)
+            if (PvpState.Type == PvpState.TYPE_INDIVIDUAL)
                 _ExitState = 8;
             else
                 _ExitState = 1;
@@ -141,7 +141,7 @@ public class PvpResultMenu : BaseMenu
         TxtResult.text = (_IsWin) ? LeanLocalization.GetText("FM_WIN") : LeanLocalization.GetText("FM_LOSE");
         
         // Guild battle always shows "+", so a negative change is shown as "+-5".
-        if (PvpState.Type == PvpState.PvpType.Pvp)
+        if (PvpState.Type == PvpState.TYPE_INDIVIDUAL)
         {
             if (_ChangedScore > 0)
                 TxtScore.text = string.Format("{0}(+{1})", PvpManager.Instance.m_pMyPvpInfo.nScore, _ChangedScore);
@@ -160,7 +160,7 @@ public class PvpResultMenu : BaseMenu
     {
         if (_ExitState == 0)
         {
-            if (PvpState.Type == PvpState.PvpType.Pvp)
+            if (PvpState.Type == PvpState.TYPE_INDIVIDUAL)
                 _ExitState = 8;
             else
                 _ExitState = 1;

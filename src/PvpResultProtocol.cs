@@ -38,14 +38,14 @@ public class PvpResultProtocol : GameProtocol
         RewardType = msg.ReadInt32();
         switch(RewardType)
         {
-            case (int)eGoods.Gold:
+            case server.DefineServer.REWARD_TYPE_GOLD:
                 _CurrentGold = msg.ReadInt32();
                 break;
-            case (int)eGoods.Func:
+            case server.DefineServer.REWARD_TYPE_FUNC:
                 _FuncItem = new FuncItem();
                 msg.ReadAllProperties(_FuncItem);
                 break;
-            case (int)eGoods.Equip:
+            case server.DefineServer.REWARD_TYPE_EQUIP:
                 _EquipItem = new EquipItem();
                 msg.ReadAllProperties(_EquipItem);
                 break;
@@ -57,19 +57,19 @@ public class PvpResultProtocol : GameProtocol
 
         switch(RewardType)
         {
-            case (int)eGoods.Gold:
+            case server.DefineServer.REWARD_TYPE_GOLD:
                 // Gold gives the balance returned from applying it as the count.
                 RewardCount = Inventory.Instance.SetApplyGold(_CurrentGold);
                 // Goods codes are stored negated so RewardID can tell them from an equipment DB
                 // id, which stays positive.
                 RewardID = -Util.GetCode((int)eROW_TYPE_TABLE.ROW_GOODS, (int)eROW_CATEGORY.GOLD, 0);
                 break;
-            case (int)eGoods.Func:
+            case server.DefineServer.REWARD_TYPE_FUNC:
                 Inventory.Instance.AddFuncItem(_FuncItem.Code, _FuncItem.cnt);
                 RewardID = -_FuncItem.Code;
                 RewardCount = _FuncItem.cnt;
                 break;
-            case (int)eGoods.Equip:
+            case server.DefineServer.REWARD_TYPE_EQUIP:
                 {
                     CItem item = Inventory.Instance.GetNewItem();
                     item.ConvertFromServer(_EquipItem);

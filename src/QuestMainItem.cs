@@ -116,12 +116,12 @@ public class QuestMainItem : MonoBehaviour
         int nExp = DataUtil.GetInfo(nCode, QUEST_TABLE.REWARD_EXP);
         // Slots 0 and 1 are always EXP and gold, even when the value is zero.
         ObjsReward[0].gameObject.SetActive(true);
-        ObjsReward[0].RefreshInfo((int)RewardInfoUI.TYPE.EXP, nExp);
+        ObjsReward[0].RefreshInfo(RewardInfoUI.TYPE_EXP, nExp);
 
         // 골드
         int nGold = DataUtil.GetInfo(nCode, QUEST_TABLE.REWARD_GOLD);
         ObjsReward[1].gameObject.SetActive(true);
-        ObjsReward[1].RefreshInfo((int)RewardInfoUI.TYPE.GOLD, nGold);
+        ObjsReward[1].RefreshInfo(RewardInfoUI.TYPE_GOLD, nGold);
 
         int nNo = DataUtil.GetInfo(nCode, QUEST_TABLE.REWARD_NO);
         int nCount = DataUtil.GetInfo(nCode, QUEST_TABLE.REWARD_COUNT);
@@ -131,13 +131,13 @@ public class QuestMainItem : MonoBehaviour
         if (nNo > 0)
         {
             ObjsReward[2].gameObject.SetActive(true);
-            ObjsReward[2].RefreshInfo((int)RewardInfoUI.TYPE.ITEM, nNo);
+            ObjsReward[2].RefreshInfo(RewardInfoUI.TYPE_ETC, nCount, nNo);
         }
         else if(nCount > 0)
         {
             ObjsReward[2].gameObject.SetActive(true);
             int nItemCode = DataUtil.GetInfo(nCode, QUEST_TABLE.REWARD_ITEM_CODE);
-            ObjsReward[2].RefreshInfo((int)RewardInfoUI.TYPE.ITEM_ARR, nItemCode, nCount);
+            ObjsReward[2].RefreshInfo(RewardInfoUI.TYPE_ETC, nCount, nItemCode);
         }
 
         // 레벨 체크 여부

@@ -19,7 +19,7 @@ public class QuestMenu : BaseMenu
     public QuestMenu() : base(PATH, TAB_LABELS)
     {
         // 가이드 퀘스트일 경우 메인퀘스트만 보여줌
-        if (!SystemManager.Instance.CheckSystemOpen(SystemManager.SYSTEM_TYPE.SUB_QUEST))
+        if (!SystemManager.Instance.CheckSystemOpen(TutorialController.KIND_SUBQUEST))
         {
             TabLabels = new string[] { "UI_TEXT_18" };
         }

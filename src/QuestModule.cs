@@ -164,7 +164,7 @@ public class QuestModule : MonoBehaviour
     {
         // While the sub-quest system is closed, the whole sub-quest button is hidden and nothing
         // is refreshed.
-        if (SystemManager.Instance.CheckSystemOpen((int)SYSTEM_SYSTEM.SUBQUEST) == false)
+        if (SystemManager.Instance.CheckSystemOpen(TutorialController.KIND_SUBQUEST) == false)
         {
             this.BtnSubQuest.gameObject.SetActive(false);
             return;

@@ -140,12 +140,12 @@ public class QuestSubItem : MonoBehaviour
         // 경험치        
         int nExp= DataUtil.GetInfo(nCode, QUEST_TABLE.REWARD_EXP);
         ObjsReward[0].gameObject.SetActive(true);
-        ObjsReward[0].RefreshInfo((int)RewardInfoUI.TYPE.EXP, nExp);
+        ObjsReward[0].RefreshInfo(RewardInfoUI.TYPE_EXP, nExp);
 
         // 골드
         int nGold= DataUtil.GetInfo(nCode, QUEST_TABLE.REWARD_GOLD);
         ObjsReward[1].gameObject.SetActive(true);
-        ObjsReward[1].RefreshInfo((int)RewardInfoUI.TYPE.GOLD, nGold);
+        ObjsReward[1].RefreshInfo(RewardInfoUI.TYPE_GOLD, nGold);
 
         // 버튼
         switch (info.nState)

@@ -42,28 +42,28 @@ public class ReceivePostProtocol : GameProtocol
         _RewardType = msg.ReadInt32();
         switch(_RewardType)
         {
-            case (int)eGoods.Gold:
-            case (int)eGoods.Seed:
-            case (int)eGoods.Emerald:
+            case server.DefineServer.REWARD_TYPE_GOLD:
+            case server.DefineServer.REWARD_TYPE_SEED:
+            case server.DefineServer.REWARD_TYPE_EMERALD:
                 _RewardValue = msg.ReadInt32();
                 break;
-            case (int)eGoods.Func:
+            case server.DefineServer.REWARD_TYPE_FUNC:
                 _FuncItem = new FuncItem();
                 msg.ReadAllProperties(_FuncItem);
                 break;
-            case (int)eGoods.Equip:
+            case server.DefineServer.REWARD_TYPE_EQUIP:
                 _EquipItem = new EquipItem();
                 msg.ReadAllProperties(_EquipItem);
                 break;
-            case (int)eGoods.Pet:
+            case server.DefineServer.REWARD_TYPE_PET:
                 _PetItem = new PetItem();
                 msg.ReadAllProperties(_PetItem);
                 break;
-            case (int)eGoods.Food:
+            case server.DefineServer.REWARD_TYPE_PETFOOD:
                 _PetFood = new PetFood();
                 msg.ReadAllProperties(_PetFood);
                 break;
-            case (int)eGoods.Blessing:
+            case server.DefineServer.REWARD_TYPE_BLESSING:
                 _AddBlessing = msg.ReadInt32();
                 _CurrentBlessing = msg.ReadInt32();
                 break;
@@ -98,7 +98,7 @@ public class ReceivePostProtocol : GameProtocol
     {
         switch(_RewardType)
         {
-            case (int)eGoods.Gold:
+            case server.DefineServer.REWARD_TYPE_GOLD:
                 {
                     // SetApplyGold returns a value that is shown as the count, so the toast shows
                     // the result of applying the amount.
@@ -112,7 +112,7 @@ public class ReceivePostProtocol : GameProtocol
                     }
                 }
                 break;
-            case (int)eGoods.Seed:
+            case server.DefineServer.REWARD_TYPE_SEED:
                 {
                     int nTotal = Inventory.Instance.SetApplySeed(_RewardValue);
                     int nRewardCode = Util.GetCode((int)eROW_TYPE_TABLE.ROW_GOODS, (int)eROW_CATEGORY.ITEM, 0);
@@ -124,7 +124,7 @@ public class ReceivePostProtocol : GameProtocol
                     }
                 }
                 break;
-            case (int)eGoods.Emerald:
+            case server.DefineServer.REWARD_TYPE_EMERALD:
                 {
                     int nTotal = Inventory.Instance.SetApplyEmerald(_RewardValue);
                     int nRewardCode = Util.GetCode((int)eROW_TYPE_TABLE.ROW_GOODS, (int)eROW_CATEGORY.CASH, 0);
@@ -136,7 +136,7 @@ public class ReceivePostProtocol : GameProtocol
                     }
                 }
                 break;
-            case (int)eGoods.Func:
+            case server.DefineServer.REWARD_TYPE_FUNC:
                 Inventory.Instance.AddFuncItem(_FuncItem.Code, _FuncItem.cnt);
                 if(State == 0) _SetObtainToast(_FuncItem.Code, _FuncItem.cnt);
                 else
@@ -147,7 +147,7 @@ public class ReceivePostProtocol : GameProtocol
                 break;
             // Equipment and pets always open the popup, whatever State is, since the popup looks
             // them up by their new DB id.
-            case (int)eGoods.Equip:
+            case server.DefineServer.REWARD_TYPE_EQUIP:
                 {
                     CItem item = Inventory.Instance.GetNewItem();
                     item.ConvertFromServer(_EquipItem);
@@ -155,23 +155,23 @@ public class ReceivePostProtocol : GameProtocol
 
                     // Both equip and pet rewards are checked under the FullIllusionStone broadcast
                     // type.
-                    BroadObtainManager.Check((int)eBroadObtainType.FullIllusionStone, item);
+                    BroadObtainManager.Check(BroadObtainManager.TYPE_POST, item);
                     var ePopup = (ObtainPopup)PopupController.Instance.AppendPopup("prefabs/popup/info/obtain_popup");
                     ePopup.PutItem(item.nDBID);
                 }
                 break;
-            case (int)eGoods.Pet:
+            case server.DefineServer.REWARD_TYPE_PET:
                 {
                     CPetInfo petInfo = Inventory.Instance.GetNewPet();
                     petInfo.ConvertFromServer(_PetItem);
                     Inventory.Instance.AddPet(petInfo, true);
 
-                    BroadObtainManager.Check((int)eBroadObtainType.FullIllusionStone, petInfo);
+                    BroadObtainManager.Check(BroadObtainManager.TYPE_POST, petInfo);
                     var ePopup = (ObtainPopup)PopupController.Instance.AppendPopup("prefabs/popup/info/obtain_popup");
                     ePopup.PutPet(petInfo.nDBID);
                 }
                 break;
-            case (int)eGoods.Food:
+            case server.DefineServer.REWARD_TYPE_PETFOOD:
                 Inventory.Instance.AddFood(_PetFood.Code, _PetFood.cnt);
                 if(State == 0) _SetObtainToast(_PetFood.Code, _PetFood.cnt);
                 else
@@ -182,7 +182,7 @@ public class ReceivePostProtocol : GameProtocol
                 break;
             // Blessing takes the server's total as the current value and shows only the added
             // amount.
-            case (int)eGoods.Blessing:
+            case server.DefineServer.REWARD_TYPE_BLESSING:
                 BlessingManager.Instance.ApplyBlessing(_CurrentBlessing);
                 Singleton<ToastManager>.Instance.ShowMessage(85, _AddBlessing);
                 break;

@@ -90,7 +90,7 @@ public class ReservekeyManager
 			break;
         case RESERVE_TYPE_GUILDATTEND:
             Singleton<ToastManager>.Instance.ShowMessage(47);
-            NotificationManager.ChangeStatus(NotificationManager.TYPE.SHORTCUT_BUTTON, true);
+            NotificationManager.ChangeStatus(NotificationManager.TYPE_SHORTCUT_BUTTON, true);
             break;
 		}
 

@@ -65,7 +65,7 @@ public class SceneController : Singleton<SceneController> {
 
         // The listeners' return value decides whether the menu scene is unloaded. With several
         // listeners only the last return counts, and with none registered this call throws.
-        var isDisabled = pChangeMenuListener(new ChangeMenuInfo(MENU.BACK));
+        var isDisabled = pChangeMenuListener(new ChangeMenuInfo(ChangeMenuInfo.TYPE_CLOSE));
         if (isDisabled) {
             SceneManager.UnloadScene(CurrentScene);
             // Restores the scene name saved when the menu was appended.
@@ -76,7 +76,7 @@ public class SceneController : Singleton<SceneController> {
 
     public void AppendMenu(ChangeMenuInfo menuInfo) {
 
-        if (menuInfo.ChangeType == MENU.NONE) {
+        if (menuInfo.ChangeType == ChangeMenuInfo.TYPE_NONE) {
             return;
         }
 
@@ -116,13 +116,13 @@ public class SceneController : Singleton<SceneController> {
     public void RefreshView() {
         // A null scene name also counts as being in the menu scene here.
         if (CurrentScene == null || CurrentScene.Equals("menu_scene")) {
-            pChangeMenuListener(new ChangeMenuInfo(MENU.REFRESH_VIEW));
+            pChangeMenuListener(new ChangeMenuInfo(ChangeMenuInfo.TYPE_REFRESH));
         }
     }
 
     public void RefreshView(int state) {
         if (CurrentScene == null || CurrentScene.Equals("menu_scene")) {
-            pChangeMenuListener(new ChangeMenuInfo(MENU.REFRESH_VIEW, string.Empty, state));
+            pChangeMenuListener(new ChangeMenuInfo(ChangeMenuInfo.TYPE_REFRESH, string.Empty, state));
         }
     }
 

@@ -105,7 +105,7 @@ public class SellPetsMenu : BaseInvenMenu {
         {
             InvenListItem item = _InsertListItem();
 
-            item.SetType(InvenListItem.Type.Sell, InvenListItem.State.Normal);
+            item.SetType(InvenListItem.TYPE_SELECT);
             item.SetInfo(pInvenPets[i], -1, true);
 
             item.SetListener(i, _OnClickInvenItem);

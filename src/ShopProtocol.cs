@@ -177,7 +177,7 @@ public class BuyProtocol : GameProtocol
                 item.ConvertFromServer(_Equips[i]);
                 inven.AddItem(item, true);
 
-                BroadObtainManager.Check(BroadObtainManager.ObtainType.CashShop, Code, item);
+                BroadObtainManager.Check(BroadObtainManager.TYPE_LOTTERY, Code, item);
 
                 // Only items whose class value is 4 or above count toward mission 37.
                 if (item.prClass.GetValue() >= 4)
@@ -205,7 +205,7 @@ public class BuyProtocol : GameProtocol
 				petInfo.ConvertFromServer(_Pets[i]);
 				inven.AddPet(petInfo, true);
 
-                BroadObtainManager.Check(BroadObtainManager.ObtainType.CashShop, Code, petInfo);
+                BroadObtainManager.Check(BroadObtainManager.TYPE_LOTTERY, Code, petInfo);
 			}
 
 			_Pets.Clear();
@@ -444,8 +444,8 @@ public class SpecialStoreBuyProtocol : GameProtocol
                     item.AddItem(itemData, true);
                     
                     // Unlike BuyProtocol, no shop code is passed because the obtain type here is
-                    // Random.
-                    BroadObtainManager.Check(BroadObtainManager.ObtainType.Random, itemData);
+                    // TYPE_SPECIAL_STORE.
+                    BroadObtainManager.Check(BroadObtainManager.TYPE_SPECIAL_STORE, itemData);
                     
                     // The view closes only when the obtain popup reports back; an item-type reward
                     // closes it at once.
@@ -478,7 +478,7 @@ public class SpecialStoreBuyProtocol : GameProtocol
 
                     item.AddPet(petInfo, true);
 
-                    BroadObtainManager.Check(BroadObtainManager.ObtainType.Random, petInfo);
+                    BroadObtainManager.Check(BroadObtainManager.TYPE_SPECIAL_STORE, petInfo);
 
                     ObtainPopup popup = PopupController.Instance.AppendPopup("prefabs/popup/info/obtain_popup") as ObtainPopup;
                     popup.PutPet(petInfo.nDBID);

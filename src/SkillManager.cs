@@ -459,12 +459,12 @@ public class SkillManager {
 	    // show a message and are left unchanged.
 	    if( bLearn == false || nInvest >= 9 )
 	    {
-		    ToastManager.Instance.ShowMessage( (int)ToastManager.ToastMessage.TOAST_A33 );
+		    ToastManager.Instance.ShowMessage( ToastManager.KIND_NOTSKILLENCHANT );
 		    return;
 	    }
 
 	    m_pMySkill[index].nInvest++;
-	    ToastManager.Instance.ShowMessage( (int)ToastManager.ToastMessage.TOAST_A34 );
+	    ToastManager.Instance.ShowMessage( ToastManager.KIND_SKILLENCHANT );
     }
     /// <summary>
     /// Example: base 20, 5 per level, level 4 gives 20 + 3*5 = 35. A saving of 100 per mille then

@@ -97,10 +97,10 @@ public class SpecialStoreMenu : BaseListMenu
                 _popup.AddListener((int result) =>
                 {
                     // 확인을 누를때만 확장 창으로 이동
-                    if (result == (int)Constant_DB.POPUP_RETURN_CODE.OK)
+                    if (result == BasePopup.RESULT_OK)
                     {
                         // 확장 화면으로 이동
-                        ChangeMenuInfo _info = new ChangeMenuInfo((int)Constant_DB.PAGE_INFO.MOVE,
+                        ChangeMenuInfo _info = new ChangeMenuInfo(ChangeMenuInfo.TYPE_CHANGE,
                             "prefabs/menu/expand/expand_list_menu");
                         // The value passed selects the expand list: 0 for inventory, 1 for pets in
                         // the branch below.
@@ -125,10 +125,10 @@ public class SpecialStoreMenu : BaseListMenu
                 _popup.AddListener((int result) =>
                 {
                     // 확인을 누를때만 확장 창으로 이동
-                    if (result == (int)Constant_DB.POPUP_RETURN_CODE.OK)
+                    if (result == BasePopup.RESULT_OK)
                     {
                         // 확장 화면으로 이동
-                        ChangeMenuInfo _info = new ChangeMenuInfo((int)Constant_DB.PAGE_INFO.MOVE,
+                        ChangeMenuInfo _info = new ChangeMenuInfo(ChangeMenuInfo.TYPE_CHANGE,
                             "prefabs/menu/expand/expand_list_menu");
                         _info.PutData(0, 1);
                         Singleton<SceneController>.Instance.AppendMenu(_info);

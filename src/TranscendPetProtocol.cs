@@ -47,7 +47,7 @@ public class TranscendPetProtocol : GameProtocol
         target.prTranscend.SetValue(_ReceivedTrans);
         inventory.RemovePet(MaterialID);
 
-        BroadObtainManager.Check((int)eBroadObtainType.Transcend, target);
+        BroadObtainManager.Check(BroadObtainManager.TYPE_TRANSCEND, target);
 
         // Only Seed-class pets count towards the transcend mission.
         if(target.prClass.GetValue() == Define.MONSTER_ELEMENTS_PLANTS)

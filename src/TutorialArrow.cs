@@ -129,7 +129,7 @@ public class TutorialArrow : UnityEngine.MonoBehaviour
 	/// <summary>
 	///	임시 타겟 설정.
 	/// </summary>
-	public void SetTempTarget(UnityEngine.GameObject targetObject, System.Action listener = null)
+	public void SetTempTarget(UnityEngine.GameObject targetObject, System.Action listener)
 	{
 		// BtnTempArea 버튼 활성화.
 		BtnTempArea.gameObject.SetActive(true);

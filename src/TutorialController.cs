@@ -283,7 +283,7 @@ public class TutorialController : Singleton<TutorialController>
 	/// <summary>
 	///	임시 화살표 갱신.
 	/// </summary>
-	public void SetTempTarget(UnityEngine.GameObject targetObject, System.Action listener)
+	public void SetTempTarget(UnityEngine.GameObject targetObject, System.Action listener = null)
 	{
 		StartCoroutine(_RefreshArrow(targetObject, listener));
 	}
@@ -345,9 +345,10 @@ public class TutorialController : Singleton<TutorialController>
 			Inventory.Instance.RemoveQuestItem();
 			break;
 		case KIND_EQUIP_WEAPON:
-			// Protocol 101 with CHANGE_WEAPON is sent once weapon equipping finishes.
+			// Protocol 101 with TYPE_COMBAT (the new weapon's abilities) is sent once weapon
+			// equipping finishes.
 			UpdateCharInfoProtocol protocol = (UpdateCharInfoProtocol)ProtocolFactory.Create(101);
-			protocol.Type = (int)UpdateCharInfoProtocol.UpdateType.CHANGE_WEAPON;
+			protocol.Type = UpdateCharInfoProtocol.TYPE_COMBAT;
 			GameNetwork.Instance.SendProtocol(protocol);
 			break;
 		}

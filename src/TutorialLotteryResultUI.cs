@@ -12,7 +12,7 @@ public class TutorialLotteryResultUI : TutorialBase
 
         switch (kind)
         {
-            case TutorialConst.LOTTERY_PET:
+            case TutorialController.KIND_LOTTERY_PET:
                 {
                     if (step == TutorialStep.LOTTERY_PET_RESULT_OK)
                     {
@@ -22,7 +22,7 @@ public class TutorialLotteryResultUI : TutorialBase
                     }
                 }
                 break;
-            case TutorialConst.LOTTERY_WEAPON:
+            case TutorialController.KIND_LOTTERY_WEAPON:
                 {
                     if (step == TutorialStep.LOTTERY_WEAPON_RESULT_OK)
                     {

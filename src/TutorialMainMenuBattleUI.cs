@@ -17,7 +17,7 @@ public class TutorialMainMenuBattleUI : TutorialBase
 
         switch (kind)
         {
-            case TutorialConst.PVP:
+            case TutorialController.KIND_PVP:
                 if (step == TutorialStep.PVP_TO_ROOM)
                 {
                     // 대결NPC
@@ -32,7 +32,7 @@ public class TutorialMainMenuBattleUI : TutorialBase
                         _Tutorial.SetTargetObject(popupTemp.BtnYes.transform.parent.gameObject);
                 }
                 break;
-            case TutorialConst.PETBATTLE:
+            case TutorialController.KIND_PETBATTLE:
                 if (step == TutorialStep.PETBATTLE_TO_ROOM)
                 {
                     // 대결NPC

@@ -14,7 +14,7 @@ public class TutorialMainMenuDungeonUI : TutorialBase
 
         switch (kind)
         {
-            case TutorialConst.INFINITE_DUNGEON:
+            case TutorialController.KIND_INFINITE:
                 if (step == TutorialStep.INFINITE_TO_MENU)
                 {
                     // 던전입장

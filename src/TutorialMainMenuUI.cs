@@ -14,7 +14,7 @@ public class TutorialMainMenuUI : TutorialBase
 
         switch (kind)
         {
-            case TutorialConst.PVP:
+            case TutorialController.KIND_PVP:
                 if (step == TutorialStep.PVP_MENU_BATTLE)
                 {
                     // 배틀 탭 활성화
@@ -30,7 +30,7 @@ public class TutorialMainMenuUI : TutorialBase
                     _Tutorial.SetTargetObject(tabToggle.gameObject, false);
                 }
                 break;
-            case TutorialConst.PETBATTLE:
+            case TutorialController.KIND_PETBATTLE:
                 if (step == TutorialStep.PETBATTLE_MENU_BATTLE)
                 {
                     // 펫대결 NPC 배틀 탭 활성화
@@ -44,7 +44,7 @@ public class TutorialMainMenuUI : TutorialBase
                     _Tutorial.SetTargetObject(tabToggle.gameObject, false);
                 }
                 break;
-            case TutorialConst.INFINITE_DUNGEON:
+            case TutorialController.KIND_INFINITE:
                 if (step == TutorialStep.INFINITE_MENU_DUNGEON)
                 {
                     // 던전 탭 활성화
@@ -58,7 +58,7 @@ public class TutorialMainMenuUI : TutorialBase
                     _Tutorial.SetTargetObject(tabToggle.gameObject, false);
                 }
                 break;
-            case TutorialConst.GUILD_ASCENT:
+            case TutorialController.KIND_NEWBIE_GUILD:
                 if (step == TutorialStep.GUILD_TO_MENU)
                 {
                     // 길드전 NPC 배틀 탭 활성화

@@ -20,7 +20,7 @@ public class TutorialMyInfoUI : TutorialBase
 
         switch (kind)
         {
-            case TutorialConst.STAT_POINT:
+            case TutorialController.KIND_STATPOINT:
                 if (step == TutorialStep.STATPOINT_TIP0)
                 {
                     _Tutorial.SetTempTarget(ObjStatPointBG);

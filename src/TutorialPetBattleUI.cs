@@ -15,7 +15,7 @@ public class TutorialPetBattleUI : TutorialBase
 
         switch (kind)
         {
-            case TutorialConst.PETBATTLE:
+            case TutorialController.KIND_PETBATTLE:
                 if (step == TutorialStep.PETBATTLE_ENTER_BTN)
                 {
                     // 입장

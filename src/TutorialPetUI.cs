@@ -18,7 +18,7 @@ public class TutorialPetUI : TutorialBase
 
         switch (kind)
         {
-            case TutorialConst.EQUIP_PET:
+            case TutorialController.KIND_EQUIP_PET:
                 {
                     if (step == TutorialStep.EQUIP_PET_SELECT_PET0)
                     {

@@ -19,7 +19,7 @@ public class TutorialPureEngineUI : TutorialBase
         {
             // The PURE and BATTERY kinds share step values 4 and 5, so the kind decides which
             // branch runs.
-            case TutorialConst.PUREENGINE_PURE:
+            case TutorialController.KIND_PUREENGINE_PURE:
                 if (step == TutorialStep.PUREENGINE_PURE_SELECT_PURE)
                 {
                     // 퓨어 탭 선택
@@ -42,12 +42,12 @@ public class TutorialPureEngineUI : TutorialBase
                             QuestManager.Instance.Set_QuestState(QuestManager.Instance.m_pCurMainQuest, 4);
                             QuestManager.Instance.SetupNextQuestInfo();
                             
-                            Singleton<TutorialController>.Instance.SetupNext(TutorialConst.PUREENGINE_BATTERY, TutorialStep.PUREENGINE_CLICK_ENGINE);
+                            Singleton<TutorialController>.Instance.SetupNext(TutorialController.KIND_PUREENGINE_BATTERY, TutorialStep.PUREENGINE_CLICK_ENGINE);
                         });
                     }
                 }
                 break;
-            case TutorialConst.PUREENGINE_BATTERY:
+            case TutorialController.KIND_PUREENGINE_BATTERY:
                 if (step == TutorialStep.PUREENGINE_BAT_SELECT_BAT)
                 {
                     // 배터리 탭 선택

@@ -15,7 +15,7 @@ public class TutorialPvpUI : TutorialBase
 
         switch (kind)
         {
-            case TutorialConst.PVP:
+            case TutorialController.KIND_PVP:
                 if (step == TutorialStep.PVP_ENTER_BTN)
                 {
                     // 입장

@@ -12,7 +12,7 @@ public class TutorialQuestUI : TutorialBase
 
         switch (kind)
         {
-            case TutorialConst.SUBQUEST:
+            case TutorialController.KIND_SUBQUEST:
                 {
                     if (step == TutorialStep.SUBQUEST_TAB)
                     {

@@ -16,7 +16,7 @@ public class TutorialWayPointUI : TutorialBase
         switch (kind)
         {
             // 웨이포인트
-            case TutorialConst.WAYPOINT:
+            case TutorialController.KIND_WAYPOINT:
                 if (step == TutorialStep.WAYPOINT_SAVE)
                 {
                     _Tutorial.SetTargetObject(ObjSaveWayPoint);

@@ -16,7 +16,7 @@ public class TutorialWorldMapUI : TutorialBase
 
         switch (kind)
         {
-            case TutorialConst.MOVE_MAP:
+            case TutorialController.KIND_MOVE_MAP:
                 {
                     if (step == TutorialStep.MOVE_MAP_FOREST_CLICK)
                     {

@@ -439,7 +439,7 @@ public class Util
 	}
 
 	// 코드생성
-	public static int GetCode(int cate, int type, int no)
+	public static int GetCode(int cate, int type, int no = 0)
 	{
 		// Packs a code in decimal, so type must be 0..9 and no 0..999 or the fields overlap.
 		// Example: GetCode(6, 1, 164) is 61164, read back as category 6, type 1 and no 164.

@@ -97,7 +97,7 @@ public class VipMenu : BaseMenu
         BtnSeedBuy.onClick.AddListener(() =>
         {
             Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(
-                (int)Constant_DB.PAGE_INFO.MOVE,
+                ChangeMenuInfo.TYPE_CHANGE,
                 SeedShopMenu.PATH,
                 (int)Constant_DB.SEED_TAB_INDEX.SEED
                 ));

@@ -283,7 +283,7 @@ public class MapMoveManager
 		// as the map number.
 		if (pSlotInfo.nSaveTown == eTown.STEAM1 || pSlotInfo.nSaveTown == eTown.STEAM2) 
 		{
-			m_pPureEngine.nMapNo = eMap.STEAM;
+			m_pPureEngine.nMapNo = eMAP.STEAM;
 			Util.SetPoint(m_pPureEngine.ptPos, 29, 14);
 		} 
 		else 
@@ -416,14 +416,14 @@ public class MapMoveManager
 		{
 			if (pPortal[i] == 0) { continue; }
 			pSlotInfo.nNextMap = Util.GetNo(nMap);
-			cMap.m_nOutPortal = eMap.PORTAL_INIT + i;
+			cMap.m_nOutPortal = eMAP.PORTAL_INIT + i;
 			return MapMove_QuestCheck(pSlotInfo.nNextMap);	// 퀘스트 맵 이동여부
 		}
 
 		// No portal: arrive at (0, 0) through PORTAL_INIT with no quest check.
 		Util.SetPoint(pSlotInfo.ptOutPos, 0, 0);
 		pSlotInfo.nNextMap = Util.GetNo(nMap);
-		cMap.m_nOutPortal = eMap.PORTAL_INIT;
+		cMap.m_nOutPortal = eMAP.PORTAL_INIT;
 
 		return  0;
 	}
@@ -440,7 +440,7 @@ public class MapMoveManager
 		{	// 게임접속 끊어줘 (접속끊김이면 앵글값 아래로)
 			Util.SetPoint(pSlotInfo.ptOutPos, 0, 0);
 			pSlotInfo.nOutAngle = Define.ANGLE_VALUE_RIGHT;
-			cMap.m_nOutPortal = eMap.PORTAL_INIT;
+			cMap.m_nOutPortal = eMAP.PORTAL_INIT;
 		}
 		else if (nMoveKind == eMoveKind.GM_MOVE) 
 		{	// 관리자 이동명령(계속)
@@ -457,7 +457,7 @@ public class MapMoveManager
 			{
 				if (pPortal[i] == 0) { continue; }
 				
-				cMap.m_nOutPortal = eMap.PORTAL_INIT + i;
+				cMap.m_nOutPortal = eMAP.PORTAL_INIT + i;
 			}
 		}
 		pSlotInfo.nNextMap = Util.GetNo(nMap);
@@ -473,15 +473,15 @@ public class MapMoveManager
 		CQuestInfo pMainQuest = cQuestManager.m_pCurMainQuest;
 		
 		nChangeMap = Util.GetNo(nChangeMap);
-		if (nChangeMap == eMap.VILL_1_100_SATIYA)
+		if (nChangeMap == eMAP.VILL_1_100_SATIYA)
 		{
 			if (pMainQuest.nCode >= Util.GetCode(eListFile.QUEST, eParameter.CODE, 115) && pMainQuest.nCode <= Util.GetCode(eListFile.QUEST, eParameter.CODE, 133))
 			{
-				nChangeMap = eMap.VILL_1_400_INIT;
+				nChangeMap = eMAP.VILL_1_400_INIT;
 			}
 		} 
-		else if (nChangeMap == eMap.VILL_1_300_INIT && pMainQuest.nCode == Util.GetCode(eListFile.QUEST, eParameter.CODE, 111)) {
-			nChangeMap = eMap.VILL_1_300_SECRET;
+		else if (nChangeMap == eMAP.VILL_1_300_INIT && pMainQuest.nCode == Util.GetCode(eListFile.QUEST, eParameter.CODE, 111)) {
+			nChangeMap = eMAP.VILL_1_300_SECRET;
 		}
 
 		return nChangeMap;
@@ -490,13 +490,13 @@ public class MapMoveManager
 	public int MapChange_Move(int nChangeMap) 
 	{	// 맵 전환 (change)
 		nChangeMap = Util.GetNo(nChangeMap);
-		if (nChangeMap == eMap.VILL_1_400_INIT)
+		if (nChangeMap == eMAP.VILL_1_400_INIT)
 		{
-			nChangeMap = eMap.VILL_1_100_SATIYA;
+			nChangeMap = eMAP.VILL_1_100_SATIYA;
 		} 
-		else if (nChangeMap == eMap.VILL_1_300_SECRET)
+		else if (nChangeMap == eMAP.VILL_1_300_SECRET)
 		{
-			nChangeMap = eMap.VILL_1_300_INIT;
+			nChangeMap = eMAP.VILL_1_300_INIT;
 		}
 
 		return nChangeMap;
@@ -510,15 +510,15 @@ public class MapMoveManager
 	{	// 무한의 탑 이동
 		Util.SetPoint(pSlotInfo.ptOutPos, 0, 0);
 		pSlotInfo.nOutAngle = Define.ANGLE_VALUE_RIGHT;
-		cMap.m_nOutPortal = eMap.PORTAL_INIT;
+		cMap.m_nOutPortal = eMAP.PORTAL_INIT;
 	}
 
 	public void PvpBattle_MapMoveCheck() 
 	{
-		if (!cSystemManager.CheckSystemOpen(eSystemOpen.PVP_BATTLE))
+		if (!cSystemManager.CheckSystemOpen(TutorialController.KIND_PVP))
 		{
 			SystemClosedPopup popup = (SystemClosedPopup)PopupController.Instance.AppendPopup("prefabs/popup/etc/systemclosed_popup");
-			popup.InitializeDescription(eSystemOpen.PVP_BATTLE);
+			popup.InitializeDescription(TutorialController.KIND_PVP);
 			return;
 		}
 
@@ -529,10 +529,10 @@ public class MapMoveManager
 
 	public void PetBattle_MapMoveCheck() 
 	{
-		if (!cSystemManager.CheckSystemOpen(eSystemOpen.PET_BATTLE))
+		if (!cSystemManager.CheckSystemOpen(TutorialController.KIND_PETBATTLE))
 		{
 			SystemClosedPopup popup = (SystemClosedPopup)PopupController.Instance.AppendPopup("prefabs/popup/etc/systemclosed_popup");
-			popup.InitializeDescription(eSystemOpen.PET_BATTLE);
+			popup.InitializeDescription(TutorialController.KIND_PETBATTLE);
 			return;
 		}
 
@@ -542,10 +542,10 @@ public class MapMoveManager
 
 	public void Guild_MapMoveCheck(int state = 1) 
 	{
-		if (!cSystemManager.CheckSystemOpen(eSystemOpen.GUILD))
+		if (!cSystemManager.CheckSystemOpen(TutorialController.KIND_NEWBIE_GUILD))
 		{
 			SystemClosedPopup popup = (SystemClosedPopup)PopupController.Instance.AppendPopup("prefabs/popup/etc/systemclosed_popup");
-			popup.InitializeDescription(eSystemOpen.GUILD);
+			popup.InitializeDescription(TutorialController.KIND_NEWBIE_GUILD);
 			return;
 		}
 

@@ -25,15 +25,15 @@ public class zzTestMenu : BaseMenu
         });
         BtnPet.onClick.AddListener(() => {
             // Every button registers under the same menu id and differs only by prefab path.
-            Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo((int)ID.MENU_SELECT_CHAR, "prefabs/menu/pet/pet_menu"));
+            Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, "prefabs/menu/pet/pet_menu"));
         });
         BtnPost.onClick.AddListener(() =>
         {
-            Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo((int)ID.MENU_SELECT_CHAR, "prefabs/menu/post/post_menu"));
+            Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, "prefabs/menu/post/post_menu"));
         });
         BtnPureEngine.onClick.AddListener(() =>
         {
-            Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo((int)ID.MENU_SELECT_CHAR, "prefabs/menu/pure/pure_engine_menu"));
+            Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, "prefabs/menu/pure/pure_engine_menu"));
         });
     }
 }

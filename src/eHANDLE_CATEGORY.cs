@@ -1,0 +1,8 @@
+/// <summary>
+/// Item categories (DataCate).
+/// </summary>
+public enum eHANDLE_CATEGORY
+{
+    WEAPON = DataCate.EQUIP,
+    ETC = DataCate.EXPAND_INVEN,
+}
