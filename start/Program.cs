@@ -24,6 +24,8 @@ public static class Program
         reader.IsBackground = true;
         reader.Start();
 
+        // The engine loads the game's assembly at start, before the first scene.
+        System.Reflection.Assembly.Load("Game");
         SceneManager.LoadScene(UpdateScene.NAME);
         while (!EngineLoop.QuitRequested)
         {

@@ -166,6 +166,13 @@ namespace UnityEngine
 								go.AddComponent(e);
 				}
 				Component comp = go.GetComponent(type) ?? go.AddComponent(type);
+				// A button is made with its label, as the editor's default button is.
+				if (type == typeof(UI.Button) && go.GetComponentInChildren<UI.Text>() == null)
+				{
+					GameObject label = new GameObject("Text");
+					label.transform.SetParent(go.transform, false);
+					AddBuilt(label, typeof(UI.Text), depth + 1);
+				}
 				if (depth < MAX_DEPTH && !s_Chain.Contains(type))
 				{
 					s_Chain.Add(type);
