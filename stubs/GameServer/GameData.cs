@@ -51,6 +51,13 @@ namespace GameServerStandIn
 			}
 		}
 
+		/// <summary>The data version (int64 at offset 0, as DataUtil.VERSION); 0 without data.</summary>
+		public static long Version()
+		{
+			_Load();
+			return _Data.Length < 8 ? 0 : BitConverter.ToInt64(_Data, 0);
+		}
+
 		public static int Code(int cate, int type, int no)
 		{
 			return cate * 10000 + type * 1000 + no;

@@ -89,6 +89,15 @@ namespace GameServerStandIn
 
 		protected abstract void OnData(NetIncomingMessage msg);
 
+		/// <summary>The bytes of msg after the read position; the position stays.</summary>
+		protected static byte[] RestOf(NetIncomingMessage msg)
+		{
+			int start = (int)(msg.Position >> 3);
+			byte[] body = new byte[msg.LengthBytes - start];
+			Buffer.BlockCopy(msg.Data, start, body, 0, body.Length);
+			return body;
+		}
+
 		protected void Send(NetConnection connection, NetOutgoingMessage msg)
 		{
 			_Server.SendMessage(msg, connection, NetDeliveryMethod.ReliableOrdered);

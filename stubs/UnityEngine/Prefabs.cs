@@ -2,6 +2,8 @@
 // - TypeIndex finds the game's MonoBehaviours by their NAME (scenes) and PATH (prefabs) constants.
 // - Wiring fills inspector fields: each null public or [SerializeField] field of a Component or GameObject
 //   type gets a new child object named after the field, carrying that component (arrays and lists stay empty).
+//   A GameObject field that holds a prefab (s_PrefabFields) gets an inactive child carrying what that prefab
+//   carries; Instantiate of it gives an active copy.
 // - Cloner is Instantiate: a copy of the object, its children and its components' serialized fields, with
 //   references to objects inside the copied hierarchy pointed at the copies.
 #pragma warning disable SYSLIB0050 // the NotSerialized and Serializable flags are what the inspector copy reads
@@ -50,7 +52,9 @@ namespace UnityEngine
 					if (!s_BySnake.ContainsKey(snake))
 						s_BySnake[snake] = t;
 					_AddConst(t, "NAME", s_ByScene);
-					_AddConst(t, "PATH", s_ByPath);
+					// A manager (Singleton<T>) loads the prefab at its PATH: the manager is not that prefab's content.
+					if (!Wiring.IsSingleton(t))
+						_AddConst(t, "PATH", s_ByPath);
 				}
 			}
 		}
@@ -145,10 +149,191 @@ namespace UnityEngine
 			{ "PetDungeonListItem", new[] { typeof(UI.Button) } },
 			{ "ServerListItem", new[] { typeof(UI.Button) } },
 			{ "WorldMapGateItem", new[] { typeof(UI.Button) } },
+			{ "BuyButtonUI", new[] { typeof(UI.Button) } },
 			{ "Button", new[] { typeof(UI.Image) } },
 			{ "Toggle", new[] { typeof(UI.Image) } },
 			{ "InputField", new[] { typeof(UI.Image) } },
 		};
+
+		// GameObject fields that hold a prefab the code instantiates and then takes a component from
+		// ("Class.Field", looked up for the component's class and its bases): what the prefab carries.
+		// Parts, comma-separated: "Type" on the prefab object, "child/Type" on a child object named
+		// child, "child/" an empty child.
+		static readonly Dictionary<string, string> s_PrefabFields = new Dictionary<string, string>
+		{
+			// direct Instantiate(field).GetComponent<T>()
+			{ "ChangeEquipMenu.InvenInfoPrefab", "ItemInvenInfoUI" },
+			{ "CostumeDetailInfoUI.InvenInfoPrefab", "ItemInvenInfoUI" },
+			{ "EquipmentDetailInfoUI.InvenInfoPrefab", "ItemInvenInfoUI" },
+			{ "GameInvenPanel.DetailInfoPrefab", "ItemInvenDetailPanelUI" },
+			{ "GrowItemAdvancePanel.InvenInfoPrefab", "ItemInvenInfoUI" },
+			{ "GrowItemComposePanel.InvenInfoPrefab", "ItemInvenInfoUI" },
+			{ "GrowItemEnchantPanel.InvenInfoPrefab", "ItemInvenInfoUI" },
+			{ "GrowItemSmeltPanel.InvenInfoPrefab", "ItemInvenInfoUI" },
+			{ "GrowItemTranscendPanel.InvenInfoPrefab", "ItemInvenInfoUI" },
+			{ "GrowPetComposePanel.InvenInfoPrefab", "PetInvenInfoUI" },
+			{ "GrowPetEnchantPanel.InvenInfoPrefab", "PetInvenInfoUI" },
+			{ "GrowPetEvolutionPanel.InvenInfoPrefab", "PetInvenInfoUI" },
+			{ "GrowPetTranscendPanel.InvenInfoPrefab", "PetInvenInfoUI" },
+			{ "MissionDailyPanel.ItemPrefab", "MissionTimeItemUI" },
+			{ "MissionEventMenu.ItemPrefab", "MissionEventItemUI" },
+			{ "MissionMonthPanel.ItemPrefab", "MissionTimeItemUI" },
+			{ "MissionWeekPanel.ItemPrefab", "MissionTimeItemUI" },
+			{ "OtherCharEquipPanel.DetailInfoPrefab", "OtherCharEquipDetailPanelUI" },
+			{ "OtherCharEquipPanel.InvenInfoPrefab", "ItemInvenInfoUI" },
+			{ "PetCollectionDetailInfoUI.PfCollectionInfo", "PetCollectionInfoUI" },
+			{ "PetDetailInfoUI.PfPetInfo", "PetInfoUI" },
+			{ "PetFoodMenu.InvenInfoPrefab", "PetFoodInvenInfoUI" },
+			{ "PetInvenDetailInfoUI.PfInvenInfo", "PetInvenInfoUI" },
+			{ "PotionShopMenu.InvenInfoPrefab", "ItemInvenInfoUI" },
+			{ "SlotScene.ObjSlotPrefab", "SlotItem" },
+			{ "VipMenu.ObjRewardItemPrefab", "GameRewardItem" },
+			{ "VipMenu.ObjTextItemPrefab", "TextItem" },
+			// BaseListMenu.ListItemPrefab
+			{ "BossDungeonListMenu.ListItemPrefab", "BossDungeonListItem" },
+			{ "BossDungeonWaitMenu.ListItemPrefab", "BossDungeonWaitItem" },
+			{ "ChangeEquipMenu.ListItemPrefab", "UnityEngine.UI.Toggle" },
+			{ "ExpandListMenu.ListItemPrefab", "ExpandListItem" },
+			{ "GuildBattleMenu.ListItemPrefab", "GuildBattleListItem" },
+			{ "GuildFurnitureMenu.ListItemPrefab", "FurnitureListItem" },
+			{ "GuildInfoMenu.ListItemPrefab", "GuildInfoListItem" },
+			{ "GuildRankMenu.ListItemPrefab", "GuildRankListItem" },
+			{ "InfiniteRankMenu.ListItemPrefab", "RankListItem" },
+			{ "InfiniteResultMenu.ListItemPrefab", "ClearListItem" },
+			{ "InfiniteTowerMenu.ListItemPrefab", "TowerItemUI" },
+			{ "PetFoodMenu.ListItemPrefab", "UnityEngine.UI.Toggle" },
+			{ "PostMenu.ListItemPrefab", "PostListItem" },
+			{ "PotionShopMenu.ListItemPrefab", "UnityEngine.UI.Toggle" },
+			{ "SeedShopMenu.ListItemPrefab", "SeedShopItem" },
+			{ "SpecialStoreMenu.ListItemPrefab", "SpecialStoreItem" },
+			// BaseListPanel.ListItemPrefab
+			{ "FriendCheeringPanel.ListItemPrefab", "FriendListItem" },
+			{ "FriendListPanel.ListItemPrefab", "FriendListItem" },
+			{ "FriendReceivePanel.ListItemPrefab", "FriendListItem" },
+			{ "FriendRequestPanel.ListItemPrefab", "FriendListItem" },
+			{ "GameEventBossPetPanel.ListItemPrefab", "GameEventBossPetListItem" },
+			{ "GameEventDailyPanel.ListItemPrefab", "GameRewardItem" },
+			{ "GameEventGlobalAttendPanel.ListItemPrefab", "GameRewardItem" },
+			{ "GameEventLevelPanel.ListItemPrefab", "GameEventRewardListItem" },
+			{ "GameEventLimitedCostumePanel.ListItemPrefab", "GameEventLimitedCostumeListItem" },
+			{ "GameEventMartinPanel.ListItemPrefab", "GameEventItemInfoUI" },
+			{ "GameEventSecretShopPanel.ListItemPrefab", "GameEventSecretShopListItem" },
+			{ "GuildBattlePanel.ListItemPrefab", "GuildBattleListItem" },
+			{ "GuildInfoPanel.ListItemPrefab", "TextItem" },
+			{ "GuildJoinFriendPanel.ListItemPrefab", "GuildJoinListItem" },
+			{ "GuildJoinRequestPanel.ListItemPrefab", "GuildJoinListItem" },
+			{ "GuildManageAcceptPanel.ListItemPrefab", "UserListItem" },
+			{ "GuildManageBanPanel.ListItemPrefab", "UserListItem" },
+			{ "GuildManageSwitchPanel.ListItemPrefab", "UserListItem" },
+			{ "GuildMemberPanel.ListItemPrefab", "GuildMemberListItem" },
+			{ "GuildSkillPanel.ListItemPrefab", "GuildSkillListItem" },
+			{ "GuildStorePanel.ListItemPrefab", "GuildStoreItemUI,UnityEngine.UI.Toggle" },
+			{ "GuildThemePanel.ListItemPrefab", "ThemeListItem" },
+			{ "MissionHonorPanel.ListItemPrefab", "MissionHonorItemUI" },
+			{ "PetBattleInfoPanel.ListItemPrefab", "PetBattleResultsListItem" },
+			{ "PetBattleRankPanel.ListItemPrefab", "RankListItem" },
+			{ "PvpInfoPanel.ListItemPrefab", "PvpResultsListItem" },
+			{ "PvpRankPanel.ListItemPrefab", "RankListItem" },
+			{ "QuestMainPanel.ListItemPrefab", "QuestMainItem" },
+			{ "QuestSubPanel.ListItemPrefab", "QuestSubItem" },
+			// BaseListPopup.ListItemPrefab
+			{ "BattleRewardPopup.ListItemPrefab", "BattleRewardListItem" },
+			{ "GuildBattleRewardPopup.ListItemPrefab", "GuildBattleRewardListItem" },
+			{ "ObtainPopup.ListItemPrefab", "ObtainPopupListItem" },
+			{ "PureRewardPopup.ListItemPrefab", "PureRewardListItem" },
+			{ "RecommendEquipsPopup.ListItemPrefab", "ObtainPopupListItem" },
+			{ "SelectBindPopup.ListItemPrefab", "LoginListItem" },
+			{ "SelectLoginPopup.ListItemPrefab", "LoginListItem" },
+			{ "SelectServerPopup.ListItemPrefab", "ServerListItem" },
+			// ChatListUI.ListItemPrefab
+			{ "ChatModule.ListItemPrefab", "ChatListItem" },
+			// BaseGridPanel.GridItemPrefab: a check toggle with its check mark and, where the panel
+			// does not add one itself from InvenInfoPrefab, the info card
+			{ "GameSkillPanel.GridItemPrefab", "SkillInvenInfoUI,UnityEngine.UI.Toggle" },
+			{ "GrowItemAdvancePanel.GridItemPrefab", "UnityEngine.UI.Toggle,_o_CheckMark/" },
+			{ "GrowItemComposePanel.GridItemPrefab", "UnityEngine.UI.Toggle,_o_CheckMark/" },
+			{ "GrowItemEnchantPanel.GridItemPrefab", "UnityEngine.UI.Toggle,_o_CheckMark/,InvenInfo/ItemInvenInfoUI" },
+			{ "GrowItemSmeltPanel.GridItemPrefab", "UnityEngine.UI.Toggle,_o_CheckMark/" },
+			{ "GrowItemTranscendPanel.GridItemPrefab", "UnityEngine.UI.Toggle,_o_CheckMark/,InvenInfo/ItemInvenInfoUI" },
+			{ "GrowPetComposePanel.GridItemPrefab", "UnityEngine.UI.Toggle,_o_CheckMark/,InvenInfo/PetInvenInfoUI" },
+			{ "GrowPetEnchantPanel.GridItemPrefab", "UnityEngine.UI.Toggle,_o_CheckMark/,InvenInfo/PetInvenInfoUI" },
+			{ "GrowPetEvolutionPanel.GridItemPrefab", "UnityEngine.UI.Toggle,_o_CheckMark/,InvenInfo/PetInvenInfoUI" },
+			{ "GrowPetTranscendPanel.GridItemPrefab", "UnityEngine.UI.Toggle,_o_CheckMark/,InvenInfo/PetInvenInfoUI" },
+			{ "GuildManageFlagPanel.GridItemPrefab", "FlagInfoUI,UnityEngine.UI.Toggle" },
+			{ "OtherCharSkillPanel.GridItemPrefab", "OtherCharSkillInvenInfoUI,UnityEngine.UI.Toggle" },
+		};
+
+		// Objects made from s_PrefabFields: kept inactive, as a prefab is no part of the scene; a copy
+		// made by Instantiate is active.
+		static readonly ConditionalWeakTable<GameObject, object> s_Prefabs = new ConditionalWeakTable<GameObject, object>();
+
+		internal static bool IsPrefab(GameObject go)
+		{
+			object unused;
+			return s_Prefabs.TryGetValue(go, out unused);
+		}
+
+		internal static void MarkPrefab(GameObject go)
+		{
+			s_Prefabs.AddOrUpdate(go, null);
+		}
+
+		static string _PrefabOf(Type compType, FieldInfo f)
+		{
+			string parts;
+			for (Type t = compType; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				if (s_PrefabFields.TryGetValue(t.Name + "." + f.Name, out parts))
+					return parts;
+			return null;
+		}
+
+		// What the prefabs that managers load at their PATH carry, as the callers fetch it.
+		internal static readonly Dictionary<string, string> s_PrefabPaths = new Dictionary<string, string>
+		{
+			{ "prefabs/menu/common/fade_out_container", "BG/UnityEngine.UI.Image" },
+			{ "prefabs/menu/common/notice_container", "Text/UnityEngine.UI.Text" },
+			{ "prefabs/menu/common/progress_container", "img_loading/UnityEngine.UI.Image" },
+			{ "prefabs/menu/common/toast_container", "Text/UnityEngine.UI.Text" },
+			{ "prefabs/tutorials/tutorial_arrow_container", "TutorialArrow" },
+		};
+
+		internal static void BuildParts(GameObject go, string parts)
+		{
+			foreach (string part in parts.Split(','))
+			{
+				int slash = part.IndexOf('/');
+				GameObject target = go;
+				if (slash >= 0)
+				{
+					target = new GameObject(part.Substring(0, slash));
+					target.transform.SetParent(go.transform, false);
+				}
+				Type type = TypeIndex.Find(part.Substring(slash + 1));
+				if (type != null)
+					AddBuilt(target, type, 1);
+			}
+		}
+
+		// The prefab's content, after s_PrefabFields.
+		static void _BuildPrefab(GameObject go, string parts, int depth)
+		{
+			go.m_bActive = false;
+			MarkPrefab(go);
+			foreach (string part in parts.Split(','))
+			{
+				int slash = part.IndexOf('/');
+				GameObject target = go;
+				if (slash >= 0)
+				{
+					target = new GameObject(part.Substring(0, slash));
+					target.transform.SetParent(go.transform, false);
+				}
+				string typeName = part.Substring(slash + 1);
+				Type type = typeName.Length > 0 ? TypeIndex.Find(typeName) : null;
+				if (type != null)
+					AddBuilt(target, type, slash >= 0 ? depth + 1 : depth);
+			}
+		}
 
 		// Adds type to go with its companions, then fills its inspector fields.
 		internal static Component AddBuilt(GameObject go, Type type, int depth)
@@ -206,14 +391,20 @@ namespace UnityEngine
 					Type ft = f.FieldType;
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))
 						continue;
-					if (ft.IsAbstract || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour) || _IsSingleton(ft) || s_Chain.Contains(ft))
+					if (ft.IsAbstract || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour) || IsSingleton(ft) || s_Chain.Contains(ft))
 						continue;
 					if (!ReferenceEquals(f.GetValue(comp), null))
 						continue;
 					GameObject child = new GameObject(f.Name);
 					child.transform.SetParent(comp.transform, false);
 					object value;
-					if (ft == typeof(GameObject))
+					string prefab = ft == typeof(GameObject) ? _PrefabOf(comp.GetType(), f) : null;
+					if (prefab != null)
+					{
+						_BuildPrefab(child, prefab, depth + 1);
+						value = child;
+					}
+					else if (ft == typeof(GameObject))
 						value = child;
 					else if (typeof(Transform).IsAssignableFrom(ft))
 						value = child.transform;
@@ -225,7 +416,7 @@ namespace UnityEngine
 		}
 
 		// Managers made on demand (Singleton<T>.Instance) are not part of a prefab.
-		static bool _IsSingleton(Type t)
+		internal static bool IsSingleton(Type t)
 		{
 			for (; t != null; t = t.BaseType)
 				if (t.IsGenericType && t.Name == "Singleton`1")
@@ -254,6 +445,8 @@ namespace UnityEngine
 			try
 			{
 				copy = _CopyObjects(src, map);
+				if (Wiring.IsPrefab(src))
+					copy.m_bActive = true;
 				foreach (KeyValuePair<Object, Object> pair in map)
 					if (pair.Key is Component)
 						_CopyFields(pair.Key, pair.Value, map, 0);
@@ -299,6 +492,9 @@ namespace UnityEngine
 			foreach (Transform child in src.m_Transform.m_Children)
 			{
 				GameObject childCopy = _CopyObjects(child.m_GameObject, map);
+				// a prefab held inside the copied object stays a prefab in the copy
+				if (Wiring.IsPrefab(child.m_GameObject))
+					Wiring.MarkPrefab(childCopy);
 				childCopy.m_Transform.m_Parent = copy.m_Transform;
 				copy.m_Transform.m_Children.Add(childCopy.m_Transform);
 			}

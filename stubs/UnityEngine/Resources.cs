@@ -68,8 +68,11 @@ namespace UnityEngine
 			try
 			{
 				GameObject go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+				string parts;
 				if (type != null)
 					Wiring.AddBuilt(go, type, 0);
+				else if (Wiring.s_PrefabPaths.TryGetValue(path, out parts))
+					Wiring.BuildParts(go, parts);
 				return go;
 			}
 			finally

@@ -14,6 +14,8 @@ namespace GameServerStandIn
 		public const int RESULT_FAIL_OVERLAP = -1;
 		public const int RESULT_FAIL_ALREADY = -2;
 		public const int RESULT_FAIL_BANWORD = -3;
+		/// <summary>GlobalLogin's answer to a client whose game data is not the server's (NetworkError -3: update).</summary>
+		public const int RESULT_OLD_VERSION = -3;
 
 		private static readonly bool _LoginRegistered = _RegisterLogin();
 
@@ -39,15 +41,24 @@ namespace GameServerStandIn
 				req.Out.WriteAllProperties(gameChar.Info);
 		}
 
-		/// <summary>LoginType, ID, Email, PackageName, Version, Signature, data version: the account named by ID (made on first login).</summary>
+		/// <summary>LoginType, ID, Email, PackageName, Version, Signature, data version: the account named by ID (made on first login); a data version other than the server's fails with -3.</summary>
 		private static void _GlobalLogin(Request req)
 		{
 			int loginType = req.In.ReadInt32();
 			string id = req.In.ReadString();
 			string email = req.In.ReadString();
+			string packageName = req.In.ReadString();
+			string version = req.In.ReadString();
+			string signature = req.In.ReadString();
+			long dataVersion = req.In.ReadInt64();
 			if (string.IsNullOrEmpty(id))
 			{
 				req.Fail(GameProtocolResult.FAIL);
+				return;
+			}
+			if (dataVersion != GameData.Version())
+			{
+				req.Fail(RESULT_OLD_VERSION);
 				return;
 			}
 			req.Session.Account = Accounts.Login(loginType, id, email);
