@@ -685,6 +685,9 @@ public class Map
 	{
 		// Called every frame by the Proc methods. It loads only when pSlotInfo.nCurMap differs
 		// from the loaded map; otherwise it counts frames on this map in m_nMapCurTime.
+		// A move is asked for through nNextMap; it becomes the map to load here.
+		if (pSlotInfo.nNextMap != m_nCurMap)
+			pSlotInfo.nCurMap = pSlotInfo.nNextMap;
 		int type = DataUtil.GetInfo(8, 0, pSlotInfo.nCurMap, DataOffset.MAP_TYPE);
 
 		if (m_nCurMap == pSlotInfo.nCurMap)

@@ -20,8 +20,8 @@ namespace GameServerStandIn
 
 	public static class Accounts
 	{
-		/// <summary>Saved town of a new character: the client reads 18 as "not saved yet" and follows the main quest's map.</summary>
-		public const int START_TOWN = 18;
+		/// <summary>Saved town of a new character: the start map, m_001.</summary>
+		public const int START_TOWN = 1;
 		/// <summary>Inventory and pet storage of a new character (no data table gives them).</summary>
 		public const int START_INVEN = 50;
 		public const int START_PET_INVEN = 30;
