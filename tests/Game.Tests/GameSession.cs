@@ -1,0 +1,83 @@
+extern alias GameServerStandIn;
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// One play-through shared by every test (the engine and the game's singletons are process-wide):
+// the server stand-in, then the program as start/ runs it, driven by clicks and typing as a player
+// does. The constructor launches to the title screen; EnterGame goes on to game_scene once, and
+// notes what it saw on the way.
+public class GameSession : IDisposable
+{
+    public string TitleServerName;
+    public bool TitleStartShown;
+    public bool SawCreateScene;
+    public bool EmptyNameRefused;
+    public bool InGame;
+
+    public GameSession()
+    {
+        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + Guid.NewGuid() + ".txt");
+        Sdk.UnityPlayerActivity.Current.SignInUserID = "tester-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        GameServerStandIn::GameServerHost.Start();
+        SceneManager.LoadScene(UpdateScene.NAME);
+        Until(() => UnityEngine.Object.FindObjectOfType<TitleScene>() != null && Find<Text>("TxtServer") != null
+            && Find<Text>("TxtServer").text.Length > 0);
+        TitleServerName = Find<Text>("TxtServer").text;
+        TitleStartShown = Find<Button>("BtnStart").gameObject.activeInHierarchy;
+    }
+
+    // Start with no character: create one named Tess (after trying an empty name) and enter the game.
+    public void EnterGame()
+    {
+        if (InGame) return;
+        Find<Button>("BtnStart").OnPointerClick(null);
+        Until(() => UnityEngine.Object.FindObjectOfType<CreateScene>() != null);
+        SawCreateScene = true;
+
+        Find<Button>("BtnCreate").OnPointerClick(null);
+        CreateCharPopup popup = UnityEngine.Object.FindObjectOfType<CreateCharPopup>();
+        popup.EtName.text = " ";
+        popup.BtnCreate.OnPointerClick(null);
+        EngineLoop.RunFrames(20, 0.05f);
+        EmptyNameRefused = UnityEngine.Object.FindObjectOfType<CreateCharPopup>() != null;
+
+        popup.EtName.text = "Tess";
+        popup.BtnCreate.OnPointerClick(null);
+        Until(() => UnityEngine.Object.FindObjectOfType<GameScene>() != null);
+        EngineLoop.RunFrames(10, 0.05f);
+        InGame = true;
+    }
+
+    public static void Until(Func<bool> done, int frames = 600)
+    {
+        for (int i = 0; i < frames && !done(); i++)
+        {
+            EngineLoop.RunFrame(0.05f);
+            System.Threading.Thread.Sleep(5);
+        }
+        Assert.True(done());
+    }
+
+    // The active component of that object name.
+    public static T Find<T>(string name) where T : Component
+    {
+        foreach (T c in UnityEngine.Object.FindObjectsOfType<T>())
+            if (c.name == name && c.gameObject.activeInHierarchy)
+                return c;
+        return null;
+    }
+
+    public void Dispose()
+    {
+        GameServerStandIn::GameServerHost.Stop();
+    }
+}
+
+[CollectionDefinition("game")]
+public class GameCollection : ICollectionFixture<GameSession> { }
