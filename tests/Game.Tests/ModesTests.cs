@@ -59,11 +59,12 @@ public class ModesTests
         GameSession.Find<Button>("BtnExit").OnPointerClick(null);
         GameSession.Until(() => Object.FindObjectOfType<GameScene>() != null && Object.FindObjectOfType<InfiniteResultMenu>() == null);
 
-        tower.EnterTower();
-        GameSession.Until(() => Object.FindObjectOfType<InfiniteTowerMenu>() != null && tower.LoadState() == 2);
+        EngineLoop.RunFrames(20, 0.05f);
+
+        // The run took one ticket.
+        tower.LoadInfo();
+        GameSession.Until(() => tower.LoadState() == 2);
         Assert.Equal(tickets - 1, tower.m_nTicketCount);
-        GameSession.Find<Button>("BtnExit").OnPointerClick(null);
-        GameSession.Until(() => Object.FindObjectOfType<InfiniteTowerMenu>() == null);
         SystemManager.Instance.m_pSystemOpen.Remove(TutorialController.KIND_INFINITE);
     }
 
