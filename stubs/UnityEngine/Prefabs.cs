@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: what scene and prefab files would hold, and Instantiate.
 // - TypeIndex finds the game's MonoBehaviours by their NAME (scenes) and PATH (prefabs) constants.
 // - Wiring fills inspector fields: each null public or [SerializeField] field of a Component or GameObject
-//   type gets a new child object named after the field, carrying that component (arrays and lists stay empty).
+//   type gets a new child object named after the field, carrying that component (arrays stay null unless s_ArrayFields lists them; lists stay empty).
 //   A GameObject field that holds a prefab (s_PrefabFields) gets an inactive child carrying what that prefab
 //   carries; Instantiate of it gives an active copy.
 // - Cloner is Instantiate: a copy of the object, its children and its components' serialized fields, with
@@ -389,6 +389,11 @@ namespace UnityEngine
 					if (!Cloner.IsSerialized(f, false))
 						continue;
 					Type ft = f.FieldType;
+					if (ft.IsArray)
+					{
+						_FillArray(comp, f, depth);
+						continue;
+					}
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))
 						continue;
 					if (ft.IsAbstract || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour) || IsSingleton(ft) || s_Chain.Contains(ft))
@@ -413,6 +418,47 @@ namespace UnityEngine
 					f.SetValue(comp, value);
 				}
 			}
+		}
+
+		// Array fields of GameObjects or components that the code indexes ("Class.Field", looked up for
+		// the component's class and its bases): the elements, separated by ';', each given as its parts
+		// (as in s_PrefabFields) on a child object named Field0, Field1...; "N*parts" stands for N alike.
+		static readonly Dictionary<string, string> s_ArrayFields = new Dictionary<string, string>
+		{
+			{ "GameMenu.Panels", "GameMyInfoPanel;GameInvenPanel;GameSkillPanel" },
+			{ "GameMyInfoPanel.ObjStats", "5*GameMenuStatItem" },
+			{ "GameMyInfoPanel.TxtAbilities", "10*UnityEngine.UI.Text" },
+			{ "GameMyInfoPanel.TxtPercents", "4*UnityEngine.UI.Text" },
+			{ "OptionMenu.ObjsButtons", "7*UnityEngine.UI.Button" },
+		};
+
+		static void _FillArray(Component comp, FieldInfo f, int depth)
+		{
+			Type elem = f.FieldType.GetElementType();
+			if (elem != typeof(GameObject) && !typeof(Component).IsAssignableFrom(elem))
+				return;
+			string list = null;
+			for (Type t = comp.GetType(); t != null && t != typeof(MonoBehaviour) && list == null; t = t.BaseType)
+				s_ArrayFields.TryGetValue(t.Name + "." + f.Name, out list);
+			if (list == null || f.GetValue(comp) != null)
+				return;
+			List<string> parts = new List<string>();
+			foreach (string entry in list.Split(';'))
+			{
+				int star = entry.IndexOf('*');
+				int count = star > 0 ? int.Parse(entry.Substring(0, star)) : 1;
+				for (int i = 0; i < count; i++)
+					parts.Add(star > 0 ? entry.Substring(star + 1) : entry);
+			}
+			Array array = Array.CreateInstance(elem, parts.Count);
+			for (int i = 0; i < parts.Count; i++)
+			{
+				GameObject child = new GameObject(f.Name + i);
+				child.transform.SetParent(comp.transform, false);
+				BuildParts(child, parts[i]);
+				array.SetValue(elem == typeof(GameObject) ? (object)child : child.GetComponent(elem), i);
+			}
+			f.SetValue(comp, array);
 		}
 
 		// Managers made on demand (Singleton<T>.Instance) are not part of a prefab.

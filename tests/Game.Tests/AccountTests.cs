@@ -1,0 +1,194 @@
+extern alias GameServerStandIn;
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Server = GameServerStandIn::GameServerStandIn;
+
+// Jobs 4, 7, 9: back to the character list and in again, binding the guest account, stat points,
+// difficulty mode.
+[Collection("game")]
+public class AccountTests
+{
+    readonly GameSession _Session;
+
+    public AccountTests(GameSession session)
+    {
+        _Session = session;
+    }
+
+    static GameServerStandIn::server.CharInfo ServerChar()
+    {
+        return Server.Accounts.FindChar(GameGlobal.m_pSlotInfo.ID).Info;
+    }
+
+    // Changes the character on the server while it is idle.
+    static void OnServer(Action<GameServerStandIn::server.CharInfo> change)
+    {
+        lock (Server.Accounts.Lock)
+            change(ServerChar());
+    }
+
+    static T Wait<T>() where T : Component
+    {
+        GameSession.Until(() => UnityEngine.Object.FindObjectOfType<T>() != null);
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    static OptionMenu OpenOptions()
+    {
+        SceneController.Instance.AppendMenu(new ChangeMenuInfo(1, OptionMenu.PATH));
+        return Wait<OptionMenu>();
+    }
+
+    static void CloseMenu()
+    {
+        SceneController.Instance.CloseView();
+        GameSession.Until(() => UnityEngine.Object.FindObjectOfType<MenuScene>() == null);
+    }
+
+    static void Confirm()
+    {
+        Wait<ConfirmPopup>().BtnYes.OnPointerClick(null);
+    }
+
+    // The option menu's "character list" button, then the slot screen's start: the character is
+    // loaded again from the server.
+    static void BackToListAndEnter()
+    {
+        OpenOptions().BtnGotoSlot.OnPointerClick(null);
+        Wait<SlotScene>().BtnStart.OnPointerClick(null);
+        Wait<GameScene>();
+        GameSession.Until(() => UnityEngine.Object.FindObjectOfType<SlotScene>() == null);
+        EngineLoop.RunFrames(10, 0.05f);
+    }
+
+    [Fact]
+    public void OptionsGoBackToTheCharacterListAndEnterAgain()
+    {
+        _Session.EnterGame();
+        long id = GameGlobal.m_pSlotInfo.ID;
+
+        OpenOptions().BtnGotoSlot.OnPointerClick(null);
+        Wait<SlotScene>();
+        Assert.Single(LoginManager.Instance.CharsInfo);
+        Assert.Equal("Tess", LoginManager.Instance.CharsInfo[0].pName);
+        Assert.Equal(id, LoginManager.Instance.CharsInfo[0].ID);
+
+        UnityEngine.Object.FindObjectOfType<SlotScene>().BtnStart.OnPointerClick(null);
+        Wait<GameScene>();
+        EngineLoop.RunFrames(10, 0.05f);
+        Assert.Equal(id, GameGlobal.m_pSlotInfo.ID);
+        Assert.Equal("Tess", GameGlobal.m_pSlotInfo.pName);
+    }
+
+    [Fact]
+    public void GuestBindsItsAccountFromTheOptions()
+    {
+        _Session.EnterGame();
+        Sdk.UnityPlayerActivity activity = Sdk.UnityPlayerActivity.Current;
+        Assert.True(activity.IsGuest());
+
+        OptionMenu menu = OpenOptions();
+        Assert.True(menu.ObjBindAccount.activeSelf);
+        menu.ObjsButtons[OptionMenu.BUTTON_BIND_ACCOUNT].OnPointerClick(null);
+        SelectBindPopup popup = Wait<SelectBindPopup>();
+        EngineLoop.RunFrames(2, 0.05f);
+        LoginListItem[] items = popup.GetComponentsInChildren<LoginListItem>();
+        // Not agreed yet: nothing happens.
+        items[LoginManager.GLOBAL_LOGIN_GOOGLE].GetComponent<Button>().OnPointerClick(null);
+        EngineLoop.RunFrames(5, 0.05f);
+        Assert.Equal(Sdk.UnityPlayerActivity.LOGIN_GUEST, Server.Accounts.OwnerOf(GameGlobal.m_pSlotInfo.ID).LoginType);
+
+        popup.BtnAgree.GetComponent<Toggle>().isOn = true;
+        items[LoginManager.GLOBAL_LOGIN_GOOGLE].GetComponent<Button>().OnPointerClick(null);
+        GameSession.Until(() => Server.Accounts.OwnerOf(GameGlobal.m_pSlotInfo.ID).LoginType == Sdk.UnityPlayerActivity.LOGIN_GOOGLE);
+        Assert.False(activity.IsGuest());
+        Assert.Null(UnityEngine.Object.FindObjectOfType<SelectBindPopup>());
+        CloseMenu();
+    }
+
+    [Fact]
+    public void StatPointsAreInvestedAndResetForSeeds()
+    {
+        _Session.EnterGame();
+        OnServer(c => { c.StatPoint = 3; c.Seed = 100; });
+        BackToListAndEnter();
+        CSlotInfo slot = GameGlobal.m_pSlotInfo;
+        Assert.Equal(3, slot.prStatPoint.GetValue());
+
+        SceneController.Instance.AppendMenu(new ChangeMenuInfo(1, GameMenu.PATH));
+        GameMyInfoPanel panel = Wait<GameMyInfoPanel>();
+        GameMenuStatItem str = panel.ObjStats[0].GetComponent<GameMenuStatItem>();
+        GameMenuStatItem vit = panel.ObjStats[3].GetComponent<GameMenuStatItem>();
+        str.BtnPlusStat.OnPointerClick(null);
+        str.BtnPlusStat.OnPointerClick(null);
+        vit.BtnPlusStat.OnPointerClick(null);
+        EngineLoop.RunFrames(2, 0.05f);
+        // Every point is staged: no more plus.
+        Assert.False(str.BtnPlusStat.gameObject.activeSelf);
+        Assert.Equal("0", panel.TxtPoint.text);
+
+        panel.BtnApply.OnPointerClick(null);
+        Confirm();
+        GameSession.Until(() => ServerChar().STRInvest == 2);
+        Assert.Equal(1, ServerChar().VITInvest);
+        Assert.Equal(0, ServerChar().StatPoint);
+        GameSession.Until(() => slot.prInvestStat[0].GetValue() == 2);
+        Assert.Equal(1, slot.prInvestStat[3].GetValue());
+        Assert.Equal(0, slot.prStatPoint.GetValue());
+
+        // The reset gives the points back for 30 seeds.
+        Assert.True(panel.BtnInit.gameObject.activeSelf);
+        panel.BtnInit.OnPointerClick(null);
+        Confirm();
+        GameSession.Until(() => slot.prStatPoint.GetValue() == 3);
+        Assert.Equal(0, slot.prInvestStat[0].GetValue());
+        Assert.Equal(1, slot.prStatInit.GetValue());
+        Assert.Equal(70, CAccountInfo.Seed);
+        Assert.Equal(70, ServerChar().Seed);
+        Assert.Equal(0, ServerChar().STRInvest);
+        CloseMenu();
+    }
+
+    [Fact]
+    public void DifficultyModeChangesForGoldAndBack()
+    {
+        _Session.EnterGame();
+        OnServer(c => { c.Money = 2500; c.GameMode = 0; });
+        BackToListAndEnter();
+        CSlotInfo slot = GameGlobal.m_pSlotInfo;
+
+        SceneController.Instance.AppendMenu(new ChangeMenuInfo(1, ChangeModeMenu.PATH));
+        ChangeModeMenu menu = Wait<ChangeModeMenu>();
+        EngineLoop.RunFrames(3, 0.05f);
+        Assert.True(menu.BtnHell.gameObject.activeSelf);
+        menu.BtnHell.GetComponent<Button>().OnPointerClick(null);
+        Confirm();
+        GameSession.Until(() => slot.prDifficulty.GetValue() == 1);
+        Assert.Equal(1500, slot.nGold);
+        Assert.Equal(1, ServerChar().GameMode);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<ChangeModeMenu>());
+
+        SceneController.Instance.AppendMenu(new ChangeMenuInfo(1, ChangeModeMenu.PATH));
+        menu = Wait<ChangeModeMenu>();
+        EngineLoop.RunFrames(3, 0.05f);
+        Assert.True(menu.BtnNormal.gameObject.activeSelf);
+        menu.BtnNormal.GetComponent<Button>().OnPointerClick(null);
+        Confirm();
+        GameSession.Until(() => slot.prDifficulty.GetValue() == 0);
+        Assert.Equal(500, slot.nGold);
+        Assert.Equal(0, ServerChar().GameMode);
+
+        // Short of gold: the server refuses and nothing changes.
+        SceneController.Instance.AppendMenu(new ChangeMenuInfo(1, ChangeModeMenu.PATH));
+        menu = Wait<ChangeModeMenu>();
+        EngineLoop.RunFrames(3, 0.05f);
+        menu.BtnHell.GetComponent<Button>().OnPointerClick(null);
+        Confirm();
+        EngineLoop.RunFrames(20, 0.05f);
+        Assert.Equal(0, slot.prDifficulty.GetValue());
+        Assert.Equal(0, ServerChar().GameMode);
+        Assert.Equal(500, ServerChar().Money);
+    }
+}
