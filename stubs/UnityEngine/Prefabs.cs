@@ -410,7 +410,12 @@ namespace UnityEngine
 						value = child;
 					}
 					else if (ft == typeof(GameObject))
+					{
+						string parts;
+						if (_PartsOf(comp.GetType(), f, out parts))
+							BuildParts(child, parts);
 						value = child;
+					}
 					else if (typeof(Transform).IsAssignableFrom(ft))
 						value = child.transform;
 					else
@@ -430,7 +435,29 @@ namespace UnityEngine
 			{ "GameMyInfoPanel.TxtAbilities", "10*UnityEngine.UI.Text" },
 			{ "GameMyInfoPanel.TxtPercents", "4*UnityEngine.UI.Text" },
 			{ "OptionMenu.ObjsButtons", "7*UnityEngine.UI.Button" },
+			{ "OtherCharInfoPanel.ObjStats", "5*GameMenuStatItem" },
+			{ "OtherCharInfoPanel.TxtAbilities", "10*UnityEngine.UI.Text" },
+			{ "OtherCharInfoPanel.TxtPercents", "4*UnityEngine.UI.Text" },
+			{ "SkillDetailInfoUI.TxtAbilitiesCurrent", "3*UnityEngine.UI.Text" },
+			{ "SkillDetailInfoUI.TxtAbilitiesNext", "3*UnityEngine.UI.Text" },
+			{ "OtherCharMenu.Panels", "OtherCharInfoPanel;OtherCharEquipPanel;OtherCharSkillPanel;OtherCharPetPanel" },
 		};
+
+		// GameObject fields of objects in the scene (not prefabs) that carry components the code
+		// fetches from them ("Class.Field", as s_PrefabFields): the parts, on the field's own child.
+		static readonly Dictionary<string, string> s_FieldParts = new Dictionary<string, string>
+		{
+			{ "GameSkillPanel.GridContainer", "UnityEngine.UI.ToggleGroup" },
+		};
+
+		static bool _PartsOf(Type compType, FieldInfo f, out string parts)
+		{
+			parts = null;
+			for (Type t = compType; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				if (s_FieldParts.TryGetValue(t.Name + "." + f.Name, out parts))
+					return true;
+			return false;
+		}
 
 		static void _FillArray(Component comp, FieldInfo f, int depth)
 		{

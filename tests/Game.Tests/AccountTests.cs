@@ -5,8 +5,8 @@ using UnityEngine.UI;
 using Xunit;
 using Server = GameServerStandIn::GameServerStandIn;
 
-// Jobs 4, 7, 9: back to the character list and in again, binding the guest account, stat points,
-// difficulty mode.
+// Jobs 4, 7, 8, 9: back to the character list and in again, binding the guest account, stat points,
+// raising a skill, difficulty mode.
 [Collection("game")]
 public class AccountTests
 {
@@ -190,5 +190,75 @@ public class AccountTests
         Assert.Equal(0, slot.prDifficulty.GetValue());
         Assert.Equal(0, ServerChar().GameMode);
         Assert.Equal(500, ServerChar().Money);
+    }
+
+    [Fact]
+    public void SkillTabRaisesTheSelectedSkill()
+    {
+        _Session.EnterGame();
+        // A skill can be raised from level 3 on (SkillManager.GetEnchantLevel).
+        OnServer(c => c.Lev = 3);
+        BackToListAndEnter();
+        GameServerStandIn::server.SkillInfo skills = Server.Accounts.FindChar(GameGlobal.m_pSlotInfo.ID).SkillInfo;
+        int before = skills.Skill0;
+
+        SceneController.Instance.AppendMenu(new ChangeMenuInfo(1, GameMenu.PATH, GameMenu.STATE_SKILL));
+        GameSkillPanel panel = Wait<GameSkillPanel>();
+        EngineLoop.RunFrames(3, 0.05f);
+        panel.ObjSkillDetailInfo.BtnEnchant.OnPointerClick(null);
+        GameSession.Until(() => skills.Skill0 == before + 1);
+        GameSession.Until(() => SkillManager.Instance.m_pMySkill[0].nInvest == before + 1);
+        CloseMenu();
+        OnServer(c => c.Lev = 1);
+        BackToListAndEnter();
+    }
+}
+
+// Job 10: looking at another player.
+[Collection("game")]
+public class CharacterViewTests
+{
+    readonly GameSession _Session;
+
+    public CharacterViewTests(GameSession session)
+    {
+        _Session = session;
+    }
+
+    static T Wait<T>() where T : Component
+    {
+        GameSession.Until(() => UnityEngine.Object.FindObjectOfType<T>() != null);
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    [Fact]
+    public void AnotherPlayersCharacterOpensInTheCharacterView()
+    {
+        _Session.EnterGame();
+        long otherID;
+        lock (Server.Accounts.Lock)
+        {
+            Server.Account account = Server.Accounts.Login(Sdk.UnityPlayerActivity.LOGIN_GUEST, "other-" + Guid.NewGuid().ToString("N"), string.Empty);
+            GameServerStandIn::server.CharInfo info = Server.Accounts.CreateChar(account, 4, "Ola" + account.UserIdx, string.Empty).Info;
+            info.Lev = 7;
+            info.DEXInvest = 12;
+            otherID = info.CharIdx;
+        }
+
+        CharInfoManager.Instance.DoOtherCharInfo(otherID);
+        Wait<OtherCharMenu>();
+        CCharInfo shown = CharInfoManager.Instance.m_pCharInfo;
+        Assert.Equal(otherID, shown.nCharDBID);
+        Assert.StartsWith("Ola", shown.pName);
+        Assert.Equal(4, shown.nClass);
+        Assert.Equal(7, shown.nLevel);
+        Assert.Equal(12, shown.nInvestStat[1]);
+        SceneController.Instance.CloseView();
+        GameSession.Until(() => UnityEngine.Object.FindObjectOfType<MenuScene>() == null);
+
+        // A character that is not there: no view.
+        CharInfoManager.Instance.DoOtherCharInfo(-1);
+        EngineLoop.RunFrames(20, 0.05f);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<OtherCharMenu>());
     }
 }
