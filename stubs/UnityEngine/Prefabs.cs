@@ -430,6 +430,7 @@ namespace UnityEngine
 		// (as in s_PrefabFields) on a child object named Field0, Field1...; "N*parts" stands for N alike.
 		static readonly Dictionary<string, string> s_ArrayFields = new Dictionary<string, string>
 		{
+			{ "ChangeClassMenu.ObjClassContainers", "3*Tabs/BaseTabContainerUI" },
 			{ "GameMenu.Panels", "GameMyInfoPanel;GameInvenPanel;GameSkillPanel" },
 			{ "GameMyInfoPanel.ObjStats", "5*GameMenuStatItem" },
 			{ "GameMyInfoPanel.TxtAbilities", "10*UnityEngine.UI.Text" },

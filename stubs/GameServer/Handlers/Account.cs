@@ -206,7 +206,8 @@ namespace GameServerStandIn
 		/// The new class (the current one's next, up to two steps): the character changes class,
 		/// gets its stat points back and its main weapons become the new class's (class table
 		/// CHANGE_WEAPON). A change from an advanced class costs one class change item. Reply: the
-		/// new weapon code (never 0, which the client reads as "no change").
+		/// new weapon code, which the client also reads as "changed" (0 would be no change), so a
+		/// class with no CHANGE_WEAPON in the table can't be changed to.
 		/// </summary>
 		private static void _ChangeClass(Request req)
 		{
@@ -214,7 +215,8 @@ namespace GameServerStandIn
 			CharInfo info = gameChar.Info;
 			int newClass = req.In.ReadInt32();
 			int baseClass = info.Job - (info.Job - 1) % 3;
-			if (newClass <= info.Job || newClass >= baseClass + 3 || newClass - 1 >= GameData.Count(6, 0))
+			int weapon = GameData.Get(6, 0, newClass - 1, UNIT_CHANGE_WEAPON);
+			if (newClass <= info.Job || newClass >= baseClass + 3 || newClass - 1 >= GameData.Count(6, 0) || weapon == 0)
 			{
 				req.Fail(GameProtocolResult.FAIL);
 				return;
@@ -230,17 +232,16 @@ namespace GameServerStandIn
 				}
 				item.cnt -= 1;
 			}
-			int weapon = GameData.Get(6, 0, newClass - 1, UNIT_CHANGE_WEAPON);
 			foreach (EquipItem equip in gameChar.EquipMap.Values)
 			{
 				if (GameData.Category(equip.Code) == 1 && GameData.Type(equip.Code) == TYPE_EQUIP_WEAPON
-					&& GameData.Get(equip.Code, EQUIP_CHAR) == info.Job && weapon != 0)
+					&& GameData.Get(equip.Code, EQUIP_CHAR) == info.Job)
 					equip.Code = weapon;
 			}
 			info.Job = newClass;
 			info.StatPoint = (info.Lev - 1) * CLASS_CHANGE_STATPOINT;
 			info.STRInvest = info.DEXInvest = info.INTInvest = info.VITInvest = info.LUKInvest = 0;
-			req.Out.Write(weapon != 0 ? weapon : newClass);
+			req.Out.Write(weapon);
 		}
 
 		/// <summary>The mode to change to: paid in gold (cost table, CHANGE_MODE). Reply: the mode, the gold left.</summary>
