@@ -47,9 +47,11 @@ public class AccountTests
         GameSession.Until(() => UnityEngine.Object.FindObjectOfType<MenuScene>() == null);
     }
 
+    // Yes on the confirm popup, which then closes.
     static void Confirm()
     {
         Wait<ConfirmPopup>().BtnYes.OnPointerClick(null);
+        GameSession.Until(() => UnityEngine.Object.FindObjectOfType<ConfirmPopup>() == null);
     }
 
     // The option menu's "character list" button, then the slot screen's start: the character is
@@ -104,7 +106,7 @@ public class AccountTests
         items[LoginManager.GLOBAL_LOGIN_GOOGLE].GetComponent<Button>().OnPointerClick(null);
         GameSession.Until(() => Server.Accounts.OwnerOf(GameGlobal.m_pSlotInfo.ID).LoginType == Sdk.UnityPlayerActivity.LOGIN_GOOGLE);
         Assert.False(activity.IsGuest());
-        Assert.Null(UnityEngine.Object.FindObjectOfType<SelectBindPopup>());
+        GameSession.Until(() => UnityEngine.Object.FindObjectOfType<SelectBindPopup>() == null);
         CloseMenu();
     }
 
