@@ -38,7 +38,9 @@ public class AccountTests
     static OptionMenu OpenOptions()
     {
         SceneController.Instance.AppendMenu(new ChangeMenuInfo(1, OptionMenu.PATH));
-        return Wait<OptionMenu>();
+        OptionMenu menu = Wait<OptionMenu>();
+        GameSession.Until(() => SceneController.CurrentScene == MenuScene.NAME);
+        return menu;
     }
 
     static void CloseMenu()
