@@ -97,8 +97,7 @@ public class SceneController : Singleton<SceneController> {
     }
 
     /// <summary>
-    /// Polls until the additive load finishes, then makes it the active scene. This keeps running
-    /// every frame while _TempScene is set, because it is never cleared here.
+    /// Polls until the additive load finishes, then makes it the active scene once.
     /// </summary>
     private void Update() {
 
@@ -110,6 +109,7 @@ public class SceneController : Singleton<SceneController> {
         if (scene.isLoaded) {
             SceneManager.SetActiveScene(scene);
             CurrentScene = _TempScene;
+            _TempScene = null;
         }
     }
 

@@ -251,6 +251,7 @@ public class CharacterViewTests
 
         CharInfoManager.Instance.DoOtherCharInfo(otherID);
         Wait<OtherCharMenu>();
+        GameSession.Until(() => SceneController.CurrentScene == MenuScene.NAME);
         CCharInfo shown = CharInfoManager.Instance.m_pCharInfo;
         Assert.Equal(otherID, shown.nCharDBID);
         Assert.StartsWith("Ola", shown.pName);

@@ -31,7 +31,6 @@ namespace GameServerStandIn
 		private const int INFINITE_CLEAR_REWARD = 12;
 		private const int INFINITE_CLEAR_REWARD_COUNT = 13;
 		private const int INFINITE_GOLD = 14;
-		private const int CATE_COST_DEFINE = 29;
 		private const int REWARD_TYPE_GOLD = 4;
 		private const int TYPE_SEED = 2;
 		private const int PLAY_REWARD_PVP = 1;
