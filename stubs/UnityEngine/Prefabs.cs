@@ -263,6 +263,48 @@ namespace UnityEngine
 			{ "OtherCharSkillPanel.GridItemPrefab", "OtherCharSkillInvenInfoUI,UnityEngine.UI.Toggle" },
 		};
 
+		// Array fields that a prefab fills (the code indexes them): "Class.Field" -> its elements, comma-
+		// separated, each "Type" on a child object named Field_i, or "child/Type" on a child named child of
+		// a container named Field_i (for code that shows and hides an element through its parent).
+		static readonly Dictionary<string, string> s_PrefabArrays = new Dictionary<string, string>
+		{
+			{ "QuestMenu.Panels", "QuestMainPanel,QuestSubPanel" },
+			{ "QuestSubItem.BtnsButton", "btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button" },
+			{ "QuestSubItem.ObjsReward", "RewardInfoUI,RewardInfoUI,RewardInfoUI" },
+		};
+
+		static string _ArrayOf(Type compType, FieldInfo f)
+		{
+			string parts;
+			for (Type t = compType; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				if (s_PrefabArrays.TryGetValue(t.Name + "." + f.Name, out parts))
+					return parts;
+			return null;
+		}
+
+		// The elements of an s_PrefabArrays field.
+		static Array _BuildArray(Component comp, string name, Type elem, string parts, int depth)
+		{
+			string[] list = parts.Split(',');
+			Array array = Array.CreateInstance(elem, list.Length);
+			for (int i = 0; i < list.Length; i++)
+			{
+				GameObject target = new GameObject(name + "_" + i);
+				target.transform.SetParent(comp.transform, false);
+				int slash = list[i].IndexOf('/');
+				if (slash >= 0)
+				{
+					GameObject child = new GameObject(list[i].Substring(0, slash));
+					child.transform.SetParent(target.transform, false);
+					target = child;
+				}
+				Type type = TypeIndex.Find(list[i].Substring(slash + 1));
+				Component built = type != null ? AddBuilt(target, type, depth + 1) : null;
+				array.SetValue(elem == typeof(GameObject) ? (object)target : built, i);
+			}
+			return array;
+		}
+
 		// Objects made from s_PrefabFields: kept inactive, as a prefab is no part of the scene; a copy
 		// made by Instantiate is active.
 		static readonly ConditionalWeakTable<GameObject, object> s_Prefabs = new ConditionalWeakTable<GameObject, object>();
@@ -389,6 +431,14 @@ namespace UnityEngine
 					if (!Cloner.IsSerialized(f, false))
 						continue;
 					Type ft = f.FieldType;
+					string arrayParts = ft.IsArray ? _ArrayOf(comp.GetType(), f) : null;
+					if (arrayParts != null)
+					{
+						Array current = (Array)f.GetValue(comp);
+						if (current == null || current.Length == 0)
+							f.SetValue(comp, _BuildArray(comp, f.Name, ft.GetElementType(), arrayParts, depth));
+						continue;
+					}
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))
 						continue;
 					if (ft.IsAbstract || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour) || IsSingleton(ft) || s_Chain.Contains(ft))
