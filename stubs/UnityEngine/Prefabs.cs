@@ -337,12 +337,23 @@ namespace UnityEngine
 			{ "prefabs/menu/common/progress_container", "img_loading/UnityEngine.UI.Image" },
 			{ "prefabs/menu/common/toast_container", "Text/UnityEngine.UI.Text" },
 			{ "prefabs/tutorials/tutorial_arrow_container", "TutorialArrow" },
+			// WorldMapMenu's region panel 0: a gate for each map of area 0
+			{ "prefabs/menu/worldmap/panels/world_map_panel_0", "gate_1/WorldMapGateItem{MapCode=80001},gate_2/WorldMapGateItem{MapCode=80002}" },
 		};
 
+		// A part may end in {Field=number}: the inspector value of that int field of its component.
 		internal static void BuildParts(GameObject go, string parts)
 		{
-			foreach (string part in parts.Split(','))
+			foreach (string whole in parts.Split(','))
 			{
+				string part = whole;
+				string setting = null;
+				int brace = part.IndexOf('{');
+				if (brace >= 0)
+				{
+					setting = part.Substring(brace + 1, part.Length - brace - 2);
+					part = part.Substring(0, brace);
+				}
 				int slash = part.IndexOf('/');
 				GameObject target = go;
 				if (slash >= 0)
@@ -351,8 +362,14 @@ namespace UnityEngine
 					target.transform.SetParent(go.transform, false);
 				}
 				Type type = TypeIndex.Find(part.Substring(slash + 1));
-				if (type != null)
-					AddBuilt(target, type, 1);
+				if (type == null)
+					continue;
+				Component comp = AddBuilt(target, type, 1);
+				if (setting != null)
+				{
+					string[] pair = setting.Split('=');
+					type.GetField(pair[0]).SetValue(comp, int.Parse(pair[1]));
+				}
 			}
 		}
 

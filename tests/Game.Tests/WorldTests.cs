@@ -36,5 +36,24 @@ public class WorldTests
         Console.WriteLine("quest " + QuestManager.Instance.m_pCurMainQuest.nCode + " state " + QuestManager.Instance.m_pCurMainQuest.nState
             + " tutorial " + Singleton<TutorialController>.Instance.GetKind() + " menu " + (UnityEngine.Object.FindObjectOfType<QuestMenu>() != null));
         foreach (Exception e in EngineLoop.Errors) Console.WriteLine("ERR " + e);
+    
+        Button world = GameSession.Find<Button>("BtnWorldMap");
+        Console.WriteLine("worldbtn " + (world != null));
+        world.OnPointerClick(null);
+        for (int i = 0; i < 30 && UnityEngine.Object.FindObjectOfType<WorldMapMenu>() == null; i++) { EngineLoop.RunFrame(0.05f); System.Threading.Thread.Sleep(5); }
+        EngineLoop.RunFrames(5, 0.05f);
+        WorldMapGateItem gate = null;
+        foreach (WorldMapGateItem g in UnityEngine.Object.FindObjectsOfType<WorldMapGateItem>()) if (g.MapCode == 80002) gate = g;
+        Console.WriteLine("worldmenu " + (UnityEngine.Object.FindObjectOfType<WorldMapMenu>() != null) + " gate " + (gate != null));
+        gate.GetComponent<Button>().OnPointerClick(null);
+        EngineLoop.RunFrames(5, 0.05f);
+        WorldMapMovePopup popup = UnityEngine.Object.FindObjectOfType<WorldMapMovePopup>();
+        Console.WriteLine("popup " + (popup != null) + " " + (popup != null ? popup.TxtDesc.text : ""));
+        popup.BtnTeleport.OnPointerClick(null);
+        for (int i = 0; i < 60; i++) { EngineLoop.RunFrame(0.05f); System.Threading.Thread.Sleep(5); }
+        Console.WriteLine("next " + GameGlobal.m_pSlotInfo.nNextMap + " cur " + GameGlobal.m_pSlotInfo.nCurMap + " map " + Map.Instance.m_nCurMap + " town " + TownNetwork.Instance.CurrentMap
+            + " quest " + QuestManager.Instance.m_pCurMainQuest.nCode + " state " + QuestManager.Instance.m_pCurMainQuest.nState + " count " + QuestManager.Instance.m_pCurMainQuest.prCount.GetValue()
+            + " worldmenu " + (UnityEngine.Object.FindObjectOfType<WorldMapMenu>() != null));
+        foreach (Exception e in EngineLoop.Errors) if (!e.StackTrace.Contains("Hero_SetAngle")) Console.WriteLine("ERR " + e);
     }
 }
