@@ -5,6 +5,7 @@
 #                                 -> AssetBundles/force/<same name>.bytes
 #   tables.txt                    -> AssetBundles/force/game_formats.xml and game_data.bytes
 #   m_###.txt                     -> AssetBundles/map/m_###.bytes
+#   sprites.txt                   -> AssetBundles/<bundle>/<name>.bytes (blank sprite data)
 # Run: python3 Assets/source/make_data.py
 import glob
 import os
@@ -114,6 +115,33 @@ def game_map(name):
     return out
 
 
+def blank_sprite(animations, act, hit, touch):
+    # SpriteLoader._LoadSprite layout: a placeholder that draws nothing. One 1x1 single sprite, one
+    # multi sprite of it, and `animations` animations of one frame each; the frames of the
+    # animations in `hit` are attack frames with the touch rectangle `touch` (left top width height).
+    out = struct.pack("<7h", 1, 1, 1, 1, 1, 1, animations)
+    out += struct.pack("<4h", 0, 0, 1, 1)
+    out += struct.pack("<B3hB3hBB", 1, 0, 0, 0, 0, 0, 100, 100, 255, 0)
+    for no in range(animations):
+        atk = 1 if no in hit else 0
+        out += struct.pack("<B3h4h2hBBB3hB4BB4hBB", 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1, 0,
+                           0, 0, 100, 100, 255, 0, 0, 0, 0, atk, 0, 0, 0, 0, 0, 0)
+        out += struct.pack("<B4h", 1, *touch) if atk else b"\0"
+    out += struct.pack("<BB", 1, len(act)) + bytes(act)
+    return out
+
+
+def sprites(name):
+    # <bundle> <name> <animations> [act=a,b,..] [hit=first-last] [touch=left,top,width,height]
+    for line in lines(name):
+        word = line.split()
+        opt = dict(w.split("=", 1) for w in word[3:])
+        act = [int(v) for v in opt["act"].split(",")] if "act" in opt else []
+        first, last = (int(v) for v in opt.get("hit", "0--1").split("-", 1))
+        touch = [int(v) for v in opt.get("touch", "0,0,0,0").split(",")]
+        yield word[0], word[1], blank_sprite(int(word[2]), act, range(first, last + 1), touch)
+
+
 def main():
     start, _ = localization("local_start_EN.txt")
     write(os.path.join(ASSETS, "Resources", "local", "local_start_EN.bytes"), start)
@@ -130,6 +158,8 @@ def main():
     for path in sorted(glob.glob(os.path.join(SRC, "m_*.txt"))):
         name = os.path.splitext(os.path.basename(path))[0]
         write(os.path.join(MAP, name + ".bytes"), game_map(os.path.basename(path)))
+    for bundle, name, data in sprites("sprites.txt"):
+        write(os.path.join(ASSETS, "AssetBundles", bundle, name + ".bytes"), data)
 
 
 if __name__ == "__main__":

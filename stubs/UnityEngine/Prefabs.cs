@@ -263,6 +263,15 @@ namespace UnityEngine
 			{ "OtherCharSkillPanel.GridItemPrefab", "OtherCharSkillInvenInfoUI,UnityEngine.UI.Toggle" },
 		};
 
+		// Array fields of Components or GameObjects the code reads by index ("Class.Field"): how many
+		// elements the prefab holds. Each element is made as a single field would be, named Field_i.
+		static readonly Dictionary<string, int> s_PrefabArrays = new Dictionary<string, int>
+		{
+			{ "CombatGameUI.BtnMenus", 5 },		// EVENT_MAINMENU .. EVENT_INVEN
+			{ "MyInfoModule.Buttons", 3 },		// EVENT_MYINFO .. EVENT_PURE
+			{ "MyInfoModule.ImgBuff", 5 },
+		};
+
 		// Objects made from s_PrefabFields: kept inactive, as a prefab is no part of the scene; a copy
 		// made by Instantiate is active.
 		static readonly ConditionalWeakTable<GameObject, object> s_Prefabs = new ConditionalWeakTable<GameObject, object>();
@@ -389,6 +398,19 @@ namespace UnityEngine
 					if (!Cloner.IsSerialized(f, false))
 						continue;
 					Type ft = f.FieldType;
+					int count;
+					if (ft.IsArray && ReferenceEquals(f.GetValue(comp), null) && s_PrefabArrays.TryGetValue(t.Name + "." + f.Name, out count))
+					{
+						Array items = Array.CreateInstance(ft.GetElementType(), count);
+						for (int i = 0; i < count; i++)
+						{
+							GameObject item = new GameObject(f.Name + "_" + i);
+							item.transform.SetParent(comp.transform, false);
+							items.SetValue(ft.GetElementType() == typeof(GameObject) ? (object)item : AddBuilt(item, ft.GetElementType(), depth + 1), i);
+						}
+						f.SetValue(comp, items);
+						continue;
+					}
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))
 						continue;
 					if (ft.IsAbstract || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour) || IsSingleton(ft) || s_Chain.Contains(ft))

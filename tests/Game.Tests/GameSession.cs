@@ -19,6 +19,7 @@ public class GameSession : IDisposable
     public bool SawCreateScene;
     public bool EmptyNameRefused;
     public bool InGame;
+    public string ErrorsUntilInGame;
 
     public GameSession()
     {
@@ -52,6 +53,13 @@ public class GameSession : IDisposable
         Until(() => UnityEngine.Object.FindObjectOfType<GameScene>() != null);
         EngineLoop.RunFrames(10, 0.05f);
         InGame = true;
+        ErrorsUntilInGame = Errors();
+    }
+
+    // What the game threw so far (EngineLoop keeps going past a fault, as the engine does).
+    public static string Errors()
+    {
+        return string.Join("\n", EngineLoop.Errors.ConvertAll(e => e.ToString()));
     }
 
     public static void Until(Func<bool> done, int frames = 600)

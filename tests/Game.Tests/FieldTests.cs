@@ -1,0 +1,26 @@
+using UnityEngine;
+using Xunit;
+
+[Collection("game")]
+public class FieldTests
+{
+    readonly GameSession _Session;
+
+    public FieldTests(GameSession session)
+    {
+        _Session = session;
+    }
+
+    // The hero, the map and the game UI load their sprite data and prefab content: nothing throws
+    // on the way in or in the frames after.
+    [Fact]
+    public void GameSceneRunsItsFramesWithoutFaults()
+    {
+        _Session.EnterGame();
+        Assert.Equal("", _Session.ErrorsUntilInGame);
+        EngineLoop.Errors.Clear();
+        EngineLoop.RunFrames(50, 0.05f);
+        Assert.Equal("", GameSession.Errors());
+        Assert.NotNull(Object.FindObjectOfType<GameScene>());
+    }
+}
