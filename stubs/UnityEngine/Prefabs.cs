@@ -263,10 +263,19 @@ namespace UnityEngine
 			{ "OtherCharSkillPanel.GridItemPrefab", "OtherCharSkillInvenInfoUI,UnityEngine.UI.Toggle" },
 		};
 
-		// Array fields that a prefab fills (the code indexes them): "Class.Field" -> its elements, comma-
+		// Array fields of Components or GameObjects the code reads by index ("Class.Field"): how many
+		// elements the prefab holds. Each element is made as a single field would be, named Field_i.
+		static readonly Dictionary<string, int> s_PrefabArrays = new Dictionary<string, int>
+		{
+			{ "CombatGameUI.BtnMenus", 5 },		// EVENT_MAINMENU .. EVENT_INVEN
+			{ "MyInfoModule.Buttons", 3 },		// EVENT_MYINFO .. EVENT_PURE
+			{ "MyInfoModule.ImgBuff", 5 },
+		};
+
+		// Array fields whose elements differ or sit in containers: "Class.Field" -> its elements, comma-
 		// separated, each "Type" on a child object named Field_i, or "child/Type" on a child named child of
 		// a container named Field_i (for code that shows and hides an element through its parent).
-		static readonly Dictionary<string, string> s_PrefabArrays = new Dictionary<string, string>
+		static readonly Dictionary<string, string> s_PrefabArrayParts = new Dictionary<string, string>
 		{
 			{ "QuestMenu.Panels", "QuestMainPanel,QuestSubPanel" },
 			{ "QuestSubItem.BtnsButton", "btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button" },
@@ -277,12 +286,12 @@ namespace UnityEngine
 		{
 			string parts;
 			for (Type t = compType; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-				if (s_PrefabArrays.TryGetValue(t.Name + "." + f.Name, out parts))
+				if (s_PrefabArrayParts.TryGetValue(t.Name + "." + f.Name, out parts))
 					return parts;
 			return null;
 		}
 
-		// The elements of an s_PrefabArrays field.
+		// The elements of an s_PrefabArrayParts field.
 		static Array _BuildArray(Component comp, string name, Type elem, string parts, int depth)
 		{
 			string[] list = parts.Split(',');
@@ -454,6 +463,19 @@ namespace UnityEngine
 						Array current = (Array)f.GetValue(comp);
 						if (current == null || current.Length == 0)
 							f.SetValue(comp, _BuildArray(comp, f.Name, ft.GetElementType(), arrayParts, depth));
+						continue;
+					}
+					int count;
+					if (ft.IsArray && ReferenceEquals(f.GetValue(comp), null) && s_PrefabArrays.TryGetValue(t.Name + "." + f.Name, out count))
+					{
+						Array items = Array.CreateInstance(ft.GetElementType(), count);
+						for (int i = 0; i < count; i++)
+						{
+							GameObject item = new GameObject(f.Name + "_" + i);
+							item.transform.SetParent(comp.transform, false);
+							items.SetValue(ft.GetElementType() == typeof(GameObject) ? (object)item : AddBuilt(item, ft.GetElementType(), depth + 1), i);
+						}
+						f.SetValue(comp, items);
 						continue;
 					}
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))
