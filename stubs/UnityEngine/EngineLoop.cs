@@ -306,6 +306,10 @@ namespace UnityEngine
 				foreach (SceneData old in s_Scenes.ToArray())
 					UnloadNow(old);
 				FlushDestroys();
+				// The stand-in active scene that the last unload made goes when the new scene comes,
+				// so that a later additive scene's unload falls back to the new scene, not to it.
+				if (s_Active != null && s_Active.m_Roots.Count == 0)
+					s_Scenes.Remove(s_Active);
 			}
 			SceneData scene = new SceneData(name);
 			s_Scenes.Add(scene);

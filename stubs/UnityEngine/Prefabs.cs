@@ -280,6 +280,8 @@ namespace UnityEngine
 			{ "QuestMenu.Panels", "QuestMainPanel,QuestSubPanel" },
 			{ "QuestSubItem.BtnsButton", "btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button" },
 			{ "QuestSubItem.ObjsReward", "RewardInfoUI,RewardInfoUI,RewardInfoUI" },
+			{ "WayPointPopup.BtnTowns", "UnityEngine.UI.Button,UnityEngine.UI.Button,UnityEngine.UI.Button,UnityEngine.UI.Button,UnityEngine.UI.Button" },
+			{ "WorldMapMenu.ObjQuest", "GameObject" },		// a quest marker per world map area (area 0)
 		};
 
 		static string _ArrayOf(Type compType, FieldInfo f)

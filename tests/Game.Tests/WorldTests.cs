@@ -1,59 +1,181 @@
-using System;
+extern alias GameServerStandIn;
+using System.Threading;
+using Lidgren.Network;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Accounts = GameServerStandIn::GameServerStandIn.Accounts;
+using Settings = GameServerStandIn::GameServerStandIn.Settings;
 
-// Town, world map travel, NPC and story scripts, quests and tutorials (jobs 11 to 15).
+// Town presence, world map travel and waypoints, quests and tutorials (jobs 11, 12, 14, 15). The
+// main quest chain: 70000 (sub quest tutorial) -> 70001 (world map tutorial, reach map 2) -> 70002.
 [Collection("game")]
 public class WorldTests
 {
+    const int QUEST_TUTORIAL = 70000;
+    const int QUEST_TO_TOWN = 70001;
+    const int QUEST_HUNT = 70002;
+    const int TOWN_MAP = 2;
+
     readonly GameSession _Session;
 
     public WorldTests(GameSession session)
     {
         _Session = session;
+        _Session.EnterGame();
+    }
+
+    static GameServerStandIn::server.GameChar _ServerChar()
+    {
+        return Accounts.FindChar(CAccountInfo.CurrentID);
+    }
+
+    static void _OpenQuestMenu(int state)
+    {
+        Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(1, QuestMenu.PATH, state));
+        GameSession.Until(() => Object.FindObjectOfType<QuestMenu>() != null);
+    }
+
+    static void _CloseMenu()
+    {
+        Singleton<SceneController>.Instance.CloseView();
+        GameSession.Until(() => SceneController.CurrentScene == GameScene.NAME);
+    }
+
+    // The first quest's tutorial: open the quest menu and close it.
+    static void _FinishTutorialQuest()
+    {
+        if (QuestManager.Instance.m_pCurMainQuest.nCode != QUEST_TUTORIAL)
+            return;
+        _OpenQuestMenu(QuestMenu.STATE_MAIN);
+        _CloseMenu();
+        GameSession.Until(() => QuestManager.Instance.m_pCurMainQuest.nCode == QUEST_TO_TOWN);
+    }
+
+    // The waypoint stone's popup (MapObject opens it when the hero touches one), its town button i.
+    static void _WaypointMove(int town, int map)
+    {
+        WayPointPopup popup = (WayPointPopup)PopupController.Instance.AppendPopup(WayPointPopup.PATH);
+        popup.BtnTowns[town].OnPointerClick(null);
+        GameSession.Until(() => Map.Instance.m_nCurMap == map);
     }
 
     [Fact]
-    public void Probe()
+    public void QuestTutorialEndsWhenTheQuestMenuClosesAndTheNextQuestOpensTheTown()
     {
-        _Session.EnterGame();
-        Console.WriteLine("quest " + QuestManager.Instance.m_pCurMainQuest.nCode + " state " + QuestManager.Instance.m_pCurMainQuest.nState
-            + " tutorial " + Singleton<TutorialController>.Instance.GetKind() + " step " + Singleton<TutorialController>.Instance.GetStep());
-        Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(1, QuestMenu.PATH, 1));
-        for (int i = 0; i < 100 && QuestManager.Instance.LoadedSub != 2; i++) { EngineLoop.RunFrame(0.05f); System.Threading.Thread.Sleep(5); }
-        EngineLoop.RunFrames(5, 0.05f);
-        QuestSubItem item = UnityEngine.Object.FindObjectOfType<QuestSubItem>();
-        Console.WriteLine("item " + (item != null) + " btns " + (item != null ? item.BtnsButton.Length : -1) + " newactive " + (item != null ? item.BtnsButton[2].gameObject.activeInHierarchy : false));
-        if (item != null) item.BtnsButton[QuestSubItem.BTN_TYPE_NEW].OnPointerClick(null);
-        for (int i = 0; i < 100 && QuestManager.Instance.m_pCurSubQuest.nCode == 0; i++) { EngineLoop.RunFrame(0.05f); System.Threading.Thread.Sleep(5); }
-        Console.WriteLine("menu " + (UnityEngine.Object.FindObjectOfType<QuestMenu>() != null) + " loaded " + QuestManager.Instance.LoadedSub
-            + " sub " + QuestManager.Instance.m_pCurSubQuest.nCode + " items " + UnityEngine.Object.FindObjectsOfType<QuestSubItem>().Length
-            + " tutorial " + Singleton<TutorialController>.Instance.GetKind() + " step " + Singleton<TutorialController>.Instance.GetStep());
-        foreach (Exception e in EngineLoop.Errors) Console.WriteLine("ERR " + e);
-        Singleton<SceneController>.Instance.CloseView();
-        for (int i = 0; i < 100 && QuestManager.Instance.m_pCurMainQuest.nCode == 70000; i++) { EngineLoop.RunFrame(0.05f); System.Threading.Thread.Sleep(5); }
-        Console.WriteLine("quest " + QuestManager.Instance.m_pCurMainQuest.nCode + " state " + QuestManager.Instance.m_pCurMainQuest.nState
-            + " tutorial " + Singleton<TutorialController>.Instance.GetKind() + " menu " + (UnityEngine.Object.FindObjectOfType<QuestMenu>() != null));
-        foreach (Exception e in EngineLoop.Errors) Console.WriteLine("ERR " + e);
-    
-        Button world = GameSession.Find<Button>("BtnWorldMap");
-        Console.WriteLine("worldbtn " + (world != null));
-        world.OnPointerClick(null);
-        for (int i = 0; i < 30 && UnityEngine.Object.FindObjectOfType<WorldMapMenu>() == null; i++) { EngineLoop.RunFrame(0.05f); System.Threading.Thread.Sleep(5); }
-        EngineLoop.RunFrames(5, 0.05f);
-        WorldMapGateItem gate = null;
-        foreach (WorldMapGateItem g in UnityEngine.Object.FindObjectsOfType<WorldMapGateItem>()) if (g.MapCode == 80002) gate = g;
-        Console.WriteLine("worldmenu " + (UnityEngine.Object.FindObjectOfType<WorldMapMenu>() != null) + " gate " + (gate != null));
-        gate.GetComponent<Button>().OnPointerClick(null);
-        EngineLoop.RunFrames(5, 0.05f);
-        WorldMapMovePopup popup = UnityEngine.Object.FindObjectOfType<WorldMapMovePopup>();
-        Console.WriteLine("popup " + (popup != null) + " " + (popup != null ? popup.TxtDesc.text : ""));
-        popup.BtnTeleport.OnPointerClick(null);
-        for (int i = 0; i < 60; i++) { EngineLoop.RunFrame(0.05f); System.Threading.Thread.Sleep(5); }
-        Console.WriteLine("next " + GameGlobal.m_pSlotInfo.nNextMap + " cur " + GameGlobal.m_pSlotInfo.nCurMap + " map " + Map.Instance.m_nCurMap + " town " + TownNetwork.Instance.CurrentMap
-            + " quest " + QuestManager.Instance.m_pCurMainQuest.nCode + " state " + QuestManager.Instance.m_pCurMainQuest.nState + " count " + QuestManager.Instance.m_pCurMainQuest.prCount.GetValue()
-            + " worldmenu " + (UnityEngine.Object.FindObjectOfType<WorldMapMenu>() != null));
-        foreach (Exception e in EngineLoop.Errors) if (!e.StackTrace.Contains("Hero_SetAngle")) Console.WriteLine("ERR " + e);
+        if (QuestManager.Instance.m_pCurMainQuest.nCode == QUEST_TUTORIAL)
+            Assert.Equal(TutorialController.KIND_SUBQUEST, Singleton<TutorialController>.Instance.GetKind());
+        Assert.False(MapMoveManager.Instance.CheckOpenMap(80000 + TOWN_MAP) && QuestManager.Instance.m_pCurMainQuest.nCode == QUEST_TUTORIAL);
+
+        _FinishTutorialQuest();
+
+        Assert.False(Singleton<TutorialController>.Instance.IsTutorial());
+        Assert.True(MapMoveManager.Instance.CheckOpenMap(80000 + TOWN_MAP));
+        Assert.True(SystemManager.Instance.CheckSystemOpen(TutorialController.KIND_MOVE_MAP));
+        GameSession.Until(() => _ServerChar().Quest.Quest != QUEST_TUTORIAL);
+    }
+
+    [Fact]
+    public void DailyQuestIsTakenFromTheQuestMenuAndAnUnfinishedOneIsNotRewarded()
+    {
+        _OpenQuestMenu(QuestMenu.STATE_SUB);
+        GameSession.Until(() => QuestManager.Instance.LoadedSub == 2 && Object.FindObjectOfType<QuestSubItem>() != null);
+        if (QuestManager.Instance.m_pCurSubQuest.nCode == 0)
+        {
+            Object.FindObjectOfType<QuestSubItem>().BtnsButton[QuestSubItem.BTN_TYPE_NEW].OnPointerClick(null);
+            GameSession.Until(() => QuestManager.Instance.m_pCurSubQuest.nCode != 0);
+        }
+        int code = QuestManager.Instance.m_pCurSubQuest.nCode;
+        Assert.Equal(code, _ServerChar().SubQuest.Quest);
+        Assert.Equal(QuestManager.QUESTSTATE_ACTION, QuestManager.Instance.m_pCurSubQuest.nState);
+
+        // Nothing hunted yet: the reward is refused and the quest stays.
+        QuestManager.Instance.CompleteSubQuest();
+        EngineLoop.RunFrames(20, 0.05f);
+        Thread.Sleep(100);
+        EngineLoop.RunFrames(20, 0.05f);
+        Assert.Equal(code, QuestManager.Instance.m_pCurSubQuest.nCode);
+        Assert.Equal(0, _ServerChar().SubQuest.Complete);
+
+        _CloseMenu();
+    }
+
+    [Fact]
+    public void WorldMapTeleportsToTheTownAndTheWaypointSavesItAndLeadsBack()
+    {
+        _FinishTutorialQuest();
+        if (Map.Instance.m_nCurMap != TOWN_MAP && QuestManager.Instance.m_pCurMainQuest.nCode == QUEST_TO_TOWN)
+        {
+            // The world map tutorial's teleport needs no scroll.
+            GameSession.Find<Button>("BtnWorldMap").OnPointerClick(null);
+            GameSession.Until(() => Object.FindObjectOfType<WorldMapGateItem>() != null);
+            foreach (WorldMapGateItem gate in Object.FindObjectsOfType<WorldMapGateItem>())
+                if (gate.MapCode == 80000 + TOWN_MAP)
+                    gate.GetComponent<Button>().OnPointerClick(null);
+            WorldMapMovePopup popup = Object.FindObjectOfType<WorldMapMovePopup>();
+            Assert.Contains("Riverside", popup.TxtDesc.text);
+            popup.BtnTeleport.OnPointerClick(null);
+            _CloseMenu();
+            GameSession.Until(() => Map.Instance.m_nCurMap == TOWN_MAP);
+            // Reaching the town fulfils the world map tutorial's quest, which completes.
+            GameSession.Until(() => QuestManager.Instance.m_pCurMainQuest.nCode == QUEST_HUNT);
+        }
+        else
+            _WaypointMove(1, TOWN_MAP);
+        Assert.Equal(QUEST_HUNT, _ServerChar().Quest.Quest);
+
+        // Save the town as the waypoint, then go back to the start map.
+        WayPointPopup waypoint = (WayPointPopup)PopupController.Instance.AppendPopup(WayPointPopup.PATH);
+        waypoint.BtnWayButton.OnPointerClick(null);
+        Assert.Equal(TOWN_MAP, GameGlobal.m_pSlotInfo.nSaveTown);
+        GameSession.Until(() => _ServerChar().Info.Town == TOWN_MAP);
+        waypoint.BtnClose.OnPointerClick(null);
+        EngineLoop.RunFrames(2, 0.05f);
+        _WaypointMove(0, 1);
+    }
+
+    [Fact]
+    public void TownShowsAnotherPlayerWhoEntersAndTellsThemWhenWeLeave()
+    {
+        _FinishTutorialQuest();
+        if (Map.Instance.m_nCurMap != TOWN_MAP)
+            _WaypointMove(1, TOWN_MAP);
+        GameSession.Until(() => TownNetwork.Instance.CurrentMap == 80000 + TOWN_MAP);
+
+        // A second player in the same town: login, then their entrance.
+        NetClient other = new NetClient(new NetPeerConfiguration("NTales"));
+        other.Start();
+        other.Connect("127.0.0.1", Settings.TownPort);
+        for (int i = 0; i < 100 && other.ConnectionStatus != NetConnectionStatus.Connected; i++)
+            other.WaitMessage(20);
+        const long OTHER = 987654;
+        NetOutgoingMessage login = other.CreateMessage();
+        login.Write(TownLoginProtocol.PROTOCOL);
+        login.Write(80000 + TOWN_MAP);
+        login.Write(OTHER);
+        login.Write(0L);
+        other.SendMessage(login, NetDeliveryMethod.ReliableOrdered);
+        NetOutgoingMessage entrance = other.CreateMessage();
+        entrance.Write(TownMessageProtocol.PROTOCOL);
+        entrance.Write(OTHER);
+        entrance.Write(0);
+        entrance.WriteAllProperties(new server.TownUserEntrance { UserName = "Bram", UserClass = 4, UserPosx = 300, UserPosy = 300, GuildName = "" });
+        other.SendMessage(entrance, NetDeliveryMethod.ReliableOrdered);
+
+        GameSession.Until(() => System.Array.Exists(TownUser.Instance.m_pTownUser, u => u.bLoad && u.nCharDBID == OTHER));
+        Assert.Equal("Bram", System.Array.Find(TownUser.Instance.m_pTownUser, u => u.nCharDBID == OTHER).pTownUserInfo.UserName);
+
+        // Leaving the town: the other player is told who left.
+        _WaypointMove(0, 1);
+        long left = 0;
+        for (int i = 0; i < 100 && left == 0; i++)
+        {
+            EngineLoop.RunFrame(0.05f);
+            NetIncomingMessage msg = other.WaitMessage(20);
+            if (msg != null && msg.MessageType == NetIncomingMessageType.Data && msg.ReadInt32() == TownLeaveProtocol.PROTOCOL)
+                left = msg.ReadInt64();
+        }
+        Assert.Equal(CAccountInfo.CurrentID, left);
+        other.Disconnect(string.Empty);
     }
 }
