@@ -1,5 +1,4 @@
 extern alias GameServerStandIn;
-using System.Threading;
 using Lidgren.Network;
 using UnityEngine;
 using UnityEngine.UI;
@@ -63,9 +62,12 @@ public class WorldTests
     [Fact]
     public void QuestTutorialEndsWhenTheQuestMenuClosesAndTheNextQuestOpensTheTown()
     {
+        // Entering the game with the first quest starts its tutorial; the town is still closed.
         if (QuestManager.Instance.m_pCurMainQuest.nCode == QUEST_TUTORIAL)
+        {
             Assert.Equal(TutorialController.KIND_SUBQUEST, Singleton<TutorialController>.Instance.GetKind());
-        Assert.False(MapMoveManager.Instance.CheckOpenMap(80000 + TOWN_MAP) && QuestManager.Instance.m_pCurMainQuest.nCode == QUEST_TUTORIAL);
+            Assert.False(MapMoveManager.Instance.CheckOpenMap(80000 + TOWN_MAP));
+        }
 
         _FinishTutorialQuest();
 
@@ -89,11 +91,11 @@ public class WorldTests
         Assert.Equal(code, _ServerChar().SubQuest.Quest);
         Assert.Equal(QuestManager.QUESTSTATE_ACTION, QuestManager.Instance.m_pCurSubQuest.nState);
 
-        // Nothing hunted yet: the reward is refused and the quest stays.
+        // Nothing hunted yet: the reward is refused (an alert) and the quest stays.
         QuestManager.Instance.CompleteSubQuest();
-        EngineLoop.RunFrames(20, 0.05f);
-        Thread.Sleep(100);
-        EngineLoop.RunFrames(20, 0.05f);
+        GameSession.Until(() => Object.FindObjectOfType<AlertPopup>() != null);
+        Object.FindObjectOfType<AlertPopup>().BtnOK.OnPointerClick(null);
+        GameSession.Until(() => Object.FindObjectOfType<AlertPopup>() == null);
         Assert.Equal(code, QuestManager.Instance.m_pCurSubQuest.nCode);
         Assert.Equal(0, _ServerChar().SubQuest.Complete);
 
