@@ -125,6 +125,8 @@ namespace GameServerStandIn
 			info.MaxInven = START_INVEN;
 			info.MaxPetInven = START_PET_INVEN;
 			info.RegTime = DateTime.Now;
+			// Nothing worn yet: no avatar, weapon or wing (-1, as the client's loaders read it).
+			info.Avata = info.Weapon = info.Wing = -1;
 			info.Country = country;
 			info.CountryName = country;
 

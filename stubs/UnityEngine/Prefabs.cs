@@ -270,7 +270,34 @@ namespace UnityEngine
 			{ "CombatGameUI.BtnMenus", 5 },		// EVENT_MAINMENU .. EVENT_INVEN
 			{ "MyInfoModule.Buttons", 3 },		// EVENT_MYINFO .. EVENT_PURE
 			{ "MyInfoModule.ImgBuff", 5 },
+			{ "MainMenu.ObjNoti", 9 },			// NOTI_TYPE_INFO .. NOTI_TYPE_VIP
+			{ "OptionMenu.ObjsButtons", 7 },		// BUTTON_EVENT .. BUTTON_DELETE_ACCOUNT
+			{ "OptionMenu.TogglesAutoTarget", 2 },	// TOGGLE_ON, TOGGLE_OFF
+			{ "OptionMenu.TogglesAutoSkill", 2 },
+			{ "OptionMenu.TogglesBGM", 2 },
+			{ "OptionMenu.TogglesEffect", 2 },
+			{ "OptionMenu.TogglesVib", 2 },
+			{ "OptionMenu.TogglesPush", 2 },
+			{ "SlotItem.ActiveSpr", 15 },		// by class - 1
+			{ "SlotItem.InActiveSpr", 15 },
+			{ "SlotItem.ItemBgSpr", 2 },		// active, inactive
 		};
+
+		// What the object of a field carries besides the field's own type ("Class.Field"), parts as
+		// in s_PrefabFields: components on it, children.
+		static readonly Dictionary<string, string> s_FieldParts = new Dictionary<string, string>
+		{
+			{ "MainMenu.ObjTabContainer", _Numbered("Tab_{0}/BaseGroupToggleUI", 16) },	// _OnClickTab cases 0 .. 15
+			{ "SlotScene.ObjSlotCharInfo", "SlotCharInfo" },
+		};
+
+		static string _Numbered(string part, int count)
+		{
+			string[] parts = new string[count];
+			for (int i = 0; i < count; i++)
+				parts[i] = string.Format(part, i);
+			return string.Join(",", parts);
+		}
 
 		// Objects made from s_PrefabFields: kept inactive, as a prefab is no part of the scene; a copy
 		// made by Instantiate is active.
@@ -402,7 +429,8 @@ namespace UnityEngine
 					if (ft.IsArray && ReferenceEquals(f.GetValue(comp), null) && s_PrefabArrays.TryGetValue(t.Name + "." + f.Name, out count))
 					{
 						Array items = Array.CreateInstance(ft.GetElementType(), count);
-						for (int i = 0; i < count; i++)
+						// Art (Sprite, Texture...) is missing: those elements stay null.
+						for (int i = 0; i < count && (ft.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft.GetElementType())); i++)
 						{
 							GameObject item = new GameObject(f.Name + "_" + i);
 							item.transform.SetParent(comp.transform, false);
@@ -432,6 +460,9 @@ namespace UnityEngine
 						value = child.transform;
 					else
 						value = AddBuilt(child, ft, depth + 1);
+					string children;
+					if (s_FieldParts.TryGetValue(t.Name + "." + f.Name, out children))
+						BuildParts(child, children);
 					f.SetValue(comp, value);
 				}
 			}

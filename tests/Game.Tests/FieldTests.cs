@@ -17,10 +17,11 @@ public class FieldTests
     public void GameSceneRunsItsFramesWithoutFaults()
     {
         _Session.EnterGame();
-        Assert.Equal("", _Session.ErrorsUntilInGame);
+        Assert.True(_Session.ErrorsUntilInGame.Length == 0, _Session.ErrorsUntilInGame);
         EngineLoop.Errors.Clear();
         EngineLoop.RunFrames(50, 0.05f);
-        Assert.Equal("", GameSession.Errors());
+        string errors = GameSession.Errors();
+        Assert.True(errors.Length == 0, errors);
         Assert.NotNull(Object.FindObjectOfType<GameScene>());
     }
 }
