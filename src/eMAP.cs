@@ -10,7 +10,8 @@ public static class eMAP
     public const int TYPE_HIDDEN = Define.MAP_TYPE_SHELTER;
     public const int TYPE_TUTORIAL = Define.MAP_TYPE_LOBBY;
     public const int STEAM = Define.MAPNO_TOWN_START;
-    public const int PORTAL_INIT = 0;
+    /// <summary> The first portal's tile attribute: PORTAL_INIT + i arrives at portal i (Map.Map_SetPortalInfo). </summary>
+    public const int PORTAL_INIT = Define.TILE_ATT_PORTAL_START;
     public const int VILL_1_100_SATIYA = 1;
     public const int VILL_1_300_INIT = 3;
     public const int VILL_1_300_SECRET = 5;

@@ -4,7 +4,7 @@
 #   local_data_EN.txt, local_script_EN.txt, local_profanity_EN.txt
 #                                 -> AssetBundles/force/<same name>.bytes
 #   tables.txt                    -> AssetBundles/force/game_formats.xml and game_data.bytes
-#   m_###.txt                     -> AssetBundles/map/m_###.bytes
+#   m_###.txt                     -> AssetBundles/map/m_###.bytes (with its "npc" records)
 #   sprites.txt                   -> AssetBundles/<bundle>/<name>.bytes (blank sprite data)
 # Run: python3 Assets/source/make_data.py
 import glob
@@ -99,9 +99,15 @@ def tables(name):
 def game_map(name):
     tile = None
     grid = []
+    objects = []
     for line in lines(name):
         if line.startswith("tile "):
             tile = [int(v) for v in line.split()[1:]]
+        elif line.startswith("npc "):
+            # Npc.Npc_Load: int code, byte layer, byte, short attribute, short x, short y (spawn
+            # point in pixels), byte animation, short, short
+            code, x, y = (int(v) for v in line.split()[1:])
+            objects.append(struct.pack("<iBBhhhBhh", code, 2, 0, 0, x, y, 0, 0, 0))
         else:
             grid.append(line)
     width, height = len(grid[0]), len(grid)
@@ -111,7 +117,7 @@ def game_map(name):
         if len(row) != width:
             raise SystemExit("%s: rows differ in length" % name)
         out += bytes(att[c] for c in row)
-    out += struct.pack("<6h", 0, 0, 0, 0, 0, 0)
+    out += struct.pack("<6h", 0, 0, len(objects), 0, 0, 0) + b"".join(objects)
     return out
 
 

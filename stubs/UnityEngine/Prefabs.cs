@@ -287,6 +287,7 @@ namespace UnityEngine
 		// in s_PrefabFields: components on it, children.
 		static readonly Dictionary<string, string> s_FieldParts = new Dictionary<string, string>
 		{
+			{ "MenuScene.ObjInvisibility", "UnityEngine.UI.Image" },	// MenuScene.SetInvisibility
 			{ "MainMenu.ObjTabContainer", _Numbered("Tab_{0}/BaseGroupToggleUI", 16) },	// _OnClickTab cases 0 .. 15
 			{ "SlotScene.ObjSlotCharInfo", "SlotCharInfo" },
 		};

@@ -154,6 +154,15 @@ namespace UnityEngine.SceneManagement
 			string[] canvasInfo;
 			if (!s_Canvases.TryGetValue(scene.m_Name, out canvasInfo))
 				canvasInfo = new[] { "Canvas", null };
+			else
+			{
+				// A combat scene's camera shows the 1100x660 map layout, y down (TouchController turns a
+				// tap into map layout coordinates through it; Npc.ObjectTouchPosition goes the other way).
+				Camera camera = cam.GetComponent<Camera>();
+				camera.orthographic = true;
+				camera.orthographicSize = 330f;
+				cam.transform.position = new Vector3(550f, -330f, -10f);
+			}
 			EngineLoop.s_nBuildingUI++;
 			try
 			{
@@ -180,6 +189,18 @@ namespace UnityEngine.SceneManagement
 				GameObject root = new GameObject(main.Name);
 				root.transform.SetParent(canvas.transform, false);
 				Wiring.AddBuilt(root, main, 0);
+
+				// The field scene's input: taps on the map and the stick (TouchController).
+				if (scene.m_Name == "game_scene")
+				{
+					Type input = TypeIndex.Find("TouchController");
+					if (input != null)
+					{
+						GameObject touch = new GameObject(input.Name);
+						touch.transform.SetParent(canvas.transform, false);
+						Wiring.AddBuilt(touch, input, 0);
+					}
+				}
 			}
 			finally
 			{

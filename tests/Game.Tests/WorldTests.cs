@@ -180,4 +180,33 @@ public class WorldTests
         Assert.Equal(CAccountInfo.CurrentID, left);
         other.Disconnect(string.Empty);
     }
+
+    [Fact]
+    public void TownElderTalksWhenTapped()
+    {
+        _FinishTutorialQuest();
+        if (Map.Instance.m_nCurMap != TOWN_MAP)
+            _WaypointMove(1, TOWN_MAP);
+        CNpcObj elder = null;
+        GameSession.Until(() => (elder = System.Array.Find(Npc.Instance.m_pNpc, n => n.bLive && n.nCode == 64000)) != null);
+
+        // A tap on the elder's feet (the placeholder sprite has no height), in screen pixels of
+        // the 1100x660 layout.
+        CPoint screenStart = Map.Instance.ptScreenStart;
+        Input.mousePosition = new Vector3((elder.ptNpc.x - screenStart.x) * Screen.width / 1100f,
+            (660 - (elder.ptNpc.y - screenStart.y)) * Screen.height / 660f, 0f);
+        Input.SetMouseButton(0, true);
+        EngineLoop.RunFrame(0.05f);
+        Input.SetMouseButton(0, false);
+        EngineLoop.RunFrame(0.05f);
+        Input.ClearFrameInput();
+        GameSession.Until(() => Object.FindObjectOfType<NpcTalkMenu>() != null && SceneController.CurrentScene == "menu_scene");
+        NpcTalkMenu talk = Object.FindObjectOfType<NpcTalkMenu>();
+        Assert.Equal("Elder Rowan", talk.TxtTalkName.text);
+        Assert.StartsWith("Welcome to Riverside", talk.TxtTalkDesc.text);
+
+        talk.BtnTalk.OnPointerClick(null);
+        GameSession.Until(() => SceneController.CurrentScene == GameScene.NAME);
+        _WaypointMove(0, 1);
+    }
 }
