@@ -5,6 +5,7 @@
 #                                 -> AssetBundles/force/<same name>.bytes
 #   tables.txt                    -> AssetBundles/force/game_formats.xml and game_data.bytes
 #   m_###.txt                     -> AssetBundles/map/m_###.bytes (with its "npc" records)
+#   scp_*.txt                     -> AssetBundles/script/scp_*.bytes (story scripts)
 #   sprites.txt                   -> AssetBundles/<bundle>/<name>.bytes (blank sprite data)
 # Run: python3 Assets/source/make_data.py
 import glob
@@ -148,6 +149,25 @@ def sprites(name):
         yield word[0], word[1], blank_sprite(int(word[2]), act, range(first, last + 1), touch)
 
 
+# ForceScript command codes (SCRIPT_*) of the words that a script source uses
+SCRIPT_CODES = {"START": 0, "END": 1, "EVENT_START": 2, "EVEVT_END": 3, "EVEVT_STATE": 4, "TALK": 21,
+                "FADEIN": 32}
+
+
+def story_script(name):
+    # one command per line: its name, then int operands; TALK's last operand is its text key
+    out = b""
+    for line in lines(name):
+        word = line.split()
+        out += struct.pack("<i", SCRIPT_CODES[word[0]])
+        if word[0] == "TALK":
+            text = word[4].encode("utf-8")
+            out += struct.pack("<4i", int(word[1]), int(word[2]), int(word[3]), len(text)) + text
+        else:
+            out += struct.pack("<%di" % (len(word) - 1), *(int(v) for v in word[1:]))
+    return out
+
+
 def main():
     start, _ = localization("local_start_EN.txt")
     write(os.path.join(ASSETS, "Resources", "local", "local_start_EN.bytes"), start)
@@ -161,6 +181,9 @@ def main():
     formats, game_data = tables("tables.txt")
     write(os.path.join(FORCE, "game_formats.xml"), formats)
     write(os.path.join(FORCE, "game_data.bytes"), game_data)
+    for path in sorted(glob.glob(os.path.join(SRC, "scp_*.txt"))):
+        name = os.path.splitext(os.path.basename(path))[0]
+        write(os.path.join(ASSETS, "AssetBundles", "script", name + ".bytes"), story_script(os.path.basename(path)))
     for path in sorted(glob.glob(os.path.join(SRC, "m_*.txt"))):
         name = os.path.splitext(os.path.basename(path))[0]
         write(os.path.join(MAP, name + ".bytes"), game_map(os.path.basename(path)))

@@ -287,6 +287,7 @@ namespace UnityEngine
 		// in s_PrefabFields: components on it, children.
 		static readonly Dictionary<string, string> s_FieldParts = new Dictionary<string, string>
 		{
+			{ "FadeModule.ObjFade", "UnityEngine.UI.Image" },
 			{ "MenuScene.ObjInvisibility", "UnityEngine.UI.Image" },	// MenuScene.SetInvisibility
 			{ "MainMenu.ObjTabContainer", _Numbered("Tab_{0}/BaseGroupToggleUI", 16) },	// _OnClickTab cases 0 .. 15
 			{ "SlotScene.ObjSlotCharInfo", "SlotCharInfo" },
@@ -308,6 +309,7 @@ namespace UnityEngine
 			{ "QuestMenu.Panels", "QuestMainPanel,QuestSubPanel" },
 			{ "QuestSubItem.BtnsButton", "btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button" },
 			{ "QuestSubItem.ObjsReward", "RewardInfoUI,RewardInfoUI,RewardInfoUI" },
+			{ "TalkModule.Buttons", "UnityEngine.UI.Button,UnityEngine.UI.Button" },		// EVENT_SKIP, EVENT_NEXT
 			{ "WayPointPopup.BtnTowns", "UnityEngine.UI.Button,UnityEngine.UI.Button,UnityEngine.UI.Button,UnityEngine.UI.Button,UnityEngine.UI.Button" },
 			{ "WorldMapMenu.ObjQuest", "GameObject" },		// a quest marker per world map area (area 0)
 		};

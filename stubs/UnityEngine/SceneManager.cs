@@ -144,6 +144,12 @@ namespace UnityEngine.SceneManagement
 			{ "pet_battle_scene", new[] { "ui_pet_battle", "CombatPetBattleUI" } },
 		};
 
+		static readonly Dictionary<string, string> s_SceneObjects = new Dictionary<string, string>
+		{
+			{ "game_scene", "TouchController" },
+			{ "script_scene", "TalkModule,FadeModule" },
+		};
+
 		internal static void Build(SceneData scene)
 		{
 			GameObject cam = new GameObject("Main Camera");
@@ -154,9 +160,9 @@ namespace UnityEngine.SceneManagement
 			string[] canvasInfo;
 			if (!s_Canvases.TryGetValue(scene.m_Name, out canvasInfo))
 				canvasInfo = new[] { "Canvas", null };
-			else
+			if (canvasInfo[1] != null || scene.m_Name == "script_scene")
 			{
-				// A combat scene's camera shows the 1100x660 map layout, y down (TouchController turns a
+				// A combat or story scene's camera shows the 1100x660 map layout, y down (TouchController turns a
 				// tap into map layout coordinates through it; Npc.ObjectTouchPosition goes the other way).
 				Camera camera = cam.GetComponent<Camera>();
 				camera.orthographic = true;
@@ -190,17 +196,16 @@ namespace UnityEngine.SceneManagement
 				root.transform.SetParent(canvas.transform, false);
 				Wiring.AddBuilt(root, main, 0);
 
-				// The field scene's input: taps on the map and the stick (TouchController).
-				if (scene.m_Name == "game_scene")
-				{
-					Type input = TypeIndex.Find("TouchController");
-					if (input != null)
+				// Scene objects that no field points at (they find themselves): the field's input
+				// (taps on the map and the stick), the story scene's talk box and fade.
+				string extras;
+				if (s_SceneObjects.TryGetValue(scene.m_Name, out extras))
+					foreach (string extra in extras.Split(','))
 					{
-						GameObject touch = new GameObject(input.Name);
-						touch.transform.SetParent(canvas.transform, false);
-						Wiring.AddBuilt(touch, input, 0);
+						GameObject go = new GameObject(extra);
+						go.transform.SetParent(canvas.transform, false);
+						Wiring.AddBuilt(go, TypeIndex.Find(extra), 0);
 					}
-				}
 			}
 			finally
 			{

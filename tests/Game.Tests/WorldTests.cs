@@ -7,13 +7,15 @@ using Accounts = GameServerStandIn::GameServerStandIn.Accounts;
 using Settings = GameServerStandIn::GameServerStandIn.Settings;
 
 // Town presence, world map travel and waypoints, quests and tutorials (jobs 11, 12, 14, 15). The
-// main quest chain: 70000 (sub quest tutorial) -> 70001 (world map tutorial, reach map 2) -> 70002.
+// main quest chain: 70000 (sub quest tutorial) -> 70001 (world map tutorial, reach map 2) -> 70002
+// (talk to the elder of map 2, his story script) -> 70003.
 [Collection("game")]
 public class WorldTests
 {
     const int QUEST_TUTORIAL = 70000;
     const int QUEST_TO_TOWN = 70001;
-    const int QUEST_HUNT = 70002;
+    const int QUEST_ELDER = 70002;
+    const int QUEST_HUNT = 70003;
     const int TOWN_MAP = 2;
 
     readonly GameSession _Session;
@@ -120,11 +122,11 @@ public class WorldTests
             _CloseMenu();
             GameSession.Until(() => Map.Instance.m_nCurMap == TOWN_MAP);
             // Reaching the town fulfils the world map tutorial's quest, which completes.
-            GameSession.Until(() => QuestManager.Instance.m_pCurMainQuest.nCode == QUEST_HUNT);
+            GameSession.Until(() => QuestManager.Instance.m_pCurMainQuest.nCode == QUEST_ELDER);
         }
         else
             _WaypointMove(1, TOWN_MAP);
-        Assert.Equal(QUEST_HUNT, _ServerChar().Quest.Quest);
+        Assert.NotEqual(QUEST_TO_TOWN, _ServerChar().Quest.Quest);
 
         // Save the town as the waypoint, then go back to the start map.
         WayPointPopup waypoint = (WayPointPopup)PopupController.Instance.AppendPopup(WayPointPopup.PATH);
@@ -181,25 +183,61 @@ public class WorldTests
         other.Disconnect(string.Empty);
     }
 
-    [Fact]
-    public void TownElderTalksWhenTapped()
+    // A tap on an NPC's feet (the placeholder sprite has no height), in screen pixels of the
+    // 1100x660 layout.
+    static void _TapNpc(int code)
     {
-        _FinishTutorialQuest();
-        if (Map.Instance.m_nCurMap != TOWN_MAP)
-            _WaypointMove(1, TOWN_MAP);
-        CNpcObj elder = null;
-        GameSession.Until(() => (elder = System.Array.Find(Npc.Instance.m_pNpc, n => n.bLive && n.nCode == 64000)) != null);
-
-        // A tap on the elder's feet (the placeholder sprite has no height), in screen pixels of
-        // the 1100x660 layout.
+        CNpcObj npc = null;
+        GameSession.Until(() => (npc = System.Array.Find(Npc.Instance.m_pNpc, n => n.bLive && n.nCode == code)) != null
+            && Npc.Instance.m_nTargetNpc >= 0);
         CPoint screenStart = Map.Instance.ptScreenStart;
-        Input.mousePosition = new Vector3((elder.ptNpc.x - screenStart.x) * Screen.width / 1100f,
-            (660 - (elder.ptNpc.y - screenStart.y)) * Screen.height / 660f, 0f);
+        Input.mousePosition = new Vector3((npc.ptNpc.x - screenStart.x) * Screen.width / 1100f,
+            (660 - (npc.ptNpc.y - screenStart.y)) * Screen.height / 660f, 0f);
         Input.SetMouseButton(0, true);
         EngineLoop.RunFrame(0.05f);
         Input.SetMouseButton(0, false);
         EngineLoop.RunFrame(0.05f);
         Input.ClearFrameInput();
+    }
+
+    // The story scene's talk: its text, then the next button, back in the field at the end.
+    static string _TalkInScript()
+    {
+        GameSession.Until(() => SceneController.CurrentScene == ScriptScene.NAME && TalkModule.Instance != null
+            && TalkModule.Instance.Buttons[TalkModule.EVENT_NEXT].gameObject.activeInHierarchy);
+        string said = ForceScript.Instance.m_pTalk.pTalk;
+        // Next shows the rest of the text at once, then goes on.
+        for (int i = 0; i < 10 && SceneController.CurrentScene == ScriptScene.NAME; i++)
+        {
+            if (TalkModule.Instance != null && TalkModule.Instance.Buttons[TalkModule.EVENT_NEXT].gameObject.activeInHierarchy)
+                TalkModule.Instance.Buttons[TalkModule.EVENT_NEXT].OnPointerClick(null);
+            EngineLoop.RunFrames(5, 0.05f);
+        }
+        GameSession.Until(() => SceneController.CurrentScene == GameScene.NAME && Object.FindObjectOfType<GameScene>() != null);
+        return said;
+    }
+
+    [Fact]
+    public void TownElderTellsHisStoryThenTalks()
+    {
+        _FinishTutorialQuest();
+        if (Map.Instance.m_nCurMap != TOWN_MAP)
+            _WaypointMove(1, TOWN_MAP);
+        GameSession.Until(() => QuestManager.Instance.m_pCurMainQuest.nCode != QUEST_TO_TOWN);
+
+        if (QuestManager.Instance.m_pCurMainQuest.nCode == QUEST_ELDER)
+        {
+            // His story script: the first talk gives the task, the second completes the quest.
+            _TapNpc(64000);
+            Assert.StartsWith("So you found your way", _TalkInScript());
+            Assert.Equal(QUEST_ELDER, QuestManager.Instance.m_pCurMainQuest.nCode);
+            _TapNpc(64000);
+            Assert.StartsWith("The slimes of the Green Field", _TalkInScript());
+            GameSession.Until(() => QuestManager.Instance.m_pCurMainQuest.nCode == QUEST_HUNT);
+        }
+
+        // With no story left for him, he talks.
+        _TapNpc(64000);
         GameSession.Until(() => Object.FindObjectOfType<NpcTalkMenu>() != null && SceneController.CurrentScene == "menu_scene");
         NpcTalkMenu talk = Object.FindObjectOfType<NpcTalkMenu>();
         Assert.Equal("Elder Rowan", talk.TxtTalkName.text);
