@@ -4,7 +4,9 @@
 #   local_data_EN.txt, local_script_EN.txt, local_profanity_EN.txt
 #                                 -> AssetBundles/force/<same name>.bytes
 #   tables.txt                    -> AssetBundles/force/game_formats.xml and game_data.bytes
-#   m_###.txt                     -> AssetBundles/map/m_###.bytes
+#   m_###.txt                     -> AssetBundles/map/m_###.bytes (with its "npc" records)
+#   scp_*.txt                     -> AssetBundles/script/scp_*.bytes (story scripts)
+#   sprites.txt                   -> AssetBundles/<bundle>/<name>.bytes (blank sprite data)
 # Run: python3 Assets/source/make_data.py
 import glob
 import os
@@ -98,9 +100,15 @@ def tables(name):
 def game_map(name):
     tile = None
     grid = []
+    objects = []
     for line in lines(name):
         if line.startswith("tile "):
             tile = [int(v) for v in line.split()[1:]]
+        elif line.startswith("npc "):
+            # Npc.Npc_Load: int code, byte layer, byte, short attribute, short x, short y (spawn
+            # point in pixels), byte animation, short, short
+            code, x, y = (int(v) for v in line.split()[1:])
+            objects.append(struct.pack("<iBBhhhBhh", code, 2, 0, 0, x, y, 0, 0, 0))
         else:
             grid.append(line)
     width, height = len(grid[0]), len(grid)
@@ -110,7 +118,53 @@ def game_map(name):
         if len(row) != width:
             raise SystemExit("%s: rows differ in length" % name)
         out += bytes(att[c] for c in row)
-    out += struct.pack("<6h", 0, 0, 0, 0, 0, 0)
+    out += struct.pack("<6h", 0, 0, len(objects), 0, 0, 0) + b"".join(objects)
+    return out
+
+
+def blank_sprite(animations, act, hit, touch):
+    # SpriteLoader._LoadSprite layout: a placeholder that draws nothing. One 1x1 single sprite, one
+    # multi sprite of it, and `animations` animations of one frame each; the frames of the
+    # animations in `hit` are attack frames with the touch rectangle `touch` (left top width height).
+    out = struct.pack("<7h", 1, 1, 1, 1, 1, 1, animations)
+    out += struct.pack("<4h", 0, 0, 1, 1)
+    out += struct.pack("<B3hB3hBB", 1, 0, 0, 0, 0, 0, 100, 100, 255, 0)
+    for no in range(animations):
+        atk = 1 if no in hit else 0
+        out += struct.pack("<B3h4h2hBBB3hB4BB4hBB", 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1, 0,
+                           0, 0, 100, 100, 255, 0, 0, 0, 0, atk, 0, 0, 0, 0, 0, 0)
+        out += struct.pack("<B4h", 1, *touch) if atk else b"\0"
+    out += struct.pack("<BB", 1, len(act)) + bytes(act)
+    return out
+
+
+def sprites(name):
+    # <bundle> <name> <animations> [act=a,b,..] [hit=first-last] [touch=left,top,width,height]
+    for line in lines(name):
+        word = line.split()
+        opt = dict(w.split("=", 1) for w in word[3:])
+        act = [int(v) for v in opt["act"].split(",")] if "act" in opt else []
+        first, last = (int(v) for v in opt.get("hit", "0--1").split("-", 1))
+        touch = [int(v) for v in opt.get("touch", "0,0,0,0").split(",")]
+        yield word[0], word[1], blank_sprite(int(word[2]), act, range(first, last + 1), touch)
+
+
+# ForceScript command codes (SCRIPT_*) of the words that a script source uses
+SCRIPT_CODES = {"START": 0, "END": 1, "EVENT_START": 2, "EVEVT_END": 3, "EVEVT_STATE": 4, "TALK": 21,
+                "FADEIN": 32}
+
+
+def story_script(name):
+    # one command per line: its name, then int operands; TALK's last operand is its text key
+    out = b""
+    for line in lines(name):
+        word = line.split()
+        out += struct.pack("<i", SCRIPT_CODES[word[0]])
+        if word[0] == "TALK":
+            text = word[4].encode("utf-8")
+            out += struct.pack("<4i", int(word[1]), int(word[2]), int(word[3]), len(text)) + text
+        else:
+            out += struct.pack("<%di" % (len(word) - 1), *(int(v) for v in word[1:]))
     return out
 
 
@@ -127,9 +181,14 @@ def main():
     formats, game_data = tables("tables.txt")
     write(os.path.join(FORCE, "game_formats.xml"), formats)
     write(os.path.join(FORCE, "game_data.bytes"), game_data)
+    for path in sorted(glob.glob(os.path.join(SRC, "scp_*.txt"))):
+        name = os.path.splitext(os.path.basename(path))[0]
+        write(os.path.join(ASSETS, "AssetBundles", "script", name + ".bytes"), story_script(os.path.basename(path)))
     for path in sorted(glob.glob(os.path.join(SRC, "m_*.txt"))):
         name = os.path.splitext(os.path.basename(path))[0]
         write(os.path.join(MAP, name + ".bytes"), game_map(os.path.basename(path)))
+    for bundle, name, data in sprites("sprites.txt"):
+        write(os.path.join(ASSETS, "AssetBundles", bundle, name + ".bytes"), data)
 
 
 if __name__ == "__main__":

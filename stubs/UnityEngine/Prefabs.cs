@@ -263,6 +263,89 @@ namespace UnityEngine
 			{ "OtherCharSkillPanel.GridItemPrefab", "OtherCharSkillInvenInfoUI,UnityEngine.UI.Toggle" },
 		};
 
+		// Array fields of Components or GameObjects the code reads by index ("Class.Field"): how many
+		// elements the prefab holds. Each element is made as a single field would be, named Field_i.
+		static readonly Dictionary<string, int> s_PrefabArrays = new Dictionary<string, int>
+		{
+			{ "CombatGameUI.BtnMenus", 5 },		// EVENT_MAINMENU .. EVENT_INVEN
+			{ "MyInfoModule.Buttons", 3 },		// EVENT_MYINFO .. EVENT_PURE
+			{ "MyInfoModule.ImgBuff", 5 },
+			{ "MainMenu.ObjNoti", 9 },			// NOTI_TYPE_INFO .. NOTI_TYPE_VIP
+			{ "OptionMenu.ObjsButtons", 7 },		// BUTTON_EVENT .. BUTTON_DELETE_ACCOUNT
+			{ "OptionMenu.TogglesAutoTarget", 2 },	// TOGGLE_ON, TOGGLE_OFF
+			{ "OptionMenu.TogglesAutoSkill", 2 },
+			{ "OptionMenu.TogglesBGM", 2 },
+			{ "OptionMenu.TogglesEffect", 2 },
+			{ "OptionMenu.TogglesVib", 2 },
+			{ "OptionMenu.TogglesPush", 2 },
+			{ "SlotItem.ActiveSpr", 15 },		// by class - 1
+			{ "SlotItem.InActiveSpr", 15 },
+			{ "SlotItem.ItemBgSpr", 2 },		// active, inactive
+		};
+
+		// What the object of a field carries besides the field's own type ("Class.Field"), parts as
+		// in s_PrefabFields: components on it, children.
+		static readonly Dictionary<string, string> s_FieldParts = new Dictionary<string, string>
+		{
+			{ "FadeModule.ObjFade", "UnityEngine.UI.Image" },
+			{ "MenuScene.ObjInvisibility", "UnityEngine.UI.Image" },	// MenuScene.SetInvisibility
+			{ "MainMenu.ObjTabContainer", _Numbered("Tab_{0}/BaseGroupToggleUI", 16) },	// _OnClickTab cases 0 .. 15
+			{ "SlotScene.ObjSlotCharInfo", "SlotCharInfo" },
+		};
+
+		static string _Numbered(string part, int count)
+		{
+			string[] parts = new string[count];
+			for (int i = 0; i < count; i++)
+				parts[i] = string.Format(part, i);
+			return string.Join(",", parts);
+		}
+
+		// Array fields whose elements differ or sit in containers: "Class.Field" -> its elements, comma-
+		// separated, each "Type" on a child object named Field_i, or "child/Type" on a child named child of
+		// a container named Field_i (for code that shows and hides an element through its parent).
+		static readonly Dictionary<string, string> s_PrefabArrayParts = new Dictionary<string, string>
+		{
+			{ "QuestMenu.Panels", "QuestMainPanel,QuestSubPanel" },
+			{ "QuestSubItem.BtnsButton", "btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button" },
+			{ "QuestSubItem.ObjsReward", "RewardInfoUI,RewardInfoUI,RewardInfoUI" },
+			{ "TalkModule.Buttons", "UnityEngine.UI.Button,UnityEngine.UI.Button" },		// EVENT_SKIP, EVENT_NEXT
+			{ "WayPointPopup.BtnTowns", "UnityEngine.UI.Button,UnityEngine.UI.Button,UnityEngine.UI.Button,UnityEngine.UI.Button,UnityEngine.UI.Button" },
+			{ "WorldMapMenu.ObjQuest", "GameObject" },		// a quest marker per world map area (area 0)
+		};
+
+		static string _ArrayOf(Type compType, FieldInfo f)
+		{
+			string parts;
+			for (Type t = compType; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				if (s_PrefabArrayParts.TryGetValue(t.Name + "." + f.Name, out parts))
+					return parts;
+			return null;
+		}
+
+		// The elements of an s_PrefabArrayParts field.
+		static Array _BuildArray(Component comp, string name, Type elem, string parts, int depth)
+		{
+			string[] list = parts.Split(',');
+			Array array = Array.CreateInstance(elem, list.Length);
+			for (int i = 0; i < list.Length; i++)
+			{
+				GameObject target = new GameObject(name + "_" + i);
+				target.transform.SetParent(comp.transform, false);
+				int slash = list[i].IndexOf('/');
+				if (slash >= 0)
+				{
+					GameObject child = new GameObject(list[i].Substring(0, slash));
+					child.transform.SetParent(target.transform, false);
+					target = child;
+				}
+				Type type = TypeIndex.Find(list[i].Substring(slash + 1));
+				Component built = type != null ? AddBuilt(target, type, depth + 1) : null;
+				array.SetValue(elem == typeof(GameObject) ? (object)target : built, i);
+			}
+			return array;
+		}
+
 		// Objects made from s_PrefabFields: kept inactive, as a prefab is no part of the scene; a copy
 		// made by Instantiate is active.
 		static readonly ConditionalWeakTable<GameObject, object> s_Prefabs = new ConditionalWeakTable<GameObject, object>();
@@ -295,12 +378,23 @@ namespace UnityEngine
 			{ "prefabs/menu/common/progress_container", "img_loading/UnityEngine.UI.Image" },
 			{ "prefabs/menu/common/toast_container", "Text/UnityEngine.UI.Text" },
 			{ "prefabs/tutorials/tutorial_arrow_container", "TutorialArrow" },
+			// WorldMapMenu's region panel 0: a gate for each map of area 0
+			{ "prefabs/menu/worldmap/panels/world_map_panel_0", "gate_1/WorldMapGateItem{MapCode=80001},gate_2/WorldMapGateItem{MapCode=80002}" },
 		};
 
+		// A part may end in {Field=number}: the inspector value of that int field of its component.
 		internal static void BuildParts(GameObject go, string parts)
 		{
-			foreach (string part in parts.Split(','))
+			foreach (string whole in parts.Split(','))
 			{
+				string part = whole;
+				string setting = null;
+				int brace = part.IndexOf('{');
+				if (brace >= 0)
+				{
+					setting = part.Substring(brace + 1, part.Length - brace - 2);
+					part = part.Substring(0, brace);
+				}
 				int slash = part.IndexOf('/');
 				GameObject target = go;
 				if (slash >= 0)
@@ -309,8 +403,14 @@ namespace UnityEngine
 					target.transform.SetParent(go.transform, false);
 				}
 				Type type = TypeIndex.Find(part.Substring(slash + 1));
-				if (type != null)
-					AddBuilt(target, type, 1);
+				if (type == null)
+					continue;
+				Component comp = AddBuilt(target, type, 1);
+				if (setting != null)
+				{
+					string[] pair = setting.Split('=');
+					type.GetField(pair[0]).SetValue(comp, int.Parse(pair[1]));
+				}
 			}
 		}
 
@@ -391,7 +491,28 @@ namespace UnityEngine
 					Type ft = f.FieldType;
 					if (ft.IsArray)
 					{
-						_FillArray(comp, f, depth);
+						string arrayParts = _ArrayOf(comp.GetType(), f);
+						int count;
+						if (arrayParts != null)
+						{
+							Array current = (Array)f.GetValue(comp);
+							if (current == null || current.Length == 0)
+								f.SetValue(comp, _BuildArray(comp, f.Name, ft.GetElementType(), arrayParts, depth));
+						}
+						else if (ReferenceEquals(f.GetValue(comp), null) && s_PrefabArrays.TryGetValue(t.Name + "." + f.Name, out count))
+						{
+							Array items = Array.CreateInstance(ft.GetElementType(), count);
+							// Art (Sprite, Texture...) is missing: those elements stay null.
+							for (int i = 0; i < count && (ft.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft.GetElementType())); i++)
+							{
+								GameObject item = new GameObject(f.Name + "_" + i);
+								item.transform.SetParent(comp.transform, false);
+								items.SetValue(ft.GetElementType() == typeof(GameObject) ? (object)item : AddBuilt(item, ft.GetElementType(), depth + 1), i);
+							}
+							f.SetValue(comp, items);
+						}
+						else
+							_FillArray(comp, f, depth);
 						continue;
 					}
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))
@@ -420,6 +541,9 @@ namespace UnityEngine
 						value = child.transform;
 					else
 						value = AddBuilt(child, ft, depth + 1);
+					string children;
+					if (s_FieldParts.TryGetValue(t.Name + "." + f.Name, out children))
+						BuildParts(child, children);
 					f.SetValue(comp, value);
 				}
 			}
