@@ -329,8 +329,9 @@ public class ForceSprite : Singleton<ForceSprite>
 	//=================================================================
 	void _Ani_Draw(CSprite pSpr, CSprite pEffectSpr, int nAniNo, CFrameInfo pFrameInfo, int nPosX, int nPosY, int nRepeat, int nAlpha)
 	{
+		// A frame of -1 is an animation switched off (HeroEffect_Init): nothing is drawn or advanced.
 		CSprAni pSprAni = GetSpriteAni(pSpr, nAniNo);
-		if(pSprAni == null)
+		if(pSprAni == null || pFrameInfo.nAniFrame < 0)
 			return;
 
 		_Sprite_Draw(pSpr, pEffectSpr, nAniNo, pFrameInfo.nAniFrame, nPosX, nPosY, nAlpha);

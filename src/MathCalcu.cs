@@ -929,7 +929,7 @@ public class MathCalcu {
 		pMon.nCurHP = 0;
 		pMon.bDieMotion = true;
 
-		cMonster.SetActionList(pMon, Define.ACTION_DIE, 0, nActionAngle, nDamageAngle, -1, 0);
+		cMonster.SetActionList(pMon, Define.ACTIONLIST_KIND_DIE, 0, nActionAngle, nDamageAngle, -1, 0);
 
 		if(nType == 2 || nType == 3 ) {
 			cMonster.All_SummonMon_Kill();
@@ -1036,7 +1036,7 @@ public class MathCalcu {
 			cAutoAttack.AutoAttackTarget_Init(pTarget);
 			
 			pCharInfo.nCurHP = 0;
-			cBattleChar.SetActionList(pBattle, Define.ACTION_DIE, 0, nAngle, pTarget.nAngle);
+			cBattleChar.SetActionList(pBattle, Define.ACTIONLIST_KIND_DIE, 0, nAngle, pTarget.nAngle);
 			
 			pBattle.nTotalDamage = 0;
 			cCharSummon.Summon_Die(pBattle.pCharInfo.nCharDBID);
@@ -1429,7 +1429,7 @@ public class MathCalcu {
 			Protect pCurHP = pHero.prCurHP;
 			if(pCurHP.GetValue() <= 0) {
 				pCurHP.SetValue(0);
-				cHero.SetActionList(Define.ACTION_DIE, 0, nAngle, pTarget.nAngle);
+				cHero.SetActionList(Define.ACTIONLIST_KIND_DIE, 0, nAngle, pTarget.nAngle);
 				cAutoAttack.AutoAttack_Reset();
 			}
 			else if(pTarget.nDamage > 0) {
@@ -1533,7 +1533,7 @@ public class MathCalcu {
 					cPet.Pet_SetState(0, pPet.nAngle);
 				}
 				pCurHP.SetValue(0);
-				cHero.SetActionList(Define.ACTION_DIE, 0, nAngle, pTarget.nAngle);
+				cHero.SetActionList(Define.ACTIONLIST_KIND_DIE, 0, nAngle, pTarget.nAngle);
 				cAutoAttack.AutoAttack_Reset();
 			}
 			else if(pTarget.nDamage > 0) {
@@ -1659,7 +1659,7 @@ public class MathCalcu {
 			Protect pCurHP = pHero.prCurHP;
 			if(pCurHP.GetValue() <= 0) {
 				pCurHP.SetValue(0);
-				cHero.SetActionList(Define.ACTION_DIE, 0, nAngle, pTarget.nAngle);
+				cHero.SetActionList(Define.ACTIONLIST_KIND_DIE, 0, nAngle, pTarget.nAngle);
 				cAutoAttack.AutoAttack_Reset();
 			}
 			else if(pTarget.nDamage > 0) {

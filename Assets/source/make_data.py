@@ -5,11 +5,12 @@
 #                                 -> AssetBundles/force/<same name>.bytes
 #   tables.txt                    -> AssetBundles/force/game_formats.xml and game_data.bytes
 #   m_###.txt                     -> AssetBundles/map/m_###.bytes
-#   sprites.txt                   -> AssetBundles/<bundle>/<name>.bytes (blank sprite data)
+#   sprites.txt                   -> AssetBundles/<bundle>/<name>.bytes (blank sprite data), blank images
 # Run: python3 Assets/source/make_data.py
 import glob
 import os
 import struct
+import zlib
 
 SRC = os.path.dirname(os.path.abspath(__file__))
 ASSETS = os.path.dirname(SRC)
@@ -99,9 +100,17 @@ def tables(name):
 def game_map(name):
     tile = None
     grid = []
+    monsters = b""
+    count = 0
     for line in lines(name):
         if line.startswith("tile "):
             tile = [int(v) for v in line.split()[1:]]
+        elif line.startswith("monster "):
+            # Monster.Monster_Load: int code, byte layer, byte, short attribute, short x, short y
+            # (respawn point in pixels), byte, short, short
+            code, x, y = (int(v) for v in line.split()[1:])
+            monsters += struct.pack("<iBBhhhBhh", code, 2, 0, 0, x, y, 0, 0, 0)
+            count += 1
         else:
             grid.append(line)
     width, height = len(grid[0]), len(grid)
@@ -111,7 +120,7 @@ def game_map(name):
         if len(row) != width:
             raise SystemExit("%s: rows differ in length" % name)
         out += bytes(att[c] for c in row)
-    out += struct.pack("<6h", 0, 0, 0, 0, 0, 0)
+    out += struct.pack("<6h", 0, 0, count, 0, 0, 0) + monsters
     return out
 
 
@@ -131,10 +140,22 @@ def blank_sprite(animations, act, hit, touch):
     return out
 
 
+def blank_png():
+    # A 1x1 fully transparent PNG.
+    def chunk(kind, data):
+        return struct.pack(">I", len(data)) + kind + data + struct.pack(">I", zlib.crc32(kind + data))
+    return (b"\x89PNG\r\n\x1a\n" + chunk(b"IHDR", struct.pack(">IIBBBBB", 1, 1, 8, 6, 0, 0, 0))
+            + chunk(b"IDAT", zlib.compress(b"\0\0\0\0\0")) + chunk(b"IEND", b""))
+
+
 def sprites(name):
     # <bundle> <name> <animations> [act=a,b,..] [hit=first-last] [touch=left,top,width,height]
+    # or <bundle> <name>.png: a blank image
     for line in lines(name):
         word = line.split()
+        if word[1].endswith(".png"):
+            yield word[0], word[1], blank_png()
+            continue
         opt = dict(w.split("=", 1) for w in word[3:])
         act = [int(v) for v in opt["act"].split(",")] if "act" in opt else []
         first, last = (int(v) for v in opt.get("hit", "0--1").split("-", 1))
@@ -159,7 +180,7 @@ def main():
         name = os.path.splitext(os.path.basename(path))[0]
         write(os.path.join(MAP, name + ".bytes"), game_map(os.path.basename(path)))
     for bundle, name, data in sprites("sprites.txt"):
-        write(os.path.join(ASSETS, "AssetBundles", bundle, name + ".bytes"), data)
+        write(os.path.join(ASSETS, "AssetBundles", bundle, name if name.endswith(".png") else name + ".bytes"), data)
 
 
 if __name__ == "__main__":

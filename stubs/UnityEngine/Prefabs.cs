@@ -289,6 +289,7 @@ namespace UnityEngine
 		{
 			{ "MainMenu.ObjTabContainer", _Numbered("Tab_{0}/BaseGroupToggleUI", 16) },	// _OnClickTab cases 0 .. 15
 			{ "SlotScene.ObjSlotCharInfo", "SlotCharInfo" },
+			{ "CombatGameUI.ObjAttack", "SimpleButton" },		// the attack button TouchController reads
 		};
 
 		static string _Numbered(string part, int count)

@@ -93,7 +93,9 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public Material material { get; set; }
+		Material m_Material;
+		// A renderer made without a material gets a default one, as the engine's does.
+		public Material material { get { return m_Material ?? (m_Material = new Material((Shader)null)); } set { m_Material = value; } }
 		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public bool enabled { get; set; } = true;
 		public bool receiveShadows { get; set; } = true;

@@ -134,10 +134,11 @@ namespace UnityEngine.SceneManagement
 	internal static class SceneContent
 	{
 		// Scenes whose canvas has another name and carries the scene's combat UI (GameObject.Find looks
-		// them up by name): scene name -> canvas name, component type name.
+		// them up by name): scene name -> canvas name, component type names (the field's touch
+		// controls too).
 		static readonly Dictionary<string, string[]> s_Canvases = new Dictionary<string, string[]>
 		{
-			{ "game_scene", new[] { "ui_combat", "CombatGameUI" } },
+			{ "game_scene", new[] { "ui_combat", "CombatGameUI", "TouchController" } },
 			{ "dungeon_scene", new[] { "ui_dungeon", "CombatDungeonUI" } },
 			{ "raid_scene", new[] { "ui_raid", "CombatRaidUI" } },
 			{ "pvp_scene", new[] { "ui_pvp", "CombatPvpUI" } },
@@ -164,9 +165,9 @@ namespace UnityEngine.SceneManagement
 				rt.pivot = new Vector2(0.5f, 0.5f);
 				canvas.AddComponent<Canvas>();
 				canvas.AddComponent<UI.CanvasScaler>().referenceResolution = new Vector2(800f, 480f);
-				if (canvasInfo[1] != null)
+				for (int i = 1; i < canvasInfo.Length && canvasInfo[i] != null; i++)
 				{
-					Type ui = TypeIndex.Find(canvasInfo[1]);
+					Type ui = TypeIndex.Find(canvasInfo[i]);
 					if (ui != null)
 						Wiring.AddBuilt(canvas, ui, 0);
 				}

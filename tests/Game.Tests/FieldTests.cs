@@ -24,4 +24,30 @@ public class FieldTests
         Assert.True(errors.Length == 0, errors);
         Assert.NotNull(Object.FindObjectOfType<GameScene>());
     }
+
+    // The attack button held near the slime of the start map: the hero's attacks kill it, and
+    // KillMonsterProtocol 120's reply brings the monster's exp (table 6/1) and gold.
+    [Fact]
+    public void HoldingAttackKillsTheSlimeAndTheKillPaysExpAndGold()
+    {
+        _Session.EnterGame();
+        CMonObj slime = Monster.Instance.m_pMon[0];
+        Assert.Equal(61000, slime.nCode);
+        GameSession.Until(() => slime.bLive);
+        EngineLoop.Errors.Clear();
+        CSlotInfo slot = GameGlobal.m_pSlotInfo;
+        int exp = slot.prCurExp.GetValue();
+        int gold = slot.nGold;
+
+        CnControls.SimpleButton attack = Object.FindObjectOfType<CombatGameUI>().ObjAttack.GetComponent<CnControls.SimpleButton>();
+        attack.OnPointerDown(null);
+        GameSession.Until(() => slot.nGold > gold, 1200);
+        attack.OnPointerUp(null);
+
+        Assert.False(slime.bLive);
+        Assert.Equal(exp + 20, slot.prCurExp.GetValue());
+        Assert.Equal(gold + 10, slot.nGold);
+        string errors = GameSession.Errors();
+        Assert.True(errors.Length == 0, errors);
+    }
 }
