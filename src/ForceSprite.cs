@@ -334,14 +334,25 @@ public class ForceSprite : Singleton<ForceSprite>
 		if(pSprAni == null || pFrameInfo.nAniFrame < 0)
 			return;
 
+		// The end (nAniFrame at nCnt) stays until the next draw, so the owner's process sees a
+		// looping animation end too (Monster._Object_Proc leaves idle there).
+		_Rewind(pSprAni, pFrameInfo, nRepeat);
 		_Sprite_Draw(pSpr, pEffectSpr, nAniNo, pFrameInfo.nAniFrame, nPosX, nPosY, nAlpha);
-		_NextFrame(pSprAni, pFrameInfo, nRepeat);
+		Sprite_SetAniInfo(pSprAni, pFrameInfo);
 	}
 
 	void _NextFrame(CSprAni pSprAni, CFrameInfo pFrameInfo, int nRepeat)
 	{
 		Sprite_SetAniInfo(pSprAni, pFrameInfo);
+		_Rewind(pSprAni, pFrameInfo, nRepeat);
+	}
 
+	/// <summary>
+	/// Past the last frame a looping animation (1) starts again and a held one (2) stays on its
+	/// last frame.
+	/// </summary>
+	void _Rewind(CSprAni pSprAni, CFrameInfo pFrameInfo, int nRepeat)
+	{
 		if(pFrameInfo.nAniFrame < pSprAni.nCnt)
 			return;
 
