@@ -1,3 +1,4 @@
+extern alias GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
@@ -37,6 +38,7 @@ public class FieldTests
         EngineLoop.Errors.Clear();
         CSlotInfo slot = GameGlobal.m_pSlotInfo;
         int exp = slot.prCurExp.GetValue();
+        int level = slot.prLevel.GetValue();
         int gold = slot.nGold;
 
         CnControls.SimpleButton attack = Object.FindObjectOfType<CombatGameUI>().ObjAttack.GetComponent<CnControls.SimpleButton>();
@@ -45,8 +47,13 @@ public class FieldTests
         attack.OnPointerUp(null);
 
         Assert.False(slime.bLive);
-        Assert.Equal(exp + 20, slot.prCurExp.GetValue());
+        // 20 exp (a level-up past 100 keeps the rest), 10 gold, as the server holds them
+        server.CharInfo info = GameServerStandIn::GameServerStandIn.Accounts.FindCharByName("Tess").Info;
+        Assert.Equal(level == info.Lev ? exp + 20 : exp + 20 - 100 * level * level, slot.prCurExp.GetValue());
+        Assert.Equal(info.Exp, slot.prCurExp.GetValue());
+        Assert.Equal(info.Lev, slot.prLevel.GetValue());
         Assert.Equal(gold + 10, slot.nGold);
+        Assert.Equal(info.Money, slot.nGold);
         string errors = GameSession.Errors();
         Assert.True(errors.Length == 0, errors);
     }
