@@ -329,18 +329,30 @@ public class ForceSprite : Singleton<ForceSprite>
 	//=================================================================
 	void _Ani_Draw(CSprite pSpr, CSprite pEffectSpr, int nAniNo, CFrameInfo pFrameInfo, int nPosX, int nPosY, int nRepeat, int nAlpha)
 	{
+		// A frame of -1 is an animation switched off (HeroEffect_Init): nothing is drawn or advanced.
 		CSprAni pSprAni = GetSpriteAni(pSpr, nAniNo);
-		if(pSprAni == null)
+		if(pSprAni == null || pFrameInfo.nAniFrame < 0)
 			return;
 
+		// The end (nAniFrame at nCnt) stays until the next draw, so the owner's process sees a
+		// looping animation end too (Monster._Object_Proc leaves idle there).
+		_Rewind(pSprAni, pFrameInfo, nRepeat);
 		_Sprite_Draw(pSpr, pEffectSpr, nAniNo, pFrameInfo.nAniFrame, nPosX, nPosY, nAlpha);
-		_NextFrame(pSprAni, pFrameInfo, nRepeat);
+		Sprite_SetAniInfo(pSprAni, pFrameInfo);
 	}
 
 	void _NextFrame(CSprAni pSprAni, CFrameInfo pFrameInfo, int nRepeat)
 	{
 		Sprite_SetAniInfo(pSprAni, pFrameInfo);
+		_Rewind(pSprAni, pFrameInfo, nRepeat);
+	}
 
+	/// <summary>
+	/// Past the last frame a looping animation (1) starts again and a held one (2) stays on its
+	/// last frame.
+	/// </summary>
+	void _Rewind(CSprAni pSprAni, CFrameInfo pFrameInfo, int nRepeat)
+	{
 		if(pFrameInfo.nAniFrame < pSprAni.nCnt)
 			return;
 

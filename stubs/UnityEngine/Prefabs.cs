@@ -291,6 +291,7 @@ namespace UnityEngine
 			{ "MenuScene.ObjInvisibility", "UnityEngine.UI.Image" },	// MenuScene.SetInvisibility
 			{ "MainMenu.ObjTabContainer", _Numbered("Tab_{0}/BaseGroupToggleUI", 16) },	// _OnClickTab cases 0 .. 15
 			{ "SlotScene.ObjSlotCharInfo", "SlotCharInfo" },
+			{ "CombatGameUI.ObjAttack", "SimpleButton" },		// the attack button TouchController reads
 		};
 
 		static string _Numbered(string part, int count)

@@ -1,3 +1,4 @@
+extern alias GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
@@ -23,5 +24,37 @@ public class FieldTests
         string errors = GameSession.Errors();
         Assert.True(errors.Length == 0, errors);
         Assert.NotNull(Object.FindObjectOfType<GameScene>());
+    }
+
+    // The attack button held near the slime of the start map: the hero's attacks kill it, and
+    // KillMonsterProtocol 120's reply brings the monster's exp (table 6/1) and gold.
+    [Fact]
+    public void HoldingAttackKillsTheSlimeAndTheKillPaysExpAndGold()
+    {
+        _Session.EnterGame();
+        CMonObj slime = Monster.Instance.m_pMon[0];
+        Assert.Equal(61000, slime.nCode);
+        GameSession.Until(() => slime.bLive);
+        EngineLoop.Errors.Clear();
+        CSlotInfo slot = GameGlobal.m_pSlotInfo;
+        int exp = slot.prCurExp.GetValue();
+        int level = slot.prLevel.GetValue();
+        int gold = slot.nGold;
+
+        CnControls.SimpleButton attack = Object.FindObjectOfType<CombatGameUI>().ObjAttack.GetComponent<CnControls.SimpleButton>();
+        attack.OnPointerDown(null);
+        GameSession.Until(() => slot.nGold > gold, 1200);
+        attack.OnPointerUp(null);
+
+        Assert.False(slime.bLive);
+        // 20 exp (a level-up past 100 keeps the rest), 10 gold, as the server holds them
+        server.CharInfo info = GameServerStandIn::GameServerStandIn.Accounts.FindCharByName("Tess").Info;
+        Assert.Equal(level == info.Lev ? exp + 20 : exp + 20 - 100 * level * level, slot.prCurExp.GetValue());
+        Assert.Equal(info.Exp, slot.prCurExp.GetValue());
+        Assert.Equal(info.Lev, slot.prLevel.GetValue());
+        Assert.Equal(gold + 10, slot.nGold);
+        Assert.Equal(info.Money, slot.nGold);
+        string errors = GameSession.Errors();
+        Assert.True(errors.Length == 0, errors);
     }
 }
