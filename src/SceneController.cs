@@ -97,7 +97,8 @@ public class SceneController : Singleton<SceneController> {
     }
 
     /// <summary>
-    /// Polls until the additive load finishes, then makes it the active scene once.
+    /// Polls until the additive load finishes, then makes it the active scene. This keeps running
+    /// every frame while _TempScene is set, because it is never cleared here.
     /// </summary>
     private void Update() {
 
@@ -109,7 +110,6 @@ public class SceneController : Singleton<SceneController> {
         if (scene.isLoaded) {
             SceneManager.SetActiveScene(scene);
             CurrentScene = _TempScene;
-            _TempScene = null;
         }
     }
 

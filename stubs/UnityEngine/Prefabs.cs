@@ -292,6 +292,7 @@ namespace UnityEngine
 			{ "MainMenu.ObjTabContainer", _Numbered("Tab_{0}/BaseGroupToggleUI", 16) },	// _OnClickTab cases 0 .. 15
 			{ "SlotScene.ObjSlotCharInfo", "SlotCharInfo" },
 			{ "CombatGameUI.ObjAttack", "SimpleButton" },		// the attack button TouchController reads
+			{ "GameSkillPanel.GridContainer", "UnityEngine.UI.ToggleGroup" },
 		};
 
 		static string _Numbered(string part, int count)
@@ -534,8 +535,6 @@ namespace UnityEngine
 					else if (ft == typeof(GameObject))
 					{
 						string parts;
-						if (_PartsOf(comp.GetType(), f, out parts))
-							BuildParts(child, parts);
 						value = child;
 					}
 					else if (typeof(Transform).IsAssignableFrom(ft))
@@ -543,7 +542,7 @@ namespace UnityEngine
 					else
 						value = AddBuilt(child, ft, depth + 1);
 					string children;
-					if (s_FieldParts.TryGetValue(t.Name + "." + f.Name, out children))
+					if (_PartsOf(comp.GetType(), f, out children))
 						BuildParts(child, children);
 					f.SetValue(comp, value);
 				}
@@ -567,13 +566,6 @@ namespace UnityEngine
 			{ "SkillDetailInfoUI.TxtAbilitiesCurrent", "3*UnityEngine.UI.Text" },
 			{ "SkillDetailInfoUI.TxtAbilitiesNext", "3*UnityEngine.UI.Text" },
 			{ "OtherCharMenu.Panels", "OtherCharInfoPanel;OtherCharEquipPanel;OtherCharSkillPanel;OtherCharPetPanel" },
-		};
-
-		// GameObject fields of objects in the scene (not prefabs) that carry components the code
-		// fetches from them ("Class.Field", as s_PrefabFields): the parts, on the field's own child.
-		static readonly Dictionary<string, string> s_FieldParts = new Dictionary<string, string>
-		{
-			{ "GameSkillPanel.GridContainer", "UnityEngine.UI.ToggleGroup" },
 		};
 
 		static bool _PartsOf(Type compType, FieldInfo f, out string parts)

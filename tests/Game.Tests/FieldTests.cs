@@ -48,7 +48,7 @@ public class FieldTests
 
         Assert.False(slime.bLive);
         // 20 exp (a level-up past 100 keeps the rest), 10 gold, as the server holds them
-        server.CharInfo info = GameServerStandIn::GameServerStandIn.Accounts.FindCharByName("Tess").Info;
+        GameServerStandIn::server.CharInfo info = GameServerStandIn::GameServerStandIn.Accounts.FindCharByName("Tess").Info;
         Assert.Equal(level == info.Lev ? exp + 20 : exp + 20 - 100 * level * level, slot.prCurExp.GetValue());
         Assert.Equal(info.Exp, slot.prCurExp.GetValue());
         Assert.Equal(info.Lev, slot.prLevel.GetValue());
