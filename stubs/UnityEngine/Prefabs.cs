@@ -125,7 +125,7 @@ namespace UnityEngine
 
 	internal static class Wiring
 	{
-		const int MAX_DEPTH = 4;
+		const int MAX_DEPTH = 6;
 
 		// Types being filled further up: a field of one of them is left null, which stops cycles.
 		static readonly HashSet<Type> s_Chain = new HashSet<Type>();
@@ -263,6 +263,119 @@ namespace UnityEngine
 			{ "OtherCharSkillPanel.GridItemPrefab", "OtherCharSkillInvenInfoUI,UnityEngine.UI.Toggle" },
 		};
 
+		// Array fields that the prefab fills ("Class.Field", looked up for the component's class and
+		// its bases): one child per element, named Field_i, carrying the element's type (a
+		// GameObject element carries the listed companion "Type" instead, if any).
+		static readonly Dictionary<string, string[]> s_ArrayFields = new Dictionary<string, string[]>
+		{
+			// EVENT_MAINMENU, SHOP, QUEST, PET, INVEN
+			{ "CombatGameUI.BtnMenus", new[] { "", "", "", "", "" } },
+			{ "GameMenu.Panels", new[] { "GameMyInfoPanel", "GameInvenPanel", "GameSkillPanel" } },
+			{ "GameInvenPanel.EquipItems", new[] { "UnityEngine.UI.Toggle", "UnityEngine.UI.Toggle", "UnityEngine.UI.Toggle",
+				"UnityEngine.UI.Toggle", "UnityEngine.UI.Toggle", "UnityEngine.UI.Toggle", "UnityEngine.UI.Toggle",
+				"UnityEngine.UI.Toggle", "UnityEngine.UI.Toggle" } },
+			// EVENT_SWITCH, UPGRADE, RELEASE, EQUIP, SELL, USE, HOTKEY
+			{ "ItemInvenDetailPanelUI.ObjsBottomButton", new[] { "", "", "", "", "", "", "" } },
+		};
+
+		// Children that a class's prefab holds without a field for them (the code finds them with
+		// GetComponentInChildren): "path/Type", the path's objects made as needed.
+		static readonly Dictionary<string, string[]> s_ChildParts = new Dictionary<string, string[]>
+		{
+			// the list's grid and scroll bar
+			{ "BaseInvenPanel", new[] { "ListContainer/UnityEngine.UI.GridLayoutGroup", "Scrollbar/UnityEngine.UI.Scrollbar" } },
+			// the equip mark: current, other, its label
+			{ "ItemInvenInfoUI", new[] { "ObjEquiped/Current/UnityEngine.UI.Image", "ObjEquiped/Another/UnityEngine.UI.Image",
+				"ObjEquiped/Label/UnityEngine.UI.Text" } },
+			// the list's and the equip slots' toggle groups, and the sub tabs: weapon, armor, accessory, costume, etc (ItemInvenHelper.TYPE_*)
+			{ "GameInvenPanel", new[] { "ListContainer/UnityEngine.UI.ToggleGroup", "EquipObject/UnityEngine.UI.ToggleGroup",
+				"SubTabs/BaseTabContainerUI", "SubTabs/Tab0/SubTabToggleUI", "SubTabs/Tab1/SubTabToggleUI",
+				"SubTabs/Tab2/SubTabToggleUI", "SubTabs/Tab3/SubTabToggleUI", "SubTabs/Tab4/SubTabToggleUI" } },
+		};
+
+		static void _BuildChildParts(Component comp, int depth)
+		{
+			for (Type t = comp.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			{
+				string[] parts;
+				if (s_ChildParts.TryGetValue(t.Name, out parts))
+					_BuildChildParts(comp, parts, depth);
+			}
+		}
+
+		static void _BuildChildParts(Component comp, string[] parts, int depth)
+		{
+			foreach (string part in parts)
+			{
+				int slash = part.LastIndexOf('/');
+				Transform target = comp.transform;
+				foreach (string name in part.Substring(0, slash).Split('/'))
+				{
+					Transform child = null;
+					foreach (Transform c in target.m_Children)
+						if (c.name == name)
+							child = c;
+					if (child == null)
+					{
+						GameObject go = new GameObject(name);
+						go.transform.SetParent(target, false);
+						child = go.transform;
+					}
+					target = child;
+				}
+				Type type = TypeIndex.Find(part.Substring(slash + 1));
+				if (type != null)
+					AddBuilt(target.gameObject, type, depth + 1);
+			}
+		}
+
+		// Fields whose object sits inside a frame object of the prefab (the code reaches the frame
+		// through transform.parent): "Class.Field" -> the frame's name.
+		static readonly Dictionary<string, string> s_FieldFrames = new Dictionary<string, string>
+		{
+			{ "InvenListItem.ImgElement", "ElementFrame" },
+		};
+
+		static Transform _FieldParent(Component comp, FieldInfo f)
+		{
+			string frame;
+			if (!s_FieldFrames.TryGetValue(f.DeclaringType.Name + "." + f.Name, out frame))
+				return comp.transform;
+			GameObject go = new GameObject(frame);
+			go.transform.SetParent(comp.transform, false);
+			return go.transform;
+		}
+
+		static string[] _ArrayOf(Type compType, FieldInfo f)
+		{
+			string[] parts;
+			for (Type t = compType; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				if (s_ArrayFields.TryGetValue(t.Name + "." + f.Name, out parts))
+					return parts;
+			return null;
+		}
+
+		static void _FillArray(Component comp, FieldInfo f, string[] parts, int depth)
+		{
+			Type et = f.FieldType.GetElementType();
+			Array array = Array.CreateInstance(et, parts.Length);
+			for (int i = 0; i < parts.Length; i++)
+			{
+				GameObject child = new GameObject(f.Name + "_" + i);
+				child.transform.SetParent(comp.transform, false);
+				Type type = parts[i].Length > 0 ? TypeIndex.Find(parts[i]) : et;
+				if (et == typeof(GameObject))
+				{
+					if (type != null && type != typeof(GameObject))
+						AddBuilt(child, type, depth + 1);
+					array.SetValue(child, i);
+				}
+				else
+					array.SetValue(AddBuilt(child, type, depth + 1), i);
+			}
+			f.SetValue(comp, array);
+		}
+
 		// Objects made from s_PrefabFields: kept inactive, as a prefab is no part of the scene; a copy
 		// made by Instantiate is active.
 		static readonly ConditionalWeakTable<GameObject, object> s_Prefabs = new ConditionalWeakTable<GameObject, object>();
@@ -364,6 +477,7 @@ namespace UnityEngine
 					try
 					{
 						_Fill(comp, depth);
+						_BuildChildParts(comp, depth);
 					}
 					finally
 					{
@@ -389,6 +503,14 @@ namespace UnityEngine
 					if (!Cloner.IsSerialized(f, false))
 						continue;
 					Type ft = f.FieldType;
+					string[] elements = ft.IsArray ? _ArrayOf(comp.GetType(), f) : null;
+					if (elements != null)
+					{
+						Array current = (Array)f.GetValue(comp);
+						if (current == null || current.Length == 0)
+							_FillArray(comp, f, elements, depth);
+						continue;
+					}
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))
 						continue;
 					if (ft.IsAbstract || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour) || IsSingleton(ft) || s_Chain.Contains(ft))
@@ -396,7 +518,7 @@ namespace UnityEngine
 					if (!ReferenceEquals(f.GetValue(comp), null))
 						continue;
 					GameObject child = new GameObject(f.Name);
-					child.transform.SetParent(comp.transform, false);
+					child.transform.SetParent(_FieldParent(comp, f), false);
 					object value;
 					string prefab = ft == typeof(GameObject) ? _PrefabOf(comp.GetType(), f) : null;
 					if (prefab != null)

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Items (jobs 20-24): the inventory as the player opens it from the combat UI, its detail panel's
+// buttons, and the menus those buttons open; each reply from the server stand-in changes the
+// inventory.
+[Collection("game")]
+public class ItemsTests
+{
+    readonly GameSession _Session;
+
+    public ItemsTests(GameSession session)
+    {
+        _Session = session;
+        _Session.EnterGame();
+    }
+
+    // The inventory tab of the game menu, opened with the combat UI's inventory button.
+    static GameInvenPanel OpenInventory()
+    {
+        CombatGameUI ui = UnityEngine.Object.FindObjectOfType<CombatGameUI>();
+        ui.BtnMenus[CombatGameUI.EVENT_INVEN].OnPointerClick(null);
+        GameSession.Until(() => Active<GameInvenPanel>() != null);
+        EngineLoop.RunFrames(5, 0.05f);
+        return Active<GameInvenPanel>();
+    }
+
+    // The active component of that type.
+    static T Active<T>() where T : Component
+    {
+        foreach (T c in UnityEngine.Object.FindObjectsOfType<T>())
+            if (c.gameObject.activeInHierarchy)
+                return c;
+        return null;
+    }
+
+    // The Weapon Box of the consume table (row 10), which a new character starts with.
+    const int BOX = 40010;
+
+    // Shows a sub tab (ItemInvenHelper.TYPE_*) of the inventory, as the player taps it.
+    static void ShowTab(GameInvenPanel panel, int tab)
+    {
+        panel.transform.Find("SubTabs/Tab" + tab).GetComponent<Toggle>().isOn = true;
+        EngineLoop.RunFrames(3, 0.05f);
+    }
+
+    // Taps the item in the inventory list (the list shows ItemInvenHelper's order) and returns the
+    // detail panel that opens for it.
+    static ItemInvenDetailPanelUI SelectItem(GameInvenPanel panel, int tab, CItem item)
+    {
+        ShowTab(panel, tab);
+        int index = ItemInvenHelper.GetInvenItems(tab).IndexOf(item);
+        Assert.True(index >= 0);
+        var pool = UnityEngine.Object.FindObjectsOfType<ObjectPool>();
+        InvenListItem listItem = panel.ListContainer.GetComponentsInChildren<InvenListItem>()[index];
+        listItem.ToggleInven.isOn = true;
+        EngineLoop.RunFrames(3, 0.05f);
+        return Active<ItemInvenDetailPanelUI>();
+    }
+
+    static List<CItem> Items(int tab)
+    {
+        return ItemInvenHelper.GetInvenItems(tab);
+    }
+
+    static void CloseMenus()
+    {
+        for (int i = 0; i < 10 && SceneController.IsCurrentScene("menu_scene"); i++)
+        {
+            SceneController.Instance.CloseView();
+            EngineLoop.RunFrames(5, 0.05f);
+        }
+        Assert.False(SceneController.IsCurrentScene("menu_scene"));
+    }
+
+    // Job 21: the box is used from its detail panel; the server spends it and gives a weapon.
+    [Fact]
+    public void OpeningABoxGivesAWeapon()
+    {
+        Inventory inven = Inventory.Instance;
+        int boxes = inven.GetBundle(BOX);
+        Assert.True(boxes > 0);
+        int weapons = Items(ItemInvenHelper.TYPE_WEAPON).Count;
+        GameInvenPanel panel = OpenInventory();
+
+        ItemInvenDetailPanelUI detail = SelectItem(panel, ItemInvenHelper.TYPE_ETC, inven.GetItem(-BOX));
+        detail.ObjsBottomButton[ItemInvenDetailPanelUI.EVENT_USE].OnPointerClick(null);
+        GameSession.Until(() => inven.GetBundle(BOX) == boxes - 1);
+
+        Assert.Equal(weapons + 1, Items(ItemInvenHelper.TYPE_WEAPON).Count);
+        Assert.Equal(10000, Items(ItemInvenHelper.TYPE_WEAPON).Last().nCode);
+        CloseMenus();
+    }
+}
