@@ -421,10 +421,10 @@ namespace UnityEngine
 				_DisableTree(child.m_GameObject);
 		}
 
+		// The object's OnDestroy runs before its children go: a child that it moves out of the tree
+		// (a pooled item given back to its pool) lives on, as the game's pools expect.
 		static void _DestroyTree(GameObject go)
 		{
-			foreach (Transform child in go.m_Transform.m_Children.ToArray())
-				_DestroyTree(child.m_GameObject);
 			foreach (Component c in go.m_Components.ToArray())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
@@ -437,6 +437,8 @@ namespace UnityEngine
 				}
 				c.m_bDestroyed = true;
 			}
+			foreach (Transform child in go.m_Transform.m_Children.ToArray())
+				_DestroyTree(child.m_GameObject);
 			go.m_bDestroyed = true;
 		}
 

@@ -275,6 +275,9 @@ namespace UnityEngine
 				"UnityEngine.UI.Toggle", "UnityEngine.UI.Toggle", "UnityEngine.UI.Toggle", "UnityEngine.UI.Toggle",
 				"UnityEngine.UI.Toggle", "UnityEngine.UI.Toggle" } },
 			// EVENT_SWITCH, UPGRADE, RELEASE, EQUIP, SELL, USE, HOTKEY
+			// the ability rows (11 abilities and the class row) and the three option lines
+			{ "EquipmentDetailInfoUI.ObjsAbilityInfoUI", new[] { "", "", "", "", "", "", "", "", "", "", "", "" } },
+			{ "EquipmentDetailInfoUI.TxtOptions", new[] { "", "", "" } },
 			{ "ItemInvenDetailPanelUI.ObjsBottomButton", new[] { "", "", "", "", "", "", "" } },
 		};
 
@@ -284,9 +287,15 @@ namespace UnityEngine
 		{
 			// the list's grid and scroll bar
 			{ "BaseInvenPanel", new[] { "ListContainer/UnityEngine.UI.GridLayoutGroup", "Scrollbar/UnityEngine.UI.Scrollbar" } },
-			// the equip mark: current, other, its label
+			// the equip mark (current, other, its label) and six grade stars
+			{ "InvenListItem", new[] { "ObjEquiped/Current/UnityEngine.UI.Image", "ObjEquiped/Another/UnityEngine.UI.Image",
+				"ObjEquiped/Label/UnityEngine.UI.Text", "ObjStars/Star0/UnityEngine.UI.Image", "ObjStars/Star1/UnityEngine.UI.Image", "ObjStars/Star2/UnityEngine.UI.Image",
+				"ObjStars/Star3/UnityEngine.UI.Image", "ObjStars/Star4/UnityEngine.UI.Image", "ObjStars/Star5/UnityEngine.UI.Image" } },
+			// the equip mark: current, other, its label; six grade stars
 			{ "ItemInvenInfoUI", new[] { "ObjEquiped/Current/UnityEngine.UI.Image", "ObjEquiped/Another/UnityEngine.UI.Image",
-				"ObjEquiped/Label/UnityEngine.UI.Text" } },
+				"ObjEquiped/Label/UnityEngine.UI.Text", "ObjStarContainer/Star0/UnityEngine.UI.Image", "ObjStarContainer/Star1/UnityEngine.UI.Image",
+				"ObjStarContainer/Star2/UnityEngine.UI.Image", "ObjStarContainer/Star3/UnityEngine.UI.Image", "ObjStarContainer/Star4/UnityEngine.UI.Image",
+				"ObjStarContainer/Star5/UnityEngine.UI.Image" } },
 			// the list's and the equip slots' toggle groups, and the sub tabs: weapon, armor, accessory, costume, etc (ItemInvenHelper.TYPE_*)
 			{ "GameInvenPanel", new[] { "ListContainer/UnityEngine.UI.ToggleGroup", "EquipObject/UnityEngine.UI.ToggleGroup",
 				"SubTabs/BaseTabContainerUI", "SubTabs/Tab0/SubTabToggleUI", "SubTabs/Tab1/SubTabToggleUI",

@@ -93,6 +93,62 @@ public class ItemsTests
 
         Assert.Equal(weapons + 1, Items(ItemInvenHelper.TYPE_WEAPON).Count);
         Assert.Equal(10000, Items(ItemInvenHelper.TYPE_WEAPON).Last().nCode);
+        Assert.NotNull(Active<ObtainPopup>());
+        CloseObtainPopup();
+        CloseMenus();
+    }
+
+    // An unequipped weapon: one already held, or one from a box opened as the player does.
+    static CItem Weapon(GameInvenPanel panel, CItem besides = null)
+    {
+        Inventory inven = Inventory.Instance;
+        CItem weapon = Items(ItemInvenHelper.TYPE_WEAPON).FirstOrDefault(x => !x.bIsEquip && x != besides);
+        if (weapon != null)
+            return weapon;
+        int boxes = inven.GetBundle(BOX);
+        Assert.True(boxes > 0);
+        SelectItem(panel, ItemInvenHelper.TYPE_ETC, inven.GetItem(-BOX))
+            .ObjsBottomButton[ItemInvenDetailPanelUI.EVENT_USE].OnPointerClick(null);
+        GameSession.Until(() => inven.GetBundle(BOX) == boxes - 1);
+        EngineLoop.RunFrames(3, 0.05f);
+        CloseObtainPopup();
+        return Items(ItemInvenHelper.TYPE_WEAPON).First(x => !x.bIsEquip && x != besides);
+    }
+
+    static void CloseObtainPopup()
+    {
+        ObtainPopup popup = Active<ObtainPopup>();
+        if (popup != null)
+        {
+            popup.BtnOK.OnPointerClick(null);
+            EngineLoop.RunFrames(3, 0.05f);
+        }
+    }
+
+    // Job 20: the recommended-gear popup (combat UI) equips the weapon; its slot's detail panel
+    // takes it off again. Each change is the server's reply to EquipItemProtocol.
+    [Fact]
+    public void RecommendedWeaponIsEquippedAndReleased()
+    {
+        Inventory inven = Inventory.Instance;
+        GameInvenPanel panel = OpenInventory();
+        CItem weapon = Weapon(panel);
+        CloseMenus();
+
+        CombatGameUI ui = UnityEngine.Object.FindObjectOfType<CombatGameUI>();
+        ui.BtnRecommend.OnPointerClick(null);
+        GameSession.Until(() => Active<RecommendEquipsPopup>() != null);
+        EngineLoop.RunFrames(3, 0.05f);
+        Active<RecommendEquipsPopup>().BtnEquip.OnPointerClick(null);
+        GameSession.Until(() => weapon.bIsEquip && Active<RecommendEquipsPopup>() == null);
+        Assert.Same(weapon, inven.GetEquipItem(0));
+
+        panel = OpenInventory();
+        panel.EquipItems[0].GetComponent<Toggle>().isOn = true;
+        EngineLoop.RunFrames(3, 0.05f);
+        Active<ItemInvenDetailPanelUI>().ObjsBottomButton[ItemInvenDetailPanelUI.EVENT_RELEASE].OnPointerClick(null);
+        GameSession.Until(() => !weapon.bIsEquip);
+        Assert.Null(inven.GetEquipItem(0));
         CloseMenus();
     }
 }
