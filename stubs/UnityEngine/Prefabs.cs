@@ -287,6 +287,7 @@ namespace UnityEngine
 		{
 			// the list's grid and scroll bar
 			{ "BaseInvenPanel", new[] { "ListContainer/UnityEngine.UI.GridLayoutGroup", "Scrollbar/UnityEngine.UI.Scrollbar" } },
+			{ "BaseInvenMenu", new[] { "ListContainer/UnityEngine.UI.GridLayoutGroup", "Scrollbar/UnityEngine.UI.Scrollbar" } },
 			// the equip mark (current, other, its label) and six grade stars
 			{ "InvenListItem", new[] { "ObjEquiped/Current/UnityEngine.UI.Image", "ObjEquiped/Another/UnityEngine.UI.Image",
 				"ObjEquiped/Label/UnityEngine.UI.Text", "ObjStars/Star0/UnityEngine.UI.Image", "ObjStars/Star1/UnityEngine.UI.Image", "ObjStars/Star2/UnityEngine.UI.Image",

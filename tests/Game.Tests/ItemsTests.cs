@@ -151,4 +151,66 @@ public class ItemsTests
         Assert.Null(inven.GetEquipItem(0));
         CloseMenus();
     }
+
+    // Ticks the item in a sell or disassemble menu's list (ItemInvenHelper.GetSellItems order).
+    static void Tick(BaseInvenMenu menu, CItem item)
+    {
+        int index = ItemInvenHelper.GetSellItems().IndexOf(item);
+        Assert.True(index >= 0);
+        menu.ListContainer.GetComponentsInChildren<InvenListItem>()[index].ToggleSelect.isOn = true;
+        EngineLoop.RunFrames(2, 0.05f);
+    }
+
+    static void Confirm()
+    {
+        GameSession.Until(() => Active<ConfirmPopup>() != null);
+        Active<ConfirmPopup>().BtnYes.OnPointerClick(null);
+    }
+
+    // Job 22: a weapon is sold from its detail panel (SellProtocol), another from the sell menu
+    // (MultiSellProtocol), and a third is taken apart in the disassemble menu into a smelt stone;
+    // the gold is the price the client shows (Util.GetSellCost).
+    [Fact]
+    public void WeaponsAreSoldAndDisassembled()
+    {
+        Inventory inven = Inventory.Instance;
+        const int STONE = 40011;
+        GameInvenPanel panel = OpenInventory();
+
+        CItem first = Weapon(panel);
+        int gold = inven.GetCurrentGold();
+        int price = Util.GetSellCost(first.nCode, first.prLevel.GetValue(), first.prClass.GetValue(), 0, 1);
+        Assert.True(price > 0);
+        SelectItem(panel, ItemInvenHelper.TYPE_WEAPON, first).ObjsBottomButton[ItemInvenDetailPanelUI.EVENT_SELL].OnPointerClick(null);
+        Confirm();
+        GameSession.Until(() => inven.GetItem(first.nDBID) == null);
+        Assert.Equal(gold + price, inven.GetCurrentGold());
+
+        CItem second = Weapon(panel);
+        panel.BtnSelectSell.OnPointerClick(null);
+        GameSession.Until(() => Active<SellItemsMenu>() != null);
+        EngineLoop.RunFrames(3, 0.05f);
+        SellItemsMenu sell = Active<SellItemsMenu>();
+        Tick(sell, second);
+        sell.BtnSell.OnPointerClick(null);
+        Confirm();
+        GameSession.Until(() => inven.GetItem(second.nDBID) == null);
+        Assert.Equal(gold + 2 * price, inven.GetCurrentGold());
+        SceneController.Instance.CloseView();
+        GameSession.Until(() => Active<GameInvenPanel>() != null);
+
+        panel = Active<GameInvenPanel>();
+        CItem third = Weapon(panel);
+        int stones = inven.GetBundle(STONE);
+        panel.BtnDisassemble.OnPointerClick(null);
+        GameSession.Until(() => Active<DisassembleItemsMenu>() != null);
+        EngineLoop.RunFrames(3, 0.05f);
+        DisassembleItemsMenu disassemble = Active<DisassembleItemsMenu>();
+        Tick(disassemble, third);
+        disassemble.BtnDisassemble.OnPointerClick(null);
+        Confirm();
+        GameSession.Until(() => inven.GetItem(third.nDBID) == null && inven.GetBundle(STONE) == stones + 1);
+        CloseObtainPopup();
+        CloseMenus();
+    }
 }
