@@ -274,6 +274,11 @@ namespace UnityEngine
 			{ "GameInvenPanel.EquipItems", new[] { "UnityEngine.UI.Toggle", "UnityEngine.UI.Toggle", "UnityEngine.UI.Toggle",
 				"UnityEngine.UI.Toggle", "UnityEngine.UI.Toggle", "UnityEngine.UI.Toggle", "UnityEngine.UI.Toggle",
 				"UnityEngine.UI.Toggle", "UnityEngine.UI.Toggle" } },
+			{ "GrowItemMenu.Panels", new[] { "GrowItemEnchantPanel", "GrowItemComposePanel", "GrowItemSmeltPanel",
+				"GrowItemTranscendPanel", "GrowItemAdvancePanel" } },
+			// one row per ability, NATTACK to MOVESPEED (DefineItem.ITEM_EQUIP_IDX_MAIN to _TEXTURE)
+			{ "GrowItemEnchantPanel.ObjsAbilities", new[] { "", "", "", "", "", "", "", "", "", "", "" } },
+			{ "GrowItemEnchantPanel.ObjsAfterAbilities", new[] { "", "", "", "", "", "", "", "", "", "", "" } },
 			// EVENT_SWITCH, UPGRADE, RELEASE, EQUIP, SELL, USE, HOTKEY
 			// the ability rows (11 abilities and the class row) and the three option lines
 			{ "EquipmentDetailInfoUI.ObjsAbilityInfoUI", new[] { "", "", "", "", "", "", "", "", "", "", "", "" } },
@@ -285,6 +290,10 @@ namespace UnityEngine
 		// GetComponentInChildren): "path/Type", the path's objects made as needed.
 		static readonly Dictionary<string, string[]> s_ChildParts = new Dictionary<string, string[]>
 		{
+			// menu_scene's tab bar: six tabs (GrowItemMenu has five), each with its label
+			{ "MainTabContainerUI", new[] { "Tab0/MainTabToggleUI", "Tab0/Label/UnityEngine.UI.Text", "Tab1/MainTabToggleUI", "Tab1/Label/UnityEngine.UI.Text",
+				"Tab2/MainTabToggleUI", "Tab2/Label/UnityEngine.UI.Text", "Tab3/MainTabToggleUI", "Tab3/Label/UnityEngine.UI.Text",
+				"Tab4/MainTabToggleUI", "Tab4/Label/UnityEngine.UI.Text", "Tab5/MainTabToggleUI", "Tab5/Label/UnityEngine.UI.Text" } },
 			// the list's grid and scroll bar
 			{ "BaseInvenPanel", new[] { "ListContainer/UnityEngine.UI.GridLayoutGroup", "Scrollbar/UnityEngine.UI.Scrollbar" } },
 			{ "BaseInvenMenu", new[] { "ListContainer/UnityEngine.UI.GridLayoutGroup", "Scrollbar/UnityEngine.UI.Scrollbar" } },
@@ -344,6 +353,8 @@ namespace UnityEngine
 		static readonly Dictionary<string, string> s_FieldFrames = new Dictionary<string, string>
 		{
 			{ "InvenListItem.ImgElement", "ElementFrame" },
+			// array fields: each element in its own frame (frame name + index)
+			{ "GrowItemEnchantPanel.ObjsAbilities", "AbilityRow" },
 		};
 
 		static Transform _FieldParent(Component comp, FieldInfo f)
@@ -372,7 +383,15 @@ namespace UnityEngine
 			for (int i = 0; i < parts.Length; i++)
 			{
 				GameObject child = new GameObject(f.Name + "_" + i);
-				child.transform.SetParent(comp.transform, false);
+				string frame;
+				if (s_FieldFrames.TryGetValue(f.DeclaringType.Name + "." + f.Name, out frame))
+				{
+					GameObject row = new GameObject(frame + i);
+					row.transform.SetParent(comp.transform, false);
+					child.transform.SetParent(row.transform, false);
+				}
+				else
+					child.transform.SetParent(comp.transform, false);
 				Type type = parts[i].Length > 0 ? TypeIndex.Find(parts[i]) : et;
 				if (et == typeof(GameObject))
 				{

@@ -213,4 +213,34 @@ public class ItemsTests
         CloseObtainPopup();
         CloseMenus();
     }
+
+    // Job 24: the weapon's upgrade button opens the growth menu; on its enchant tab a second weapon
+    // is ticked as material and the enchant is confirmed. The server's reply (EnchantItemProtocol)
+    // gives the weapon the material's exp, the material is gone and the result menu shows.
+    [Fact]
+    public void EnchantingUsesUpAMaterialForExp()
+    {
+        Inventory inven = Inventory.Instance;
+        GameInvenPanel panel = OpenInventory();
+        CItem target = Weapon(panel);
+        CItem material = Weapon(panel, target);
+        int exp = target.nCurExp;
+
+        SelectItem(panel, ItemInvenHelper.TYPE_WEAPON, target).ObjsBottomButton[ItemInvenDetailPanelUI.EVENT_UPGRADE].OnPointerClick(null);
+        GameSession.Until(() => Active<GrowItemMenu>() != null);
+        EngineLoop.RunFrames(3, 0.05f);
+        MenuScene.Instance.ObjMainTab.transform.Find("Tab" + GrowItemMenu.STATE_ENCHANT).GetComponent<Toggle>().isOn = true;
+        GameSession.Until(() => Active<GrowItemEnchantPanel>() != null);
+        EngineLoop.RunFrames(3, 0.05f);
+        GrowItemEnchantPanel enchant = Active<GrowItemEnchantPanel>();
+        int index = ItemInvenHelper.GetEnchantMaterialItems(target).IndexOf(material);
+        enchant.GridContainer.transform.GetChild(index).GetComponent<Toggle>().isOn = true;
+        EngineLoop.RunFrames(2, 0.05f);
+        enchant.BtnEnchant.GetComponent<Button>().OnPointerClick(null);
+        Confirm();
+
+        GameSession.Until(() => inven.GetItem(material.nDBID) == null && Active<GrowItemResultMenu>() != null);
+        Assert.Equal(exp + ItemGrowManager.Instance.NextUpGradeExp(target) / 2, target.nCurExp);
+        CloseMenus();
+    }
 }

@@ -33,7 +33,7 @@ namespace GameServerStandIn
 		private const int MAX_UPGRADE_LEVEL = 10;
 		private const int MAX_TRANSCEND_LEVEL = 5;
 		/// <summary>A new character's weapon boxes (consume row 10).</summary>
-		public const int START_BOX_COUNT = 5;
+		public const int START_BOX_COUNT = 6;
 
 		private static readonly Random _Random = new Random();
 
