@@ -57,6 +57,7 @@ public class ItemsTests
         Assert.True(index >= 0);
         var pool = UnityEngine.Object.FindObjectsOfType<ObjectPool>();
         InvenListItem listItem = panel.ListContainer.GetComponentsInChildren<InvenListItem>()[index];
+        listItem.ToggleInven.isOn = false;
         listItem.ToggleInven.isOn = true;
         EngineLoop.RunFrames(3, 0.05f);
         return Active<ItemInvenDetailPanelUI>();
@@ -144,7 +145,9 @@ public class ItemsTests
         Assert.Same(weapon, inven.GetEquipItem(0));
 
         panel = OpenInventory();
-        panel.EquipItems[0].GetComponent<Toggle>().isOn = true;
+        Toggle slot = panel.EquipItems[0].GetComponent<Toggle>();
+        slot.isOn = false;
+        slot.isOn = true;
         EngineLoop.RunFrames(3, 0.05f);
         Active<ItemInvenDetailPanelUI>().ObjsBottomButton[ItemInvenDetailPanelUI.EVENT_RELEASE].OnPointerClick(null);
         GameSession.Until(() => !weapon.bIsEquip);
@@ -241,6 +244,57 @@ public class ItemsTests
 
         GameSession.Until(() => inven.GetItem(material.nDBID) == null && Active<GrowItemResultMenu>() != null);
         Assert.Equal(exp + ItemGrowManager.Instance.NextUpGradeExp(target) / 2, target.nCurExp);
+        CloseMenus();
+    }
+
+    // Sends a request as the game's managers do and waits for its reply; a refusal's alert is
+    // closed as the player would. Returns the reply's result.
+    static int Send(GameProtocol protocol)
+    {
+        bool done = false;
+        protocol.SetListener(() => done = true);
+        GameNetwork.Instance.SendProtocol(protocol);
+        GameSession.Until(() => done);
+        EngineLoop.RunFrames(3, 0.05f);
+        AlertPopup alert = Active<AlertPopup>();
+        if (alert != null)
+        {
+            alert.BtnOK.OnPointerClick(null);
+            EngineLoop.RunFrames(3, 0.05f);
+        }
+        return protocol.Result;
+    }
+
+    // Jobs 18, 19, 23: what the server refuses leaves the character as it was. A new character has
+    // no seed to expand its bag (refused as "not enough seed", NetworkError 8), no pure for the pure
+    // engine, and a normal-class weapon has no added option to reroll (nor an option scroll to pay
+    // with).
+    [Fact]
+    public void RequestsWithoutTheirCostAreRefused()
+    {
+        Inventory inven = Inventory.Instance;
+        GameInvenPanel panel = OpenInventory();
+        CItem weapon = Weapon(panel);
+        CloseMenus();
+        int limit = inven.LimitItem;
+
+        ExpandProtocol expand = (ExpandProtocol)ProtocolFactory.Create(ExpandProtocol.PROTOCOL);
+        expand.ExpandType = (int)eEXPAND_TYPE.EXPAND_ITEM;
+        expand.ExpandIndex = 0;
+        Assert.Equal(8, Send(expand));
+        Assert.Equal(limit, inven.LimitItem);
+
+        PureEngineProtocol pure = (PureEngineProtocol)ProtocolFactory.Create(PureEngineProtocol.PROTOCOL);
+        pure.Type = PureEngineProtocol.TYPE_PURE;
+        Assert.NotEqual(0, Send(pure));
+
+        ChangeOptionProtocol option = (ChangeOptionProtocol)ProtocolFactory.Create(ChangeOptionProtocol.PROTOCOL);
+        option.ItemID = weapon.nDBID;
+        option.Index = 0;
+        int opt = weapon.nAddOpt[0];
+        Assert.NotEqual(0, Send(option));
+        Assert.Equal(opt, weapon.nAddOpt[0]);
+        // The seed alert's close goes on to the seed shop.
         CloseMenus();
     }
 }

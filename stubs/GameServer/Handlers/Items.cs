@@ -35,6 +35,13 @@ namespace GameServerStandIn
 		/// <summary>A new character's weapon boxes (consume row 10).</summary>
 		public const int START_BOX_COUNT = 6;
 
+		// Refusals that NetworkError.OnProcess answers with their own popup.
+		public const int RESULT_NOT_ENOUGH_GOLD = 7;
+		public const int RESULT_NOT_ENOUGH_SEED = 8;
+		public const int RESULT_NOT_ENOUGH_PURE = 13;
+		public const int RESULT_NOT_ENOUGH_EMERALD = 57;
+		public const int RESULT_INVEN_FULL = 58;
+
 		private static readonly Random _Random = new Random();
 
 		private static readonly bool _ItemsRegistered = _RegisterItems();
@@ -375,9 +382,14 @@ namespace GameServerStandIn
 					valid = false;
 			}
 			int nextExp = valid ? GameData.Get(CATE_GROW, 0, row, 0) : 0;
-			if (!valid || nextExp <= 0 || target.Enchant >= DefineServer.MAX_ENCHANT || gameChar.Info.Money < cost)
+			if (!valid || nextExp <= 0 || target.Enchant >= DefineServer.MAX_ENCHANT)
 			{
 				req.Fail(GameProtocolResult.FAIL);
+				return;
+			}
+			if (gameChar.Info.Money < cost)
+			{
+				req.Fail(RESULT_NOT_ENOUGH_GOLD);
 				return;
 			}
 			foreach (long id in ids)
@@ -513,18 +525,18 @@ namespace GameServerStandIn
 			int table = type == 3 ? 1 : 0;
 			int add = GameData.Get(CATE_EXPAND, table, index, 0);
 			int cost = GameData.Get(CATE_EXPAND, table, index, 1);
-			bool valid = index >= 0 && index < GameData.Count(CATE_EXPAND, table) && add > 0;
-			if (type == 1)
-				valid = valid && info.MaxInven + add <= DefineServer.MAX_INVEN && info.Seed >= cost;
-			else if (type == 2)
-				valid = valid && info.Seed >= cost;
-			else if (type == 3)
-				valid = valid && info.Emerald >= cost;
-			else
-				valid = false;
-			if (!valid)
+			int result = GameProtocolResult.SUCCESS;
+			if (type < 1 || type > 3 || index < 0 || index >= GameData.Count(CATE_EXPAND, table) || add <= 0)
+				result = GameProtocolResult.FAIL;
+			else if (type == 1 && info.MaxInven + add > DefineServer.MAX_INVEN)
+				result = RESULT_INVEN_FULL;
+			else if (type == 3 && info.Emerald < cost)
+				result = RESULT_NOT_ENOUGH_EMERALD;
+			else if (type != 3 && info.Seed < cost)
+				result = RESULT_NOT_ENOUGH_SEED;
+			if (result != GameProtocolResult.SUCCESS)
 			{
-				req.Fail(GameProtocolResult.FAIL);
+				req.Fail(result);
 				return;
 			}
 			if (type == 3)
@@ -577,7 +589,7 @@ namespace GameServerStandIn
 				paid = _TakeFunc(gameChar, _FindFunc(FUNC_KIND_BATTERY, FUNC_KIND_BATTERY, 0), DefineServer.ENGINE_BATTERY_USE);
 			if (!paid)
 			{
-				req.Fail(GameProtocolResult.FAIL);
+				req.Fail(type == DefineServer.ENGINE_PURE && rows.Count > 0 ? RESULT_NOT_ENOUGH_PURE : GameProtocolResult.FAIL);
 				return;
 			}
 			int draw = _Random.Next(total);
