@@ -408,104 +408,171 @@ namespace GameServerStandIn
 			req.Out.Write(target.EnExp);
 		}
 
-		/// <summary>Takes an unequipped material of the target's code and class (GrowItemComposePanel's pick); false if it isn't one.</summary>
-		private static bool _TakeSameMaterial(GameChar gameChar, EquipItem target, long materialID)
+		// Table 26 columns (ItemGrowManager): 4 compose, 5 advance, 6 transcend, 7 smelt gold;
+		// 8 advance stones, 9 smelt stones.
+		private const int GROW_COMPOSE_GOLD = 4;
+		private const int GROW_ADVANCE_GOLD = 5;
+		private const int GROW_TRANSCEND_GOLD = 6;
+		private const int GROW_SMELT_GOLD = 7;
+		private const int GROW_ADVANCE_COUNT = 8;
+		private const int GROW_SMELT_COUNT = 9;
+
+		/// <summary>An item's group: 0 weapon, 1 defence (types 1-4), 2 accessory, 3 avatar, 4 wing.</summary>
+		private static int _Group(int code)
+		{
+			int cate = GameData.Category(code);
+			int type = GameData.Type(code);
+			return cate == CATE_AVATAR ? 3 : cate == 2 ? 4 : type == 0 ? 0 : type <= 4 ? 1 : 2;
+		}
+
+		/// <summary>
+		/// An unequipped material of the target's level and class, enchanted to the full, and of its
+		/// code (transcend) or group (compose): ItemInvenHelper's material picks.
+		/// </summary>
+		private static bool _IsSameMaterial(GameChar gameChar, EquipItem target, long materialID, bool sameCode)
 		{
 			EquipItem material;
-			if (materialID == target.Idx || !gameChar.EquipMap.TryGetValue(materialID, out material) || _IsEquipped(gameChar, materialID)
-				|| material.Code != target.Code || material.Grade != target.Grade)
+			return materialID != target.Idx && gameChar.EquipMap.TryGetValue(materialID, out material) && !_IsEquipped(gameChar, materialID)
+				&& (sameCode ? material.Code == target.Code : _Group(material.Code) == _Group(target.Code))
+				&& material.Lev == target.Lev && material.Grade == target.Grade && material.Enchant >= MAX_UPGRADE_LEVEL;
+		}
+
+		/// <summary>Spends the gold of a table 26 column for the target; false (and the refusal set) if short.</summary>
+		private static bool _PayGrow(Request req, EquipItem target, int column)
+		{
+			int cost = GameData.Get(CATE_GROW, 0, _GrowRow(target), column);
+			if (req.Char.Info.Money < cost)
+			{
+				req.Fail(RESULT_NOT_ENOUGH_GOLD);
 				return false;
-			gameChar.EquipMap.Remove(materialID);
+			}
+			req.Char.Info.Money -= cost;
+			req.Char.Info.UseGold += cost;
 			return true;
 		}
 
-		/// <summary>TargetID, MaterialID (the same item and class): the target's class goes up one; reply gold and the item.</summary>
+		/// <summary>GrowItemComposePanel / GrowItemSmeltPanel's result: class up one, enchant 5, transcend 0.</summary>
+		private static void _ClassUp(EquipItem target)
+		{
+			target.Grade++;
+			target.Enchant = 5;
+			target.EnExp = 5 * GameData.Get(CATE_GROW, 0, _GrowRow(target), 0);
+			target.Transcend = 0;
+		}
+
+		/// <summary>A target enchanted to the full and below the top of a scale (ItemGrowManager.NotComposeImage and the like).</summary>
+		private static bool _Grown(EquipItem target, int value)
+		{
+			return target.Enchant >= MAX_UPGRADE_LEVEL && value < MAX_TRANSCEND_LEVEL;
+		}
+
+		/// <summary>TargetID, MaterialID (the same item, fully enchanted): the target's class goes up; reply gold and the item.</summary>
 		private static void _ComposeItem(Request req)
 		{
 			GameChar gameChar = req.Char;
 			long targetID = req.In.ReadInt64();
 			long materialID = req.In.ReadInt64();
 			EquipItem target;
-			if (!gameChar.EquipMap.TryGetValue(targetID, out target) || target.Grade >= DefineServer.MAX_GRADE
-				|| !_TakeSameMaterial(gameChar, target, materialID))
+			if (!gameChar.EquipMap.TryGetValue(targetID, out target) || !_Grown(target, target.Grade)
+				|| !_IsSameMaterial(gameChar, target, materialID, false))
 			{
 				req.Fail(GameProtocolResult.FAIL);
 				return;
 			}
-			target.Grade++;
+			if (!_PayGrow(req, target, GROW_COMPOSE_GOLD))
+				return;
+			gameChar.EquipMap.Remove(materialID);
+			_ClassUp(target);
 			req.Out.Write(gameChar.Info.Money);
 			req.Out.WriteAllProperties(target);
 		}
 
-		/// <summary>TargetID, MaterialID: transcend goes up one; reply gold and the new transcend.</summary>
+		/// <summary>TargetID, MaterialID (the same item, fully enchanted): transcend goes up one; reply gold and the new transcend.</summary>
 		private static void _TranscendItem(Request req)
 		{
 			GameChar gameChar = req.Char;
 			long targetID = req.In.ReadInt64();
 			long materialID = req.In.ReadInt64();
 			EquipItem target;
-			if (!gameChar.EquipMap.TryGetValue(targetID, out target) || target.Transcend >= DefineServer.MAX_TRANSCEND
-				|| !_TakeSameMaterial(gameChar, target, materialID))
+			if (!gameChar.EquipMap.TryGetValue(targetID, out target) || !_Grown(target, target.Transcend)
+				|| !_IsSameMaterial(gameChar, target, materialID, true))
 			{
 				req.Fail(GameProtocolResult.FAIL);
 				return;
 			}
+			if (!_PayGrow(req, target, GROW_TRANSCEND_GOLD))
+				return;
+			gameChar.EquipMap.Remove(materialID);
 			target.Transcend++;
 			req.Out.Write(gameChar.Info.Money);
 			req.Out.Write(target.Transcend);
 		}
 
 		/// <summary>
-		/// TargetID: one smelt stone of the target's class (consume kind 35, sub type class + 1) is
-		/// spent to refine it once; reply gold, the stones left and the item.
+		/// TargetID (fully enchanted): the smelt stones of its class (ItemGrowManager.GetSmeltMaterialCode:
+		/// consume kind 35, sub type class + 1; count and gold from table 26) are spent and the class
+		/// goes up; reply gold, the stones left and the item.
 		/// </summary>
 		private static void _SmeltItem(Request req)
 		{
 			GameChar gameChar = req.Char;
 			long targetID = req.In.ReadInt64();
 			EquipItem target;
-			int stone = 0;
-			if (gameChar.EquipMap.TryGetValue(targetID, out target))
-				stone = _FindFunc(FUNC_KIND_SMELT, FUNC_KIND_SMELT, target.Grade + 1);
-			if (target == null || !_TakeFunc(gameChar, stone, 1))
+			if (!gameChar.EquipMap.TryGetValue(targetID, out target) || !_Grown(target, target.Grade))
 			{
 				req.Fail(GameProtocolResult.FAIL);
 				return;
 			}
-			target.Refining++;
-			FuncItem left;
+			int stone = _FindFunc(FUNC_KIND_SMELT, FUNC_KIND_SMELT, target.Grade + 1);
+			FuncItem stones;
+			int count = GameData.Get(CATE_GROW, 0, _GrowRow(target), GROW_SMELT_COUNT);
+			if (!gameChar.FuncMap.TryGetValue(stone, out stones) || stones.cnt < count)
+			{
+				req.Fail(GameProtocolResult.FAIL);
+				return;
+			}
+			if (!_PayGrow(req, target, GROW_SMELT_GOLD))
+				return;
+			_TakeFunc(gameChar, stone, count);
+			_ClassUp(target);
 			req.Out.Write(gameChar.Info.Money);
-			req.Out.Write(gameChar.FuncMap.TryGetValue(stone, out left) ? left.cnt : 0);
+			req.Out.Write(stones.cnt);
 			req.Out.WriteAllProperties(target);
 		}
 
 		/// <summary>
-		/// TargetID: one advance stone of the target's slot group (consume kind 18, sub type 0
-		/// weapon, 1 defence, 2 accessory, 3 avatar, 4 wing; DataUtil._SetFuncItemCode) is spent and
-		/// the item's level goes up one block of 10; reply gold, the stones left and the item.
+		/// TargetID: the advance stones of its slot group (consume kind 18, sub type 0 weapon, 1
+		/// defence, 2 accessory, 3 avatar, 4 wing; DataUtil._SetFuncItemCode; count and gold from
+		/// table 26) are spent; the item moves to the next block of 10 levels, one class down,
+		/// transcend 0 (GrowItemAdvancePanel's result); reply gold, the stones left and the item.
 		/// </summary>
 		private static void _AdvanceItem(Request req)
 		{
 			GameChar gameChar = req.Char;
 			long targetID = req.In.ReadInt64();
 			EquipItem target;
-			int stone = 0;
-			if (gameChar.EquipMap.TryGetValue(targetID, out target))
-			{
-				int cate = GameData.Category(target.Code);
-				int type = GameData.Type(target.Code);
-				int group = cate == CATE_AVATAR ? 3 : cate == 2 ? 4 : type == 0 ? 0 : type <= 4 ? 1 : 2;
-				stone = _FindFunc(FUNC_KIND_ITEM_ADVANCE, FUNC_KIND_ITEM_ADVANCE, group);
-			}
-			if (target == null || !_TakeFunc(gameChar, stone, 1))
+			if (!gameChar.EquipMap.TryGetValue(targetID, out target))
 			{
 				req.Fail(GameProtocolResult.FAIL);
 				return;
 			}
-			target.Lev += MAX_UPGRADE_LEVEL;
-			FuncItem left;
+			int stone = _FindFunc(FUNC_KIND_ITEM_ADVANCE, FUNC_KIND_ITEM_ADVANCE, _Group(target.Code));
+			int count = Math.Max(1, GameData.Get(CATE_GROW, 0, _GrowRow(target), GROW_ADVANCE_COUNT));
+			FuncItem stones;
+			if (!gameChar.FuncMap.TryGetValue(stone, out stones) || stones.cnt < count)
+			{
+				req.Fail(GameProtocolResult.FAIL);
+				return;
+			}
+			if (!_PayGrow(req, target, GROW_ADVANCE_GOLD))
+				return;
+			_TakeFunc(gameChar, stone, count);
+			target.Lev = target.Lev / MAX_UPGRADE_LEVEL * MAX_UPGRADE_LEVEL + MAX_UPGRADE_LEVEL;
+			if (target.Grade != 0)
+				target.Grade--;
+			target.Transcend = 0;
 			req.Out.Write(gameChar.Info.Money);
-			req.Out.Write(gameChar.FuncMap.TryGetValue(stone, out left) ? left.cnt : 0);
+			req.Out.Write(stones.cnt);
 			req.Out.WriteAllProperties(target);
 		}
 
