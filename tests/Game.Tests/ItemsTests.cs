@@ -267,7 +267,7 @@ public class ItemsTests
 
     // Jobs 18, 19, 23: what the server refuses leaves the character as it was. A new character has
     // no seed to expand its bag (refused as "not enough seed", NetworkError 8), no pure for the pure
-    // engine, and a normal-class weapon has no added option to reroll (nor an option scroll to pay
+    // engine (13), and a normal-class weapon has no added option to reroll (nor an option scroll to pay
     // with).
     [Fact]
     public void RequestsWithoutTheirCostAreRefused()
@@ -286,7 +286,7 @@ public class ItemsTests
 
         PureEngineProtocol pure = (PureEngineProtocol)ProtocolFactory.Create(PureEngineProtocol.PROTOCOL);
         pure.Type = PureEngineProtocol.TYPE_PURE;
-        Assert.NotEqual(0, Send(pure));
+        Assert.Equal(13, Send(pure));
 
         ChangeOptionProtocol option = (ChangeOptionProtocol)ProtocolFactory.Create(ChangeOptionProtocol.PROTOCOL);
         option.ItemID = weapon.nDBID;
