@@ -127,7 +127,8 @@ public class ItemsTests
     }
 
     // Job 20: the recommended-gear popup (combat UI) equips the weapon; its slot's detail panel
-    // takes it off again. Each change is the server's reply to EquipItemProtocol.
+    // takes it off; the empty slot's change-equip menu puts it on again, and its list entry's
+    // detail panel takes it off. Each change is the server's reply to EquipItemProtocol.
     [Fact]
     public void RecommendedWeaponIsEquippedAndReleased()
     {
@@ -145,14 +146,44 @@ public class ItemsTests
         Assert.Same(weapon, inven.GetEquipItem(0));
 
         panel = OpenInventory();
+        ReleaseSlot(panel, weapon);
+
+        // The empty slot opens the change-equip menu, which lists what fits it.
+        TapSlot(panel);
+        GameSession.Until(() => Active<ChangeEquipMenu>() != null);
+        EngineLoop.RunFrames(3, 0.05f);
+        ChangeEquipMenu change = Active<ChangeEquipMenu>();
+        int index = ItemInvenHelper.GetChangeEquipItems(0).IndexOf(weapon);
+        change.ListContainer.GetComponentsInChildren<Toggle>()[index].isOn = true;
+        change.BtnEquip.OnPointerClick(null);
+        GameSession.Until(() => weapon.bIsEquip && Active<GameInvenPanel>() != null);
+        Assert.Same(weapon, inven.GetEquipItem(0));
+
+        // and the weapon's own entry in the list takes it off again
+        SelectItem(Active<GameInvenPanel>(), ItemInvenHelper.TYPE_WEAPON, weapon)
+            .ObjsBottomButton[ItemInvenDetailPanelUI.EVENT_RELEASE].OnPointerClick(null);
+        GameSession.Until(() => !weapon.bIsEquip);
+        Assert.Null(inven.GetEquipItem(0));
+        CloseMenus();
+    }
+
+    static void TapSlot(GameInvenPanel panel)
+    {
         Toggle slot = panel.EquipItems[0].GetComponent<Toggle>();
         slot.isOn = false;
         slot.isOn = true;
         EngineLoop.RunFrames(3, 0.05f);
+    }
+
+    // The weapon slot's detail panel takes the weapon off.
+    static void ReleaseSlot(GameInvenPanel panel, CItem weapon)
+    {
+        TapSlot(panel);
         Active<ItemInvenDetailPanelUI>().ObjsBottomButton[ItemInvenDetailPanelUI.EVENT_RELEASE].OnPointerClick(null);
         GameSession.Until(() => !weapon.bIsEquip);
-        Assert.Null(inven.GetEquipItem(0));
-        CloseMenus();
+        Assert.Null(Inventory.Instance.GetEquipItem(0));
+        // the detail panel slides away and lets go of the slot
+        EngineLoop.RunFrames(10, 0.05f);
     }
 
     // Ticks the item in a sell or disassemble menu's list (ItemInvenHelper.GetSellItems order).
