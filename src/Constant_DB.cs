@@ -41,7 +41,7 @@ public static class Constant_DB
     }
     public enum SEED_TAB_INDEX
     {
-        SEED = 0,
+        SEED = SeedShopMenu.STATE_SEED,
     }
     public enum FACE_CODE
     {

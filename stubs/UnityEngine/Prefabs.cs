@@ -287,6 +287,21 @@ namespace UnityEngine
 			return null;
 		}
 
+		// Array fields of Components or GameObjects ("Class.Field") that the code indexes: how many
+		// elements the prefab holds, each a child named after the field and its index.
+		static readonly Dictionary<string, int> s_PrefabArrays = new Dictionary<string, int>
+		{
+			{ "ChangeLanguagePopup.BtnsLanguage", 5 },
+			{ "OptionMenu.ObjsButtons", 7 },
+			{ "OptionMenu.TogglesAutoSkill", 2 },
+			{ "OptionMenu.TogglesAutoTarget", 2 },
+			{ "OptionMenu.TogglesBGM", 2 },
+			{ "OptionMenu.TogglesEffect", 2 },
+			{ "OptionMenu.TogglesPush", 2 },
+			{ "OptionMenu.TogglesVib", 2 },
+			{ "PotionShopMenu.BtnCounts", 4 },
+		};
+
 		// What the prefabs that managers load at their PATH carry, as the callers fetch it.
 		internal static readonly Dictionary<string, string> s_PrefabPaths = new Dictionary<string, string>
 		{
@@ -389,6 +404,20 @@ namespace UnityEngine
 					if (!Cloner.IsSerialized(f, false))
 						continue;
 					Type ft = f.FieldType;
+					int length;
+					if (ft.IsArray && s_PrefabArrays.TryGetValue(t.Name + "." + f.Name, out length) && ReferenceEquals(f.GetValue(comp), null))
+					{
+						Type et = ft.GetElementType();
+						Array items = Array.CreateInstance(et, length);
+						for (int i = 0; i < length; i++)
+						{
+							GameObject item = new GameObject(f.Name + i);
+							item.transform.SetParent(comp.transform, false);
+							items.SetValue(et == typeof(GameObject) ? (object)item : AddBuilt(item, et, depth + 1), i);
+						}
+						f.SetValue(comp, items);
+						continue;
+					}
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))
 						continue;
 					if (ft.IsAbstract || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour) || IsSingleton(ft) || s_Chain.Contains(ft))

@@ -1,0 +1,145 @@
+// Stand-in for the game's servers: the game server's shop handlers (Buy 123 from the potion shop
+// and the seed shop, VipDailyReward 182).
+using System;
+using System.Collections.Generic;
+using Lidgren.Network;
+using server;
+
+namespace GameServerStandIn
+{
+	public partial class GameServer
+	{
+		// Shop tables (DataCate.SHOP, DataCate.SEEDSHOP) and their columns (DataOffset.SHOP_*, SEEDSHOP_*).
+		private const int CATE_SHOP = 11;
+		private const int CATE_SEEDSHOP = 40;
+		private const int SHOP_ITEM = 0;
+		private const int SHOP_COST = 2;
+		private const int SEEDSHOP_ITEM = 0;
+		private const int SEEDSHOP_BUNDLE = 1;
+		private const int SEEDSHOP_COST = 2;
+		private const int SEEDSHOP_COST_TYPE = 5;
+
+		// CSeedShopItemInfo's cost types: seed and gold are paid in game; the others are money, paid
+		// only through the store (billing), never through this request.
+		private const int COST_SEED = 0;
+		private const int COST_GOLD = 1;
+
+		// BuyProtocol's item categories.
+		private const int BUY_EQUIP = 1;
+		private const int BUY_FUNC = 2;
+		private const int BUY_PET = 3;
+
+		private static readonly bool _ShopRegistered = _RegisterShop();
+
+		private static bool _RegisterShop()
+		{
+			Register(ProtocolGameServer.SHOP_BUY, _Buy);
+			Register(ProtocolGameServer.VIP_DAILY_REWARD, _VipDailyReward);
+			return true;
+		}
+
+		/// <summary>
+		/// Code (a shop or seed shop row), Count: the cost is taken and the row's item given. Reply:
+		/// seed, gold, emerald, guild medal after the purchase, then each item given with its category.
+		/// Too little gold or seed, or a row priced in money, fails.
+		/// </summary>
+		private static void _Buy(Request req)
+		{
+			GameChar gameChar = req.Char;
+			CharInfo info = gameChar.Info;
+			int code = req.In.ReadInt32();
+			int count = Math.Max(1, req.In.ReadInt32());
+			int cate = GameData.Category(code);
+			int itemCode;
+			int bundle;
+			int costType;
+			int cost;
+			if (cate == CATE_SHOP)
+			{
+				itemCode = GameData.Get(code, SHOP_ITEM);
+				bundle = count;
+				costType = COST_GOLD;
+				cost = GameData.Get(code, SHOP_COST) * count;
+			}
+			else if (cate == CATE_SEEDSHOP)
+			{
+				itemCode = GameData.Get(code, SEEDSHOP_ITEM);
+				bundle = Math.Max(1, GameData.Get(code, SEEDSHOP_BUNDLE));
+				costType = GameData.Get(code, SEEDSHOP_COST_TYPE);
+				cost = GameData.Get(code, SEEDSHOP_COST);
+			}
+			else
+			{
+				req.Fail(GameProtocolResult.FAIL);
+				return;
+			}
+			if (itemCode == 0 || cost <= 0
+				|| (costType == COST_GOLD && info.Money < cost)
+				|| (costType == COST_SEED && info.Seed < cost)
+				|| (costType != COST_GOLD && costType != COST_SEED))
+			{
+				req.Fail(GameProtocolResult.FAIL);
+				return;
+			}
+			if (costType == COST_GOLD)
+			{
+				info.Money -= cost;
+				info.UseGold += cost;
+			}
+			else
+			{
+				info.Seed -= cost;
+				info.UseSeed += cost;
+			}
+
+			req.Out.Write(info.Seed);
+			req.Out.Write(info.Money);
+			req.Out.Write(info.Emerald);
+			req.Out.Write(gameChar.GuildMedal);
+			int itemCate = GameData.Category(itemCode);
+			if (itemCate == CATE_FUNC)
+			{
+				AddFunc(gameChar, itemCode, bundle);
+				FuncItem given = new FuncItem();
+				given.CharIdx = info.CharIdx;
+				given.Code = itemCode;
+				given.cnt = bundle;
+				req.Out.Write(1);
+				req.Out.Write(BUY_FUNC);
+				req.Out.WriteAllProperties(given);
+			}
+			else if (itemCate >= CATE_EQUIP && itemCate <= CATE_AVATAR)
+			{
+				req.Out.Write(bundle);
+				for (int i = 0; i < bundle; i++)
+				{
+					req.Out.Write(BUY_EQUIP);
+					req.Out.WriteAllProperties(AddEquip(gameChar, itemCode));
+				}
+			}
+			else if (itemCate == CATE_UNIT)
+			{
+				req.Out.Write(bundle);
+				for (int i = 0; i < bundle; i++)
+				{
+					req.Out.Write(BUY_PET);
+					req.Out.WriteAllProperties(AddPet(gameChar, itemCode));
+				}
+			}
+			else
+				req.Out.Write(0);
+		}
+
+		/// <summary>Nothing asked: the VIP's daily reward is taken once a day; a character with none waiting fails.</summary>
+		private static void _VipDailyReward(Request req)
+		{
+			PaymentInfo payment = req.Char.PaymentInfo;
+			if (payment.VipLevel <= 0 || payment.DailyReward != 1)
+			{
+				req.Fail(GameProtocolResult.FAIL);
+				return;
+			}
+			payment.DailyReward = 0;
+		}
+	}
+}

@@ -1,0 +1,164 @@
+extern alias GameServerStandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Accounts = GameServerStandIn::GameServerStandIn.Accounts;
+using GameChar = GameServerStandIn::server.GameChar;
+
+// Jobs 43 to 45: the seed shop (and its lottery), the potion shop and VIP, through the menus the
+// main menu opens and the game server's BuyProtocol (123) and VipDailyRewardProtocol (182).
+[Collection("game")]
+public class ShopTests
+{
+    readonly GameSession _Session;
+
+    public ShopTests(GameSession session)
+    {
+        _Session = session;
+    }
+
+    internal static T OpenMenu<T>(string path, int state = 0) where T : Component
+    {
+        Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, path, state));
+        GameSession.Until(() => Object.FindObjectOfType<T>() != null && Object.FindObjectOfType<T>().gameObject.activeInHierarchy);
+        EngineLoop.RunFrames(3, 0.05f);
+        return Object.FindObjectOfType<T>();
+    }
+
+    internal static void CloseMenus()
+    {
+        for (int i = 0; i < 5 && SceneController.CurrentScene == "menu_scene"; i++)
+        {
+            Singleton<SceneController>.Instance.CloseView();
+            EngineLoop.RunFrames(5, 0.05f);
+        }
+        foreach (BasePopup popup in Object.FindObjectsOfType<BasePopup>())
+            popup.Release();
+        EngineLoop.RunFrames(3, 0.05f);
+        Assert.NotEqual("menu_scene", SceneController.CurrentScene);
+    }
+
+    static GameChar _Char()
+    {
+        return Accounts.FindChar(CAccountInfo.CurrentID);
+    }
+
+    // The character's purse on both sides, as after a reply that carries it.
+    static void _SetPurse(int gold, int seed)
+    {
+        _Char().Info.Money = gold;
+        _Char().Info.Seed = seed;
+        Inventory.Instance.SetApplyGold(gold);
+        Inventory.Instance.SetApplySeed(seed);
+    }
+
+    static void _ClickWhenDone(Button button, System.Func<bool> done)
+    {
+        button.OnPointerClick(null);
+        GameSession.Until(done);
+    }
+
+    [Fact]
+    public void PotionShopBuysPotionsForGoldAndIsRefusedWithoutIt()
+    {
+        _Session.EnterGame();
+        int potion = DataUtil.GetInfo(11, 2, 0, 0);
+        try
+        {
+            _SetPurse(0, 0);
+            PotionShopMenu menu = OpenMenu<PotionShopMenu>(PotionShopMenu.PATH);
+            menu.BtnCounts[2].OnPointerClick(null);
+            menu.BtnCounts[2].OnPointerClick(null);
+            Assert.Equal("3", menu.EtCount.text);
+
+            // No gold: the server refuses, nothing is given.
+            menu.BtnBuy.GetComponent<Button>().OnPointerClick(null);
+            EngineLoop.RunFrames(20, 0.05f);
+            Assert.Null(Inventory.Instance.GetItem(-potion));
+
+            _SetPurse(500, 0);
+            menu.BtnBuy.GetComponent<Button>().OnPointerClick(null);
+            GameSession.Until(() => Inventory.Instance.GetItem(-potion) != null);
+            Assert.Equal(3, Inventory.Instance.GetItem(-potion).prBundle.GetValue());
+            Assert.Equal(500 - 3 * DataUtil.GetInfo(11, 2, 0, 2), Inventory.Instance.GetCurrentGold());
+            Assert.Equal(Inventory.Instance.GetCurrentGold(), _Char().Info.Money);
+        }
+        finally
+        {
+            CloseMenus();
+        }
+    }
+
+    [Fact]
+    public void SeedShopLotteryGivesItsPrizeAndAPaidSeedIsNotGranted()
+    {
+        _Session.EnterGame();
+        try
+        {
+            _SetPurse(0, 30);
+            SeedShopMenu menu = OpenMenu<SeedShopMenu>(SeedShopMenu.PATH, SeedShopMenu.STATE_LOTTERY);
+            SeedShopItem item = menu.GetComponentInChildren<SeedShopItem>();
+            int items = _Char().EquipMap.Count;
+            item.BtnBuy.GetComponent<Button>().OnPointerClick(null);
+            ConfirmPopup confirm = Object.FindObjectOfType<ConfirmPopup>();
+            confirm.BtnYes.OnPointerClick(null);
+            GameSession.Until(() => Object.FindObjectOfType<LotteryResultMenu>() != null);
+            Assert.Equal(items + 1, _Char().EquipMap.Count);
+            foreach (long idx in _Char().EquipMap.Keys)
+                Assert.NotNull(Inventory.Instance.GetItem(idx));
+            Assert.Equal(30 - DataUtil.GetInfo(40, 0, 0, 2), CAccountInfo.Seed);
+            CloseMenus();
+
+            // A seed pack is paid money through the store: the billing stand-in answers unpaid and
+            // the seeds stay as they were on both sides.
+            menu = OpenMenu<SeedShopMenu>(SeedShopMenu.PATH, SeedShopMenu.STATE_SEED);
+            int seed = CAccountInfo.Seed;
+            Button buy = menu.GetComponentInChildren<SeedShopItem>().BtnBuy.GetComponent<Button>();
+            buy.OnPointerClick(null);
+            EngineLoop.RunFrames(40, 0.05f);
+            Assert.Equal(seed, CAccountInfo.Seed);
+
+            // Even a store that says paid is checked with the server, which never verifies it.
+            Sdk.UnityPlayerActivity.Current.PaymentResultForTests =
+                "{\"orderId\":\"ORDER-1\",\"productId\":\"D_1_0\",\"purchaseState\":\"0\",\"developerPayload\":\"x\",\"purchaseToken\":\"t\"}";
+            buy.OnPointerClick(null);
+            GameSession.Until(() => Object.FindObjectOfType<AlertPopup>() != null);
+            Assert.Equal(Lean.LeanLocalization.GetText("DT_POPUP_NOT_PAYMENT", true), Object.FindObjectOfType<AlertPopup>().TxtDesc.text);
+            EngineLoop.RunFrames(20, 0.05f);
+            Assert.Equal(seed, CAccountInfo.Seed);
+            Assert.Equal(seed, _Char().Info.Seed);
+        }
+        finally
+        {
+            Sdk.UnityPlayerActivity.Current.PaymentResultForTests = Sdk.UnityPlayerActivity.PAYMENT_NOT_PAID;
+            CloseMenus();
+        }
+    }
+
+    [Fact]
+    public void VipDailyRewardIsRefusedWithoutVipAndTakenOnceWithIt()
+    {
+        _Session.EnterGame();
+        try
+        {
+            VipMenu menu = OpenMenu<VipMenu>(VipMenu.PATH);
+            // Not a VIP: the server refuses and the client keeps its state.
+            PaymentManager.m_pVipInfo.bDailyReward = true;
+            menu.BtnReward.OnPointerClick(null);
+            EngineLoop.RunFrames(20, 0.05f);
+            Assert.True(PaymentManager.m_pVipInfo.bDailyReward);
+
+            // A VIP with the day's reward waiting takes it once.
+            _Char().PaymentInfo.VipLevel = 1;
+            _Char().PaymentInfo.DailyReward = 1;
+            _ClickWhenDone(menu.BtnReward, () => !PaymentManager.m_pVipInfo.bDailyReward);
+            Assert.Equal(0, _Char().PaymentInfo.DailyReward);
+        }
+        finally
+        {
+            PaymentManager.m_pVipInfo.bDailyReward = false;
+            _Char().PaymentInfo.VipLevel = 0;
+            CloseMenus();
+        }
+    }
+}
