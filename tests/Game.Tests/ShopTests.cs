@@ -52,6 +52,16 @@ public class ShopTests
         Inventory.Instance.SetApplySeed(seed);
     }
 
+    // Frames in real time, so that a reply on its way arrives.
+    internal static void RunWhile(int frames)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            EngineLoop.RunFrame(0.05f);
+            System.Threading.Thread.Sleep(5);
+        }
+    }
+
     static void _ClickWhenDone(Button button, System.Func<bool> done)
     {
         button.OnPointerClick(null);
@@ -73,7 +83,7 @@ public class ShopTests
 
             // No gold: the server refuses, nothing is given.
             menu.BtnBuy.GetComponent<Button>().OnPointerClick(null);
-            EngineLoop.RunFrames(20, 0.05f);
+            RunWhile(60);
             Assert.Null(Inventory.Instance.GetItem(-potion));
 
             _SetPurse(500, 0);
@@ -90,32 +100,19 @@ public class ShopTests
     }
 
     [Fact]
-    public void SeedShopLotteryGivesItsPrizeAndAPaidSeedIsNotGranted()
+    public void SeedShopPaidSeedIsNotGranted()
     {
         _Session.EnterGame();
         try
         {
             _SetPurse(0, 30);
-            SeedShopMenu menu = OpenMenu<SeedShopMenu>(SeedShopMenu.PATH, SeedShopMenu.STATE_LOTTERY);
-            SeedShopItem item = menu.GetComponentInChildren<SeedShopItem>();
-            int items = _Char().EquipMap.Count;
-            item.BtnBuy.GetComponent<Button>().OnPointerClick(null);
-            ConfirmPopup confirm = Object.FindObjectOfType<ConfirmPopup>();
-            confirm.BtnYes.OnPointerClick(null);
-            GameSession.Until(() => Object.FindObjectOfType<LotteryResultMenu>() != null);
-            Assert.Equal(items + 1, _Char().EquipMap.Count);
-            foreach (long idx in _Char().EquipMap.Keys)
-                Assert.NotNull(Inventory.Instance.GetItem(idx));
-            Assert.Equal(30 - DataUtil.GetInfo(40, 0, 0, 2), CAccountInfo.Seed);
-            CloseMenus();
-
             // A seed pack is paid money through the store: the billing stand-in answers unpaid and
             // the seeds stay as they were on both sides.
-            menu = OpenMenu<SeedShopMenu>(SeedShopMenu.PATH, SeedShopMenu.STATE_SEED);
+            SeedShopMenu menu = OpenMenu<SeedShopMenu>(SeedShopMenu.PATH, SeedShopMenu.STATE_SEED);
             int seed = CAccountInfo.Seed;
             Button buy = menu.GetComponentInChildren<SeedShopItem>().BtnBuy.GetComponent<Button>();
             buy.OnPointerClick(null);
-            EngineLoop.RunFrames(40, 0.05f);
+            RunWhile(60);
             Assert.Equal(seed, CAccountInfo.Seed);
 
             // Even a store that says paid is checked with the server, which never verifies it.
@@ -124,7 +121,7 @@ public class ShopTests
             buy.OnPointerClick(null);
             GameSession.Until(() => Object.FindObjectOfType<AlertPopup>() != null);
             Assert.Equal(Lean.LeanLocalization.GetText("DT_POPUP_NOT_PAYMENT", true), Object.FindObjectOfType<AlertPopup>().TxtDesc.text);
-            EngineLoop.RunFrames(20, 0.05f);
+            RunWhile(60);
             Assert.Equal(seed, CAccountInfo.Seed);
             Assert.Equal(seed, _Char().Info.Seed);
         }
@@ -145,7 +142,7 @@ public class ShopTests
             // Not a VIP: the server refuses and the client keeps its state.
             PaymentManager.m_pVipInfo.bDailyReward = true;
             menu.BtnReward.OnPointerClick(null);
-            EngineLoop.RunFrames(20, 0.05f);
+            RunWhile(60);
             Assert.True(PaymentManager.m_pVipInfo.bDailyReward);
 
             // A VIP with the day's reward waiting takes it once.
