@@ -88,12 +88,18 @@ namespace UnityEngine
 			Time.Advance(deltaTime);
 			_ProcessLoads();
 
-			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+			// Objects made during a Start are started in the same frame, before any Update.
+			for (bool started = true; started; )
 			{
-				if (!mb.m_bDestroyed && mb.m_bEnabledCalled && !mb.m_bStarted)
+				started = false;
+				foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 				{
-					mb.m_bStarted = true;
-					_Call(mb, START);
+					if (!mb.m_bDestroyed && mb.m_bEnabledCalled && !mb.m_bStarted)
+					{
+						mb.m_bStarted = true;
+						started = true;
+						_Call(mb, START);
+					}
 				}
 			}
 			_CallAll(UPDATE);

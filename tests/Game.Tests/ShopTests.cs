@@ -100,15 +100,30 @@ public class ShopTests
     }
 
     [Fact]
-    public void SeedShopPaidSeedIsNotGranted()
+    public void SeedShopLotteryGivesItsPrizeAndAPaidSeedIsNotGranted()
     {
         _Session.EnterGame();
         try
         {
             _SetPurse(0, 30);
+            SeedShopMenu menu = OpenMenu<SeedShopMenu>(SeedShopMenu.PATH, SeedShopMenu.STATE_LOTTERY);
+            System.Collections.Generic.List<long> before = new System.Collections.Generic.List<long>(_Char().EquipMap.Keys);
+            menu.GetComponentInChildren<SeedShopItem>().BtnBuy.GetComponent<Button>().OnPointerClick(null);
+            Object.FindObjectOfType<ConfirmPopup>().BtnYes.OnPointerClick(null);
+            GameSession.Until(() => _Char().EquipMap.Count == before.Count + 1);
+            foreach (long idx in _Char().EquipMap.Keys)
+                if (!before.Contains(idx))
+                {
+                    GameSession.Until(() => Inventory.Instance.GetItem(idx) != null);
+                    Assert.Equal(DataUtil.GetInfo(40, 0, 0, 0), Inventory.Instance.GetItem(idx).nCode);
+                }
+            GameSession.Until(() => Object.FindObjectOfType<LotteryResultMenu>() != null);
+            Assert.Equal(30 - DataUtil.GetInfo(40, 0, 0, 2), CAccountInfo.Seed);
+            CloseMenus();
+
             // A seed pack is paid money through the store: the billing stand-in answers unpaid and
             // the seeds stay as they were on both sides.
-            SeedShopMenu menu = OpenMenu<SeedShopMenu>(SeedShopMenu.PATH, SeedShopMenu.STATE_SEED);
+            menu = OpenMenu<SeedShopMenu>(SeedShopMenu.PATH, SeedShopMenu.STATE_SEED);
             int seed = CAccountInfo.Seed;
             Button buy = menu.GetComponentInChildren<SeedShopItem>().BtnBuy.GetComponent<Button>();
             buy.OnPointerClick(null);
@@ -133,29 +148,56 @@ public class ShopTests
     }
 
     [Fact]
-    public void VipDailyRewardIsRefusedWithoutVipAndTakenOnceWithIt()
+    public void VipDailyRewardIsTakenOnceAndItsRewardMailed()
     {
         _Session.EnterGame();
         try
         {
             VipMenu menu = OpenMenu<VipMenu>(VipMenu.PATH);
-            // Not a VIP: the server refuses and the client keeps its state.
+            Assert.Equal("V0", menu.TxtCurrentVip.text);
+            Assert.False(menu.BtnReward.gameObject.activeSelf);
+
+            // A VIP 1 with the day's reward waiting, on both sides as after entering the game.
+            _Char().PaymentInfo.VipLevel = 1;
+            _Char().PaymentInfo.DailyReward = 1;
+            PaymentManager.m_pVipInfo.prVipLevel.SetValue(1);
             PaymentManager.m_pVipInfo.bDailyReward = true;
+            Singleton<SceneController>.Instance.RefreshView();
+            EngineLoop.RunFrames(3, 0.05f);
+            Assert.Equal("V1", menu.TxtCurrentVip.text);
+            Assert.True(menu.BtnReward.gameObject.activeSelf);
+
+            int mails = _Char().MailMap.Count;
+            _ClickWhenDone(menu.BtnReward, () => !PaymentManager.m_pVipInfo.bDailyReward);
+            Assert.False(menu.BtnReward.gameObject.activeSelf);
+            Assert.Equal(0, _Char().PaymentInfo.DailyReward);
+            Assert.Equal(mails + 1, _Char().MailMap.Count);
+            Assert.Equal(DataUtil.GetInfo(32, 2, 0, 1), _Char().MailMap[_LastMail()].Code);
+
+            // Asked again the same day, the server refuses and nothing more is mailed.
+            PaymentManager.m_pVipInfo.bDailyReward = true;
+            Singleton<SceneController>.Instance.RefreshView();
+            EngineLoop.RunFrames(3, 0.05f);
             menu.BtnReward.OnPointerClick(null);
             RunWhile(60);
             Assert.True(PaymentManager.m_pVipInfo.bDailyReward);
-
-            // A VIP with the day's reward waiting takes it once.
-            _Char().PaymentInfo.VipLevel = 1;
-            _Char().PaymentInfo.DailyReward = 1;
-            _ClickWhenDone(menu.BtnReward, () => !PaymentManager.m_pVipInfo.bDailyReward);
-            Assert.Equal(0, _Char().PaymentInfo.DailyReward);
+            Assert.Equal(mails + 1, _Char().MailMap.Count);
         }
         finally
         {
             PaymentManager.m_pVipInfo.bDailyReward = false;
+            PaymentManager.m_pVipInfo.prVipLevel.SetValue(0);
             _Char().PaymentInfo.VipLevel = 0;
+            _Char().PaymentInfo.DailyReward = 0;
             CloseMenus();
         }
+    }
+
+    static long _LastMail()
+    {
+        long last = 0;
+        foreach (long idx in _Char().MailMap.Keys)
+            last = System.Math.Max(last, idx);
+        return last;
     }
 }

@@ -21,6 +21,13 @@ namespace GameServerStandIn
 
 		// CSeedShopItemInfo's cost types: seed and gold are paid in game; the others are money, paid
 		// only through the store (billing), never through this request.
+		// VIP daily rewards (DataCate.VIP, DataType.VIP_DAILY_REWARD): level, item code, count.
+		private const int CATE_VIP = 32;
+		private const int VIP_DAILY_REWARD = 2;
+		private const int VIP_LEVEL = 0;
+		private const int VIP_REWARD_CODE = 1;
+		private const int VIP_REWARD_VALUE = 2;
+
 		private const int COST_SEED = 0;
 		private const int COST_GOLD = 1;
 
@@ -130,16 +137,34 @@ namespace GameServerStandIn
 				req.Out.Write(0);
 		}
 
-		/// <summary>Nothing asked: the VIP's daily reward is taken once a day; a character with none waiting fails.</summary>
+		/// <summary>
+		/// Nothing asked: the daily rewards of the character's VIP level go to its mailbox, once a
+		/// day; a character with none waiting fails. Nothing back.
+		/// </summary>
 		private static void _VipDailyReward(Request req)
 		{
-			PaymentInfo payment = req.Char.PaymentInfo;
+			GameChar gameChar = req.Char;
+			PaymentInfo payment = gameChar.PaymentInfo;
 			if (payment.VipLevel <= 0 || payment.DailyReward != 1)
 			{
 				req.Fail(GameProtocolResult.FAIL);
 				return;
 			}
 			payment.DailyReward = 0;
+			for (int no = 0, count = GameData.Count(CATE_VIP, VIP_DAILY_REWARD); no < count; no++)
+			{
+				if (GameData.Get(CATE_VIP, VIP_DAILY_REWARD, no, VIP_LEVEL) != payment.VipLevel)
+					continue;
+				PostInfo post = new PostInfo();
+				post.Idx = Accounts.NextItemIdx();
+				post.CharIdx = gameChar.Info.CharIdx;
+				post.Code = GameData.Get(CATE_VIP, VIP_DAILY_REWARD, no, VIP_REWARD_CODE);
+				post.Cnt = GameData.Get(CATE_VIP, VIP_DAILY_REWARD, no, VIP_REWARD_VALUE);
+				post.RegTime = DateTime.Now;
+				post.AddOption = string.Empty;
+				gameChar.MailMap.Add(post.Idx, post);
+				gameChar.Info.Post = 1;
+			}
 		}
 	}
 }
