@@ -144,6 +144,7 @@ namespace GameServerStandIn
 			gameChar.PaymentInfo.CharIdx = charIdx;
 			gameChar.Blessing.CharIdx = charIdx;
 			gameChar.PetCollect.CharIdx = charIdx;
+			GameServer.AddMissions(gameChar);
 
 			account.Chars.Add(gameChar);
 			_Chars.Add(charIdx, gameChar);

@@ -287,20 +287,32 @@ namespace UnityEngine
 			return null;
 		}
 
-		// Array fields of Components or GameObjects ("Class.Field") that the code indexes: how many
-		// elements the prefab holds, each a child named after the field and its index.
-		static readonly Dictionary<string, int> s_PrefabArrays = new Dictionary<string, int>
+		// Array fields of Components or GameObjects ("Class.Field") that the code indexes: what the
+		// prefab holds, each element a child named after the field and its index. The value is a
+		// count of the field's element type, or the element types in order, comma-separated.
+		static readonly Dictionary<string, string> s_PrefabArrays = new Dictionary<string, string>
 		{
-			{ "ChangeLanguagePopup.BtnsLanguage", 5 },
-			{ "OptionMenu.ObjsButtons", 7 },
-			{ "OptionMenu.TogglesAutoSkill", 2 },
-			{ "OptionMenu.TogglesAutoTarget", 2 },
-			{ "OptionMenu.TogglesBGM", 2 },
-			{ "OptionMenu.TogglesEffect", 2 },
-			{ "OptionMenu.TogglesPush", 2 },
-			{ "OptionMenu.TogglesVib", 2 },
-			{ "PotionShopMenu.BtnCounts", 4 },
+			{ "ChangeLanguagePopup.BtnsLanguage", "5" },
+			{ "MissionDailyPanel.Containers", "1" },
+			{ "MissionMainMenu.Panels", "MissionDailyPanel" },
+			{ "OptionMenu.ObjsButtons", "7" },
+			{ "OptionMenu.TogglesAutoSkill", "2" },
+			{ "OptionMenu.TogglesAutoTarget", "2" },
+			{ "OptionMenu.TogglesBGM", "2" },
+			{ "OptionMenu.TogglesEffect", "2" },
+			{ "OptionMenu.TogglesPush", "2" },
+			{ "OptionMenu.TogglesVib", "2" },
+			{ "PotionShopMenu.BtnCounts", "4" },
 		};
+
+		static string _ArrayOf(Type compType, FieldInfo f)
+		{
+			string elements;
+			for (Type t = compType; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				if (s_PrefabArrays.TryGetValue(t.Name + "." + f.Name, out elements))
+					return elements;
+			return null;
+		}
 
 		// What the prefabs that managers load at their PATH carry, as the callers fetch it.
 		internal static readonly Dictionary<string, string> s_PrefabPaths = new Dictionary<string, string>
@@ -404,16 +416,21 @@ namespace UnityEngine
 					if (!Cloner.IsSerialized(f, false))
 						continue;
 					Type ft = f.FieldType;
-					int length;
-					if (ft.IsArray && s_PrefabArrays.TryGetValue(t.Name + "." + f.Name, out length) && ReferenceEquals(f.GetValue(comp), null))
+					string elements = ft.IsArray ? _ArrayOf(comp.GetType(), f) : null;
+					if (elements != null && ReferenceEquals(f.GetValue(comp), null))
 					{
 						Type et = ft.GetElementType();
+						int length;
+						string[] types = int.TryParse(elements, out length) ? null : elements.Split(',');
+						if (types != null)
+							length = types.Length;
 						Array items = Array.CreateInstance(et, length);
 						for (int i = 0; i < length; i++)
 						{
 							GameObject item = new GameObject(f.Name + i);
 							item.transform.SetParent(comp.transform, false);
-							items.SetValue(et == typeof(GameObject) ? (object)item : AddBuilt(item, et, depth + 1), i);
+							Type it = types == null ? et : TypeIndex.Find(types[i]);
+							items.SetValue(et == typeof(GameObject) ? (object)item : AddBuilt(item, it, depth + 1), i);
 						}
 						f.SetValue(comp, items);
 						continue;

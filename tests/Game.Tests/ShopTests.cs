@@ -38,7 +38,7 @@ public class ShopTests
         Assert.NotEqual("menu_scene", SceneController.CurrentScene);
     }
 
-    static GameChar _Char()
+    internal static GameChar Char()
     {
         return Accounts.FindChar(CAccountInfo.CurrentID);
     }
@@ -46,8 +46,8 @@ public class ShopTests
     // The character's purse on both sides, as after a reply that carries it.
     static void _SetPurse(int gold, int seed)
     {
-        _Char().Info.Money = gold;
-        _Char().Info.Seed = seed;
+        Char().Info.Money = gold;
+        Char().Info.Seed = seed;
         Inventory.Instance.SetApplyGold(gold);
         Inventory.Instance.SetApplySeed(seed);
     }
@@ -60,6 +60,26 @@ public class ShopTests
             EngineLoop.RunFrame(0.05f);
             System.Threading.Thread.Sleep(5);
         }
+    }
+
+    // With 30 seeds, one draw of the seed shop's lottery: its prize reaches both sides and the
+    // lottery result shows.
+    internal static void BuyLottery()
+    {
+        _SetPurse(0, 30);
+        SeedShopMenu menu = OpenMenu<SeedShopMenu>(SeedShopMenu.PATH, SeedShopMenu.STATE_LOTTERY);
+        System.Collections.Generic.List<long> before = new System.Collections.Generic.List<long>(Char().EquipMap.Keys);
+        menu.GetComponentInChildren<SeedShopItem>().BtnBuy.GetComponent<Button>().OnPointerClick(null);
+        Object.FindObjectOfType<ConfirmPopup>().BtnYes.OnPointerClick(null);
+        GameSession.Until(() => Char().EquipMap.Count == before.Count + 1);
+        foreach (long idx in Char().EquipMap.Keys)
+            if (!before.Contains(idx))
+            {
+                GameSession.Until(() => Inventory.Instance.GetItem(idx) != null);
+                Assert.Equal(DataUtil.GetInfo(40, 0, 0, 0), Inventory.Instance.GetItem(idx).nCode);
+            }
+        GameSession.Until(() => Object.FindObjectOfType<LotteryResultMenu>() != null);
+        CloseMenus();
     }
 
     static void _ClickWhenDone(Button button, System.Func<bool> done)
@@ -91,7 +111,7 @@ public class ShopTests
             GameSession.Until(() => Inventory.Instance.GetItem(-potion) != null);
             Assert.Equal(3, Inventory.Instance.GetItem(-potion).prBundle.GetValue());
             Assert.Equal(500 - 3 * DataUtil.GetInfo(11, 2, 0, 2), Inventory.Instance.GetCurrentGold());
-            Assert.Equal(Inventory.Instance.GetCurrentGold(), _Char().Info.Money);
+            Assert.Equal(Inventory.Instance.GetCurrentGold(), Char().Info.Money);
         }
         finally
         {
@@ -105,25 +125,12 @@ public class ShopTests
         _Session.EnterGame();
         try
         {
-            _SetPurse(0, 30);
-            SeedShopMenu menu = OpenMenu<SeedShopMenu>(SeedShopMenu.PATH, SeedShopMenu.STATE_LOTTERY);
-            System.Collections.Generic.List<long> before = new System.Collections.Generic.List<long>(_Char().EquipMap.Keys);
-            menu.GetComponentInChildren<SeedShopItem>().BtnBuy.GetComponent<Button>().OnPointerClick(null);
-            Object.FindObjectOfType<ConfirmPopup>().BtnYes.OnPointerClick(null);
-            GameSession.Until(() => _Char().EquipMap.Count == before.Count + 1);
-            foreach (long idx in _Char().EquipMap.Keys)
-                if (!before.Contains(idx))
-                {
-                    GameSession.Until(() => Inventory.Instance.GetItem(idx) != null);
-                    Assert.Equal(DataUtil.GetInfo(40, 0, 0, 0), Inventory.Instance.GetItem(idx).nCode);
-                }
-            GameSession.Until(() => Object.FindObjectOfType<LotteryResultMenu>() != null);
+            BuyLottery();
             Assert.Equal(30 - DataUtil.GetInfo(40, 0, 0, 2), CAccountInfo.Seed);
-            CloseMenus();
 
             // A seed pack is paid money through the store: the billing stand-in answers unpaid and
             // the seeds stay as they were on both sides.
-            menu = OpenMenu<SeedShopMenu>(SeedShopMenu.PATH, SeedShopMenu.STATE_SEED);
+            SeedShopMenu menu = OpenMenu<SeedShopMenu>(SeedShopMenu.PATH, SeedShopMenu.STATE_SEED);
             int seed = CAccountInfo.Seed;
             Button buy = menu.GetComponentInChildren<SeedShopItem>().BtnBuy.GetComponent<Button>();
             buy.OnPointerClick(null);
@@ -138,7 +145,7 @@ public class ShopTests
             Assert.Equal(Lean.LeanLocalization.GetText("DT_POPUP_NOT_PAYMENT", true), Object.FindObjectOfType<AlertPopup>().TxtDesc.text);
             RunWhile(60);
             Assert.Equal(seed, CAccountInfo.Seed);
-            Assert.Equal(seed, _Char().Info.Seed);
+            Assert.Equal(seed, Char().Info.Seed);
         }
         finally
         {
@@ -158,8 +165,8 @@ public class ShopTests
             Assert.False(menu.BtnReward.gameObject.activeSelf);
 
             // A VIP 1 with the day's reward waiting, on both sides as after entering the game.
-            _Char().PaymentInfo.VipLevel = 1;
-            _Char().PaymentInfo.DailyReward = 1;
+            Char().PaymentInfo.VipLevel = 1;
+            Char().PaymentInfo.DailyReward = 1;
             PaymentManager.m_pVipInfo.prVipLevel.SetValue(1);
             PaymentManager.m_pVipInfo.bDailyReward = true;
             Singleton<SceneController>.Instance.RefreshView();
@@ -167,12 +174,12 @@ public class ShopTests
             Assert.Equal("V1", menu.TxtCurrentVip.text);
             Assert.True(menu.BtnReward.gameObject.activeSelf);
 
-            int mails = _Char().MailMap.Count;
+            int mails = Char().MailMap.Count;
             _ClickWhenDone(menu.BtnReward, () => !PaymentManager.m_pVipInfo.bDailyReward);
             Assert.False(menu.BtnReward.gameObject.activeSelf);
-            Assert.Equal(0, _Char().PaymentInfo.DailyReward);
-            Assert.Equal(mails + 1, _Char().MailMap.Count);
-            Assert.Equal(DataUtil.GetInfo(32, 2, 0, 1), _Char().MailMap[_LastMail()].Code);
+            Assert.Equal(0, Char().PaymentInfo.DailyReward);
+            Assert.Equal(mails + 1, Char().MailMap.Count);
+            Assert.Equal(DataUtil.GetInfo(32, 2, 0, 1), Char().MailMap[_LastMail()].Code);
 
             // Asked again the same day, the server refuses and nothing more is mailed.
             PaymentManager.m_pVipInfo.bDailyReward = true;
@@ -181,14 +188,14 @@ public class ShopTests
             menu.BtnReward.OnPointerClick(null);
             RunWhile(60);
             Assert.True(PaymentManager.m_pVipInfo.bDailyReward);
-            Assert.Equal(mails + 1, _Char().MailMap.Count);
+            Assert.Equal(mails + 1, Char().MailMap.Count);
         }
         finally
         {
             PaymentManager.m_pVipInfo.bDailyReward = false;
             PaymentManager.m_pVipInfo.prVipLevel.SetValue(0);
-            _Char().PaymentInfo.VipLevel = 0;
-            _Char().PaymentInfo.DailyReward = 0;
+            Char().PaymentInfo.VipLevel = 0;
+            Char().PaymentInfo.DailyReward = 0;
             CloseMenus();
         }
     }
@@ -196,7 +203,7 @@ public class ShopTests
     static long _LastMail()
     {
         long last = 0;
-        foreach (long idx in _Char().MailMap.Keys)
+        foreach (long idx in Char().MailMap.Keys)
             last = System.Math.Max(last, idx);
         return last;
     }
