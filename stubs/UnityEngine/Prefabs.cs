@@ -293,6 +293,10 @@ namespace UnityEngine
 		static readonly Dictionary<string, string> s_PrefabArrays = new Dictionary<string, string>
 		{
 			{ "ChangeLanguagePopup.BtnsLanguage", "5" },
+			{ "GameEventAmountPanel.ObjNoti", "3" },
+			{ "GameEventMenu.buttons", "2" },
+			{ "GameEventMenu.ObjNoti", "6" },
+			{ "GameEventMenu.Panels", "GameEventAmountPanel,GameEventDailyPanel" },
 			{ "MissionDailyPanel.Containers", "1" },
 			{ "MissionMainMenu.Panels", "MissionDailyPanel" },
 			{ "OptionMenu.ObjsButtons", "7" },
