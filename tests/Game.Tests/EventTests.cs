@@ -49,4 +49,14 @@ public class EventTests
             ShopTests.CloseMenus();
         }
     }
+
+    // No screen asks for it (GameEventRankPanel is empty): the manager's LoadRank is the entry.
+    [Fact]
+    public void EventRankingListsThePlayers()
+    {
+        _Session.EnterGame();
+        GameEventManager.Instance.LoadRank();
+        GameSession.Until(() => GameEventManager.Instance.LoadedRank == 2);
+        Assert.Contains(GameEventManager.Instance.m_pRanks, u => u.DBID == CAccountInfo.CurrentID && u.Name == "Tess");
+    }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the game's servers: the game server's event handlers (GameEventInfo 149,
-// ReceiveGameEvent 150 for the daily attendance).
+// ReceiveGameEvent 150 for the daily attendance, EventUserRankList 183).
 using System;
 using System.Collections.Generic;
 using Lidgren.Network;
@@ -18,6 +18,8 @@ namespace GameServerStandIn
 		private const int EVENT_COUNT = 3;
 		// GameEventManager.TYPE_DAILY: the attendance; its condition is the day of the round.
 		private const int EVENT_TYPE_DAILY = 1;
+		// How many players the event ranking lists.
+		private const int EVENT_RANK_COUNT = 50;
 
 		private static readonly bool _EventRegistered = _RegisterEvent();
 
@@ -25,6 +27,7 @@ namespace GameServerStandIn
 		{
 			Register(ProtocolGameServer.REWARD_INFO, _GameEventInfo);
 			Register(ProtocolGameServer.REWARD_RECEIVE, _ReceiveGameEvent);
+			Register(ProtocolGameServer.EVENT_RANK_LIST, _EventUserRankList);
 			return true;
 		}
 
@@ -84,6 +87,34 @@ namespace GameServerStandIn
 				post.AddOption = string.Empty;
 				gameChar.MailMap.Add(post.Idx, post);
 				gameChar.Info.Post = 1;
+			}
+		}
+
+		/// <summary>
+		/// Nothing asked: the count, then the top players by level and exp, each as id, name,
+		/// seconds since login, level, class, attack, defence, guild flag, the two battle grades and
+		/// the attack again as the ranked value.
+		/// </summary>
+		private static void _EventUserRankList(Request req)
+		{
+			List<GameChar> chars = new List<GameChar>(Accounts.AllChars());
+			chars.Sort((a, b) => a.Info.Lev != b.Info.Lev ? b.Info.Lev.CompareTo(a.Info.Lev) : b.Info.Exp.CompareTo(a.Info.Exp));
+			int count = Math.Min(EVENT_RANK_COUNT, chars.Count);
+			req.Out.Write(count);
+			for (int i = 0; i < count; i++)
+			{
+				CharInfo info = chars[i].Info;
+				req.Out.Write(info.CharIdx);
+				req.Out.Write(info.CharName);
+				req.Out.Write((int)Math.Max(0, (DateTime.Now - info.LoginTime).TotalSeconds));
+				req.Out.Write(info.Lev);
+				req.Out.Write(info.Job);
+				req.Out.Write(info.Attack);
+				req.Out.Write(info.Def);
+				req.Out.Write(chars[i].GuildFlag);
+				req.Out.Write(chars[i].Battle.Grade);
+				req.Out.Write(chars[i].BattlePet.Grade);
+				req.Out.Write((long)info.Attack);
 			}
 		}
 	}
