@@ -82,6 +82,13 @@ public class ShopTests
         CloseMenus();
     }
 
+    // How many of that consume item the client holds.
+    internal static int Count(int code)
+    {
+        CItem item = Inventory.Instance.GetItem(-code);
+        return item == null ? 0 : item.prBundle.GetValue();
+    }
+
     static void _ClickWhenDone(Button button, System.Func<bool> done)
     {
         button.OnPointerClick(null);
@@ -102,14 +109,14 @@ public class ShopTests
             Assert.Equal("3", menu.EtCount.text);
 
             // No gold: the server refuses, nothing is given.
+            int before = Count(potion);
             menu.BtnBuy.GetComponent<Button>().OnPointerClick(null);
             RunWhile(60);
-            Assert.Null(Inventory.Instance.GetItem(-potion));
+            Assert.Equal(before, Count(potion));
 
             _SetPurse(500, 0);
             menu.BtnBuy.GetComponent<Button>().OnPointerClick(null);
-            GameSession.Until(() => Inventory.Instance.GetItem(-potion) != null);
-            Assert.Equal(3, Inventory.Instance.GetItem(-potion).prBundle.GetValue());
+            GameSession.Until(() => Count(potion) == before + 3);
             Assert.Equal(500 - 3 * DataUtil.GetInfo(11, 2, 0, 2), Inventory.Instance.GetCurrentGold());
             Assert.Equal(Inventory.Instance.GetCurrentGold(), Char().Info.Money);
         }
@@ -206,5 +213,61 @@ public class ShopTests
         foreach (long idx in Char().MailMap.Keys)
             last = System.Math.Max(last, idx);
         return last;
+    }
+}
+
+// Job 44, second part: a special store offered after a kill sells one of its two offers for seeds
+// (SpecialStoreBuyProtocol 190), once.
+[Collection("game")]
+public class SpecialStoreTests
+{
+    readonly GameSession _Session;
+
+    public SpecialStoreTests(GameSession session)
+    {
+        _Session = session;
+    }
+
+    [Fact]
+    public void SpecialStoreSellsAnOfferOnceForSeeds()
+    {
+        _Session.EnterGame();
+        GameChar gameChar = ShopTests.Char();
+        int store = Util.GetCode(11, 0, 0);
+        int potion = DataUtil.GetInfo(store, 1);
+        try
+        {
+            gameChar.Info.Seed = 20;
+            Inventory.Instance.SetApplySeed(20);
+            // The kill's reply offers the store (KillMonsterProtocol); the combat UI's special store
+            // button opens it with the offer's id and code.
+            long id = GameServerStandIn::GameServerStandIn.GameServer.OfferSpecialStore(gameChar, store);
+            SystemManager.Instance.SetSpecialStore(id, store);
+            ChangeMenuInfo changeInfo = new ChangeMenuInfo(1, SpecialStoreMenu.PATH);
+            changeInfo.PutData(SpecialStoreMenu.KEY_SPECIALSTORE_ID, SystemManager.Instance.SpecialStoreID);
+            changeInfo.PutData(SpecialStoreMenu.KEY_SPECIALSTORE_CODE, SystemManager.Instance.SpecialStoreCode);
+            Singleton<SceneController>.Instance.AppendMenu(changeInfo);
+            SystemManager.Instance.InitSpecialStore();
+            GameSession.Until(() => Object.FindObjectOfType<SpecialStoreItem>() != null);
+            EngineLoop.RunFrames(3, 0.05f);
+
+            int before = ShopTests.Count(potion);
+            SpecialStoreItem[] items = Object.FindObjectOfType<SpecialStoreMenu>().GetComponentsInChildren<SpecialStoreItem>();
+            Assert.Equal(2, items.Length);
+            items[0].BtnBuy.GetComponent<Button>().OnPointerClick(null);
+            GameSession.Until(() => ShopTests.Count(potion) == before + 5);
+            Assert.Equal(20 - DataUtil.GetInfo(store, 3), CAccountInfo.Seed);
+            Assert.Equal(CAccountInfo.Seed, gameChar.Info.Seed);
+            GameSession.Until(() => Object.FindObjectOfType<SpecialStoreMenu>() == null);
+
+            // The store closed with the purchase: buying its other offer is refused.
+            ShopManager.Instance.SpecialStoreBuyItem(id, 1);
+            ShopTests.RunWhile(60);
+            Assert.Equal(20 - DataUtil.GetInfo(store, 3), gameChar.Info.Seed);
+        }
+        finally
+        {
+            ShopTests.CloseMenus();
+        }
     }
 }

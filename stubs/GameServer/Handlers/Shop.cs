@@ -1,5 +1,5 @@
 // Stand-in for the game's servers: the game server's shop handlers (Buy 123 from the potion shop
-// and the seed shop, VipDailyReward 182).
+// and the seed shop, VipDailyReward 182, SpecialStoreBuy 190 from a special store offer).
 using System;
 using System.Collections.Generic;
 using Lidgren.Network;
@@ -28,6 +28,22 @@ namespace GameServerStandIn
 		private const int VIP_REWARD_CODE = 1;
 		private const int VIP_REWARD_VALUE = 2;
 
+		// Special store rows (DataType.SHOP_SPECIAL): column 0 the chance, then item, count and seed
+		// cost of each of the two offers (CSpecialStoreItemInfo).
+		private const int SHOP_SPECIAL = 0;
+		private const int SPECIAL_STORE_ITEMCODE = 1;
+		private const int SPECIAL_STORE_ITEMCOUNT = 2;
+		private const int SPECIAL_STORE_ITEMCOST = 3;
+		private const int SPECIAL_STORE_OFFERS = 2;
+
+		// SpecialStoreBuyProtocol's reward types.
+		private const int SPECIAL_EQUIP = 1;
+		private const int SPECIAL_FUNC = 2;
+		private const int SPECIAL_PET = 3;
+
+		/// <summary>The special stores on offer: store id -> (character, store code).</summary>
+		private static readonly Dictionary<long, KeyValuePair<long, int>> _SpecialStores = new Dictionary<long, KeyValuePair<long, int>>();
+
 		private const int COST_SEED = 0;
 		private const int COST_GOLD = 1;
 
@@ -42,6 +58,7 @@ namespace GameServerStandIn
 		{
 			Register(ProtocolGameServer.SHOP_BUY, _Buy);
 			Register(ProtocolGameServer.VIP_DAILY_REWARD, _VipDailyReward);
+			Register(ProtocolGameServer.SPECIAL_STORE_BUY, _SpecialStoreBuy);
 			return true;
 		}
 
@@ -164,6 +181,70 @@ namespace GameServerStandIn
 				post.AddOption = string.Empty;
 				gameChar.MailMap.Add(post.Idx, post);
 				gameChar.Info.Post = 1;
+			}
+		}
+
+		/// <summary>Offers the character the special store of that code (a row of the special store table): its store id.</summary>
+		public static long OfferSpecialStore(GameChar gameChar, int code)
+		{
+			long id = Accounts.NextItemIdx();
+			lock (_SpecialStores)
+				_SpecialStores[id] = new KeyValuePair<long, int>(gameChar.Info.CharIdx, code);
+			return id;
+		}
+
+		/// <summary>
+		/// StoreID, Type (which of the store's two offers): the offer's seeds are taken and its item
+		/// given; the store closes. Reply: seed after, the reward type and the item. A store not
+		/// offered to the character, or too few seeds, fails.
+		/// </summary>
+		private static void _SpecialStoreBuy(Request req)
+		{
+			GameChar gameChar = req.Char;
+			CharInfo info = gameChar.Info;
+			long storeID = req.In.ReadInt64();
+			int type = req.In.ReadInt32();
+			KeyValuePair<long, int> store;
+			lock (_SpecialStores)
+			{
+				if (!_SpecialStores.TryGetValue(storeID, out store) || store.Key != info.CharIdx || type < 0 || type >= SPECIAL_STORE_OFFERS)
+				{
+					req.Fail(GameProtocolResult.FAIL);
+					return;
+				}
+				int itemCode = GameData.Get(store.Value, SPECIAL_STORE_ITEMCODE + type * 3);
+				int count = Math.Max(1, GameData.Get(store.Value, SPECIAL_STORE_ITEMCOUNT + type * 3));
+				int cost = GameData.Get(store.Value, SPECIAL_STORE_ITEMCOST + type * 3);
+				int itemCate = GameData.Category(itemCode);
+				if (itemCode == 0 || info.Seed < cost || (itemCate != CATE_FUNC && itemCate != CATE_UNIT && (itemCate < CATE_EQUIP || itemCate > CATE_AVATAR)))
+				{
+					req.Fail(GameProtocolResult.FAIL);
+					return;
+				}
+				_SpecialStores.Remove(storeID);
+				info.Seed -= cost;
+				info.UseSeed += cost;
+				req.Out.Write(info.Seed);
+				if (itemCate == CATE_FUNC)
+				{
+					AddFunc(gameChar, itemCode, count);
+					FuncItem given = new FuncItem();
+					given.CharIdx = info.CharIdx;
+					given.Code = itemCode;
+					given.cnt = count;
+					req.Out.Write(SPECIAL_FUNC);
+					req.Out.WriteAllProperties(given);
+				}
+				else if (itemCate == CATE_UNIT)
+				{
+					req.Out.Write(SPECIAL_PET);
+					req.Out.WriteAllProperties(AddPet(gameChar, itemCode));
+				}
+				else
+				{
+					req.Out.Write(SPECIAL_EQUIP);
+					req.Out.WriteAllProperties(AddEquip(gameChar, itemCode));
+				}
 			}
 		}
 	}
