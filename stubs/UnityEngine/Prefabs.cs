@@ -298,6 +298,7 @@ namespace UnityEngine
 			{ "GameEventMenu.ObjNoti", "6" },
 			{ "GameEventMenu.Panels", "GameEventAmountPanel,GameEventDailyPanel" },
 			{ "MissionDailyPanel.Containers", "1" },
+			{ "MissionEventMenu.Containers", "1" },
 			{ "MissionMainMenu.Panels", "MissionDailyPanel" },
 			{ "OptionMenu.ObjsButtons", "7" },
 			{ "OptionMenu.TogglesAutoSkill", "2" },
@@ -308,6 +309,45 @@ namespace UnityEngine
 			{ "OptionMenu.TogglesVib", "2" },
 			{ "PotionShopMenu.BtnCounts", "4" },
 		};
+
+		// Component fields whose object carries more than the component ("Class.Field"): parts as in
+		// s_PrefabFields, added to the field's object.
+		static readonly Dictionary<string, string> s_FieldParts = new Dictionary<string, string>
+		{
+			{ "MissionEventItemUI.ImgIcon0", "Text/UnityEngine.UI.Text" },
+			{ "MissionEventItemUI.ImgIcon1", "Text/UnityEngine.UI.Text" },
+		};
+
+		// Fields whose object sits in a frame of its own ("Class.Field" -> frame name), where the code
+		// shows and hides the field's parent.
+		static readonly Dictionary<string, string> s_FieldFrames = new Dictionary<string, string>
+		{
+			{ "MissionEventItemUI.BtnReward", "ObjReward" },
+		};
+
+		static Transform _FrameOf(Component comp, FieldInfo f)
+		{
+			string frame;
+			for (Type t = comp.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			{
+				if (s_FieldFrames.TryGetValue(t.Name + "." + f.Name, out frame))
+				{
+					GameObject go = new GameObject(frame);
+					go.transform.SetParent(comp.transform, false);
+					return go.transform;
+				}
+			}
+			return comp.transform;
+		}
+
+		static string _PartsOf(Type compType, FieldInfo f)
+		{
+			string parts;
+			for (Type t = compType; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				if (s_FieldParts.TryGetValue(t.Name + "." + f.Name, out parts))
+					return parts;
+			return null;
+		}
 
 		static string _ArrayOf(Type compType, FieldInfo f)
 		{
@@ -446,7 +486,7 @@ namespace UnityEngine
 					if (!ReferenceEquals(f.GetValue(comp), null))
 						continue;
 					GameObject child = new GameObject(f.Name);
-					child.transform.SetParent(comp.transform, false);
+					child.transform.SetParent(_FrameOf(comp, f), false);
 					object value;
 					string prefab = ft == typeof(GameObject) ? _PrefabOf(comp.GetType(), f) : null;
 					if (prefab != null)
@@ -459,7 +499,12 @@ namespace UnityEngine
 					else if (typeof(Transform).IsAssignableFrom(ft))
 						value = child.transform;
 					else
+					{
 						value = AddBuilt(child, ft, depth + 1);
+						string parts = _PartsOf(comp.GetType(), f);
+						if (parts != null)
+							BuildParts(child, parts);
+					}
 					f.SetValue(comp, value);
 				}
 			}

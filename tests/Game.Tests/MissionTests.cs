@@ -47,4 +47,32 @@ public class MissionTests
             ShopTests.CloseMenus();
         }
     }
+
+    [Fact]
+    public void LotteryDrawFinishesTheEventMissionWhoseTwoRewardsAreMailed()
+    {
+        _Session.EnterGame();
+        int code = Util.GetCode(18, 0, 0);
+        CMissionInfo info = Singleton<MissionManager>.Instance.EventItems.Find(m => m.Code == code);
+        Assert.NotNull(info);
+        GameChar gameChar = ShopTests.Char();
+        try
+        {
+            ShopTests.BuyLottery();
+            GameSession.Until(() => gameChar.MissionMap[code].Cnt >= DataUtil.GetInfo(code, 2), 1200);
+
+            MissionEventMenu menu = ShopTests.OpenMenu<MissionEventMenu>(MissionEventMenu.PATH);
+            MissionEventItemUI item = menu.GetComponentInChildren<MissionEventItemUI>();
+            Assert.True(item.BtnReward.gameObject.activeSelf);
+            int mails = gameChar.MailMap.Count;
+            item.BtnReward.OnPointerClick(null);
+            GameSession.Until(() => info.IsReward);
+            Assert.Equal(1, gameChar.MissionMap[code].Reward);
+            Assert.Equal(mails + 2, gameChar.MailMap.Count);
+        }
+        finally
+        {
+            ShopTests.CloseMenus();
+        }
+    }
 }

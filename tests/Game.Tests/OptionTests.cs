@@ -64,4 +64,26 @@ public class OptionTests
         EngineLoop.RunFrames(3, 0.05f);
         Assert.Null(Object.FindObjectOfType<ChangeLanguagePopup>());
     }
+
+    // Opened from the expand menu's help button at state 0 (blessing): its title and text; the
+    // help picture is not shipped and stays as it was.
+    [Fact]
+    public void HelpShowsTheBlessingHelp()
+    {
+        _Session.EnterGame();
+        try
+        {
+            HelpMenu menu = ShopTests.OpenMenu<HelpMenu>(HelpMenu.PATH, HelpMenu.STATE_BLESSING);
+            Assert.Equal(Lean.LeanLocalization.GetText("UI_TEXT_25", false), menu.TxtTitle.text);
+            Assert.Equal(Lean.LeanLocalization.GetText("HELP_TEXT_BLESSING", false), menu.TxtDesc.text);
+            Assert.NotEqual(string.Empty, menu.TxtDesc.text);
+            menu.BtnBack.OnPointerClick(null);
+            EngineLoop.RunFrames(5, 0.05f);
+            Assert.Null(Object.FindObjectOfType<HelpMenu>());
+        }
+        finally
+        {
+            ShopTests.CloseMenus();
+        }
+    }
 }

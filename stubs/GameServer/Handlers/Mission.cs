@@ -18,6 +18,10 @@ namespace GameServerStandIn
 		private const int MISSION_REWARD_CODE = 4;
 		private const int MISSION_REWARD_COUNT = 5;
 		private const int MISSION_A_NEXT_CODE = 7;
+		// An event mission's second reward (MISSION_E_REWARD_*).
+		private const int MISSION_EVENT = 0;
+		private const int MISSION_E_REWARD_CODE = 6;
+		private const int MISSION_E_REWARD_COUNT = 7;
 
 		private static readonly bool _MissionRegistered = _RegisterMission();
 
@@ -85,15 +89,9 @@ namespace GameServerStandIn
 				req.Fail(GameProtocolResult.FAIL);
 				return;
 			}
-			PostInfo post = new PostInfo();
-			post.Idx = Accounts.NextItemIdx();
-			post.CharIdx = gameChar.Info.CharIdx;
-			post.Code = GameData.Get(code, MISSION_REWARD_CODE);
-			post.Cnt = GameData.Get(code, MISSION_REWARD_COUNT);
-			post.RegTime = DateTime.Now;
-			post.AddOption = string.Empty;
-			gameChar.MailMap.Add(post.Idx, post);
-			gameChar.Info.Post = 1;
+			_PostReward(gameChar, GameData.Get(code, MISSION_REWARD_CODE), GameData.Get(code, MISSION_REWARD_COUNT));
+			if ((code / 1000) % 10 == MISSION_EVENT && GameData.Get(code, MISSION_E_REWARD_CODE) > 0)
+				_PostReward(gameChar, GameData.Get(code, MISSION_E_REWARD_CODE), GameData.Get(code, MISSION_E_REWARD_COUNT));
 
 			int next = (code / 1000) % 10 == MISSION_HONOR ? GameData.Get(code, MISSION_A_NEXT_CODE) : 0;
 			if (next == 0)
@@ -109,6 +107,19 @@ namespace GameServerStandIn
 			}
 			if ((code / 1000) % 10 == MISSION_HONOR)
 				req.Out.Write(next);
+		}
+
+		private static void _PostReward(GameChar gameChar, int code, int count)
+		{
+			PostInfo post = new PostInfo();
+			post.Idx = Accounts.NextItemIdx();
+			post.CharIdx = gameChar.Info.CharIdx;
+			post.Code = code;
+			post.Cnt = count;
+			post.RegTime = DateTime.Now;
+			post.AddOption = string.Empty;
+			gameChar.MailMap.Add(post.Idx, post);
+			gameChar.Info.Post = 1;
 		}
 	}
 }
