@@ -147,6 +147,7 @@ namespace GameServerStandIn
 			gameChar.Blessing.CharIdx = charIdx;
 			gameChar.PetCollect.CharIdx = charIdx;
 			GameServer.GiveStartItems(gameChar);
+			GameServer.AddMissions(gameChar);
 
 			account.Chars.Add(gameChar);
 			_Chars.Add(charIdx, gameChar);

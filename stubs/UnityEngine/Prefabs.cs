@@ -267,6 +267,13 @@ namespace UnityEngine
 		// elements the prefab holds. Each element is made as a single field would be, named Field_i.
 		static readonly Dictionary<string, int> s_PrefabArrays = new Dictionary<string, int>
 		{
+			{ "ChangeLanguagePopup.BtnsLanguage", 5 },
+			{ "GameEventAmountPanel.ObjNoti", 3 },
+			{ "GameEventMenu.buttons", 2 },
+			{ "GameEventMenu.ObjNoti", 6 },
+			{ "MissionDailyPanel.Containers", 1 },
+			{ "MissionEventMenu.Containers", 1 },
+			{ "PotionShopMenu.BtnCounts", 4 },
 			{ "CombatGameUI.BtnMenus", 5 },		// EVENT_MAINMENU .. EVENT_INVEN
 			{ "MyInfoModule.Buttons", 3 },		// EVENT_MYINFO .. EVENT_PURE
 			{ "MyInfoModule.ImgBuff", 5 },
@@ -287,6 +294,8 @@ namespace UnityEngine
 		// in s_PrefabFields: components on it, children.
 		static readonly Dictionary<string, string> s_FieldParts = new Dictionary<string, string>
 		{
+			{ "MissionEventItemUI.ImgIcon0", "Text/UnityEngine.UI.Text" },
+			{ "MissionEventItemUI.ImgIcon1", "Text/UnityEngine.UI.Text" },
 			{ "FadeModule.ObjFade", "UnityEngine.UI.Image" },
 			{ "MenuScene.ObjInvisibility", "UnityEngine.UI.Image" },	// MenuScene.SetInvisibility
 			{ "MainMenu.ObjTabContainer", _Numbered("Tab_{0}/BaseGroupToggleUI", 16) },	// _OnClickTab cases 0 .. 15
@@ -308,6 +317,8 @@ namespace UnityEngine
 		// a container named Field_i (for code that shows and hides an element through its parent).
 		static readonly Dictionary<string, string> s_PrefabArrayParts = new Dictionary<string, string>
 		{
+			{ "GameEventMenu.Panels", "GameEventAmountPanel,GameEventDailyPanel" },
+			{ "MissionMainMenu.Panels", "MissionDailyPanel" },
 			{ "QuestMenu.Panels", "QuestMainPanel,QuestSubPanel" },
 			{ "QuestSubItem.BtnsButton", "btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button" },
 			{ "QuestSubItem.ObjsReward", "RewardInfoUI,RewardInfoUI,RewardInfoUI" },
@@ -414,6 +425,7 @@ namespace UnityEngine
 		// through transform.parent): "Class.Field" -> the frame's name.
 		static readonly Dictionary<string, string> s_FieldFrames = new Dictionary<string, string>
 		{
+			{ "MissionEventItemUI.BtnReward", "ObjReward" },
 			{ "InvenListItem.ImgElement", "ElementFrame" },
 			// array fields: each element in its own frame (frame name + index)
 			{ "GrowItemEnchantPanel.ObjsAbilities", "AbilityRow" },
