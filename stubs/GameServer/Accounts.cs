@@ -169,10 +169,16 @@ namespace GameServerStandIn
 			public PostInfo Reward;
 		}
 
+		/// <summary>The goods code of gold (category COST 16, type COST_GOLD), as the client's Util.GetCode makes it.</summary>
+		public const int GOLD_CODE = 16 * 10000 + DefineServer.COST_GOLD * 1000;
+		/// <summary>Mail of the item tab (PostListProtocol.TYPE_ITEM), kept POST_DAYS days.</summary>
+		public const int POST_TYPE_ITEM = 1;
+		public const int POST_DAYS = 30;
+
 		/// <summary>The coupon codes this server knows (upper case), each usable once per character.</summary>
 		private static readonly Dictionary<string, Coupon> _Coupons = new Dictionary<string, Coupon>
 		{
-			{ "WELCOME", new Coupon { End = DateTime.MaxValue, Reward = new PostInfo { Type = 0, Title = 0, Code = 0, Cnt = 1000, ItemEnd = 0 } } },
+			{ "WELCOME", new Coupon { End = DateTime.MaxValue, Reward = new PostInfo { Type = POST_TYPE_ITEM, Title = 0, Code = GOLD_CODE, Cnt = 1000, ItemEnd = 0 } } },
 		};
 
 		/// <summary>success | used | once | endtime | wrong, as CouponInputPopup reads them; success posts the reward to the character's mail.</summary>
@@ -203,6 +209,7 @@ namespace GameServerStandIn
 				post.Cnt = coupon.Reward.Cnt;
 				post.ItemEnd = coupon.Reward.ItemEnd;
 				post.RegTime = DateTime.Now;
+				post.EndTime = post.RegTime.AddDays(POST_DAYS);
 				post.AddOption = string.Empty;
 				gameChar.MailMap.Add(post.Idx, post);
 				gameChar.Info.Post = 1;

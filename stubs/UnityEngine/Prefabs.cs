@@ -136,6 +136,8 @@ namespace UnityEngine
 		{
 			{ "BaseCamera", new[] { typeof(Camera) } },
 			{ "BaseCheckToggleUI", new[] { typeof(UI.Toggle) } },
+			{ "BaseListMenu", new[] { typeof(UI.ScrollRect) } },
+			{ "ChatListUI", new[] { typeof(UI.ScrollRect) } },
 			{ "BaseGroupToggleUI", new[] { typeof(UI.Toggle) } },
 			{ "BaseRawImage", new[] { typeof(UI.RawImage) } },
 			{ "BaseSprite", new[] { typeof(MeshFilter), typeof(MeshRenderer) } },
@@ -263,6 +265,25 @@ namespace UnityEngine
 			{ "OtherCharSkillPanel.GridItemPrefab", "OtherCharSkillInvenInfoUI,UnityEngine.UI.Toggle" },
 		};
 
+		// Array fields that the prefab fills with its child objects ("Class.Field", looked up for the
+		// component's class and its bases): the element types in order, one child object each
+		// (a menu's Panels, one per tab).
+		static readonly Dictionary<string, string> s_ArrayFields = new Dictionary<string, string>
+		{
+			{ "FriendMenu.Panels", "FriendListPanel,FriendReceivePanel,FriendRequestPanel,FriendCheeringPanel" },
+			{ "GuildMenu.Panels", "GuildInfoPanel,GuildMemberPanel,GuildThemePanel,GuildSkillPanel,GuildStorePanel,GuildBattlePanel" },
+			{ "GuildManageMenu.Panels", "GuildManageAcceptPanel,GuildManageBanPanel,GuildManageSwitchPanel,GuildManageFlagPanel" },
+			{ "GuildJoinMenu.Panels", "GuildJoinRequestPanel" },
+			{ "ChatModule.TxtTabLabel", "UnityEngine.UI.Text,UnityEngine.UI.Text,UnityEngine.UI.Text,UnityEngine.UI.Text" },
+		};
+
+		// GameObject fields whose object carries components that the code takes from it
+		// ("Class.Field", as s_PrefabFields): the component types.
+		static readonly Dictionary<string, string> s_ObjectFields = new Dictionary<string, string>
+		{
+			{ "FriendListItem.ObjCharIcon", "UnityEngine.UI.Image,UnityEngine.UI.Button" },
+		};
+
 		// Objects made from s_PrefabFields: kept inactive, as a prefab is no part of the scene; a copy
 		// made by Instantiate is active.
 		static readonly ConditionalWeakTable<GameObject, object> s_Prefabs = new ConditionalWeakTable<GameObject, object>();
@@ -280,11 +301,35 @@ namespace UnityEngine
 
 		static string _PrefabOf(Type compType, FieldInfo f)
 		{
+			return _PartsOf(s_PrefabFields, compType, f);
+		}
+
+		static string _PartsOf(Dictionary<string, string> table, Type compType, FieldInfo f)
+		{
 			string parts;
 			for (Type t = compType; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-				if (s_PrefabFields.TryGetValue(t.Name + "." + f.Name, out parts))
+				if (table.TryGetValue(t.Name + "." + f.Name, out parts))
 					return parts;
 			return null;
+		}
+
+		// An array field of s_ArrayFields: one child object per element type, carrying it.
+		static void _FillArray(Component comp, FieldInfo f, int depth)
+		{
+			string parts = _PartsOf(s_ArrayFields, comp.GetType(), f);
+			Array current = (Array)f.GetValue(comp);
+			if (parts == null || (current != null && current.Length > 0))
+				return;
+			string[] names = parts.Split(',');
+			Array items = Array.CreateInstance(f.FieldType.GetElementType(), names.Length);
+			for (int i = 0; i < names.Length; i++)
+			{
+				Type type = TypeIndex.Find(names[i]);
+				GameObject child = new GameObject(names[i]);
+				child.transform.SetParent(comp.transform, false);
+				items.SetValue(AddBuilt(child, type, depth + 1), i);
+			}
+			f.SetValue(comp, items);
 		}
 
 		// What the prefabs that managers load at their PATH carry, as the callers fetch it.
@@ -389,6 +434,11 @@ namespace UnityEngine
 					if (!Cloner.IsSerialized(f, false))
 						continue;
 					Type ft = f.FieldType;
+					if (ft.IsArray && typeof(Component).IsAssignableFrom(ft.GetElementType()))
+					{
+						_FillArray(comp, f, depth);
+						continue;
+					}
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))
 						continue;
 					if (ft.IsAbstract || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour) || IsSingleton(ft) || s_Chain.Contains(ft))
@@ -405,7 +455,13 @@ namespace UnityEngine
 						value = child;
 					}
 					else if (ft == typeof(GameObject))
+					{
 						value = child;
+						string parts = _PartsOf(s_ObjectFields, comp.GetType(), f);
+						if (parts != null)
+							foreach (string part in parts.Split(','))
+								AddBuilt(child, TypeIndex.Find(part), depth + 1);
+					}
 					else if (typeof(Transform).IsAssignableFrom(ft))
 						value = child.transform;
 					else

@@ -144,6 +144,13 @@ namespace UnityEngine.SceneManagement
 			{ "pet_battle_scene", new[] { "ui_pet_battle", "CombatPetBattleUI" } },
 		};
 
+		// UI parts that a scene's canvas carries beside the scene's own components and that no code
+		// looks up (the scene file holds them): scene name -> component type names, one child each.
+		static readonly Dictionary<string, string[]> s_CanvasParts = new Dictionary<string, string[]>
+		{
+			{ "game_scene", new[] { "ChatModule" } },
+		};
+
 		internal static void Build(SceneData scene)
 		{
 			GameObject cam = new GameObject("Main Camera");
@@ -170,6 +177,15 @@ namespace UnityEngine.SceneManagement
 					if (ui != null)
 						Wiring.AddBuilt(canvas, ui, 0);
 				}
+
+				string[] parts;
+				if (s_CanvasParts.TryGetValue(scene.m_Name, out parts))
+					foreach (string part in parts)
+					{
+						GameObject child = new GameObject(part);
+						child.transform.SetParent(canvas.transform, false);
+						Wiring.AddBuilt(child, TypeIndex.Find(part), 0);
+					}
 
 				Type main = TypeIndex.SceneType(scene.m_Name);
 				if (main == null)
