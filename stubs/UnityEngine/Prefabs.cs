@@ -274,6 +274,8 @@ namespace UnityEngine
 			{ "GuildMenu.Panels", "GuildInfoPanel,GuildMemberPanel,GuildThemePanel,GuildSkillPanel,GuildStorePanel,GuildBattlePanel" },
 			{ "GuildManageMenu.Panels", "GuildManageAcceptPanel,GuildManageBanPanel,GuildManageSwitchPanel,GuildManageFlagPanel" },
 			{ "GuildJoinMenu.Panels", "GuildJoinRequestPanel" },
+			{ "GuildInfoPanel.ObjsBottomButton", "UnityEngine.UI.Button,UnityEngine.UI.Button" },
+			{ "GuildInfoPanel.TogglesType", "UnityEngine.UI.Toggle,UnityEngine.UI.Toggle" },
 			{ "ChatModule.TxtTabLabel", "UnityEngine.UI.Text,UnityEngine.UI.Text,UnityEngine.UI.Text,UnityEngine.UI.Text" },
 		};
 
@@ -282,6 +284,8 @@ namespace UnityEngine
 		static readonly Dictionary<string, string> s_ObjectFields = new Dictionary<string, string>
 		{
 			{ "FriendListItem.ObjCharIcon", "UnityEngine.UI.Image,UnityEngine.UI.Button" },
+			{ "GuildMemberListItem.ObjCharIcon", "UnityEngine.UI.Image,UnityEngine.UI.Button" },
+			{ "UserListItem.ObjCharIcon", "UnityEngine.UI.Image,UnityEngine.UI.Button" },
 		};
 
 		// Objects made from s_PrefabFields: kept inactive, as a prefab is no part of the scene; a copy

@@ -15,19 +15,6 @@ public class SocialTests
         _Session = session;
     }
 
-    static void _Until(System.Func<bool> done)
-    {
-        for (int i = 0; i < 300 && !done(); i++)
-        {
-            EngineLoop.RunFrame(0.05f);
-            System.Threading.Thread.Sleep(5);
-        }
-        if (!done())
-            foreach (System.Exception e in EngineLoop.Errors)
-                System.Console.WriteLine("DBG " + e);
-        Assert.True(done());
-    }
-
     static bool _HasChat(int state, string text)
     {
         ChattingManager chat = ChattingManager.Instance;
@@ -61,14 +48,14 @@ public class SocialTests
     static void _OpenMenu(string path, int state = 0)
     {
         Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(1, path, state));
-        _Until(() => SceneController.CurrentScene == "menu_scene");
+        GameSession.Until(() => SceneController.CurrentScene == "menu_scene");
         EngineLoop.RunFrames(5, 0.05f);
     }
 
     static void _CloseMenu()
     {
         Singleton<SceneController>.Instance.OnBackPressed();
-        _Until(() => SceneController.CurrentScene != "menu_scene");
+        GameSession.Until(() => SceneController.CurrentScene != "menu_scene");
     }
 
     [Fact]
@@ -76,20 +63,19 @@ public class SocialTests
     {
         _Session.EnterGame();
         ChattingManager chat = ChattingManager.Instance;
-        _Until(() => chat.CurrentChannel > 0);
+        GameSession.Until(() => chat.CurrentChannel > 0);
         ChatModule module = Object.FindObjectOfType<ChatModule>();
 
         module.EtEdit.text = "you damn slime";
         module.EtEdit.onEndEdit.Invoke(module.EtEdit.text);
-        _Until(() => _HasChat(ChattingManager.STATE_PUBLIC, "Tess : you **** slime"));
+        GameSession.Until(() => _HasChat(ChattingManager.STATE_PUBLIC, "Tess : you **** slime"));
         Assert.Equal(string.Empty, module.EtEdit.text);
 
         module.BtnChannel.onClick.Invoke();
         InputPopup popup = Object.FindObjectOfType<InputPopup>();
         popup.EtInput.text = "3";
         popup.BtnOK.onClick.Invoke();
-        _Until(() => chat.CurrentChannel == 3);
-        System.Console.WriteLine("DBG modules " + Object.FindObjectsOfType<ChatModule>().Length + " " + module.isActiveAndEnabled);
+        GameSession.Until(() => chat.CurrentChannel == 3);
         Assert.Equal("ch.3", module.TxtNormalChannel.text);
     }
 
@@ -99,20 +85,20 @@ public class SocialTests
         _Session.EnterGame();
         _OpenMenu(FriendMenu.PATH, FriendMenu.STATE_REQUEST);
         FriendRequestPanel panel = Object.FindObjectOfType<FriendRequestPanel>();
-        _Until(() => FriendManager.Instance.LoadState(FriendMenu.STATE_REQUEST) == 2);
+        GameSession.Until(() => FriendManager.Instance.LoadState(FriendMenu.STATE_REQUEST) == 2);
         Assert.DoesNotContain(FriendManager.Instance.GetListItem(FriendMenu.STATE_REQUEST), u => u.Name == "Tess");
 
         panel.EtSearchFriend.text = "Nobody";
         panel.EtSearchFriend.onEndEdit.Invoke("Nobody");
-        _Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) != null);
+        GameSession.Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) != null);
         Assert.Equal(string.Empty, panel.EtSearchFriend.text);
         _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")).BtnOK.onClick.Invoke();
-        _Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) == null);
+        GameSession.Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) == null);
 
         panel.EtSearchFriend.onEndEdit.Invoke("Tess");
-        _Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) != null);
+        GameSession.Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) != null);
         _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")).BtnOK.onClick.Invoke();
-        _Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) == null);
+        GameSession.Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) == null);
         _CloseMenu();
     }
 
@@ -128,23 +114,23 @@ public class SocialTests
 
         _OpenMenu(FriendMenu.PATH, FriendMenu.STATE_REQUEST);
         FriendRequestPanel panel = Object.FindObjectOfType<FriendRequestPanel>();
-        _Until(() => FriendManager.Instance.LoadState(FriendMenu.STATE_REQUEST) == 2);
+        GameSession.Until(() => FriendManager.Instance.LoadState(FriendMenu.STATE_REQUEST) == 2);
         panel.EtSearchFriend.onEndEdit.Invoke("ally");
-        _Until(() => _Row<FriendListItem>(r => r.TxtName.text.Contains("Ally")) != null);
+        GameSession.Until(() => _Row<FriendListItem>(r => r.TxtName.text.Contains("Ally")) != null);
         _Row<FriendListItem>(r => r.TxtName.text.Contains("Ally")).BtnAction.onClick.Invoke();
-        _Until(() => ally.FriendRequestMap.ContainsKey(myIdx));
-        _Until(() => _Row<FriendListItem>(r => r.TxtName.text.Contains("Ally")) == null);
+        GameSession.Until(() => ally.FriendRequestMap.ContainsKey(myIdx));
+        GameSession.Until(() => _Row<FriendListItem>(r => r.TxtName.text.Contains("Ally")) == null);
         _CloseMenu();
 
         _OpenMenu(FriendMenu.PATH, FriendMenu.STATE_RECEIVE);
-        _Until(() => _Row<FriendListItem>(r => r.TxtName.text.Contains("Bob")) != null);
+        GameSession.Until(() => _Row<FriendListItem>(r => r.TxtName.text.Contains("Bob")) != null);
         _Row<FriendListItem>(r => r.TxtName.text.Contains("Bob")).BtnAction.onClick.Invoke();
-        _Until(() => bob.FriendMap.ContainsKey(myIdx));
-        _Until(() => _Row<FriendListItem>(r => r.TxtName.text.Contains("Bob")) == null);
+        GameSession.Until(() => bob.FriendMap.ContainsKey(myIdx));
+        GameSession.Until(() => _Row<FriendListItem>(r => r.TxtName.text.Contains("Bob")) == null);
         _CloseMenu();
 
         _OpenMenu(FriendMenu.PATH, FriendMenu.STATE_LIST);
-        _Until(() => _Row<FriendListItem>(r => r.TxtName.text.Contains("Bob")) != null);
+        GameSession.Until(() => _Row<FriendListItem>(r => r.TxtName.text.Contains("Bob")) != null);
         _CloseMenu();
     }
 
@@ -155,17 +141,83 @@ public class SocialTests
         CouponInputPopup coupon = (CouponInputPopup)PopupController.Instance.AppendPopup(CouponInputPopup.PATH);
         coupon.EtCoupon.text = "welcome";
         coupon.BtnInput.onClick.Invoke();
-        _Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) != null);
+        GameSession.Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) != null);
         _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")).BtnOK.onClick.Invoke();
-        _Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) == null);
+        GameSession.Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) == null);
         int gold = GameGlobal.m_pSlotInfo.nGold;
 
         _OpenMenu(PostMenu.PATH, PostMenu.STATE_ITEM);
-        _Until(() => _Row<PostListItem>(r => true) != null);
+        GameSession.Until(() => _Row<PostListItem>(r => true) != null);
         _Row<PostListItem>(r => true).ReceiveBtn.onClick.Invoke();
-        _Until(() => GameGlobal.m_pSlotInfo.nGold == gold + 1000);
-        _Until(() => _Row<PostListItem>(r => true) == null);
+        GameSession.Until(() => GameGlobal.m_pSlotInfo.nGold == gold + 1000);
+        GameSession.Until(() => _Row<PostListItem>(r => true) == null);
         Assert.Empty(PostManager.Instance.PostData[PostMenu.STATE_ITEM]);
         _CloseMenu();
+    }
+
+    [Fact]
+    public void GuildIsCreatedByNameAndAnUnknownGuildIsNotFound()
+    {
+        _Session.EnterGame();
+        _OpenMenu("prefabs/menu/guild/guild_join_menu");
+        GuildJoinRequestPanel panel = Object.FindObjectOfType<GuildJoinRequestPanel>();
+        GameSession.Until(() => GuildJoinManager.Instance.LoadState(GuildJoinMenu.STATE_REQUEST) == 2);
+        panel.EtSearchFriend.onEndEdit.Invoke("Nowhere");
+        GameSession.Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) != null);
+        _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")).BtnOK.onClick.Invoke();
+        GameSession.Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) == null);
+        _CloseMenu();
+
+        _CreateGuild("Knight");
+        Assert.Equal("Knight", GuildManager.Instance.m_pMyGuild.pName);
+        Assert.True(GuildManager.Instance.m_pMyGuild.IsMaster);
+        Assert.Equal(GuildManager.Instance.m_pMyGuild.nGuildDBID,
+            GameServerStandIn::GameServerStandIn.Accounts.FindChar(GameGlobal.m_pSlotInfo.ID).GuildIdx);
+    }
+
+    // The guild creation of the guild NPC (GuildManager.CheckCreateGuild): name, confirm, created.
+    static void _CreateGuild(string name)
+    {
+        GuildManager.Instance.CheckCreateGuild();
+        GameSession.Until(() => _Row<InputPopup>(r => r.name.EndsWith("(Clone)")) != null);
+        InputPopup input = _Row<InputPopup>(r => r.name.EndsWith("(Clone)"));
+        input.EtInput.text = name;
+        input.BtnOK.onClick.Invoke();
+        GameSession.Until(() => _Row<ConfirmPopup>(r => r.name.EndsWith("(Clone)")) != null);
+        _Row<ConfirmPopup>(r => r.name.EndsWith("(Clone)")).BtnYes.onClick.Invoke();
+        GameSession.Until(() => GuildManager.Instance.m_pMyGuild.nGuildDBID > 0);
+        // At level 1 the guild system is still closed, so the move to the guild house stops at its popup.
+        GameSession.Until(() => _Row<SystemClosedPopup>(r => r.name.EndsWith("(Clone)")) != null);
+        _Row<SystemClosedPopup>(r => r.name.EndsWith("(Clone)")).BtnOK.onClick.Invoke();
+        GameSession.Until(() => _Row<SystemClosedPopup>(r => r.name.EndsWith("(Clone)")) == null);
+    }
+
+    [Fact]
+    public void GuildHallShowsTheGuildAndItsMembersAndTheMasterSetsTheNoticeAndLeaves()
+    {
+        _Session.EnterGame();
+        if (GuildManager.Instance.m_pMyGuild.nGuildDBID == 0)
+            _CreateGuild("Hall");
+        string guildName = GuildManager.Instance.m_pMyGuild.pName;
+
+        // The guild shortcut: guild info, then the guild menu.
+        ReservekeyManager.Instance.nReserveType = ReservekeyManager.RESERVE_TYPE_GUILDBATTLE;
+        ReservekeyManager.Instance.OnProcess();
+        GameSession.Until(() => SceneController.CurrentScene == "menu_scene" && Object.FindObjectOfType<GuildInfoPanel>() != null);
+        GuildInfoPanel info = Object.FindObjectOfType<GuildInfoPanel>();
+        GameSession.Until(() => info.TxtName.text.StartsWith(guildName + "("));
+        info.EtNotice.onEndEdit.Invoke("Hello all");
+        GameSession.Until(() => GuildManager.Instance.m_pMyGuild.pNotice == "Hello all");
+
+        Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(4, null, GuildMenu.STATE_MEMBER));
+        GameSession.Until(() => _Row<GuildMemberListItem>(r => r.TxtName.text.Contains("Tess")) != null);
+
+        Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(4, null, GuildMenu.STATE_INFO));
+        info.ObjsBottomButton[GuildInfoPanel.EVENT_WITHDRAW].onClick.Invoke();
+        GameSession.Until(() => _Row<ConfirmPopup>(r => r.name.EndsWith("(Clone)")) != null);
+        _Row<ConfirmPopup>(r => r.name.EndsWith("(Clone)")).BtnYes.onClick.Invoke();
+        GameSession.Until(() => GuildManager.Instance.m_pMyGuild.nGuildDBID == 0 && SceneController.CurrentScene != "menu_scene");
+        Assert.Equal(0, GameServerStandIn::GameServerStandIn.Accounts.FindChar(GameGlobal.m_pSlotInfo.ID).GuildIdx);
+        GameSession.Until(() => Object.FindObjectOfType<GameScene>() != null);
     }
 }

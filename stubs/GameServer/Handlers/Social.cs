@@ -29,6 +29,12 @@ namespace GameServerStandIn
 		public const int FRIEND_MOD_GREETING = 6;
 		public const int FRIEND_CHEERED = 2;
 
+		/// <summary>
+		/// A search that finds nobody: one of the results that the client's NetworkError shows
+		/// nothing for, as the search panels show their own not-found alert (chosen: no code is named).
+		/// </summary>
+		public const int RESULT_NOT_FOUND = 5;
+
 		private static readonly bool _SocialRegistered = _RegisterSocial();
 
 		private static bool _RegisterSocial()
@@ -107,7 +113,7 @@ namespace GameServerStandIn
 			GameChar user = Accounts.FindCharByName(name);
 			if (user == null || user == req.Char)
 			{
-				req.Fail(GameProtocolResult.FAIL);
+				req.Fail(RESULT_NOT_FOUND);
 				return;
 			}
 			_WriteUser(req.Out, user);
