@@ -115,7 +115,10 @@ public class SocialTests
         _OpenMenu(FriendMenu.PATH, FriendMenu.STATE_REQUEST);
         FriendRequestPanel panel = Object.FindObjectOfType<FriendRequestPanel>();
         GameSession.Until(() => FriendManager.Instance.LoadState(FriendMenu.STATE_REQUEST) == 2);
+        panel.EtSearchFriend.text = "ally";
         panel.EtSearchFriend.onEndEdit.Invoke("ally");
+        GameSession.Until(() => panel.EtSearchFriend.text.Length == 0);
+        EngineLoop.RunFrames(2, 0.05f);
         GameSession.Until(() => _Row<FriendListItem>(r => r.TxtName.text.Contains("Ally")) != null);
         _Row<FriendListItem>(r => r.TxtName.text.Contains("Ally")).BtnAction.onClick.Invoke();
         GameSession.Until(() => ally.FriendRequestMap.ContainsKey(myIdx));
@@ -155,56 +158,101 @@ public class SocialTests
         _CloseMenu();
     }
 
-    [Fact]
-    public void GuildIsCreatedByNameAndAnUnknownGuildIsNotFound()
+    static GameServerStandIn::server.GameChar _Me()
     {
-        _Session.EnterGame();
-        _OpenMenu("prefabs/menu/guild/guild_join_menu");
-        GuildJoinRequestPanel panel = Object.FindObjectOfType<GuildJoinRequestPanel>();
-        GameSession.Until(() => GuildJoinManager.Instance.LoadState(GuildJoinMenu.STATE_REQUEST) == 2);
-        panel.EtSearchFriend.onEndEdit.Invoke("Nowhere");
-        GameSession.Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) != null);
-        _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")).BtnOK.onClick.Invoke();
-        GameSession.Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) == null);
-        _CloseMenu();
+        return GameServerStandIn::GameServerStandIn.Accounts.FindChar(GameGlobal.m_pSlotInfo.ID);
+    }
 
-        _CreateGuild("Knight");
-        Assert.Equal("Knight", GuildManager.Instance.m_pMyGuild.pName);
-        Assert.True(GuildManager.Instance.m_pMyGuild.IsMaster);
-        Assert.Equal(GuildManager.Instance.m_pMyGuild.nGuildDBID,
-            GameServerStandIn::GameServerStandIn.Accounts.FindChar(GameGlobal.m_pSlotInfo.ID).GuildIdx);
+    static T _Clone<T>() where T : Component
+    {
+        return _Row<T>(r => r.name.EndsWith("(Clone)"));
+    }
+
+    // The move to the guild house after creating or joining: at level 1 the guild system is still
+    // closed, so it stops at its popup.
+    static void _CloseSystemClosed()
+    {
+        GameSession.Until(() => _Clone<SystemClosedPopup>() != null);
+        _Clone<SystemClosedPopup>().BtnOK.onClick.Invoke();
+        GameSession.Until(() => _Clone<SystemClosedPopup>() == null);
     }
 
     // The guild creation of the guild NPC (GuildManager.CheckCreateGuild): name, confirm, created.
     static void _CreateGuild(string name)
     {
         GuildManager.Instance.CheckCreateGuild();
-        GameSession.Until(() => _Row<InputPopup>(r => r.name.EndsWith("(Clone)")) != null);
-        InputPopup input = _Row<InputPopup>(r => r.name.EndsWith("(Clone)"));
-        input.EtInput.text = name;
-        input.BtnOK.onClick.Invoke();
-        GameSession.Until(() => _Row<ConfirmPopup>(r => r.name.EndsWith("(Clone)")) != null);
-        _Row<ConfirmPopup>(r => r.name.EndsWith("(Clone)")).BtnYes.onClick.Invoke();
+        GameSession.Until(() => _Clone<InputPopup>() != null);
+        _Clone<InputPopup>().EtInput.text = name;
+        _Clone<InputPopup>().BtnOK.onClick.Invoke();
+        GameSession.Until(() => _Clone<ConfirmPopup>() != null);
+        _Clone<ConfirmPopup>().BtnYes.onClick.Invoke();
         GameSession.Until(() => GuildManager.Instance.m_pMyGuild.nGuildDBID > 0);
-        // At level 1 the guild system is still closed, so the move to the guild house stops at its popup.
-        GameSession.Until(() => _Row<SystemClosedPopup>(r => r.name.EndsWith("(Clone)")) != null);
-        _Row<SystemClosedPopup>(r => r.name.EndsWith("(Clone)")).BtnOK.onClick.Invoke();
-        GameSession.Until(() => _Row<SystemClosedPopup>(r => r.name.EndsWith("(Clone)")) == null);
+        _CloseSystemClosed();
     }
 
-    [Fact]
-    public void GuildHallShowsTheGuildAndItsMembersAndTheMasterSetsTheNoticeAndLeaves()
+    // The guild shortcut: guild info, then the guild menu on its info tab.
+    static GuildInfoPanel _OpenGuildMenu()
     {
-        _Session.EnterGame();
-        if (GuildManager.Instance.m_pMyGuild.nGuildDBID == 0)
-            _CreateGuild("Hall");
-        string guildName = GuildManager.Instance.m_pMyGuild.pName;
-
-        // The guild shortcut: guild info, then the guild menu.
         ReservekeyManager.Instance.nReserveType = ReservekeyManager.RESERVE_TYPE_GUILDBATTLE;
         ReservekeyManager.Instance.OnProcess();
         GameSession.Until(() => SceneController.CurrentScene == "menu_scene" && Object.FindObjectOfType<GuildInfoPanel>() != null);
-        GuildInfoPanel info = Object.FindObjectOfType<GuildInfoPanel>();
+        return Object.FindObjectOfType<GuildInfoPanel>();
+    }
+
+    // Leaves the guild from the guild menu's info tab; the game goes back to the saved town.
+    static void _WithdrawFromGuild(GuildInfoPanel info)
+    {
+        info.ObjsBottomButton[GuildInfoPanel.EVENT_WITHDRAW].onClick.Invoke();
+        GameSession.Until(() => _Clone<ConfirmPopup>() != null);
+        _Clone<ConfirmPopup>().BtnYes.onClick.Invoke();
+        GameSession.Until(() => GuildManager.Instance.m_pMyGuild.nGuildDBID == 0 && SceneController.CurrentScene != "menu_scene");
+        GameSession.Until(() => Object.FindObjectOfType<GameScene>() != null);
+        Assert.Equal(0, _Me().GuildIdx);
+    }
+
+    [Fact]
+    public void GuildIsJoinedFromTheListAndCreatedByNameAndAnUnknownGuildIsNotFound()
+    {
+        _Session.EnterGame();
+        if (_Me().GuildIdx != 0)
+            _WithdrawFromGuild(_OpenGuildMenu());
+        var dora = _OtherPlayer("Dora");
+        if (dora.GuildIdx == 0)
+            GameServerStandIn::GameServerStandIn.GameServer.CreateGuild(dora, "Doras");
+
+        _OpenMenu("prefabs/menu/guild/guild_join_menu");
+        GuildJoinRequestPanel panel = Object.FindObjectOfType<GuildJoinRequestPanel>();
+        panel.EtSearchFriend.onEndEdit.Invoke("Nowhere");
+        GameSession.Until(() => _Clone<AlertPopup>() != null);
+        _Clone<AlertPopup>().BtnOK.onClick.Invoke();
+        GameSession.Until(() => _Clone<AlertPopup>() == null);
+        panel.BtnRefresh.onClick.Invoke();
+        GameSession.Until(() => _Row<GuildJoinListItem>(r => r.TxtName.text == "Doras") != null);
+        _Row<GuildJoinListItem>(r => r.TxtName.text == "Doras").BtnJoin.onClick.Invoke();
+        GameSession.Until(() => SceneController.CurrentScene != "menu_scene");
+        _CloseSystemClosed();
+        Assert.Equal(dora.GuildIdx, _Me().GuildIdx);
+        _WithdrawFromGuild(_OpenGuildMenu());
+
+        _CreateGuild("Knight");
+        Assert.Equal("Knight", GuildManager.Instance.m_pMyGuild.pName);
+        Assert.True(GuildManager.Instance.m_pMyGuild.IsMaster);
+        Assert.Equal(GuildManager.Instance.m_pMyGuild.nGuildDBID, _Me().GuildIdx);
+    }
+
+    [Fact]
+    public void GuildHallShowsTheGuildAndItsMembersAndTheMasterManagesItAndLeaves()
+    {
+        _Session.EnterGame();
+        if (_Me().GuildIdx != 0 && !GuildManager.Instance.m_pMyGuild.IsMaster)
+            _WithdrawFromGuild(_OpenGuildMenu());
+        if (_Me().GuildIdx == 0)
+            _CreateGuild("Hall");
+        string guildName = GuildManager.Instance.m_pMyGuild.pName;
+        var eve = _OtherPlayer("Eve");
+        GameServerStandIn::GameServerStandIn.GameServer.Guilds[_Me().GuildIdx].Waiting.Add(eve.Info.CharIdx);
+
+        GuildInfoPanel info = _OpenGuildMenu();
         GameSession.Until(() => info.TxtName.text.StartsWith(guildName + "("));
         info.EtNotice.onEndEdit.Invoke("Hello all");
         GameSession.Until(() => GuildManager.Instance.m_pMyGuild.pNotice == "Hello all");
@@ -212,12 +260,28 @@ public class SocialTests
         Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(4, null, GuildMenu.STATE_MEMBER));
         GameSession.Until(() => _Row<GuildMemberListItem>(r => r.TxtName.text.Contains("Tess")) != null);
 
+        // Management: accept the player waiting, then ban them.
         Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(4, null, GuildMenu.STATE_INFO));
-        info.ObjsBottomButton[GuildInfoPanel.EVENT_WITHDRAW].onClick.Invoke();
-        GameSession.Until(() => _Row<ConfirmPopup>(r => r.name.EndsWith("(Clone)")) != null);
-        _Row<ConfirmPopup>(r => r.name.EndsWith("(Clone)")).BtnYes.onClick.Invoke();
-        GameSession.Until(() => GuildManager.Instance.m_pMyGuild.nGuildDBID == 0 && SceneController.CurrentScene != "menu_scene");
-        Assert.Equal(0, GameServerStandIn::GameServerStandIn.Accounts.FindChar(GameGlobal.m_pSlotInfo.ID).GuildIdx);
-        GameSession.Until(() => Object.FindObjectOfType<GameScene>() != null);
+        info.ObjsBottomButton[GuildInfoPanel.EVENT_MANAGE].onClick.Invoke();
+        GameSession.Until(() => _Row<UserListItem>(r => r.TxtName.text.Contains("Eve")) != null);
+        _Row<UserListItem>(r => r.TxtName.text.Contains("Eve")).BtnAction.onClick.Invoke();
+        GameSession.Until(() => eve.GuildIdx == _Me().GuildIdx);
+        Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(4, null, GuildManageMenu.STATE_BAN));
+        GameSession.Until(() => _Row<UserListItem>(r => r.TxtName.text.Contains("Eve")) != null);
+        _Row<UserListItem>(r => r.TxtName.text.Contains("Eve")).BtnAction.onClick.Invoke();
+        GameSession.Until(() => _Clone<ConfirmPopup>() != null);
+        _Clone<ConfirmPopup>().BtnYes.onClick.Invoke();
+        GameSession.Until(() => eve.GuildIdx == 0);
+        Singleton<SceneController>.Instance.OnBackPressed();
+
+        // The guild ranking lists the guild.
+        GameSession.Until(() => Object.FindObjectOfType<GuildInfoPanel>() != null);
+        info = Object.FindObjectOfType<GuildInfoPanel>();
+        info.BtnRanking.onClick.Invoke();
+        GameSession.Until(() => _Row<GuildRankListItem>(r => r.TxtGuildName.text == guildName) != null);
+        Singleton<SceneController>.Instance.OnBackPressed();
+
+        GameSession.Until(() => Object.FindObjectOfType<GuildInfoPanel>() != null);
+        _WithdrawFromGuild(Object.FindObjectOfType<GuildInfoPanel>());
     }
 }

@@ -43,7 +43,8 @@ namespace GameServerStandIn
 		private const int COST_CHANGE_FLAG = 10;
 		private const int DataCate_COST_DEFINE = 29;
 
-		private static readonly Dictionary<long, GuildState> _Guilds = new Dictionary<long, GuildState>();
+		/// <summary>The guilds by id.</summary>
+		public static readonly Dictionary<long, GuildState> Guilds = new Dictionary<long, GuildState>();
 		private static long _NextGuildIdx = 1;
 
 		private static readonly bool _GuildRegistered = _RegisterGuild();
@@ -76,12 +77,12 @@ namespace GameServerStandIn
 		private static GuildState _GuildOf(GameChar gameChar)
 		{
 			GuildState guild;
-			return gameChar.GuildIdx > 0 && _Guilds.TryGetValue(gameChar.GuildIdx, out guild) ? guild : null;
+			return gameChar.GuildIdx > 0 && Guilds.TryGetValue(gameChar.GuildIdx, out guild) ? guild : null;
 		}
 
 		private static GuildState _FindGuildByName(string name)
 		{
-			foreach (GuildState guild in _Guilds.Values)
+			foreach (GuildState guild in Guilds.Values)
 			{
 				if (string.Equals(guild.Info.Name, name, StringComparison.OrdinalIgnoreCase))
 					return guild;
@@ -107,11 +108,22 @@ namespace GameServerStandIn
 			guild.Members.Remove(gameChar.Info.CharIdx);
 			guild.Info.NowUser = guild.Members.Count;
 			if (guild.Members.Count == 0)
-				_Guilds.Remove(guild.Info.Idx);
+				Guilds.Remove(guild.Info.Idx);
 			gameChar.GuildIdx = 0;
 			gameChar.Info.GuildIdx = 0;
 			gameChar.GuildName = string.Empty;
 			gameChar.GuildFlag = 0;
+		}
+
+		/// <summary>A level 1 guild that anyone may join, its master the character.</summary>
+		public static GuildState CreateGuild(GameChar master, string name)
+		{
+			GuildState guild = new GuildState();
+			guild.Info = new Guild { Idx = _NextGuildIdx++, Master = master.Info.CharIdx, Name = name, MasterName = master.Info.CharName,
+				Notice = string.Empty, Lev = 1, RegTime = DateTime.Now, JoinType = GUILD_JOIN_FREE, MaxUser = GUILD_MAX_USER };
+			Guilds.Add(guild.Info.Idx, guild);
+			_AddMember(guild, master);
+			return guild;
 		}
 
 		/// <summary>Name: the new guild (its master the character) and the character's gold after the cost.</summary>
@@ -127,11 +139,7 @@ namespace GameServerStandIn
 				return;
 			}
 			me.Info.Money -= cost;
-			GuildState guild = new GuildState();
-			guild.Info = new Guild { Idx = _NextGuildIdx++, Master = me.Info.CharIdx, Name = name, MasterName = me.Info.CharName,
-				Notice = string.Empty, Lev = 1, RegTime = DateTime.Now, JoinType = GUILD_JOIN_FREE, MaxUser = GUILD_MAX_USER };
-			_Guilds.Add(guild.Info.Idx, guild);
-			_AddMember(guild, me);
+			GuildState guild = CreateGuild(me, name);
 			req.Out.WriteAllProperties(guild.Info);
 			req.Out.Write(me.Info.Money);
 		}
@@ -142,7 +150,7 @@ namespace GameServerStandIn
 			long guildIdx = req.In.ReadInt64();
 			GameChar me = req.Char;
 			GuildState guild;
-			if (_GuildOf(me) != null || !_Guilds.TryGetValue(guildIdx, out guild) || guild.Members.Count >= guild.Info.MaxUser)
+			if (_GuildOf(me) != null || !Guilds.TryGetValue(guildIdx, out guild) || guild.Members.Count >= guild.Info.MaxUser)
 			{
 				req.Fail(GameProtocolResult.FAIL);
 				return;
@@ -200,7 +208,7 @@ namespace GameServerStandIn
 		private static void _GuildJoinList(Request req)
 		{
 			List<GuildState> guilds = new List<GuildState>();
-			foreach (GuildState guild in _Guilds.Values)
+			foreach (GuildState guild in Guilds.Values)
 			{
 				if (guild.Members.Count < guild.Info.MaxUser && !guild.Members.ContainsKey(req.Char.Info.CharIdx))
 					guilds.Add(guild);
@@ -353,7 +361,7 @@ namespace GameServerStandIn
 		/// <summary>The guilds by level score, then level and experience, highest first.</summary>
 		private static List<GuildState> _Ranked()
 		{
-			List<GuildState> guilds = new List<GuildState>(_Guilds.Values);
+			List<GuildState> guilds = new List<GuildState>(Guilds.Values);
 			guilds.Sort((a, b) => a.Info.LevScore != b.Info.LevScore ? b.Info.LevScore.CompareTo(a.Info.LevScore)
 				: a.Info.Lev != b.Info.Lev ? b.Info.Lev.CompareTo(a.Info.Lev) : b.Info.Exp.CompareTo(a.Info.Exp));
 			return guilds;
