@@ -200,21 +200,29 @@ namespace GameServerStandIn
 				}
 				if (!used.Add(code.ToUpperInvariant()))
 					return "used";
-				PostInfo post = new PostInfo();
-				post.Idx = NextItemIdx();
-				post.CharIdx = charIdx;
+				PostInfo post = Post(gameChar, coupon.Reward.Code, coupon.Reward.Cnt);
 				post.Type = coupon.Reward.Type;
 				post.Title = coupon.Reward.Title;
-				post.Code = coupon.Reward.Code;
-				post.Cnt = coupon.Reward.Cnt;
 				post.ItemEnd = coupon.Reward.ItemEnd;
-				post.RegTime = DateTime.Now;
-				post.EndTime = post.RegTime.AddDays(POST_DAYS);
-				post.AddOption = string.Empty;
-				gameChar.MailMap.Add(post.Idx, post);
-				gameChar.Info.Post = 1;
 				return "success";
 			}
+		}
+
+		/// <summary>Mail of the item tab with cnt of code, kept POST_DAYS days.</summary>
+		public static PostInfo Post(GameChar gameChar, int code, int cnt)
+		{
+			PostInfo post = new PostInfo();
+			post.Idx = NextItemIdx();
+			post.CharIdx = gameChar.Info.CharIdx;
+			post.Type = POST_TYPE_ITEM;
+			post.Code = code;
+			post.Cnt = cnt;
+			post.RegTime = DateTime.Now;
+			post.EndTime = post.RegTime.AddDays(POST_DAYS);
+			post.AddOption = string.Empty;
+			gameChar.MailMap.Add(post.Idx, post);
+			gameChar.Info.Post = 1;
+			return post;
 		}
 	}
 }

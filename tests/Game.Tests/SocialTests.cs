@@ -284,4 +284,38 @@ public class SocialTests
         GameSession.Until(() => Object.FindObjectOfType<GuildInfoPanel>() != null);
         _WithdrawFromGuild(Object.FindObjectOfType<GuildInfoPanel>());
     }
+
+    [Fact]
+    public void GuildHouseThemeAndGuildSkillAreBoughtWithTheGuildsMedals()
+    {
+        _Session.EnterGame();
+        if (_Me().GuildIdx != 0 && !GuildManager.Instance.m_pMyGuild.IsMaster)
+            _WithdrawFromGuild(_OpenGuildMenu());
+        if (_Me().GuildIdx == 0)
+            _CreateGuild("House");
+        var guild = GameServerStandIn::GameServerStandIn.GameServer.Guilds[_Me().GuildIdx];
+        guild.Info.Medal = 20;
+
+        GuildInfoPanel info = _OpenGuildMenu();
+        GameSession.Until(() => GuildManager.Instance.m_pMyGuild.nMedal == 20);
+        Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(4, null, GuildMenu.STATE_THEME));
+        GameSession.Until(() => _Row<ThemeListItem>(r => true) != null);
+        _Row<ThemeListItem>(r => true).BtnTheme.GetComponent<Button>().onClick.Invoke();
+        GameSession.Until(() => _Clone<ConfirmPopup>() != null);
+        _Clone<ConfirmPopup>().BtnYes.onClick.Invoke();
+        GameSession.Until(() => GuildManager.Instance.m_pMyGuild.pThemes.ContainsKey(250000) && GuildManager.Instance.m_pMyGuild.pThemes[250000].nState == 1);
+        Assert.Equal(10, GuildManager.Instance.m_pMyGuild.nMedal);
+
+        Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(4, null, GuildMenu.STATE_SKILL));
+        GameSession.Until(() => _Row<GuildSkillListItem>(r => true) != null);
+        _Row<GuildSkillListItem>(r => true).BtnInvest.onClick.Invoke();
+        GameSession.Until(() => _Clone<ConfirmPopup>() != null);
+        _Clone<ConfirmPopup>().BtnYes.onClick.Invoke();
+        GameSession.Until(() => GuildSkillManager.Instance.GetSkillLevel(122000) == 1);
+        Assert.Equal(0, GuildManager.Instance.m_pMyGuild.nMedal);
+        Assert.Equal(0, guild.Info.Medal);
+
+        Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(4, null, GuildMenu.STATE_INFO));
+        _WithdrawFromGuild(info);
+    }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the game's servers: the game server's guild handlers (CreateGuild 151, JoinGuild 152,
 // GuildInfo 153, GuildJoinList 154, SearchGuild 155, GuildMemberList 156, GuildFlagMod 157,
-// GuildMod 158, GuildRankList 159). The guilds are kept here by id; a member's character holds
+// GuildMod 158, GuildRankList 159) and its house, skill and store handlers (ModTheme 191,
+// ModFurniture 192, GuildStoreBuy 193, GuildSkillInvest 194). The guilds are kept here by id; a member's character holds
 // its guild's id, name and flag (GameChar.GuildIdx, Info.GuildIdx, GuildName, GuildFlag).
 using System;
 using System.Collections.Generic;
@@ -17,6 +18,10 @@ namespace GameServerStandIn
 		/// <summary>Characters waiting for the master's approval.</summary>
 		public List<long> Waiting = new List<long>();
 		public Dictionary<int, GuildSkill> Skills = new Dictionary<int, GuildSkill>();
+		/// <summary>The themes bought, by code: 1 for the one in use, else 0.</summary>
+		public Dictionary<int, int> Themes = new Dictionary<int, int>();
+		/// <summary>The furniture bought, by code: 1 where placed, else 0.</summary>
+		public Dictionary<int, int> Furnitures = new Dictionary<int, int>();
 	}
 
 	public partial class GameServer
@@ -42,6 +47,15 @@ namespace GameServerStandIn
 		private const int COST_CREATE_GUILD = 6;
 		private const int COST_CHANGE_FLAG = 10;
 		private const int DataCate_COST_DEFINE = 29;
+		// House tables (DataCate.HOUSE 25): themes (type 0: 0 medal cost, 1 guild level) and
+		// furniture (type 1: 0 theme, 1 type, 2 guild exp, 3 medal cost).
+		private const int DataCate_HOUSE = 25;
+		// Guild skills (DataCate.SKILL 12, type 2): 0 guild level, 1 type, 2 kind, 3 value, 4 medal cost.
+		private const int DataCate_SKILL = 12;
+		private const int SKILL_TYPE_GUILD = 2;
+		// Guild store rows (DataCate.SHOP, type 1): 0 item code, 1 bundle, 2 emerald cost.
+		private const int DataCate_SHOP = 11;
+		private const int SHOP_TYPE_GUILD = 1;
 
 		/// <summary>The guilds by id.</summary>
 		public static readonly Dictionary<long, GuildState> Guilds = new Dictionary<long, GuildState>();
@@ -60,6 +74,10 @@ namespace GameServerStandIn
 			Register(ProtocolGameServer.GUILD_FLAG_MOD, _GuildFlagMod);
 			Register(ProtocolGameServer.GUILD_MOD, _GuildMod);
 			Register(ProtocolGameServer.GUILD_RANK_LIST, _GuildRankList);
+			Register(ProtocolGameServer.GUILD_THEME_MOD, _ModTheme);
+			Register(ProtocolGameServer.GUILD_FURNITURE_MOD, _ModFurniture);
+			Register(ProtocolGameServer.GUILD_STORE_BUY, _GuildStoreBuy);
+			Register(ProtocolGameServer.GUILD_SKILL_INVEST, _GuildSkillInvest);
 			return true;
 		}
 
@@ -194,13 +212,30 @@ namespace GameServerStandIn
 			req.Out.Write(guild.Info.BattleScore);
 			req.Out.Write(attend);
 			req.Out.Write(0);
-			req.Out.Write(0);
-			req.Out.Write(0);
-			req.Out.Write(guild.Skills.Count);
+			_WriteStates(req.Out, guild.Themes);
+			_WriteStates(req.Out, guild.Furnitures);
+			_WriteSkills(req.Out, guild);
+		}
+
+		/// <summary>The count, then each code and its state.</summary>
+		private static void _WriteStates(NetOutgoingMessage om, Dictionary<int, int> states)
+		{
+			om.Write(states.Count);
+			foreach (KeyValuePair<int, int> pair in states)
+			{
+				om.Write(pair.Key);
+				om.Write(pair.Value);
+			}
+		}
+
+		/// <summary>The count, then each skill's code and level.</summary>
+		private static void _WriteSkills(NetOutgoingMessage om, GuildState guild)
+		{
+			om.Write(guild.Skills.Count);
 			foreach (GuildSkill skill in guild.Skills.Values)
 			{
-				req.Out.Write(skill.SkillCode);
-				req.Out.Write(skill.SkillLevel);
+				om.Write(skill.SkillCode);
+				om.Write(skill.SkillLevel);
 			}
 		}
 
@@ -257,19 +292,19 @@ namespace GameServerStandIn
 			}
 		}
 
-		/// <summary>Flag: the master's medals after the cost, and the guild's flag.</summary>
+		/// <summary>Flag: the guild's medals after the cost, and its flag.</summary>
 		private static void _GuildFlagMod(Request req)
 		{
 			int flag = req.In.ReadInt32();
 			GameChar me = req.Char;
 			GuildState guild = _GuildOf(me);
 			int cost = _Cost(COST_CHANGE_FLAG);
-			if (guild == null || guild.Info.Master != me.Info.CharIdx || me.GuildMedal < cost)
+			if (guild == null || guild.Info.Master != me.Info.CharIdx || guild.Info.Medal < cost)
 			{
 				req.Fail(GameProtocolResult.FAIL);
 				return;
 			}
-			me.GuildMedal -= cost;
+			guild.Info.Medal -= cost;
 			guild.Info.Flag = flag;
 			foreach (long charIdx in guild.Members.Keys)
 			{
@@ -277,7 +312,7 @@ namespace GameServerStandIn
 				if (member != null)
 					member.GuildFlag = flag;
 			}
-			req.Out.Write(me.GuildMedal);
+			req.Out.Write(guild.Info.Medal);
 			req.Out.Write(flag);
 		}
 
@@ -377,6 +412,134 @@ namespace GameServerStandIn
 				req.Out.WriteAllProperties(guild.Info);
 				req.Out.Write(guild.Info.LevScore);
 			}
+		}
+	
+		/// <summary>
+		/// Type (the theme's state: 0 not bought, else bought), theme: the master buys the theme (its
+		/// medal cost, from its guild level) or takes a bought one; either way it becomes the one in
+		/// use. The guild's medals and themes.
+		/// </summary>
+		private static void _ModTheme(Request req)
+		{
+			int type = req.In.ReadInt32();
+			int theme = req.In.ReadInt32();
+			GameChar me = req.Char;
+			GuildState guild = _GuildOf(me);
+			if (guild == null || guild.Info.Master != me.Info.CharIdx || GameData.Category(theme) != DataCate_HOUSE
+				|| GameData.No(theme) >= GameData.Count(DataCate_HOUSE, 0))
+			{
+				req.Fail(GameProtocolResult.FAIL);
+				return;
+			}
+			if (!guild.Themes.ContainsKey(theme))
+			{
+				int cost = GameData.Get(theme, 0);
+				if (guild.Info.Lev < GameData.Get(theme, 1) || guild.Info.Medal < cost)
+				{
+					req.Fail(GameProtocolResult.FAIL);
+					return;
+				}
+				guild.Info.Medal -= cost;
+			}
+			foreach (int code in new List<int>(guild.Themes.Keys))
+				guild.Themes[code] = 0;
+			guild.Themes[theme] = 1;
+			req.Out.Write(guild.Info.Medal);
+			_WriteStates(req.Out, guild.Themes);
+		}
+
+		/// <summary>
+		/// Type (0 to buy, else to place a bought one), furniture: the master places it (buying it for
+		/// its medal cost, which gives the guild its exp) in the place of the same type; its theme must
+		/// be bought. The guild's level, exp, medals and furniture.
+		/// </summary>
+		private static void _ModFurniture(Request req)
+		{
+			int type = req.In.ReadInt32();
+			int furniture = req.In.ReadInt32();
+			GameChar me = req.Char;
+			GuildState guild = _GuildOf(me);
+			if (guild == null || guild.Info.Master != me.Info.CharIdx || GameData.Category(furniture) != DataCate_HOUSE
+				|| GameData.No(furniture) >= GameData.Count(DataCate_HOUSE, 1) || !guild.Themes.ContainsKey(GameData.Get(furniture, 0)))
+			{
+				req.Fail(GameProtocolResult.FAIL);
+				return;
+			}
+			if (!guild.Furnitures.ContainsKey(furniture))
+			{
+				int cost = GameData.Get(furniture, 3);
+				if (guild.Info.Medal < cost)
+				{
+					req.Fail(GameProtocolResult.FAIL);
+					return;
+				}
+				guild.Info.Medal -= cost;
+				guild.Info.Exp += GameData.Get(furniture, 2);
+			}
+			int place = GameData.Get(furniture, 1);
+			foreach (int code in new List<int>(guild.Furnitures.Keys))
+			{
+				if (GameData.Get(code, 1) == place)
+					guild.Furnitures[code] = 0;
+			}
+			guild.Furnitures[furniture] = 1;
+			req.Out.Write(guild.Info.Lev);
+			req.Out.Write(guild.Info.Exp);
+			req.Out.Write(guild.Info.Medal);
+			_WriteStates(req.Out, guild.Furnitures);
+		}
+
+		/// <summary>Store code: the member pays its emeralds and the item comes by mail. The emeralds and the guild's medals.</summary>
+		private static void _GuildStoreBuy(Request req)
+		{
+			int code = req.In.ReadInt32();
+			GameChar me = req.Char;
+			GuildState guild = _GuildOf(me);
+			if (guild == null || GameData.Category(code) != DataCate_SHOP || GameData.Type(code) != SHOP_TYPE_GUILD
+				|| GameData.No(code) >= GameData.Count(DataCate_SHOP, SHOP_TYPE_GUILD) || me.Info.Emerald < GameData.Get(code, 2))
+			{
+				req.Fail(GameProtocolResult.FAIL);
+				return;
+			}
+			me.Info.Emerald -= GameData.Get(code, 2);
+			Accounts.Post(me, GameData.Get(code, 0), GameData.Get(code, 1));
+			req.Out.Write(me.Info.Emerald);
+			req.Out.Write(guild.Info.Medal);
+		}
+
+		/// <summary>
+		/// Skill code: the master raises the guild skill one level, for its medal cost, once the guild
+		/// has the skill's level plus the levels learned. The guild's medals and skills.
+		/// </summary>
+		private static void _GuildSkillInvest(Request req)
+		{
+			int skill = req.In.ReadInt32();
+			GameChar me = req.Char;
+			GuildState guild = _GuildOf(me);
+			if (guild == null || guild.Info.Master != me.Info.CharIdx || GameData.Category(skill) != DataCate_SKILL
+				|| GameData.Type(skill) != SKILL_TYPE_GUILD || GameData.No(skill) >= GameData.Count(DataCate_SKILL, SKILL_TYPE_GUILD))
+			{
+				req.Fail(GameProtocolResult.FAIL);
+				return;
+			}
+			GuildSkill learned;
+			guild.Skills.TryGetValue(skill, out learned);
+			int level = learned == null ? 0 : learned.SkillLevel;
+			int cost = GameData.Get(skill, 4);
+			if (guild.Info.Lev < GameData.Get(skill, 0) + level || guild.Info.Medal < cost)
+			{
+				req.Fail(GameProtocolResult.FAIL);
+				return;
+			}
+			if (learned == null)
+			{
+				learned = new GuildSkill { GuildIdx = guild.Info.Idx, SkillCode = skill, RegTime = DateTime.Now };
+				guild.Skills.Add(skill, learned);
+			}
+			learned.SkillLevel++;
+			guild.Info.Medal -= cost;
+			req.Out.Write(guild.Info.Medal);
+			_WriteSkills(req.Out, guild);
 		}
 	}
 }
