@@ -306,6 +306,17 @@ public class SocialTests
         GameSession.Until(() => GuildManager.Instance.m_pMyGuild.pThemes.ContainsKey(250000) && GuildManager.Instance.m_pMyGuild.pThemes[250000].nState == 1);
         Assert.Equal(10, GuildManager.Instance.m_pMyGuild.nMedal);
 
+        // The theme's furniture list: the furniture is placed and gives the guild its exp.
+        _Row<ThemeListItem>(r => true).BtnFurniture.onClick.Invoke();
+        GameSession.Until(() => _Row<FurnitureListItem>(r => true) != null);
+        _Row<FurnitureListItem>(r => true).BtnFurniture.GetComponent<Button>().onClick.Invoke();
+        GameSession.Until(() => _Clone<ConfirmPopup>() != null);
+        _Clone<ConfirmPopup>().BtnYes.onClick.Invoke();
+        GameSession.Until(() => GuildManager.Instance.m_pMyGuild.pFurnitures.ContainsKey(251000) && GuildManager.Instance.m_pMyGuild.pFurnitures[251000].nState == 1);
+        Assert.Equal(10, GuildManager.Instance.m_pMyGuild.nExp);
+        Singleton<SceneController>.Instance.OnBackPressed();
+        GameSession.Until(() => Object.FindObjectOfType<GuildInfoPanel>() != null || _Row<ThemeListItem>(r => true) != null);
+
         Singleton<SceneController>.Instance.AppendMenu(new ChangeMenuInfo(4, null, GuildMenu.STATE_SKILL));
         GameSession.Until(() => _Row<GuildSkillListItem>(r => true) != null);
         _Row<GuildSkillListItem>(r => true).BtnInvest.onClick.Invoke();
