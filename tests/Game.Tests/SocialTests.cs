@@ -1,10 +1,9 @@
 extern alias GameServerStandIn;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Chat, friends and mail, through the game's own menus and the server stand-in.
+// Chat, friends, mail and guilds, through the game's own menus and the server stand-in.
 [Collection("game")]
 public class SocialTests
 {
@@ -72,7 +71,7 @@ public class SocialTests
         Assert.Equal(string.Empty, module.EtEdit.text);
 
         module.BtnChannel.onClick.Invoke();
-        InputPopup popup = Object.FindObjectOfType<InputPopup>();
+        InputPopup popup = _Clone<InputPopup>();
         popup.EtInput.text = "3";
         popup.BtnOK.onClick.Invoke();
         GameSession.Until(() => chat.CurrentChannel == 3);
@@ -90,15 +89,15 @@ public class SocialTests
 
         panel.EtSearchFriend.text = "Nobody";
         panel.EtSearchFriend.onEndEdit.Invoke("Nobody");
-        GameSession.Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) != null);
+        GameSession.Until(() => _Clone<AlertPopup>() != null);
         Assert.Equal(string.Empty, panel.EtSearchFriend.text);
-        _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")).BtnOK.onClick.Invoke();
-        GameSession.Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) == null);
+        _Clone<AlertPopup>().BtnOK.onClick.Invoke();
+        GameSession.Until(() => _Clone<AlertPopup>() == null);
 
         panel.EtSearchFriend.onEndEdit.Invoke("Tess");
-        GameSession.Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) != null);
-        _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")).BtnOK.onClick.Invoke();
-        GameSession.Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) == null);
+        GameSession.Until(() => _Clone<AlertPopup>() != null);
+        _Clone<AlertPopup>().BtnOK.onClick.Invoke();
+        GameSession.Until(() => _Clone<AlertPopup>() == null);
         _CloseMenu();
     }
 
@@ -138,15 +137,15 @@ public class SocialTests
     }
 
     [Fact]
-    public void CouponMailIsReceivedFromTheMailbox()
+    public void CouponMailIsReceivedFromTheMailboxAndTheCouponWorksOnce()
     {
         _Session.EnterGame();
         CouponInputPopup coupon = (CouponInputPopup)PopupController.Instance.AppendPopup(CouponInputPopup.PATH);
         coupon.EtCoupon.text = "welcome";
         coupon.BtnInput.onClick.Invoke();
-        GameSession.Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) != null);
-        _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")).BtnOK.onClick.Invoke();
-        GameSession.Until(() => _Row<AlertPopup>(r => r.name.EndsWith("(Clone)")) == null);
+        GameSession.Until(() => _Clone<AlertPopup>() != null);
+        _Clone<AlertPopup>().BtnOK.onClick.Invoke();
+        GameSession.Until(() => _Clone<AlertPopup>() == null);
         int gold = GameGlobal.m_pSlotInfo.nGold;
 
         _OpenMenu(PostMenu.PATH, PostMenu.STATE_ITEM);
@@ -156,6 +155,16 @@ public class SocialTests
         GameSession.Until(() => _Row<PostListItem>(r => true) == null);
         Assert.Empty(PostManager.Instance.PostData[PostMenu.STATE_ITEM]);
         _CloseMenu();
+
+        // A coupon is used once: the second time brings no mail.
+        coupon = (CouponInputPopup)PopupController.Instance.AppendPopup(CouponInputPopup.PATH);
+        coupon.EtCoupon.text = "WELCOME";
+        coupon.BtnInput.onClick.Invoke();
+        GameSession.Until(() => _Clone<AlertPopup>() != null);
+        _Clone<AlertPopup>().BtnOK.onClick.Invoke();
+        GameSession.Until(() => _Clone<AlertPopup>() == null && _Clone<CouponInputPopup>() == null);
+        Assert.Empty(_Me().MailMap);
+        Assert.Equal(gold + 1000, GameGlobal.m_pSlotInfo.nGold);
     }
 
     static GameServerStandIn::server.GameChar _Me()
