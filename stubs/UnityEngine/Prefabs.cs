@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: what scene and prefab files would hold, and Instantiate.
 // - TypeIndex finds the game's MonoBehaviours by their NAME (scenes) and PATH (prefabs) constants.
 // - Wiring fills inspector fields: each null public or [SerializeField] field of a Component or GameObject
-//   type gets a new child object named after the field, carrying that component (arrays and lists stay empty).
+//   type gets a new child object named after the field, carrying that component (arrays and lists stay empty,
+//   but for the arrays of s_ArrayFields, such as a menu's panels; s_ObjectFields: what a GameObject field's object carries).
 //   A GameObject field that holds a prefab (s_PrefabFields) gets an inactive child carrying what that prefab
 //   carries; Instantiate of it gives an active copy.
 // - Cloner is Instantiate: a copy of the object, its children and its components' serialized fields, with
