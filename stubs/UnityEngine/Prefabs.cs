@@ -136,6 +136,8 @@ namespace UnityEngine
 		{
 			{ "BaseCamera", new[] { typeof(Camera) } },
 			{ "BaseCheckToggleUI", new[] { typeof(UI.Toggle) } },
+			{ "BaseListMenu", new[] { typeof(UI.ScrollRect) } },
+			{ "ChatListUI", new[] { typeof(UI.ScrollRect) } },
 			{ "BaseGroupToggleUI", new[] { typeof(UI.Toggle) } },
 			{ "BaseRawImage", new[] { typeof(UI.RawImage) } },
 			{ "BaseSprite", new[] { typeof(MeshFilter), typeof(MeshRenderer) } },
@@ -294,6 +296,9 @@ namespace UnityEngine
 		// in s_PrefabFields: components on it, children.
 		static readonly Dictionary<string, string> s_FieldParts = new Dictionary<string, string>
 		{
+			{ "FriendListItem.ObjCharIcon", "UnityEngine.UI.Image,UnityEngine.UI.Button" },
+			{ "GuildMemberListItem.ObjCharIcon", "UnityEngine.UI.Image,UnityEngine.UI.Button" },
+			{ "UserListItem.ObjCharIcon", "UnityEngine.UI.Image,UnityEngine.UI.Button" },
 			{ "MissionEventItemUI.ImgIcon0", "Text/UnityEngine.UI.Text" },
 			{ "MissionEventItemUI.ImgIcon1", "Text/UnityEngine.UI.Text" },
 			{ "FadeModule.ObjFade", "UnityEngine.UI.Image" },
@@ -317,6 +322,13 @@ namespace UnityEngine
 		// a container named Field_i (for code that shows and hides an element through its parent).
 		static readonly Dictionary<string, string> s_PrefabArrayParts = new Dictionary<string, string>
 		{
+			{ "FriendMenu.Panels", "FriendListPanel,FriendReceivePanel,FriendRequestPanel,FriendCheeringPanel" },
+			{ "GuildMenu.Panels", "GuildInfoPanel,GuildMemberPanel,GuildThemePanel,GuildSkillPanel,GuildStorePanel,GuildBattlePanel" },
+			{ "GuildManageMenu.Panels", "GuildManageAcceptPanel,GuildManageBanPanel,GuildManageSwitchPanel,GuildManageFlagPanel" },
+			{ "GuildJoinMenu.Panels", "GuildJoinRequestPanel" },
+			{ "GuildInfoPanel.ObjsBottomButton", "UnityEngine.UI.Button,UnityEngine.UI.Button" },
+			{ "GuildInfoPanel.TogglesType", "UnityEngine.UI.Toggle,UnityEngine.UI.Toggle" },
+			{ "ChatModule.TxtTabLabel", "UnityEngine.UI.Text,UnityEngine.UI.Text,UnityEngine.UI.Text,UnityEngine.UI.Text" },
 			{ "GameEventMenu.Panels", "GameEventAmountPanel,GameEventDailyPanel" },
 			{ "MissionMainMenu.Panels", "MissionDailyPanel" },
 			{ "QuestMenu.Panels", "QuestMainPanel,QuestSubPanel" },

@@ -147,7 +147,7 @@ namespace UnityEngine.SceneManagement
 
 		static readonly Dictionary<string, string> s_SceneObjects = new Dictionary<string, string>
 		{
-			{ "game_scene", "TouchController" },
+			{ "game_scene", "ChatModule" },
 			{ "script_scene", "TalkModule,FadeModule" },
 		};
 
