@@ -84,6 +84,10 @@ namespace UnityEngine
 		/// <summary>Runs one frame of the given deltaTime (seconds of game time).</summary>
 		public static void RunFrame(float deltaTime)
 		{
+			// Input between frames (a click from the host or a test) is what Unity handles during a
+			// frame's Update: the end of that frame comes before the next one starts.
+			_StepBetweenFrames();
+			s_bInFrame = true;
 			s_LastFrameClock = s_Clock.Elapsed.TotalSeconds;
 			Time.Advance(deltaTime);
 			_ProcessLoads();
@@ -101,6 +105,20 @@ namespace UnityEngine
 			_CallAll(LATE_UPDATE);
 			_StepCoroutines(true);
 			FlushDestroys();
+			s_bInFrame = false;
+		}
+
+		static bool s_bInFrame;
+
+		// Coroutines that began waiting for the end of a frame between frames.
+		static void _StepBetweenFrames()
+		{
+			foreach (Coroutine co in s_Coroutines.ToArray())
+				if (co.m_bBetweenFrames && !co.m_bDone && Object.IsAlive(co.m_Owner))
+				{
+					co.m_bBetweenFrames = false;
+					_Step(co);
+				}
 		}
 
 		static void _CallAll(int which)
@@ -306,6 +324,14 @@ namespace UnityEngine
 				foreach (SceneData old in s_Scenes.ToArray())
 					UnloadNow(old);
 				FlushDestroys();
+				// The stand-in scene UnloadNow leaves when the last one goes (named after it) is no
+				// scene of the game: an empty one goes too, so the old scene is not found loaded.
+				foreach (SceneData left in s_Scenes.ToArray())
+					if (left.m_Roots.Count == 0)
+					{
+						left.m_bLoaded = false;
+						s_Scenes.Remove(left);
+					}
 			}
 			SceneData scene = new SceneData(name);
 			s_Scenes.Add(scene);
@@ -491,6 +517,7 @@ namespace UnityEngine
 				y = StartCoroutine(co.m_Owner, (IEnumerator)y);
 			else if (y is WaitForSeconds)
 				co.m_fResume = Time.time + ((WaitForSeconds)y).m_fSeconds;
+			co.m_bBetweenFrames = y is WaitForEndOfFrame && !s_bInFrame;
 			co.m_Wait = y;
 		}
 
@@ -572,6 +599,7 @@ namespace UnityEngine
 		internal int m_nFrame;
 		internal float m_fResume;
 		internal bool m_bDone;
+		internal bool m_bBetweenFrames;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{

@@ -270,6 +270,10 @@ namespace UnityEngine
 			{ "CombatGameUI.BtnMenus", 5 },		// EVENT_MAINMENU .. EVENT_INVEN
 			{ "MyInfoModule.Buttons", 3 },		// EVENT_MYINFO .. EVENT_PURE
 			{ "MyInfoModule.ImgBuff", 5 },
+			{ "PetDungeonListMenu.BtnDungeons", 3 },	// pet island rows 0 .. 2
+			{ "PetDungeonResultMenu.ObjRewards", 3 },	// MAX_REWARD_COUNT
+			{ "TimeDungeonMenu.Buttons", 3 },		// EVENT_DUNGEON_EXP_LOW .. EVENT_DUNGEON_GOLD
+			{ "TimeDungeonMenu.Texts", 3 },
 		};
 
 		// Objects made from s_PrefabFields: kept inactive, as a prefab is no part of the scene; a copy
