@@ -236,6 +236,9 @@ public class GameNetwork : Singleton<GameNetwork> {
             //응답을 받았으니 다음 프로토콜로 진행
             GameProtocol gameProtocol = _CurrentProtocol;
             _CurrentProtocol = null;
+            // Cleared before OnComplete: a request that OnComplete sends may be answered (on the
+            // receive thread) before this method ends.
+            _IsReceived = false;
             // A failed request skips OnComplete but still gets OnFinish and is recycled.
             if(gameProtocol.Result == 0) {
                 try {
@@ -251,7 +254,6 @@ public class GameNetwork : Singleton<GameNetwork> {
             gameProtocol.OnFinish();
             ProtocolFactory.Recycle(gameProtocol);
             gameProtocol = null;
-            _IsReceived = false;
             // Moves on to the next queued request straight away, in the same frame.
             _SendMessage();
         }

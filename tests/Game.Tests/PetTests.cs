@@ -36,7 +36,7 @@ public class PetTests
         return food == null ? 0 : food.prBundle.GetValue();
     }
 
-    [Fact(Skip = "waits for monster 61000's row and sprite (art): the pet island's monsters")]
+    [Fact]
     public void PetIslandGivesItsPetsAndTheFoodOfTheDay()
     {
         _Session.EnterGame();
@@ -63,5 +63,60 @@ public class PetTests
         Object.FindObjectOfType<TimeDungeonResultMenu>().BtnExit.OnPointerClick(null);
         GameSession.Until(() => Object.FindObjectOfType<GameScene>() != null && Object.FindObjectOfType<TimeDungeonResultMenu>() == null);
         Assert.Equal(1, GameGlobal.m_pSlotInfo.nCurMap);
+    }
+
+    // Pets come from the pet island, as in the game: visits until the bag holds count of them.
+    static void _EnsurePets(int count)
+    {
+        while (Inventory.Instance.GetPetCount() < count)
+            _VisitPetIsland();
+    }
+
+    static CPetInfo[] _Pets()
+    {
+        var pets = new System.Collections.Generic.List<CPetInfo>();
+        var e = Inventory.Instance.GetPets();
+        while (e.MoveNext())
+            pets.Add(e.Current.Value);
+        return pets.ToArray();
+    }
+
+    // Equip a pet in a combat slot, move it to another slot and release it (PetManager, 110): the
+    // client's slots follow the server's answers.
+    [Fact]
+    public void EquipMovesAndReleasesAPet()
+    {
+        _Session.EnterGame();
+        _EnsurePets(1);
+        CPetInfo pet = _Pets()[0];
+        PetManager.Instance.EquipCombatPet(pet, 2);
+        GameSession.Until(() => pet.nEquipCombat == 2);
+        PetManager.Instance.EquipCombatPet(pet, 0);
+        GameSession.Until(() => pet.nEquipCombat == 0);
+        Assert.Null(Inventory.Instance.GetNormalEquipPet(2));
+        Assert.Same(pet, Inventory.Instance.GetNormalEquipPet(0));
+        PetManager.Instance.ReleaseCombatPet(pet);
+        GameSession.Until(() => pet.nEquipCombat == -1);
+        Assert.Null(Inventory.Instance.GetNormalEquipPet(0));
+    }
+
+    // Enchant a pet with another as material (PetGrowManager, 115, grow_pet_result_menu): the
+    // material is used up and its exp (pet growth table) raises the target.
+    [Fact]
+    public void EnchantUsesUpTheMaterialPet()
+    {
+        _Session.EnterGame();
+        _EnsurePets(2);
+        CPetInfo[] pets = _Pets();
+        CPetInfo target = pets[0], material = pets[1];
+        int enchantExp = target.nEnchantExp;
+        PetGrowManager.Instance.DoEnchant(target, new System.Collections.Generic.List<long> { material.nDBID });
+        GameSession.Until(() => PetGrowManager.Instance.m_bSuccess);
+        Assert.NotNull(Object.FindObjectOfType<GrowPetResultMenu>());
+        Assert.Null(Inventory.Instance.GetPet(material.nDBID));
+        Assert.Equal(enchantExp + 50, target.nEnchantExp);
+        // The result's animation needs the upgrade sprite (none here): the back key closes it.
+        SceneController.Instance.OnBackPressed();
+        GameSession.Until(() => Object.FindObjectOfType<GrowPetResultMenu>() == null && Object.FindObjectOfType<GameScene>() != null);
     }
 }
