@@ -40,7 +40,7 @@ namespace GameServerStandIn
 		private const int PETISLAND_DROP_V = 6;
 		private const int PETISLAND_FOOD_IDX = 7;
 		private const int PETISLAND_FOOD_COUNT = 8;
-		private const int MONSTER_EXP = 12;
+		// MONSTER_EXP (12): Field.cs.
 
 		// Inventory.MAX_EQUIP_PET_SLOT.
 		private const int MAX_EQUIP_PET_SLOT = 8;
