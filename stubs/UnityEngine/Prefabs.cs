@@ -285,6 +285,7 @@ namespace UnityEngine
 			{ "PetDungeonResultMenu.ObjRewards", 3 },	// MAX_REWARD_COUNT
 			{ "TimeDungeonMenu.Buttons", 3 },		// EVENT_DUNGEON_EXP_LOW .. EVENT_DUNGEON_GOLD
 			{ "TimeDungeonMenu.Texts", 3 },
+			{ "PetFoodMenu.ObjsAbilities", 4 },		// PetManager.AbilityOffset
 		};
 
 		// What the object of a field carries besides the field's own type ("Class.Field"), parts as
@@ -294,6 +295,7 @@ namespace UnityEngine
 			{ "MainMenu.ObjTabContainer", _Numbered("Tab_{0}/BaseGroupToggleUI", 16) },	// _OnClickTab cases 0 .. 15
 			{ "SlotScene.ObjSlotCharInfo", "SlotCharInfo" },
 			{ "CombatGameUI.ObjAttack", "SimpleButton" },		// the attack button TouchController reads
+			{ "PetInvenInfoUI.ObjStarContainer", _Numbered("Star_{0}/UnityEngine.UI.Image", 6) },	// a star per class 0 .. 5
 		};
 
 		static string _Numbered(string part, int count)

@@ -1,3 +1,4 @@
+extern alias GameServerStandIn;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -118,5 +119,31 @@ public class PetTests
         // The result's animation needs the upgrade sprite (none here): the back key closes it.
         SceneController.Instance.OnBackPressed();
         GameSession.Until(() => Object.FindObjectOfType<GrowPetResultMenu>() == null && Object.FindObjectOfType<GameScene>() != null);
+    }
+
+    // Feed a pet one of the day's pet island food from the pet food menu (a tap on the food, 164):
+    // the server's pet has the food's exp and one food fewer is left.
+    [Fact]
+    public void FeedingGivesThePetTheFoodsExp()
+    {
+        _Session.EnterGame();
+        if (_FoodOfTheDay() == 0)
+            _VisitPetIsland();
+        CPetInfo pet = _Pets()[0];
+        int food = _FoodOfTheDay();
+        int exp = pet.prCurExp.GetValue() + (Inventory.Instance.WeekToday == pet.nElement ? 45 : 30);
+        ChangeMenuInfo menuInfo = new ChangeMenuInfo(ChangeMenuInfo.TYPE_APPEND, PetFoodMenu.PATH);
+        menuInfo.PutData(PetFoodMenu.KEY_TARGET, pet.nDBID);
+        SceneController.Instance.AppendMenu(menuInfo);
+        GameSession.Until(() => Object.FindObjectOfType<ButtonRepeatController>() != null);
+        ButtonRepeatController button = Object.FindObjectOfType<ButtonRepeatController>();
+        button.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null));
+        button.OnPointerUp(new UnityEngine.EventSystems.PointerEventData(null));
+        var serverPet = GameServerStandIn::GameServerStandIn.Accounts.FindCharByName("Tess").PetMap[pet.nDBID];
+        GameSession.Until(() => serverPet.Exp == exp);
+        Assert.Equal(food - 1, _FoodOfTheDay());
+        Assert.Equal(exp, pet.prCurExp.GetValue());
+        SceneController.Instance.OnBackPressed();
+        GameSession.Until(() => Object.FindObjectOfType<PetFoodMenu>() == null && Object.FindObjectOfType<GameScene>() != null);
     }
 }
