@@ -46,6 +46,9 @@ public class PetTests
         _VisitPetIsland();
         Assert.Equal(pets + 2, Inventory.Instance.GetPetCount());
         Assert.Equal(food + 3, _FoodOfTheDay());
+        // The pet (row 0 of the pet table) is in the collection, on the client and on the server.
+        Assert.True(PetCollectionHelper.IsCollect(63000));
+        Assert.Equal(1, GameServerStandIn::GameServerStandIn.Accounts.FindCharByName("Tess").PetCollect.Collect0 % 10);
     }
 
     // The first exp time dungeon from its menu: the entry, the time running out in dungeon_scene,

@@ -72,12 +72,25 @@ namespace GameServerStandIn
 			return true;
 		}
 
-		/// <summary>A new pet of code at the table's lowest class.</summary>
+		/// <summary>A new pet of code at the table's lowest class; its row goes into the pet collection.</summary>
 		public static PetItem GivePet(GameChar gameChar, int code)
 		{
 			PetItem pet = AddPet(gameChar, code);
 			pet.Grade = GameData.Get(code, PET_MINCLASS);
+			_Collect(gameChar.PetCollect, GameData.No(code));
 			return pet;
+		}
+
+		/// <summary>
+		/// Marks pet row no collected: Collect(no / 10), decimal digit no % 10 set to 1, as
+		/// PetCollectionHelper.ConvertFromServer reads it.
+		/// </summary>
+		private static void _Collect(PetCollect collect, int no)
+		{
+			System.Reflection.PropertyInfo field = typeof(PetCollect).GetProperty("Collect" + (no / 10));
+			int value = (int)field.GetValue(collect);
+			if (_Digit(value, no % 10) == 0)
+				field.SetValue(collect, value + _Pow10(no % 10));
 		}
 
 		private static PetItem _OwnPet(GameChar gameChar, long idx)
