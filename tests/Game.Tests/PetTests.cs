@@ -69,6 +69,23 @@ public class PetTests
         Assert.Equal(1, GameGlobal.m_pSlotInfo.nCurMap);
     }
 
+    // The high exp time dungeon asks level 50: a level 1 hero is told so and does not go in.
+    [Fact]
+    public void TimeDungeonAboveTheHerosLevelIsRefused()
+    {
+        _Session.EnterGame();
+        SceneController.Instance.AppendMenu(new ChangeMenuInfo(1, TimeDungeonMenu.PATH));
+        GameSession.Until(() => Object.FindObjectOfType<TimeDungeonMenu>() != null);
+        GameSession.Find<Button>("Buttons_1").OnPointerClick(null);
+        AlertPopup alert = Object.FindObjectOfType<AlertPopup>();
+        Assert.NotNull(alert);
+        Assert.Null(Object.FindObjectOfType<ConfirmPopup>());
+        alert.BtnOK.OnPointerClick(null);
+        SceneController.Instance.OnBackPressed();
+        GameSession.Until(() => Object.FindObjectOfType<TimeDungeonMenu>() == null && Object.FindObjectOfType<GameScene>() != null);
+        Assert.Equal(1, GameGlobal.m_pSlotInfo.nCurMap);
+    }
+
     // Pets come from the pet island, as in the game: visits until the bag holds count of them.
     static void _EnsurePets(int count)
     {
