@@ -127,9 +127,9 @@ public class PetTests
     public void EnchantUsesUpTheMaterialPet()
     {
         _Session.EnterGame();
-        _EnsurePets(2);
+        _EnsurePets(3);
         CPetInfo[] pets = _Pets();
-        CPetInfo target = pets[0], material = pets[1];
+        CPetInfo target = pets[0], material = pets.Skip(1).First(p => p.prClass.GetValue() == 1 && p.prEnchant.GetValue() == 0);
         int enchantExp = target.nEnchantExp;
         PetGrowManager.Instance.DoEnchant(target, new System.Collections.Generic.List<long> { material.nDBID });
         GameSession.Until(() => PetGrowManager.Instance.m_bSuccess);
@@ -139,6 +139,31 @@ public class PetTests
         // The result's animation needs the upgrade sprite (none here): the back key closes it.
         SceneController.Instance.OnBackPressed();
         GameSession.Until(() => Object.FindObjectOfType<GrowPetResultMenu>() == null && Object.FindObjectOfType<GameScene>() != null);
+    }
+
+    // Compose two pets of one class (116): the target's class rises; transcend with a pet of its
+    // code (118): its transcend rises. Each material is used up.
+    [Fact]
+    public void ComposeAndTranscendUseUpTheirMaterials()
+    {
+        _Session.EnterGame();
+        _EnsurePets(3);
+        CPetInfo[] pets = _Pets();
+        CPetInfo target = pets[0];
+        System.Action<System.Action, long> grow = (act, materialID) =>
+        {
+            act();
+            GameSession.Until(() => PetGrowManager.Instance.m_bSuccess);
+            Assert.Null(Inventory.Instance.GetPet(materialID));
+            SceneController.Instance.OnBackPressed();
+            GameSession.Until(() => Object.FindObjectOfType<GrowPetResultMenu>() == null && Object.FindObjectOfType<GameScene>() != null);
+        };
+        int grade = target.prClass.GetValue();
+        grow(() => PetGrowManager.Instance.DoCompose(target, pets[1]), pets[1].nDBID);
+        Assert.Equal(grade + 1, target.prClass.GetValue());
+        int transcend = target.prTranscend.GetValue();
+        grow(() => PetGrowManager.Instance.DoTranscend(target, pets[2]), pets[2].nDBID);
+        Assert.Equal(transcend + 1, target.prTranscend.GetValue());
     }
 
     // Feed a pet one of the day's pet island food from the pet food menu (a tap on the food, 164):
