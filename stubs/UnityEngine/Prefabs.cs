@@ -290,6 +290,11 @@ namespace UnityEngine
 			{ "SlotItem.ActiveSpr", 15 },		// by class - 1
 			{ "SlotItem.InActiveSpr", 15 },
 			{ "SlotItem.ItemBgSpr", 2 },		// active, inactive
+			{ "PetDungeonListMenu.BtnDungeons", 3 },	// pet island rows 0 .. 2
+			{ "PetDungeonResultMenu.ObjRewards", 3 },	// MAX_REWARD_COUNT
+			{ "TimeDungeonMenu.Buttons", 3 },		// EVENT_DUNGEON_EXP_LOW .. EVENT_DUNGEON_GOLD
+			{ "TimeDungeonMenu.Texts", 3 },
+			{ "PetFoodMenu.ObjsAbilities", 4 },		// PetManager.AbilityOffset
 		};
 
 		// What the object of a field carries besides the field's own type ("Class.Field"), parts as
@@ -307,6 +312,7 @@ namespace UnityEngine
 			{ "SlotScene.ObjSlotCharInfo", "SlotCharInfo" },
 			{ "CombatGameUI.ObjAttack", "SimpleButton" },		// the attack button TouchController reads
 			{ "GameSkillPanel.GridContainer", "UnityEngine.UI.ToggleGroup" },
+			{ "PetInvenInfoUI.ObjStarContainer", _Numbered("Star_{0}/UnityEngine.UI.Image", 6) },	// a star per class 0 .. 5
 		};
 
 		static string _Numbered(string part, int count)
