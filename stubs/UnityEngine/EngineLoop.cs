@@ -91,7 +91,19 @@ namespace UnityEngine
 			s_LastFrameClock = s_Clock.Elapsed.TotalSeconds;
 			Time.Advance(deltaTime);
 			_ProcessLoads();
+			_StartNew();
+			_CallAll(UPDATE);
+			_StepCoroutines(false);
+			_CallAll(LATE_UPDATE);
+			_StepCoroutines(true);
+			FlushDestroys();
+			s_bInFrame = false;
+		}
 
+		static bool s_bInFrame;
+
+		static void _StartNew()
+		{
 			// Objects made during a Start are started in the same frame, before any Update.
 			for (bool started = true; started; )
 			{
@@ -106,19 +118,14 @@ namespace UnityEngine
 					}
 				}
 			}
-			_CallAll(UPDATE);
-			_StepCoroutines(false);
-			_CallAll(LATE_UPDATE);
-			_StepCoroutines(true);
-			FlushDestroys();
-			s_bInFrame = false;
 		}
 
-		static bool s_bInFrame;
-
-		// Coroutines that began waiting for the end of a frame between frames.
+		// Coroutines that began waiting for the end of a frame between frames. Objects that input
+		// made are started in that frame, before its end.
 		static void _StepBetweenFrames()
 		{
+			if (s_Coroutines.Exists(co => co.m_bBetweenFrames))
+				_StartNew();
 			foreach (Coroutine co in s_Coroutines.ToArray())
 				if (co.m_bBetweenFrames && !co.m_bDone && Object.IsAlive(co.m_Owner))
 				{
