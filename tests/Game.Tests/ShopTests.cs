@@ -68,6 +68,10 @@ public class ShopTests
     {
         _SetPurse(0, 30);
         SeedShopMenu menu = OpenMenu<SeedShopMenu>(SeedShopMenu.PATH, SeedShopMenu.STATE_LOTTERY);
+        // While a tutorial runs (a new character starts in its first quest's), the seed shop sells
+        // nothing (ShopManager._BuySeedItem): the character ends it first, as its screen does.
+        if (Singleton<TutorialController>.Instance.IsTutorial())
+            Singleton<TutorialController>.Instance.CompleteTutorial();
         System.Collections.Generic.List<long> before = new System.Collections.Generic.List<long>(Char().EquipMap.Keys);
         menu.GetComponentInChildren<SeedShopItem>().BtnBuy.GetComponent<Button>().OnPointerClick(null);
         Object.FindObjectOfType<ConfirmPopup>().BtnYes.OnPointerClick(null);
