@@ -117,7 +117,8 @@ public class AccountTests
     {
         _Session.EnterGame();
         OnServer(c => { c.StatPoint = 3; c.Seed = 100; });
-        BackToListAndEnter();
+        // Out of the tutorials: during one, Apply only stages the points.
+        GameSession.EnterOnTheHunt();
         CSlotInfo slot = GameGlobal.m_pSlotInfo;
         Assert.Equal(3, slot.prStatPoint.GetValue());
 

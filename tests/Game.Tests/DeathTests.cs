@@ -12,13 +12,14 @@ public class DeathTests
         _Session = session;
     }
 
-    // A hero with 1 HP left next to the slime dies; the revival menu opens. Without seeds the paid
-    // revive sends nothing; with 10 seeds (its cost, table 29/0) ReviveSeedProtocol 148 takes them
-    // on the server, and the hero revives in place.
+    // A hero on the slime hunt (no tutorial, so the slime fights) with 1 HP left next to the slime
+    // dies; the revival menu opens. Without seeds the paid revive sends nothing; with 10 seeds (its
+    // cost, table 29/0) ReviveSeedProtocol 148 takes them on the server, and the hero revives in place.
     [Fact]
     public void DyingOpensTheRevivalMenuAndSeedsReviveInPlace()
     {
         _Session.EnterGame();
+        GameSession.EnterOnTheHunt();
         CHeroObj hero = Hero.Instance.m_pHero;
         GameSession.Until(() => Monster.Instance.m_pMon[0].bLive);
         EngineLoop.Errors.Clear();

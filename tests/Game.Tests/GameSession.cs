@@ -72,6 +72,40 @@ public class GameSession : IDisposable
         Assert.True(done());
     }
 
+    // The first main quests are tutorials: while one is on, monsters leave the hero alone
+    // (Monster.GetRecognizeCheck) and screens only stage what they would send (TutorialController.IsTutorial).
+    // Ends the first quest's tutorial as the player does (the quest menu opened and closed), puts the
+    // character on the slime hunt (70003) on the server and enters again from the character list.
+    public static void EnterOnTheHunt()
+    {
+        if (QuestManager.Instance.m_pCurMainQuest.nCode == 70000)
+        {
+            SceneController.Instance.AppendMenu(new ChangeMenuInfo(1, QuestMenu.PATH, QuestMenu.STATE_MAIN));
+            Until(() => UnityEngine.Object.FindObjectOfType<QuestMenu>() != null);
+            SceneController.Instance.CloseView();
+            Until(() => SceneController.CurrentScene == GameScene.NAME);
+            // The next quest's state (UpdateMainQuest) has reached the server.
+            CQuestInfo next = null;
+            Until(() => (next = QuestManager.Instance.m_pCurMainQuest).nCode != 70000);
+            Until(() => GameServerStandIn::GameServerStandIn.Accounts.FindChar(GameGlobal.m_pSlotInfo.ID).Quest.Quest == next.nCode
+                && GameServerStandIn::GameServerStandIn.Accounts.FindChar(GameGlobal.m_pSlotInfo.ID).Quest.State == next.nState);
+        }
+        lock (GameServerStandIn::GameServerStandIn.Accounts.Lock)
+        {
+            GameServerStandIn::server.QuestInfo quest = GameServerStandIn::GameServerStandIn.Accounts.FindChar(GameGlobal.m_pSlotInfo.ID).Quest;
+            quest.Quest = 70003;
+            quest.State = 0;
+            quest.Count = 0;
+        }
+        SceneController.Instance.AppendMenu(new ChangeMenuInfo(1, OptionMenu.PATH));
+        Until(() => UnityEngine.Object.FindObjectOfType<OptionMenu>() != null && SceneController.CurrentScene == MenuScene.NAME);
+        UnityEngine.Object.FindObjectOfType<OptionMenu>().BtnGotoSlot.OnPointerClick(null);
+        Until(() => UnityEngine.Object.FindObjectOfType<SlotScene>() != null);
+        UnityEngine.Object.FindObjectOfType<SlotScene>().BtnStart.OnPointerClick(null);
+        Until(() => UnityEngine.Object.FindObjectOfType<GameScene>() != null && UnityEngine.Object.FindObjectOfType<SlotScene>() == null);
+        EngineLoop.RunFrames(10, 0.05f);
+    }
+
     // The active component of that object name.
     public static T Find<T>(string name) where T : Component
     {
