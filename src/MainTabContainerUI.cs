@@ -14,6 +14,10 @@ public class MainTabContainerUI : BaseTabContainerUI
 	/// </summary>
 	public void SetLabels(string[] labels, bool[] w_active = null, bool[] q_active = null)
 	{
+		// The menu scene's Start can come before this container's Start has collected the toggles
+		// (Unity leaves the order of Starts open); as in SetLabel, there is nothing to label yet.
+		if (pToggles == null)
+			return;
 		int count = (labels == null) ? 0 : labels.Length;
 
 		for (int i = 0; i < pToggles.Length; ++i)

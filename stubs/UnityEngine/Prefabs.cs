@@ -340,6 +340,7 @@ namespace UnityEngine
 			{ "QuestMenu.Panels", "QuestMainPanel,QuestSubPanel" },
 			{ "QuestSubItem.BtnsButton", "btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button,btn/UnityEngine.UI.Button" },
 			{ "QuestSubItem.ObjsReward", "RewardInfoUI,RewardInfoUI,RewardInfoUI" },
+			{ "QuestMainItem.ObjsReward", "RewardInfoUI,RewardInfoUI,RewardInfoUI" },	// exp, gold, item
 			{ "TalkModule.Buttons", "UnityEngine.UI.Button,UnityEngine.UI.Button" },		// EVENT_SKIP, EVENT_NEXT
 			{ "WayPointPopup.BtnTowns", "UnityEngine.UI.Button,UnityEngine.UI.Button,UnityEngine.UI.Button,UnityEngine.UI.Button,UnityEngine.UI.Button" },
 			{ "WorldMapMenu.ObjQuest", "GameObject" },		// a quest marker per world map area (area 0)
