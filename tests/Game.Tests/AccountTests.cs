@@ -154,6 +154,8 @@ public class AccountTests
         Assert.Equal(70, ServerChar().Seed);
         Assert.Equal(0, ServerChar().STRInvest);
         CloseMenu();
+        // Opening the quest menu on the way here fills the main quest cards without faults.
+        Assert.DoesNotContain(EngineLoop.Errors, e => e.TargetSite != null && e.TargetSite.DeclaringType == typeof(QuestMainItem));
     }
 
     [Fact]
