@@ -28,6 +28,8 @@ namespace GameServerStandIn
 		// MemberStatus of the client.
 		private const int STATUS_PLAY = 0;
 		private const int STATUS_READY = 1;
+		/// <summary>The owner in the wait list: BossDungeonWaitMenu's start waits for no member left at 0.</summary>
+		private const int STATUS_OWNER = -1;
 
 		private class RaidSession
 		{
@@ -270,7 +272,7 @@ namespace GameServerStandIn
 			{
 				RaidSession session = (RaidSession)member.Tag;
 				CharInfo info = Accounts.FindChar(session.CharIdx).Info;
-				message.Write(session.Status);
+				message.Write(member == room.Members[0] ? STATUS_OWNER : session.Status);
 				message.Write(info.CharIdx);
 				message.Write(info.CharName);
 				message.Write(info.Job);

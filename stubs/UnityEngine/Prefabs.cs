@@ -304,6 +304,7 @@ namespace UnityEngine
 			{ "FriendListItem.ObjCharIcon", "UnityEngine.UI.Image,UnityEngine.UI.Button" },
 			{ "GuildMemberListItem.ObjCharIcon", "UnityEngine.UI.Image,UnityEngine.UI.Button" },
 			{ "UserListItem.ObjCharIcon", "UnityEngine.UI.Image,UnityEngine.UI.Button" },
+			{ "BossDungeonWaitItem.ObjCharIcon", "UnityEngine.UI.Image,UnityEngine.UI.Button" },
 			{ "MissionEventItemUI.ImgIcon0", "Text/UnityEngine.UI.Text" },
 			{ "MissionEventItemUI.ImgIcon1", "Text/UnityEngine.UI.Text" },
 			{ "FadeModule.ObjFade", "UnityEngine.UI.Image" },
@@ -445,6 +446,8 @@ namespace UnityEngine
 		{
 			{ "MissionEventItemUI.BtnReward", "ObjReward" },
 			{ "InvenListItem.ImgElement", "ElementFrame" },
+			{ "BossDungeonWaitMenu.BtnEnter", "EnterFrame" },
+			{ "BossDungeonWaitItem.BtnAction", "ActionFrame" },
 			// array fields: each element in its own frame (frame name + index)
 			{ "GrowItemEnchantPanel.ObjsAbilities", "AbilityRow" },
 		};
