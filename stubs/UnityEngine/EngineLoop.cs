@@ -104,11 +104,14 @@ namespace UnityEngine
 
 		static void _StartNew()
 		{
-			// Objects made during a Start are started in the same frame, before any Update.
+			// Objects made during a Start are started in the same frame, before any Update. Among the
+			// objects made together, the last made (the children of a scene or prefab) start first.
 			for (bool started = true; started; )
 			{
 				started = false;
-				foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+				MonoBehaviour[] behaviours = s_Behaviours.ToArray();
+				Array.Reverse(behaviours);
+				foreach (MonoBehaviour mb in behaviours)
 				{
 					if (!mb.m_bDestroyed && mb.m_bEnabledCalled && !mb.m_bStarted)
 					{

@@ -154,8 +154,10 @@ public class AccountTests
         Assert.Equal(70, ServerChar().Seed);
         Assert.Equal(0, ServerChar().STRInvest);
         CloseMenu();
-        // Opening the quest menu on the way here fills the main quest cards without faults.
-        Assert.DoesNotContain(EngineLoop.Errors, e => e.TargetSite != null && e.TargetSite.DeclaringType == typeof(QuestMainItem));
+        // Opening the menus (this one, the option menu and the quest menu on the way here) fills
+        // the tab bar and the main quest cards without faults.
+        Assert.DoesNotContain(EngineLoop.Errors, e => e.TargetSite != null
+            && (e.TargetSite.DeclaringType == typeof(MainTabContainerUI) || e.TargetSite.DeclaringType == typeof(QuestMainItem)));
     }
 
     [Fact]
