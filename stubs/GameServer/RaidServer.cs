@@ -302,13 +302,7 @@ namespace GameServerStandIn
 			msg.Write(info.VITElxer);
 			msg.Write(info.LUKElxer);
 			msg.WriteAllProperties(gameChar.HotKey);
-			List<EquipItem> equips = new List<EquipItem>();
-			foreach (CharEquipItem slot in gameChar.EquipItemMap.Values)
-			{
-				EquipItem item;
-				if (gameChar.EquipMap.TryGetValue(slot.ItemIdx, out item))
-					equips.Add(item);
-			}
+			List<EquipItem> equips = GameServer.Equipped(gameChar);
 			msg.Write(equips.Count);
 			foreach (EquipItem item in equips)
 				msg.WriteAllProperties(item);

@@ -305,13 +305,7 @@ namespace GameServerStandIn
 			om.Write(info.LUKElxer);
 			om.WriteAllProperties(other.HotKey);
 
-			List<EquipItem> equips = new List<EquipItem>();
-			foreach (CharEquipItem slot in other.EquipItemMap.Values)
-			{
-				EquipItem item;
-				if (other.EquipMap.TryGetValue(slot.ItemIdx, out item))
-					equips.Add(item);
-			}
+			List<EquipItem> equips = GameServer.Equipped(other);
 			om.Write(equips.Count);
 			foreach (EquipItem item in equips)
 				om.WriteAllProperties(item);

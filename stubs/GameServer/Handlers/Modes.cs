@@ -213,7 +213,7 @@ namespace GameServerStandIn
 			msg.Write(info.VITElxer);
 			msg.Write(info.LUKElxer);
 			msg.WriteAllProperties(gameChar.HotKey);
-			List<EquipItem> equips = _Equipped(gameChar);
+			List<EquipItem> equips = Equipped(gameChar);
 			msg.Write(equips.Count);
 			foreach (EquipItem item in equips)
 				msg.WriteAllProperties(item);
@@ -221,7 +221,8 @@ namespace GameServerStandIn
 			msg.WriteAllProperties(gameChar.SkillInfo);
 		}
 
-		private static List<EquipItem> _Equipped(GameChar gameChar)
+		/// <summary>The items a character wears (its equip slots looked up in its equipment).</summary>
+		internal static List<EquipItem> Equipped(GameChar gameChar)
 		{
 			List<EquipItem> equips = new List<EquipItem>();
 			foreach (CharEquipItem slot in gameChar.EquipItemMap.Values)
@@ -543,7 +544,7 @@ namespace GameServerStandIn
 			req.Out.Write(info.Lev);
 			req.Out.Write(info.Job);
 			int weapon = -1, wing = -1, avatar = -1;
-			foreach (EquipItem item in _Equipped(enemy))
+			foreach (EquipItem item in Equipped(enemy))
 			{
 				switch (GameData.Category(item.Code))
 				{
